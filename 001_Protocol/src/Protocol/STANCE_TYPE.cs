@@ -1,0 +1,13 @@
+namespace Protocol
+{
+    public enum STANCE_TYPE : byte
+    {
+        NONE = 0,
+        /// <summary>
+        /// RIDE is 1 here but 27 in REWARD_TYPE.
+        /// </summary>
+        RIDE = 1,
+        SITDOWN = 2,
+        TRANSFORM = 3,
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Network
+{
+    public class ULongToBytes : IGetter<object, byte[]>
+    {
+        public byte[] Get(object arg)
+        {
+            // Eight bytes, in the machine's byte order as BitConverter gives it.
+            return BitConverter.GetBytes((ulong)arg);
+        }
+    }
+}
