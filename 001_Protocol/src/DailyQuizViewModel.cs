@@ -240,7 +240,7 @@ public class DailyQuizViewModel : ViewModel, IDisposable, IContentsViewModel
         // The current count goes to the server as the question number. The byte cast wraps any
         // index above 255.
         QuizAnswer_Req_ packet = new QuizAnswer_Req_(CurrentCount.Value, (byte)index);
-        _messageDispatcher.SendMessage<QUIZ_PROCESS_TYPE, QuizAnswer_Req_>(default, STREAM_TYPE.S_C_QUIZ, ref processType, ref packet);
+        _messageDispatcher.SendMessage<QUIZ_PROCESS_TYPE, QuizAnswer_Req_>(default, STREAM_TYPE.REQ_QUIZ_PROCESS, ref processType, ref packet);
         // Set after sending. Cleared by WhenSetQuizInfo or by assigning UnitTranResult.
         _waitingPacket.Value = true;
     }
@@ -248,7 +248,7 @@ public class DailyQuizViewModel : ViewModel, IDisposable, IContentsViewModel
     public void SendQuizStart()
     {
         QUIZ_PROCESS_TYPE processType = QUIZ_PROCESS_TYPE.START;
-        _messageDispatcher.SendMessage<QUIZ_PROCESS_TYPE>(default, STREAM_TYPE.S_C_QUIZ, ref processType, false);
+        _messageDispatcher.SendMessage<QUIZ_PROCESS_TYPE>(default, STREAM_TYPE.REQ_QUIZ_PROCESS, ref processType, false);
         _waitingPacket.Value = true;
     }
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Protocol;
+using Table;
 using UnityEngine;
 
 /// <summary>

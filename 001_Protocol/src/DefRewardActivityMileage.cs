@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Protocol;
+using Table;
 using UnityEngine;
 
 public class DefRewardActivityMileage : Table.DictionaryTable<DefRewardActivityMileage.Data>

@@ -447,8 +447,8 @@ public class DefShop
         /// sorted into them.
         /// </summary>
         private readonly Dictionary<SHOP_CATEGORY, List<DefItem.ItemBagElement.CustomData>> _kContDiceBag = new Dictionary<SHOP_CATEGORY, List<DefItem.ItemBagElement.CustomData>>() {
-            { SHOP_CATEGORY.SHOP_SANCTUM_FORTUNE_NORMAL, new List<DefItem.ItemBagElement.CustomData>()},
-            { SHOP_CATEGORY.SHOP_SANCTUM_FORTUNE_PREMIUM, new List<DefItem.ItemBagElement.CustomData>()}
+            { SHOP_CATEGORY.ITEM_TABLE_1, new List<DefItem.ItemBagElement.CustomData>()},
+            { SHOP_CATEGORY.ITEM_TABLE_2, new List<DefItem.ItemBagElement.CustomData>()}
         };
     }
 

@@ -5,7 +5,7 @@ using UniRx;
 using UniRx.Triggers;
 using UnityEngine;
 using Zenject;
-using static Protocol;
+using Protocol;
 
 public class DetailView : MonoBehaviour
 {

@@ -107,7 +107,7 @@ public class DiaBuyPopupBoxController : ViewController<DiaBuyPopupBoxViewModel>
 		};
 
 		var msg = SHOP_PROCESS_TYPE.BUY;
-		_messageDispatcher.SendMessage(_mainUnit.Quid, (STREAM_TYPE)MSG_TYPE.SHOP_PROCESS, ref msg, ref param);
+		_messageDispatcher.SendMessage(_mainUnit.Quid, STREAM_TYPE.REQ_SHOP_PROCESS, ref msg, ref param);
 	}
 
 	private void OnHide()

@@ -316,7 +316,7 @@ public class EventNewComerViewModelController : ContentsViewModelController<Even
             
         _messageDispatcher.SendMessage(
             0,
-            Protocol.STREAM_TYPE.Cs_REWARD_PROCESS_REQ,
+            Protocol.STREAM_TYPE.REQ_REWARD_PROCESS,
             ref rewardProcessType,
             ref reserved,
             ref argSilence,

@@ -10,7 +10,7 @@ using Protocol;
 /// through OnPropertyChanged with a member name, and name-based listeners must match these names
 /// exactly.
 /// </summary>
-public class InputModel : Model
+public class InputModel : Mvc.Model
 {
     Vector2 _intensity;
     Vector3 _cameraFoward;

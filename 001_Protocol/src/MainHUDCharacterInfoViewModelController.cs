@@ -242,9 +242,9 @@ public class MainHUDCharacterInfoViewModelController : ContentsViewModelControll
                 Model.Unit.Abilities.WhenChangedAbility().Subscribe(UnitAbilitiesWhenChangedAbility).AddTo(_disposableVisible);
                 break;
             case MainHUDCharacterInfoViewModel.Category.History:
-                // The upper bound is exclusive, so KILL_MONSTER_SUB_BOSS and any later history
+                // The upper bound is exclusive, so MAX and the REWARD_* history
                 // types are never listed.
-                for (Protocol.HISTORY_TYPE i = Protocol.HISTORY_TYPE.KILL_MONSTER; i < Protocol.HISTORY_TYPE.KILL_MONSTER_SUB_BOSS; ++i)
+                for (Protocol.HISTORY_TYPE i = Protocol.HISTORY_TYPE.KILL_MONSTER; i < Protocol.HISTORY_TYPE.MAX; ++i)
                 {
                     long value;
                     _historyModel.Get(i, out value);
@@ -350,7 +350,7 @@ public class MainHUDCharacterInfoViewModelController : ContentsViewModelControll
         itemPos.f_inv_type = type;
         itemPos.f_inv_pos = pos;
         Protocol.ITEM_PROCESS_TYPE item_process_type = Protocol.ITEM_PROCESS_TYPE.EQUIP;
-        _messageDispatcher.SendMessage(0, Protocol.STREAM_TYPE.ITEM_PROCESS, ref item_process_type, ref itemPos, false);
+        _messageDispatcher.SendMessage(0, Protocol.STREAM_TYPE.REQ_ITEM_PROCESS, ref item_process_type, ref itemPos, false);
     }
 
     private void ContentsSelectModelOnChange(CONTENTS_TYPE contentsType)

@@ -378,7 +378,7 @@ public class MainHUDShopGachaViewModelController : ContentsViewModelController<M
         // The 10-pull is its own shop row, so the quantity is always 1 of the chosen row.
         var dic = new Dictionary<int, int> { { itemIndex, 1 } };
         var shopProcessType = SHOP_PROCESS_TYPE.BUY;
-        _messageDispatcher.SendMessage(_unit.Quid, STREAM_TYPE.ISSUE, ref shopProcessType, ref dic, false);
+        _messageDispatcher.SendMessage(_unit.Quid, STREAM_TYPE.REQ_SHOP_PROCESS, ref shopProcessType, ref dic, false);
     }
 
     private void WhenClosePopup()

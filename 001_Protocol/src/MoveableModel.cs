@@ -4,7 +4,7 @@ using UnityEngine;
 using Zenject;
 using UnityEngine.AI;
 
-public class MoveableModel : Model, IMoveableModel, System.IDisposable
+public class MoveableModel : Mvc.Model, IMoveableModel, System.IDisposable
 {
     protected NavMeshHit _navMeshHit;
     /// <summary>

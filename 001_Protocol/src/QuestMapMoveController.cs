@@ -51,7 +51,7 @@ public class QuestMapMoveController : IDisposable
                 };
 
                 // The ack is handled by accountController.EnterToMap.
-                messageDispatcher.SendMessageAck(STREAM_TYPE.S_TOUCH_TRIGGER_REQ, ref pkt, accountController.EnterToMap);
+                messageDispatcher.SendMessageAck(STREAM_TYPE.REQ_TOUCH_TRIGGER, ref pkt, accountController.EnterToMap);
             })
             .AddTo(_disposables);
 

@@ -90,18 +90,18 @@ public class ScenarioDungeonDetailViewModel : ViewModel,
     {
         _itemInfoViewModel = itemInfoViewModel;
 
-        // Keys are created only for difficulties other than MD_NONE that are not above MD_HARD,
+        // Keys are created only for difficulties other than NONE that are not above HARD,
         // which depends on the enum's numeric order. No other difficulty gets an entry in either
         // dictionary.
         foreach (MAP_DIFFICULTY mapType in System.Enum.GetValues(typeof(MAP_DIFFICULTY)))
         {
-            if (mapType == MAP_DIFFICULTY.MD_NONE ||
-                mapType > MAP_DIFFICULTY.MD_HARD)
+            if (mapType == MAP_DIFFICULTY.NONE ||
+                mapType > MAP_DIFFICULTY.HARD)
             {
                 continue;
             }
 
-            _clearResultGrades.Add(mapType, CLEAR_RESULT_GRADE.CRG_NONE);
+            _clearResultGrades.Add(mapType, CLEAR_RESULT_GRADE.NONE);
             // Each difficulty starts with a non-null definition and zero used entries, so its
             // EnterCountData is never in the null-definition state.
             _enterCounts.Add(mapType, new EnterCountData(new DefEnterCount.Data(), 0));

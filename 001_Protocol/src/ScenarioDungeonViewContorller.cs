@@ -109,7 +109,7 @@ public class ScenarioDungeonViewContorller : ContentsViewModelController<Scenari
                         var procType = DUNGEON_PROCESS_TYPE.DUNGEON_SWEEP;
                         messageDispatcher.SendMessage(
                             0L,
-                            STREAM_TYPE.CMD_OPER_PROCESS_DUNGEON,
+                            STREAM_TYPE.REQ_DUNGEON_PROCESS,
                             ref procType,
                             ref mapList,
                             false);

@@ -109,7 +109,7 @@ public class SelectedQuestController : IDisposable
             .Subscribe(qID =>
             {
                 var bType = QUEST_PROCESS_TYPE.AUTO_PLAY_ID;
-                messageDispatcher.SendMessage(unit.Quid, STREAM_TYPE.S_QUEST_PROCESS_REQ, ref bType, ref qID);
+                messageDispatcher.SendMessage(unit.Quid, STREAM_TYPE.REQ_QUEST_PROCESS, ref bType, ref qID);
             })
             .AddTo(_disposables);
 

@@ -797,7 +797,7 @@ public class TargetingController : IActorController
 
     private void SendTargetChange(long targetQuid)
     {
-        this._messageDispatcher.SendMessage<long>(0, STREAM_TYPE.RESPONSE_CHANGE_TARGET, ref targetQuid, false);
+        this._messageDispatcher.SendMessage<long>(0, STREAM_TYPE.REQ_SET_BATTLE_TARGET, ref targetQuid, false);
     }
 
     private ELEMENT_TYPE GetElementType(IUnit unit, int skillNo)

@@ -86,7 +86,7 @@ public class TransitController : IDisposable
                 .Subscribe(e => {
                     // The trigger number sent is the quest's ConditionID2. EnterToMap runs only
                     // when the server acknowledges.
-                    _messageDispatcher.SendMessageAck(Protocol.STREAM_TYPE.CS_TOUCH_TRIGGER_REQ, ref e, _accountController.EnterToMap); 
+                    _messageDispatcher.SendMessageAck(Protocol.STREAM_TYPE.REQ_TOUCH_TRIGGER, ref e, _accountController.EnterToMap); 
                 }
                 ).AddTo(_disposables);
 
@@ -124,7 +124,7 @@ public class TransitController : IDisposable
             .Where(e => e.okCancel)
             // 変身・飛行させる
             .Select(e => new Protocol.ExteriorState_() {_iExteriorNo = e.conditionID2, _byExteriorColorIndex = 1})
-            .Subscribe(e => {_messageDispatcher.SendMessage(_unit.Quid, Protocol.STREAM_TYPE.CS_EXTERIOR_STATE_REQ, ref exteriorProcessType, ref exteriorType, ref e);})
+            .Subscribe(e => {_messageDispatcher.SendMessage(_unit.Quid, Protocol.STREAM_TYPE.REQ_EXTERIOR_PROCESS, ref exteriorProcessType, ref exteriorType, ref e);})
             .AddTo(_disposables);
 
         isSelectOk

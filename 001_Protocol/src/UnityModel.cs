@@ -6,7 +6,7 @@ using UniRx;
 /// <summary>
 /// ì´ ëª¨ë¸ì„ í†µí•´ ìœ ë‹›ê°ì²´ì˜ UIë¥¼ í‘œí˜„í•œë‹¤.
 /// </summary>
-public class UnityModel : Model, IUnityModel
+public class UnityModel : Mvc.Model, IUnityModel
 {
     #region model
     private GameObject _gameObject;

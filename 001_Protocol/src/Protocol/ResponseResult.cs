@@ -31,5 +31,6 @@ namespace Protocol
         DuplicateCharacterName = 112,
         AlreadyTakeAttachItem = 113,
         MAX = 114,
+        AleadyDeleteSended = 115,
     }
 }

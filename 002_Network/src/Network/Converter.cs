@@ -20,6 +20,7 @@ namespace Network
                 { typeof(int), new IntToBytes() },
                 { typeof(uint), new UIntToBytes() },
                 { typeof(float), new FloatToBytes() },
+                { typeof(double), new DoubleToBytes() },
                 { typeof(bool), new BoolToBytes() },
                 { typeof(long), new LongToBytes() },
                 { typeof(ulong), new ULongToBytes() },

@@ -21,7 +21,7 @@ namespace Network
                 return 0;
 
             cursor += 1;
-            return (sbyte) BitConverter.ToChar(bytes, cursor - 1);
+            return (sbyte) bytes[cursor - 1];
         }
 
         short IExtracter<short>.Extract(byte[] bytes, ref int cursor)

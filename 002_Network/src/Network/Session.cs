@@ -136,7 +136,8 @@ namespace Network
                     _socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 SocketAsyncEventArgs connectArgs = new SocketAsyncEventArgs() {RemoteEndPoint = _endPoint};
                 connectArgs.Completed += OnConnected;
-                _socket.ConnectAsync(connectArgs);
+                if (!_socket.ConnectAsync(connectArgs))
+                    OnConnected(_socket, connectArgs);
             }
             catch (Exception e)
             {
@@ -241,8 +242,10 @@ namespace Network
                 return;
 
             _beginRecvArgs.SetBuffer(new byte[4], 0, 4);
-            _socket.ReceiveAsync(_beginRecvArgs);
             IsReceiving = true;
+            // A receive that completes at once raises no Completed event, so its handler runs here.
+            if (!_socket.ReceiveAsync(_beginRecvArgs))
+                OnRecvLength(_socket, _beginRecvArgs);
         }
 
         private void OnRecvLength(object sender, SocketAsyncEventArgs args)
@@ -264,7 +267,8 @@ namespace Network
                 if (length > 0)
                 {
                     _onRecvLengthArgs.SetBuffer(new byte[length], 0, length);
-                    _socket.ReceiveAsync(_onRecvLengthArgs);
+                    if (!_socket.ReceiveAsync(_onRecvLengthArgs))
+                        OnRecvData(_socket, _onRecvLengthArgs);
                 }
                 else
                     BeginRecv();
@@ -289,7 +293,8 @@ namespace Network
                 {
                     int offset = args.Offset + args.BytesTransferred;
                     args.SetBuffer(offset, args.Count - args.BytesTransferred);
-                    _socket.ReceiveAsync(args);
+                    if (!_socket.ReceiveAsync(args))
+                        OnRecvData(_socket, args);
                     return;
                 }
 

@@ -1,0 +1,20 @@
+public enum CONTENTS_TYPE
+{
+    NONE = 0,
+    CHARACTER_INFO,
+    BAG,
+    BAG_MENU,
+    BAG_EQUIP,
+    BAG_FOOD,
+    BAG_MAT,
+    BAG_GEM,
+    CONSUME,
+    MATERIAL,
+    SOUL_INVEN,
+    RUNE_DISK,
+    RUNE_DISK_SKILL,
+    MISSION_DAILY,
+    QUIZ_DAILY,
+    REWARD_SERVEROPEN,
+    HUD_GROUP_6,
+}

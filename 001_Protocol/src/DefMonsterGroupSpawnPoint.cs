@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+using Table;
+
+public class DefMonsterGroupSpawnPoint : DefSpawnPointBase
+{
+    public DefMonsterGroupSpawnPoint(IEnumerable<IData> datas) : base(datas)
+    {
+    }
+}

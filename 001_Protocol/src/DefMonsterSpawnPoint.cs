@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+using Table;
+
+public class DefMonsterSpawnPoint : DefSpawnPointBase
+{
+    public DefMonsterSpawnPoint(IEnumerable<IData> datas) : base(datas)
+    {
+    }
+}

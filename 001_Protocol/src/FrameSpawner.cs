@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FrameSpawner : MonoBehaviour
+{
+    public string FramePath;
+}

@@ -1,0 +1,4 @@
+public interface IContentsViewModel
+{
+    CONTENTS_TYPE[] ContentsTypes { get; }
+}

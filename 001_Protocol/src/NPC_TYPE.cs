@@ -1,0 +1,5 @@
+public enum NPC_TYPE
+{
+    NOR,
+    QUEST,
+}

@@ -1,0 +1,7 @@
+namespace Protocol
+{
+    public struct Changed_Quiz_
+    {
+        public QuizInfo_ _kQuizInfo;
+    }
+}

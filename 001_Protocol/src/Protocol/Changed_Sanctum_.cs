@@ -1,0 +1,7 @@
+namespace Protocol
+{
+    public struct Changed_Sanctum_
+    {
+        public Sanctum_ _kSanctum_New;
+    }
+}

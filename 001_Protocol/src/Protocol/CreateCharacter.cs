@@ -1,0 +1,11 @@
+namespace Protocol
+{
+    public static class CreateCharacter
+    {
+        public struct Response
+        {
+            public ResponseResult result;
+            public Quid characterId;
+        }
+    }
+}

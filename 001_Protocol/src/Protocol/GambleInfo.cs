@@ -1,0 +1,7 @@
+namespace Protocol
+{
+    public struct GambleInfo
+    {
+        public int cost;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Protocol
+{
+    public static class LoginSyn
+    {
+        public struct Response
+        {
+            public ResponseResult result;
+        }
+    }
+}

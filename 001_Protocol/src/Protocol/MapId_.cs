@@ -1,0 +1,8 @@
+namespace Protocol
+{
+    public struct MapId_
+    {
+        public int _iMapNo;
+        public long _kQuid;
+    }
+}

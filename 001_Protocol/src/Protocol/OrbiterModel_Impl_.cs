@@ -1,0 +1,7 @@
+namespace Protocol
+{
+    public struct OrbiterModel_Impl_
+    {
+        public int _iExteriorNo;
+    }
+}

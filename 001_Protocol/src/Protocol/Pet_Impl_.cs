@@ -1,0 +1,7 @@
+namespace Protocol
+{
+    public struct Pet_Impl_
+    {
+        public int _iExteriorNo;
+    }
+}

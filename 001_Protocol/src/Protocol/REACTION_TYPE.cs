@@ -1,0 +1,7 @@
+namespace Protocol
+{
+    public enum REACTION_TYPE : byte
+    {
+        NONE = 0,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Protocol
+{
+    public struct ShopItem
+    {
+        public int shop_idx;
+        public int buy_count;
+    }
+}

@@ -1,0 +1,6 @@
+public enum UNIT_SIZE
+{
+    NONE,
+    SPAWNPOINT,
+    QUEST,
+}

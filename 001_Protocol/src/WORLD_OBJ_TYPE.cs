@@ -1,0 +1,5 @@
+public enum WORLD_OBJ_TYPE
+{
+    NONE,
+    QUEST,
+}

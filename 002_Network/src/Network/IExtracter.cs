@@ -1,0 +1,7 @@
+namespace Network
+{
+    public interface IExtracter<T>
+    {
+        T Extract(byte[] bytes, ref int cursor);
+    }
+}

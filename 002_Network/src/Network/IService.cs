@@ -1,0 +1,8 @@
+namespace Network
+{
+    public interface IService
+    {
+        short SeqNo { get; }
+        void OnResponse(Stream stream);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Network
+{
+    public enum SessionState
+    {
+        None,
+        Connecting,
+        Connected,
+        Disconnected,
+    }
+}

@@ -1,0 +1,7 @@
+namespace Table
+{
+    public interface IData
+    {
+        int Index { get; }
+    }
+}

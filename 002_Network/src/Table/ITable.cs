@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Table
+{
+    public interface ITable
+    {
+        IEnumerable<T> GetValues<T>();
+    }
+}

@@ -1,0 +1,150 @@
+// Stand-in for the Unity engine's animation part: Animator keeps its parameters and the state played; curves evaluate linearly.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
+    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
+
+    public class RuntimeAnimatorController : Object { public AnimationClip[] animationClips { get; set; } = new AnimationClip[0]; }
+    public class AnimationClip : Object { public float length { get; set; } = 1; public float frameRate { get; set; } = 30; }
+    public class StateMachineBehaviour : ScriptableObject { }
+
+    public class AnimatorControllerParameter
+    {
+        public string name { get; set; }
+        public AnimatorControllerParameterType type { get; set; }
+        public int nameHash => Animator.StringToHash(name);
+        public float defaultFloat { get; set; }
+        public int defaultInt { get; set; }
+        public bool defaultBool { get; set; }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        public int fullPathHash { get; internal set; }
+        public int shortNameHash { get; internal set; }
+        public int nameHash => fullPathHash;
+        public int tagHash { get; internal set; }
+        public float normalizedTime { get; internal set; }
+        public float length { get; internal set; }
+        public float speed { get; internal set; }
+        public bool loop { get; internal set; }
+        public bool IsName(string name) { var h = Animator.StringToHash(name); return h == fullPathHash || h == shortNameHash; }
+        public bool IsTag(string tag) => Animator.StringToHash(tag) == tagHash;
+    }
+    public struct AnimatorTransitionInfo
+    {
+        public int fullPathHash { get; internal set; }
+        public int nameHash { get; internal set; }
+        public float normalizedTime { get; internal set; }
+        public bool IsName(string name) => Animator.StringToHash(name) == nameHash;
+    }
+    public struct AnimatorClipInfo { public AnimationClip clip { get; internal set; } public float weight { get; internal set; } }
+
+    public class Animator : Behaviour
+    {
+        Dictionary<int, AnimatorControllerParameter> names = new Dictionary<int, AnimatorControllerParameter>();
+        Dictionary<int, float> values = new Dictionary<int, float>();
+        Dictionary<int, (int hash, float start, float offset)> states = new Dictionary<int, (int, float, float)>();
+        internal override void Cloned() { names = new Dictionary<int, AnimatorControllerParameter>(names); values = new Dictionary<int, float>(values); states = new Dictionary<int, (int, float, float)>(states); }
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        public bool applyRootMotion { get; set; }
+        public AnimatorCullingMode cullingMode { get; set; }
+        public float speed { get; set; } = 1;
+        public bool isInitialized => runtimeAnimatorController is not null && isActiveAndEnabled;
+        public int layerCount => Math.Max(1, states.Count);
+        public AnimatorControllerParameter[] parameters => names.Values.ToArray();
+
+        public static int StringToHash(string name)
+        {
+            unchecked { uint h = 2166136261; foreach (var c in name ?? "") { h ^= c; h *= 16777619; } return (int)h; }
+        }
+        void Set(string name, int id, AnimatorControllerParameterType type, float v)
+        {
+            if (name is not null && !names.ContainsKey(id)) names[id] = new AnimatorControllerParameter { name = name, type = type };
+            values[id] = v;
+        }
+        float Get(int id) => values.TryGetValue(id, out var v) ? v : 0;
+        public bool GetBool(string name) => GetBool(StringToHash(name));
+        public bool GetBool(int id) => Get(id) != 0;
+        public void SetBool(string name, bool value) => Set(name, StringToHash(name), AnimatorControllerParameterType.Bool, value ? 1 : 0);
+        public void SetBool(int id, bool value) => Set(null, id, AnimatorControllerParameterType.Bool, value ? 1 : 0);
+        public float GetFloat(string name) => GetFloat(StringToHash(name));
+        public float GetFloat(int id) => Get(id);
+        public void SetFloat(string name, float value) => Set(name, StringToHash(name), AnimatorControllerParameterType.Float, value);
+        public void SetFloat(int id, float value) => Set(null, id, AnimatorControllerParameterType.Float, value);
+        public void SetFloat(string name, float value, float dampTime, float deltaTime) => SetFloat(StringToHash(name), value, dampTime, deltaTime, name);
+        public void SetFloat(int id, float value, float dampTime, float deltaTime) => SetFloat(id, value, dampTime, deltaTime, null);
+        void SetFloat(int id, float value, float dampTime, float deltaTime, string name)
+        { var c = Get(id); Set(name, id, AnimatorControllerParameterType.Float, dampTime <= 0 ? value : c + (value - c) * Mathf.Clamp01(deltaTime / dampTime)); }
+        public int GetInteger(string name) => GetInteger(StringToHash(name));
+        public int GetInteger(int id) => (int)Get(id);
+        public void SetInteger(string name, int value) => Set(name, StringToHash(name), AnimatorControllerParameterType.Int, value);
+        public void SetInteger(int id, int value) => Set(null, id, AnimatorControllerParameterType.Int, value);
+        public void SetTrigger(string name) => Set(name, StringToHash(name), AnimatorControllerParameterType.Trigger, 1);
+        public void SetTrigger(int id) => Set(null, id, AnimatorControllerParameterType.Trigger, 1);
+        public void ResetTrigger(string name) => Set(name, StringToHash(name), AnimatorControllerParameterType.Trigger, 0);
+        public void ResetTrigger(int id) => Set(null, id, AnimatorControllerParameterType.Trigger, 0);
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(StringToHash(stateName), layer, normalizedTime);
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) =>
+            states[Math.Max(layer, 0)] = (stateNameHash, Time.time, float.IsNegativeInfinity(normalizedTime) ? 0 : normalizedTime);
+        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1) => Play(stateName, layer);
+        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1) => Play(stateHashName, layer);
+        public bool HasState(int layerIndex, int stateID) => runtimeAnimatorController is not null;
+        public bool IsInTransition(int layerIndex) => false;
+        public bool IsInState(int layerIndex, int stateHash) => states.TryGetValue(layerIndex, out var s) && s.hash == stateHash;
+        public bool IsInState(int layerIndex, string stateName) => IsInState(layerIndex, StringToHash(stateName));
+        public bool IsInState(int stateHash) => IsInState(0, stateHash);
+        public bool IsInState(string stateName) => IsInState(0, stateName);
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
+            states.TryGetValue(layerIndex, out var s) ? new AnimatorStateInfo { fullPathHash = s.hash, shortNameHash = s.hash, length = 1, speed = speed, normalizedTime = s.offset + (Time.time - s.start) * speed } : default;
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
+        public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) => default;
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
+        public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
+        public T GetBehaviour<T>() where T : StateMachineBehaviour => null;
+        public T[] GetBehaviours<T>() where T : StateMachineBehaviour => new T[0];
+        public void Rebind() { states.Clear(); values.Clear(); }
+        public void Update(float deltaTime) { }
+    }
+
+    public struct Keyframe
+    {
+        public float time { get; set; }
+        public float value { get; set; }
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
+    }
+
+    public class AnimationCurve
+    {
+        readonly List<Keyframe> keyList;
+        public AnimationCurve(params Keyframe[] keys) => keyList = keys.OrderBy(k => k.time).ToList();
+        public Keyframe[] keys => keyList.ToArray();
+        public int length => keyList.Count;
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) => new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) => Linear(timeStart, valueStart, timeEnd, valueEnd);
+        public int AddKey(float time, float value) { keyList.Add(new Keyframe(time, value)); keyList.Sort((a, b) => a.time.CompareTo(b.time)); return keyList.FindIndex(k => k.time == time); }
+        public float Evaluate(float time)
+        {
+            if (keyList.Count == 0) return 0;
+            if (time <= keyList[0].time) return keyList[0].value;
+            for (int i = 1; i < keyList.Count; i++)
+                if (time <= keyList[i].time) { var a = keyList[i - 1]; var b = keyList[i]; return Mathf.Lerp(a.value, b.value, (time - a.time) / (b.time - a.time)); }
+            return keyList[keyList.Count - 1].value;
+        }
+    }
+
+    public sealed class AnimationEvent
+    {
+        public float floatParameter { get; set; }
+        public int intParameter { get; set; }
+        public string stringParameter { get; set; } = "";
+        public Object objectReferenceParameter { get; set; }
+        public string functionName { get; set; } = "";
+        public float time { get; set; }
+    }
+}
