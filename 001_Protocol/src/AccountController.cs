@@ -109,7 +109,7 @@ public class AccountController : IDisposable
 	private readonly ReactiveCommand<ResponseResult> _whenCreateCharacterError = new ReactiveCommand<ResponseResult>();
 	private readonly CompositeDisposable _disposables = new CompositeDisposable();
 	private readonly ReactiveCommand<ResponseResult> _loginResponse = new ReactiveCommand<ResponseResult>();
-	public UniRx.IObservable<ResponseResult> WhenLoginResponse => _loginResponse;
+	public IObservable<ResponseResult> WhenLoginResponse => _loginResponse;
 
 	public void OnLoginNew(Protocol.LoginNew.Response response)
 	{

@@ -1,7 +1,5 @@
 using System;
 using Protocol;
-using Session;
-using Sound;
 using UniRx;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -10,7 +10,7 @@ public abstract class ResponseResultReviceController : IResponseResultReviceCont
 {
     private readonly Zenject.Lazy<UnitySceneManager> _sceneManager;
     private readonly IPopupMessageBoxModel _popupMessageBoxModel;
-    private UniRx.IObservable<bool> _popupObservable;
+    private System.IObservable<bool> _popupObservable;
     private System.IDisposable _toLoginDisposable;
     private readonly System.IDisposable _whenLoginDisposable;
 

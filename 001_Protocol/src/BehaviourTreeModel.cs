@@ -1,12 +1,8 @@
 using System;
 using UniRx;
 using UnityEngine;
-using GameDB;
 using Protocol;
 using Network;
-using Session;
-using Manager;
-using UI;
 using Table;
 using TreeSharp;
 using Random = System.Random;

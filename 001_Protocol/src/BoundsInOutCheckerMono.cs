@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using DG.Tweening;
-using PD;
 using Protocol;
 using UniRx;
 
@@ -20,7 +19,7 @@ public class BoundsInOutCheckerMono : MonoBehaviour
 
     readonly ReactiveCommand<bool> _isInCheckCollider = new ReactiveCommand<bool>();
 
-    public UniRx.IObservable<bool> IsInCheckCollider()
+    public IObservable<bool> IsInCheckCollider()
     {
         return _isInCheckCollider;
     }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using PD;
 using UniRx;
 using Prime31;
 

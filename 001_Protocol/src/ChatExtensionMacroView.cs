@@ -71,7 +71,7 @@ public class ChatExtensionMacroView : IDisposable
 
         // Inputに入力され、次の行に移ったらメッセージを更新
         inputProperty
-            .SelectMany(list => Observable.Merge(list.Select((e, idx) => e.Input.OnSubmitAsObservable().Select(submit => new { Submit = UniRx.Tuple.Create(idx, submit), Input = e.Input, ChatMessage = e.ChatMessage }))))
+            .SelectMany(list => Observable.Merge(list.Select((e, idx) => e.Input.OnSubmitAsObservable().Select(submit => new { Submit = Tuple.Create(idx, submit), Input = e.Input, ChatMessage = e.ChatMessage }))))
             .Subscribe(e =>
             {
                 e.Input.label.gameObject.SetActive(false);

@@ -3,7 +3,6 @@ using Protocol;
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Message;
 using UniRx;
 using UnityEngine;
 using Zenject;

@@ -1,7 +1,6 @@
 using Table;
 using System.Collections.Generic;
 using UnityEngine;
-using Core;
 
 /// <summary>
 /// Sanctum objects keyed by index. Each row carries its build requirements, a time, an available

@@ -1,7 +1,6 @@
 using Table;
 using System.Collections.Generic;
 using UnityEngine;
-using Core;
 
 /// <summary>
 /// Sanctum object groups keyed by index. The ten category columns are compacted into SubContents

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Protocol;
-using SERVICE;
 using Table;
 using UnityEngine;
 

@@ -1,3 +1,4 @@
+using System;
 using DG.Tweening;
 using System.Collections.Generic;
 using System.Linq;
@@ -320,7 +321,7 @@ public class DetailView : MonoBehaviour
                 // Only one recipe slot lives at a time, so any earlier subscription is dropped
                 // before a new one binds to this label.
                 this._disposeMatterCount.Clear();
-                this.WhenChangeRecipeMatterCount(bookInfo.GetRecipes())
+                WhenChangeRecipeMatterCount(bookInfo.GetRecipes())
                   .Subscribe(_ => this.OnChangeMatterCount(bookInfo.GetRecipes(), label))
                   .AddTo(this._disposeMatterCount);
                 return true;
@@ -395,7 +396,7 @@ public class DetailView : MonoBehaviour
                 // Only one quest slot lives at a time, so the earlier subscription is dropped
                 // before this label is bound.
                 this._disposeQuestIsDone.Clear();
-                this.WhenDoneQuest(bookInfo.GetQuests())
+                WhenDoneQuest(bookInfo.GetQuests())
                   .Subscribe(_ => this.OnChangeQuestIsDone(bookInfo.GetQuests(), label))
                   .AddTo(this._disposeQuestIsDone);
                 return true;

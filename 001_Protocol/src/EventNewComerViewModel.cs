@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DefAttendance = AttendanceStatic.AttendanceData<AttendanceStatic.AttendanceInfo<DefAttendanceDefine.DefAttendance>>;
 using UniRx;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Linq;
-using DefAttendance = AttendanceStatic.AttendanceData<AttendanceStatic.AttendanceInfo<DefAttendanceDefine.DefAttendance>>;
 using UniRx;
 using UnityEngine;
 using Model;

@@ -41,7 +41,7 @@ public static class InventoryExtensions
 	/// Each tuple holds the type, the base and the bonus. For example, a base of 100 at rate 0.25
 	/// gives a bonus of 25, and the bonus is 0 when no rate exists.
 	/// </summary>
-	public static List<UniRx.Tuple<ABIL_TYPE, float, float>> GetMainAbilityValues(this ItemDataEquip self, DefItem defItem, DefItem.EquipUpgradeFactor defEquipUpgradeFactor)
+	public static List<Tuple<ABIL_TYPE, float, float>> GetMainAbilityValues(this ItemDataEquip self, DefItem defItem, DefItem.EquipUpgradeFactor defEquipUpgradeFactor)
 	{
 		return self.GetMainAbilities(defItem)
 			.Select(e =>
@@ -53,7 +53,7 @@ public static class InventoryExtensions
 				{
 					upgradeValue = e.Value * value;
 				}
-				return UniRx.Tuple.Create(e.Key, e.Value, upgradeValue);
+				return Tuple.Create(e.Key, e.Value, upgradeValue);
 			}).ToList();
 	}
 
@@ -68,7 +68,7 @@ public static class InventoryExtensions
 		return string.Format("{0} {1}", baseValue, string.Format("[48FF00](+{0:0.#})[-]", upgradeValue));
 	}
 
-	public static string GetMainAbilityString(UniRx.Tuple<ABIL_TYPE, float, float> data)
+	public static string GetMainAbilityString(Tuple<ABIL_TYPE, float, float> data)
 	{
 		return GetMainAbilityString(data.Item2, data.Item3);
 	}

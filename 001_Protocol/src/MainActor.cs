@@ -1,6 +1,5 @@
 using System;
 using Protocol;
-using Session;
 using UniRx;
 using UnityEngine;
 using Table;

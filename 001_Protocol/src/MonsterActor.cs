@@ -1,3 +1,4 @@
+using System;
 using Protocol;
 using Zenject;
 using UniRx;

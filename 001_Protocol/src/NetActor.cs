@@ -1,3 +1,4 @@
+using System;
 using Protocol;
 using UniRx;
 using UnityEngine;

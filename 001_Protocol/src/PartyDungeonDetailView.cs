@@ -1,4 +1,3 @@
-using CustomData;
 using System;
 using UniRx;
 using UnityEngine;

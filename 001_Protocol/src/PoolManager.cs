@@ -20,7 +20,7 @@ public class PoolManager : IInitializable
     /// created and the UI pool is configured, so Pools lookups by group name succeed from then on.
     /// </summary>
     private static readonly ReactiveCommand _createPoolComplete = new ReactiveCommand();
-    public static UniRx.IObservable<Unit> CreatePoolComplete => _createPoolComplete.AsObservable();
+    public static IObservable<Unit> CreatePoolComplete => _createPoolComplete.AsObservable();
 
     // _pool 설정
     private readonly Dictionary<PoolGroup, PrefabPoolSettings> _prefabPoolSettings = new ()

@@ -1,3 +1,4 @@
+using System;
 using Protocol;
 using System.Collections.Generic;
 using System.Linq;

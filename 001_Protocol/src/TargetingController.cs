@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using System.Collections.Generic;
 using Bundle;
@@ -313,7 +314,7 @@ public class TargetingController : IActorController
             foreach (var res in result)
             {
                 //지정된 타겟 수 만큼 체크되면 브레이크
-                if (hitCount > targetCnt)
+                if (hitCount >= targetCnt)
                 {
                     break;
                 }

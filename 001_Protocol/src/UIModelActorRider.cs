@@ -17,7 +17,7 @@ public class UIModelActorRider : Rider
 
     public UIModelActorRider(
         IUnit unit, 
-        IFactory<IMoveableModel, VehicleActor> vehicleActorFactory,
+        VehicleActor.Factory vehicleActorFactory,
         IUnityModel unityModel, 
         IRiderModel riderModel,
         IClassModelTable classModelTable,

@@ -11,7 +11,7 @@ public class UnityModel : Mvc.Model, IUnityModel
     #region model
     private GameObject _gameObject;
 
-    public GameObject GameObject { get { return _gameObject; } }
+    public GameObject GameObject { get { return _gameObject; } set { _gameObject = value; } }
 
     private IMoveableModel _moveableModel;
 
@@ -85,12 +85,12 @@ public class UnityModel : Mvc.Model, IUnityModel
     }
     #endregion
 
-    public UniRx.IObservable<IUnityModel> WillChangeGameObject()
+    public IObservable<IUnityModel> WillChangeGameObject()
     {
         return _willChangeGameObject;
     }
 
-    public UniRx.IObservable<IUnityModel> DidChangeGameObject()
+    public IObservable<IUnityModel> DidChangeGameObject()
     {
         return _didChangeGameObject;
     }

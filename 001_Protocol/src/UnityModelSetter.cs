@@ -1,3 +1,4 @@
+using Network;
 using UniRx;
 using UnityEngine;
 using Zenject;
@@ -147,7 +148,7 @@ public class UnityModelSetter : IUnityModelController
     {
         // The receiver is told before the transform goes back to the pool.
         _poolEventReceiver.OnDespawned(tr.gameObject);
-        _resourceFromPool.Despawn(PoolManager.PoolGroup.ENTITY, tr);
+        _resourceFromPool.Despawn(PoolManager.PoolGroup.GameObject, tr);
     }
 
     public void Destory()

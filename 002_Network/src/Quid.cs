@@ -54,6 +54,7 @@ public struct Quid
 
     private static object         _lock         = new object();
     private static System.DateTime _startDate;
+    public static System.DateTime StartDate => _startDate;
     private static long           _unique       = 0;
     private static long           _lastMilliseconds;
     private static long           _fraction = 0;

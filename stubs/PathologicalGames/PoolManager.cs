@@ -66,6 +66,7 @@ namespace PathologicalGames
     {
         public string poolName = "";
         public bool matchPoolScale;
+        public int Count { get { var n = 0; foreach (var p in mPrefabPools) n += p.spawned.Count; return n; } }
         readonly List<PrefabPool> mPrefabPools = new List<PrefabPool>();
 
         public Dictionary<string, PrefabPool> prefabPools

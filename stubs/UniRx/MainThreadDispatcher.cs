@@ -61,7 +61,7 @@ namespace UniRx
         }
     }
 
-    public sealed class MainThreadDispatcher : MonoBehaviour
+    sealed class MainThreadDispatcher : MonoBehaviour
     {
         internal static MainThreadDispatcher instance;
         internal static readonly System.Reactive.Subjects.Subject<Unit> update = new System.Reactive.Subjects.Subject<Unit>(), lateUpdate = new System.Reactive.Subjects.Subject<Unit>();

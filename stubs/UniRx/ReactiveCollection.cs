@@ -7,11 +7,85 @@ using Rx = System.Reactive.Subjects;
 
 namespace UniRx
 {
-    public interface IReadOnlyReactiveCollection<T> : IEnumerable<T> { }
+    public struct CollectionAddEvent<T>
+    {
+        public CollectionAddEvent(int index, T value) { Index = index; Value = value; }
+        public int Index { get; }
+        public T Value { get; }
+    }
 
-    public interface IReactiveCollection<T> : IList<T>, IReadOnlyReactiveCollection<T> { }
+    public struct CollectionRemoveEvent<T>
+    {
+        public CollectionRemoveEvent(int index, T value) { Index = index; Value = value; }
+        public int Index { get; }
+        public T Value { get; }
+    }
 
-    public class ReactiveCollection<T> : Collection<T>, IReactiveCollection<T> { }
+    public struct CollectionReplaceEvent<T>
+    {
+        public CollectionReplaceEvent(int index, T oldValue, T newValue) { Index = index; OldValue = oldValue; NewValue = newValue; }
+        public int Index { get; }
+        public T OldValue { get; }
+        public T NewValue { get; }
+    }
+
+    public interface IReadOnlyReactiveCollection<T> : IEnumerable<T>
+    {
+        int Count { get; }
+        T this[int index] { get; }
+        IObservable<CollectionAddEvent<T>> ObserveAdd();
+        IObservable<CollectionRemoveEvent<T>> ObserveRemove();
+        IObservable<CollectionReplaceEvent<T>> ObserveReplace();
+        IObservable<Unit> ObserveReset();
+    }
+
+    public interface IReactiveCollection<T> : IList<T>, IReadOnlyReactiveCollection<T>
+    {
+        new int Count { get; }
+        new T this[int index] { get; set; }
+    }
+
+    public class ReactiveCollection<T> : Collection<T>, IReactiveCollection<T>
+    {
+        readonly Rx.Subject<CollectionAddEvent<T>> _add = new Rx.Subject<CollectionAddEvent<T>>();
+        readonly Rx.Subject<CollectionRemoveEvent<T>> _remove = new Rx.Subject<CollectionRemoveEvent<T>>();
+        readonly Rx.Subject<CollectionReplaceEvent<T>> _replace = new Rx.Subject<CollectionReplaceEvent<T>>();
+        readonly Rx.Subject<Unit> _reset = new Rx.Subject<Unit>();
+
+        public ReactiveCollection() { }
+        public ReactiveCollection(IEnumerable<T> items) { foreach (var item in items) Items.Add(item); }
+
+        protected override void InsertItem(int index, T item)
+        {
+            base.InsertItem(index, item);
+            _add.OnNext(new CollectionAddEvent<T>(index, item));
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            var old = this[index];
+            base.RemoveItem(index);
+            _remove.OnNext(new CollectionRemoveEvent<T>(index, old));
+        }
+
+        protected override void SetItem(int index, T item)
+        {
+            var old = this[index];
+            base.SetItem(index, item);
+            _replace.OnNext(new CollectionReplaceEvent<T>(index, old, item));
+        }
+
+        protected override void ClearItems()
+        {
+            base.ClearItems();
+            _reset.OnNext(Unit.Default);
+        }
+
+        public IObservable<CollectionAddEvent<T>> ObserveAdd() => _add;
+        public IObservable<CollectionRemoveEvent<T>> ObserveRemove() => _remove;
+        public IObservable<CollectionReplaceEvent<T>> ObserveReplace() => _replace;
+        public IObservable<Unit> ObserveReset() => _reset;
+    }
 
     public struct DictionaryAddEvent<TKey, TValue>
     {
@@ -35,7 +109,10 @@ namespace UniRx
         public TValue NewValue { get; }
     }
 
-    public interface IReadOnlyReactiveDictionary<TKey, TValue> : IEnumerable<KeyValuePair<TKey, TValue>> { }
+    public interface IReadOnlyReactiveDictionary<TKey, TValue> : IEnumerable<KeyValuePair<TKey, TValue>>
+    {
+        IObservable<DictionaryReplaceEvent<TKey, TValue>> ObserveReplace();
+    }
 
     public class ReactiveDictionary<TKey, TValue> : IDictionary<TKey, TValue>, IReadOnlyReactiveDictionary<TKey, TValue>
     {

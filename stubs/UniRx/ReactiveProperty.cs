@@ -8,7 +8,6 @@ using Rx = System.Reactive.Subjects;
 
 namespace UniRx
 {
-    [Serializable]
     public struct Unit : IEquatable<Unit>
     {
         public static Unit Default => default;
@@ -35,7 +34,6 @@ namespace UniRx
         new T Value { get; set; }
     }
 
-    [Serializable]
     public class ReactiveProperty<T> : IReactiveProperty<T>, IDisposable
     {
         readonly Rx.Subject<T> _changed = new Rx.Subject<T>();
@@ -76,12 +74,10 @@ namespace UniRx
             _source?.Dispose();
             _changed.OnCompleted();
         }
-
-        public override string ToString() => _value == null ? "(null)" : _value.ToString();
     }
 
-    [Serializable] public class IntReactiveProperty : ReactiveProperty<int> { public IntReactiveProperty() { } public IntReactiveProperty(int initialValue) : base(initialValue) { } }
-    [Serializable] public class BoolReactiveProperty : ReactiveProperty<bool> { public BoolReactiveProperty() { } public BoolReactiveProperty(bool initialValue) : base(initialValue) { } }
+    public class IntReactiveProperty : ReactiveProperty<int> { public IntReactiveProperty() { } public IntReactiveProperty(int initialValue) : base(initialValue) { } }
+    public class BoolReactiveProperty : ReactiveProperty<bool> { public BoolReactiveProperty(bool initialValue) : base(initialValue) { } }
 
     public class ReadOnlyReactiveProperty<T> : IReadOnlyReactiveProperty<T>, IDisposable
     {
@@ -91,7 +87,6 @@ namespace UniRx
         public T Value => _property.Value;
         public IDisposable Subscribe(IObserver<T> observer) => _property.Subscribe(observer);
         public void Dispose() => _property.Dispose();
-        public override string ToString() => _property.ToString();
     }
 
     public interface IReactiveCommand<T> : IObservable<T>

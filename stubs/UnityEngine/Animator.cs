@@ -8,54 +8,24 @@ namespace UnityEngine
     public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
     public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
 
-    public class RuntimeAnimatorController : Object { public AnimationClip[] animationClips { get; set; } = new AnimationClip[0]; }
-    public class AnimationClip : Object { public float length { get; set; } = 1; public float frameRate { get; set; } = 30; }
+    public class RuntimeAnimatorController : Object { }
     public class StateMachineBehaviour : ScriptableObject { }
-
-    public class AnimatorControllerParameter
-    {
-        public string name { get; set; }
-        public AnimatorControllerParameterType type { get; set; }
-        public int nameHash => Animator.StringToHash(name);
-        public float defaultFloat { get; set; }
-        public int defaultInt { get; set; }
-        public bool defaultBool { get; set; }
-    }
-
-    public struct AnimatorStateInfo
-    {
-        public int fullPathHash { get; internal set; }
-        public int shortNameHash { get; internal set; }
-        public int nameHash => fullPathHash;
-        public int tagHash { get; internal set; }
-        public float normalizedTime { get; internal set; }
-        public float length { get; internal set; }
-        public float speed { get; internal set; }
-        public bool loop { get; internal set; }
-        public bool IsName(string name) { var h = Animator.StringToHash(name); return h == fullPathHash || h == shortNameHash; }
-        public bool IsTag(string tag) => Animator.StringToHash(tag) == tagHash;
-    }
-    public struct AnimatorTransitionInfo
-    {
-        public int fullPathHash { get; internal set; }
-        public int nameHash { get; internal set; }
-        public float normalizedTime { get; internal set; }
-        public bool IsName(string name) => Animator.StringToHash(name) == nameHash;
-    }
-    public struct AnimatorClipInfo { public AnimationClip clip { get; internal set; } public float weight { get; internal set; } }
+    public class AnimatorControllerParameter { public string name { get; set; } public AnimatorControllerParameterType type { get; set; } }
+    public struct AnimatorStateInfo { public int fullPathHash { get; internal set; } }
+    public struct AnimatorTransitionInfo { }
+    public struct AnimatorClipInfo { }
 
     public class Animator : Behaviour
     {
         Dictionary<int, AnimatorControllerParameter> names = new Dictionary<int, AnimatorControllerParameter>();
         Dictionary<int, float> values = new Dictionary<int, float>();
-        Dictionary<int, (int hash, float start, float offset)> states = new Dictionary<int, (int, float, float)>();
-        internal override void Cloned() { names = new Dictionary<int, AnimatorControllerParameter>(names); values = new Dictionary<int, float>(values); states = new Dictionary<int, (int, float, float)>(states); }
+        Dictionary<int, int> states = new Dictionary<int, int>();
+        internal override void Cloned() { names = new Dictionary<int, AnimatorControllerParameter>(names); values = new Dictionary<int, float>(values); states = new Dictionary<int, int>(states); }
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public bool applyRootMotion { get; set; }
         public AnimatorCullingMode cullingMode { get; set; }
         public float speed { get; set; } = 1;
         public bool isInitialized => runtimeAnimatorController is not null && isActiveAndEnabled;
-        public int layerCount => Math.Max(1, states.Count);
         public AnimatorControllerParameter[] parameters => names.Values.ToArray();
 
         public static int StringToHash(string name)
@@ -90,26 +60,20 @@ namespace UnityEngine
         public void ResetTrigger(int id) => Set(null, id, AnimatorControllerParameterType.Trigger, 0);
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(StringToHash(stateName), layer, normalizedTime);
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) =>
-            states[Math.Max(layer, 0)] = (stateNameHash, Time.time, float.IsNegativeInfinity(normalizedTime) ? 0 : normalizedTime);
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1) => Play(stateName, layer);
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1) => Play(stateHashName, layer);
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) => states[Math.Max(layer, 0)] = stateNameHash;
         public bool HasState(int layerIndex, int stateID) => runtimeAnimatorController is not null;
         public bool IsInTransition(int layerIndex) => false;
-        public bool IsInState(int layerIndex, int stateHash) => states.TryGetValue(layerIndex, out var s) && s.hash == stateHash;
+        public bool IsInState(int layerIndex, int stateHash) => states.TryGetValue(layerIndex, out var s) && s == stateHash;
         public bool IsInState(int layerIndex, string stateName) => IsInState(layerIndex, StringToHash(stateName));
         public bool IsInState(int stateHash) => IsInState(0, stateHash);
         public bool IsInState(string stateName) => IsInState(0, stateName);
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
-            states.TryGetValue(layerIndex, out var s) ? new AnimatorStateInfo { fullPathHash = s.hash, shortNameHash = s.hash, length = 1, speed = speed, normalizedTime = s.offset + (Time.time - s.start) * speed } : default;
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { fullPathHash = states.TryGetValue(layerIndex, out var s) ? s : 0 };
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
         public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) => default;
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
         public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
         public T GetBehaviour<T>() where T : StateMachineBehaviour => null;
         public T[] GetBehaviours<T>() where T : StateMachineBehaviour => new T[0];
-        public void Rebind() { states.Clear(); values.Clear(); }
-        public void Update(float deltaTime) { }
     }
 
     public struct Keyframe
@@ -123,11 +87,7 @@ namespace UnityEngine
     {
         readonly List<Keyframe> keyList;
         public AnimationCurve(params Keyframe[] keys) => keyList = keys.OrderBy(k => k.time).ToList();
-        public Keyframe[] keys => keyList.ToArray();
-        public int length => keyList.Count;
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) => new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) => Linear(timeStart, valueStart, timeEnd, valueEnd);
-        public int AddKey(float time, float value) { keyList.Add(new Keyframe(time, value)); keyList.Sort((a, b) => a.time.CompareTo(b.time)); return keyList.FindIndex(k => k.time == time); }
         public float Evaluate(float time)
         {
             if (keyList.Count == 0) return 0;
@@ -141,10 +101,6 @@ namespace UnityEngine
     public sealed class AnimationEvent
     {
         public float floatParameter { get; set; }
-        public int intParameter { get; set; }
-        public string stringParameter { get; set; } = "";
-        public Object objectReferenceParameter { get; set; }
-        public string functionName { get; set; } = "";
         public float time { get; set; }
     }
 }

@@ -1,22 +1,15 @@
-// Stand-in for the Unity engine's Camera, Screen, Input (no device), SystemInfo and QualitySettings.
-using System;
+// Stand-in for the Unity engine's Camera, Screen, Input (no device) and QualitySettings.
 using System.Linq;
 
 namespace UnityEngine
 {
     public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
     public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325 }
 
     public class Camera : Behaviour
     {
-        public static Camera main => allCameras.FirstOrDefault(c => c.CompareTag("MainCamera"));
-        public static Camera current => main;
+        public static Camera main => allCameras.FirstOrDefault(c => c.tag == "MainCamera");
         public static Camera[] allCameras => Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Camera>()).Where(c => c.enabled).ToArray();
-        public static int allCamerasCount => allCameras.Length;
         float? _aspect;
         public float fieldOfView { get; set; } = 60;
         public float nearClipPlane { get; set; } = 0.3f;
@@ -24,13 +17,8 @@ namespace UnityEngine
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5;
         public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; }
         public DepthTextureMode depthTextureMode { get; set; }
         public RenderTexture targetTexture { get; set; }
-        public bool allowHDR { get; set; }
-        public bool allowMSAA { get; set; }
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public Rect pixelRect { get => new Rect(rect.x * ScreenW, rect.y * ScreenH, rect.width * ScreenW, rect.height * ScreenH); set => rect = new Rect(value.x / ScreenW, value.y / ScreenH, value.width / ScreenW, value.height / ScreenH); }
         float ScreenW => targetTexture is not null ? targetTexture.width : Screen.width;
@@ -38,7 +26,6 @@ namespace UnityEngine
         public int pixelWidth => (int)pixelRect.width;
         public int pixelHeight => (int)pixelRect.height;
         public float aspect { get => _aspect ?? (pixelHeight == 0 ? 1 : (float)pixelWidth / pixelHeight); set => _aspect = value; }
-        public void ResetAspect() => _aspect = null;
 
         float HalfH(float z) => orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
         public Vector3 WorldToViewportPoint(Vector3 position)
@@ -62,69 +49,18 @@ namespace UnityEngine
             return new Ray(a, orthographic ? transform.forward : ViewportToWorldPoint(new Vector3(p.x, p.y, farClipPlane)) - a);
         }
         public Ray ScreenPointToRay(Vector3 position) => ViewportPointToRay(ScreenToViewportPoint(position));
-        public void Render() { }
     }
-
-    public struct Resolution { public int width, height, refreshRate; }
 
     public static class Screen
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
-        public static float dpi { get; set; } = 96;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static bool fullScreen { get; set; }
-        public static int sleepTimeout { get; set; }
-        public static Rect safeArea => new Rect(0, 0, width, height);
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; fullScreen = fullscreen; }
-    }
-
-    public struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
     {
-        public static Vector3 mousePosition => Vector3.zero;
-        public static Vector2 mouseScrollDelta => Vector2.zero;
-        public static int touchCount => 0;
-        public static Touch[] touches => new Touch[0];
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool anyKey => false;
-        public static bool anyKeyDown => false;
-        public static Vector3 acceleration => Vector3.zero;
-        public static DeviceOrientation deviceOrientation => DeviceOrientation.Unknown;
-        public static string inputString => "";
-        public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
         public static float GetAxis(string axisName) => 0;
         public static float GetAxisRaw(string axisName) => 0;
-        public static bool GetButton(string buttonName) => false;
-        public static bool GetButtonDown(string buttonName) => false;
-        public static bool GetButtonUp(string buttonName) => false;
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
-        public static bool GetKey(KeyCode key) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetKeyUp(KeyCode key) => false;
-    }
-
-    public static class SystemInfo
-    {
-        public static string deviceUniqueIdentifier { get; set; } = Guid.NewGuid().ToString("N");
-        public static string deviceModel => "PC";
-        public static string deviceName => Environment.MachineName;
-        public static string operatingSystem => Environment.OSVersion.ToString();
-        public static int systemMemorySize => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20);
-        public static int processorCount => Environment.ProcessorCount;
-        public static string graphicsDeviceName => "None";
-        public static int graphicsMemorySize => 0;
     }
 
     public static class QualitySettings
@@ -132,7 +68,6 @@ namespace UnityEngine
         static int level = 2;
         public static string[] names { get; } = { "Low", "Medium", "High" };
         public static int antiAliasing { get; set; }
-        public static int vSyncCount { get; set; }
         public static int GetQualityLevel() => level;
         public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = Mathf.Clamp(index, 0, names.Length - 1);
     }

@@ -26,13 +26,12 @@ namespace UnityEngine
             foreach (var b in list) if (b.isActiveAndEnabled && !b.started) { b.started = true; if (Call(b, "Start", null) is System.Collections.IEnumerator e) b.StartCoroutine(e); }
             foreach (var b in list) if (b.isActiveAndEnabled && b.started) Call(b, "Update", null);
             Updated?.Invoke();
-            foreach (var b in list) if (b.go is not null && b.go.activeInHierarchy) { b.RunInvokes(); b.RunRoutines(false); }
+            foreach (var b in list) if (b.go is not null && b.go.activeInHierarchy) { b.RunInvokes(); b.RunRoutines(); }
             foreach (var b in list) if (b.isActiveAndEnabled && b.started) Call(b, "LateUpdate", null);
             LateUpdated?.Invoke();
             foreach (var c in Camera.allCameras.OrderBy(c => c.depth))
                 foreach (var m in new[] { "OnPreRender", "OnPostRender" })
                     foreach (var b in c.go.components.OfType<MonoBehaviour>().ToArray()) if (b.isActiveAndEnabled) Call(b, m, null);
-            foreach (var b in list) if (b.go is not null && b.go.activeInHierarchy) b.RunRoutines(true);
             foreach (var d in destroyQueue.ToArray()) if (d.at <= Time.time) { destroyQueue.Remove(d); DestroyNow(d.obj); }
         }
 
@@ -120,11 +119,11 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var g = new GameObject(true) { _name = src._name, active = src.active, blank = src.blank, layer = src.layer, tag = src.tag, isStatic = src.isStatic, hideFlags = src.hideFlags };
+            var g = new GameObject(true) { _name = src._name, active = src.active, blank = src.blank, layer = src.layer, tag = src.tag };
             map[src] = g;
             foreach (var c in src.components)
             {
-                var k = (Component)MemberwiseCloneOf(c);
+                var k = c is MonoBehaviour ? CloneBehaviour(c) : (Component)MemberwiseCloneOf(c);
                 k.id = Object.NextId(); k.destroyed = false; k.Cloned();
                 map[c] = k;
                 k.go = g; g.components.Add(k);
@@ -139,6 +138,23 @@ namespace UnityEngine
             }
             return g;
         }
+        // As the engine does: the copy is built fresh and takes the original's plain values, references to
+        // engine objects and copies of its lists; other state (disposables, events) starts anew.
+        static Component CloneBehaviour(Component c)
+        {
+            var k = (Component)Activator.CreateInstance(c.GetType(), true);
+            for (var t = c.GetType(); t != typeof(Component); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    var v = f.GetValue(c);
+                    if (v is System.Collections.IList && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
+                        f.SetValue(k, Activator.CreateInstance(v.GetType(), v));
+                    else if (v == null || f.FieldType.IsValueType || v is string || v is Object || v is Array)
+                        f.SetValue(k, v);
+                }
+            return k;
+        }
+
         static void Repoint(Component k, Dictionary<Object, Object> map)
         {
             for (var t = k.GetType(); t is not null && t != typeof(Component); t = t.BaseType)

@@ -10,7 +10,6 @@ namespace UnityEngine
         internal bool awoken, started, enabledCalled;
         internal List<Coroutine> routines = new List<Coroutine>();
         internal List<(string name, float at, float repeat)> invokes = new List<(string, float, float)>();
-        public bool useGUILayout { get; set; }
         internal override void Cloned() { awoken = started = enabledCalled = false; routines = new List<Coroutine>(); invokes = new List<(string, float, float)>(); }
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -23,15 +22,8 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName, object value = null) => Engine.Call(this, methodName, value) is IEnumerator e ? StartCoroutine(e) : null;
         public void StopCoroutine(Coroutine routine) { if (routine is null) return; routine.Stop(); routines.Remove(routine); }
         public void StopCoroutine(IEnumerator routine) => StopCoroutine(routines.Find(c => c.Root == routine));
-        public void StopCoroutine(string methodName) { }
         public void StopAllCoroutines() { foreach (var c in routines) c.Stop(); routines.Clear(); }
         public void Invoke(string methodName, float time) => invokes.Add((methodName, Time.time + time, 0));
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => invokes.Add((methodName, Time.time + time, repeatRate));
-        public void CancelInvoke() => invokes.Clear();
-        public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.name == methodName);
-        public bool IsInvoking(string methodName) => invokes.Exists(i => i.name == methodName);
-        public bool IsInvoking() => invokes.Count > 0;
-        public static void print(object message) => Debug.Log(message);
 
         internal void RunInvokes()
         {
@@ -43,9 +35,9 @@ namespace UnityEngine
                 Engine.Call(this, v.name, null);
             }
         }
-        internal void RunRoutines(bool endOfFrame)
+        internal void RunRoutines()
         {
-            foreach (var c in routines.ToArray()) if (!c.done && c.Ready(endOfFrame)) c.Advance();
+            foreach (var c in routines.ToArray()) if (!c.done && c.Ready()) c.Advance();
             routines.RemoveAll(c => c.done);
         }
     }
@@ -61,14 +53,10 @@ namespace UnityEngine
         object wait; int frame; float until;
         internal Coroutine(IEnumerator root) { Root = root; if (root is not null) stack.Push(root); }
         internal void Stop() { done = true; stack.Clear(); }
-        internal bool Ready(bool endOfFrame) => wait switch
+        internal bool Ready() => wait switch
         {
-            WaitForEndOfFrame => endOfFrame,
-            _ when endOfFrame => false,
             WaitForSeconds => Time.frameCount > frame && Time.time >= until,
-            WaitForSecondsRealtime => Time.frameCount > frame && Time.unscaledTime >= until,
             Coroutine c => c.done,
-            CustomYieldInstruction y => !y.keepWaiting,
             AsyncOperation o => o.isDone,
             _ => Time.frameCount > frame,
         };
@@ -82,10 +70,9 @@ namespace UnityEngine
                 if (done) break;
                 if (!more) { stack.Pop(); continue; }
                 var y = e.Current;
-                if (y is IEnumerator n && !(y is CustomYieldInstruction)) { stack.Push(n); continue; }
+                if (y is IEnumerator n) { stack.Push(n); continue; }
                 wait = y; frame = Time.frameCount;
                 if (y is WaitForSeconds s) until = Time.time + s.seconds;
-                if (y is WaitForSecondsRealtime r) until = Time.unscaledTime + r.waitTime;
                 return;
             }
             done = true;
@@ -93,35 +80,11 @@ namespace UnityEngine
     }
 
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) => this.seconds = seconds; }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float end = -1;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) => waitTime = time;
-        public override bool keepWaiting { get { if (end < 0) end = Time.unscaledTime + waitTime; return Time.unscaledTime < end; } }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> p; public WaitUntil(Func<bool> predicate) => p = predicate; public override bool keepWaiting => !p(); }
-    public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> p; public WaitWhile(Func<bool> predicate) => p = predicate; public override bool keepWaiting => p(); }
-
     public class AsyncOperation : YieldInstruction
     {
         internal bool done;
         public bool isDone => done;
         public float progress => done ? 1 : 0;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        Action<AsyncOperation> onDone;
-        public event Action<AsyncOperation> completed { add { if (done) value(this); else onDone += value; } remove => onDone -= value; }
-        internal void Complete() { done = true; onDone?.Invoke(this); }
+        internal void Complete() => done = true;
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         internal bool destroyed, dontDestroy;
         internal string _name = "";
         public string name { get => this is Component c && c.go is not null ? c.go._name : _name; set { if (this is Component c && c.go is not null) c.go._name = value; else _name = value; } }
-        public HideFlags hideFlags { get; set; }
         public int GetInstanceID() => id;
         internal static bool Alive(Object o) => o is not null && !o.destroyed;
         public static bool operator ==(Object a, Object b) => ReferenceEquals(a, b) || !Alive(a) && !Alive(b);
@@ -43,21 +42,9 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target) { var g = target is Component c ? c.go : target as GameObject; if (g is not null) g.transform.root.gameObject.dontDestroy = true; }
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => (T[])FindObjectsOfType(typeof(T));
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            var r = new List<Object>();
-            foreach (var g in Engine.objects.ToArray())
-                if (g.activeInHierarchy) { if (type.IsInstanceOfType(g)) r.Add(g); foreach (var c in g.components) if (type.IsInstanceOfType(c)) r.Add(c); }
-            var a = Array.CreateInstance(type, r.Count); for (int i = 0; i < r.Count; i++) a.SetValue(r[i], i);
-            return (Object[])a;
-        }
     }
 
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum Space { World, Self }
 
     public sealed class GameObject : Object
     {
@@ -66,7 +53,6 @@ namespace UnityEngine
         internal bool active = true, blank, asset;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool isStatic { get; set; }
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) { _name = name; Attach(new Transform()); Engine.objects.Add(this); }
         public GameObject(string name, params Type[] components) : this(name) { foreach (var t in components) AddComponent(t); }
@@ -81,7 +67,6 @@ namespace UnityEngine
             var was = activeInHierarchy; active = value;
             if (was != activeInHierarchy) Engine.Refresh(this);
         }
-        public bool CompareTag(string t) => tag == t;
 
         internal Component Attach(Component c)
         {
@@ -96,12 +81,8 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => (Component)components.FirstOrDefault(type.IsInstanceOfType) ?? (CanAdd(type) ? AddComponent(type) : null);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type);
         public bool TryGetComponent<T>(out T component) { component = components.OfType<T>().FirstOrDefault(); return component != null; }
-        public bool TryGetComponent(Type type, out Component component) { component = components.FirstOrDefault(type.IsInstanceOfType); return component is not null; }
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public Component[] GetComponents(Type type) => components.Where(type.IsInstanceOfType).ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(components.OfType<T>()); }
 
         internal IEnumerable<GameObject> Tree(bool includeInactive)
         {
@@ -115,10 +96,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Tree(includeInactive).SelectMany(g => g.components.OfType<T>()).ToArray();
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.components.Where(type.IsInstanceOfType)).ToArray();
-        public T GetComponentInParent<T>() { for (var t = _transform; t is not null; t = t._parent) { var c = t.go.components.OfType<T>().FirstOrDefault(); if (c != null) return c; } return default; }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { var r = new List<T>(); for (var t = _transform; t is not null; t = t._parent) r.AddRange(t.go.components.OfType<T>()); return r.ToArray(); }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         { foreach (var c in components.OfType<MonoBehaviour>().ToArray()) Engine.Call(c, methodName, value); }
@@ -129,13 +106,11 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
+            if (name.StartsWith("/")) return Engine.objects.FirstOrDefault(g => g.activeInHierarchy && g._transform.Path() == name.Substring(1));
             foreach (var g in Engine.objects) if (g.activeInHierarchy && g._transform._parent is null && g.name == name) return g;
             foreach (var g in Engine.objects) if (g.activeInHierarchy && (name.Contains('/') ? g._transform.Path().EndsWith(name) : g.name == name)) return g;
             return null;
         }
-        public static GameObject FindWithTag(string tag) => Engine.objects.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
     }
 
     public class Component : Object
@@ -145,23 +120,15 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go?._transform;
         public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.tag == t;
         public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(string type) => go.GetComponent(type);
         public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public Component[] GetComponents(Type type) => go.GetComponents(type);
-        public void GetComponents<T>(List<T> results) => go.GetComponents(results);
         public Component GetComponentInChildren(Type type, bool includeInactive = false) => go.GetComponentInChildren(type, includeInactive);
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => go.GetComponentsInChildren(includeInactive, results);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => go.GetComponentsInChildren(type, includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
         public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
         public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(methodName, parameter, options);

@@ -83,6 +83,7 @@ namespace Zenject
         public ConcreteBinder<object> Bind(params Type[] contracts) => new ConcreteBinder<object>(Add(contracts));
         public ConcreteBinder<T> BindInterfacesTo<T>() => new ConcreteBinder<T>(Add(typeof(T).GetInterfaces(), typeof(T)));
         public ConcreteBinder<T> BindInterfacesAndSelfTo<T>() => new ConcreteBinder<T>(Add(typeof(T).GetInterfaces().Prepend(typeof(T)), typeof(T)));
+        public ConcreteBinder<object> BindInterfacesAndSelfTo(Type type) => new ConcreteBinder<object>(Add(type.GetInterfaces().Prepend(type), type));
         public ConcreteBinder<T> BindInstance<T>(T instance) => Bind<T>().FromInstance(instance);
 
         public FactoryBinder BindFactory<T, TFactory>() where TFactory : Factory<T> => BindFactory(typeof(TFactory), typeof(T));

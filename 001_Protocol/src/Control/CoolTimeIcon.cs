@@ -18,7 +18,7 @@ namespace Control
         /// <summary>
         /// The subscriber receives only the EventArgs; the sender is dropped.
         /// </summary>
-        public UniRx.IObservable<EventArgs> WhenFinishCoolTime()
+        public IObservable<EventArgs> WhenFinishCoolTime()
         {
             return UniRx.Observable.FromEvent<EventHandler, EventArgs>(h => (s, e) => h(e), h => OnFinishCoolTime += h, h => OnFinishCoolTime -= h);
         }

@@ -1,0 +1,4 @@
+public enum AccountLinkedSite
+{
+    None, Facebook, Twitter
+}

@@ -1,0 +1,7 @@
+namespace AssetBundles
+{
+    public class PatchData
+    {
+        public string bundleDownUrl;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Bundle
+{
+    public interface IAssetPathUtil
+    {
+        string AssetBundleRootPath { get; }
+    }
+}

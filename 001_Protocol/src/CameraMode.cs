@@ -1,0 +1,8 @@
+public enum CameraMode
+{
+    None,
+    Quarter,
+    ThirdPersonTrace,
+    ThirdPersonTraceAndGyroscope,
+    ThirdPartyControll,
+}

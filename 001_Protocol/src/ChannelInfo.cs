@@ -1,0 +1,5 @@
+public class ChannelInfo
+{
+    public int No;
+    public string Name;
+}

@@ -1,0 +1,6 @@
+public struct DelayAnimationData
+{
+    public bool UseDelayAnimation;
+    public float AnimSpeed;
+    public float IntervalTime;
+}

@@ -1,0 +1,7 @@
+public enum GraphState
+{
+    NONE,
+    RUNNING,
+    SUCCESS,
+    FAILURE,
+}

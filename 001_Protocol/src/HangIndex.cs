@@ -1,0 +1,5 @@
+public enum HangIndex
+{
+    NONE,
+    FIRST,
+}

@@ -1,0 +1,5 @@
+public enum HangState
+{
+    Available,
+    Hang,
+}

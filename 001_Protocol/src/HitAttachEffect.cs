@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public struct HitAttachEffect
+{
+    public IAttachEffect AttachEffect;
+    public Vector3 HitDirection;
+}

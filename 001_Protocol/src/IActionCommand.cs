@@ -1,0 +1,4 @@
+public interface IActionCommand
+{
+    ActionCommandType TYPE { get; }
+}

@@ -1,0 +1,4 @@
+public interface IAtlasPool : System.IDisposable
+{
+    bool TryGetAtlas(string name, out UIAtlas atlas);
+}

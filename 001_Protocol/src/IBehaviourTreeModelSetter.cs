@@ -1,0 +1,5 @@
+public interface IBehaviourTreeModelSetter
+{
+    BehaviourTreeType BehaviourTreeType { get; set; }
+    GraphState State { get; set; }
+}

@@ -1,0 +1,8 @@
+using System;
+using UniRx;
+
+public interface IBottomHudMenuViewModel
+{
+    IReadOnlyReactiveProperty<bool> ChatInputSelected { get; }
+    IObservable<Unit> OnClickChat();
+}

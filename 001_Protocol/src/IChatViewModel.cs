@@ -1,0 +1,7 @@
+using System;
+using UniRx;
+
+public interface IChatViewModel
+{
+    IObservable<Unit> OnClickExit();
+}

@@ -1,0 +1,6 @@
+public interface IClassData
+{
+    int ModelId { get; }
+    float ModelScale { get; }
+    float MOVE_SPD { get; }
+}

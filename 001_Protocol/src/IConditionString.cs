@@ -1,0 +1,4 @@
+public interface IConditionString
+{
+    string GetConditionString(int value);
+}

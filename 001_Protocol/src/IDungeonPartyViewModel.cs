@@ -1,0 +1,6 @@
+using UniRx;
+
+public interface IDungeonPartyViewModel
+{
+    IReadOnlyReactiveProperty<long> SelectedUnitIndex { get; }
+}

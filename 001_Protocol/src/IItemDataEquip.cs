@@ -1,0 +1,7 @@
+using UniRx;
+
+public interface IItemDataEquip
+{
+    byte ItemLv { get; }
+    ReactiveProperty<int> ObservableItemCount { get; }
+}

@@ -1,0 +1,4 @@
+public interface IMapData
+{
+    string MAP_NAME { get; }
+}

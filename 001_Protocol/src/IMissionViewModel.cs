@@ -1,0 +1,6 @@
+using System;
+
+public interface IMissionViewModel
+{
+    IObservable<int> SelectedQuestID { get; }
+}

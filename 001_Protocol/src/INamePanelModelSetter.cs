@@ -1,0 +1,7 @@
+using UniRx;
+
+public interface INamePanelModelSetter
+{
+    IReactiveCommand<string> ActiveChat { get; }
+    IReactiveCommand<Unit> InactiveChat { get; }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IPoolEventReceiver
+{
+    void OnSpawned(GameObject gameObject);
+    void OnDespawned(GameObject gameObject);
+}

@@ -1,0 +1,6 @@
+public interface IToucheEvent
+{
+    void Horizontal(float delta, bool isManual);
+    void Vertical(float delta, bool isManual);
+    void Depth(float delta, bool isManual);
+}

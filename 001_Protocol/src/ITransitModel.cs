@@ -1,0 +1,7 @@
+using System;
+using UniRx;
+
+public interface ITransitModel
+{
+    IObservable<Unit> ClearSelectQuestID();
+}

@@ -1,0 +1,6 @@
+using UniRx;
+
+public interface ITransitModelSetter
+{
+    ReactiveCommand ClearSelectQuestID();
+}

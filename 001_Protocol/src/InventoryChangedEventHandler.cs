@@ -1,0 +1,1 @@
+public delegate void InventoryChangedEventHandler(object sender, InventoryChangedEventArgs e);

@@ -1,0 +1,13 @@
+using UniRx;
+
+// Help panel for the item clicked in the item menu's book mode.
+public class MainHUDItemMenuBookHelpViewModel : ViewModel
+{
+    public ReactiveProperty<ScrollViewItem> SelectedItem { get; } = new ReactiveProperty<ScrollViewItem>();
+
+    public void OnClickItem(ScrollViewItem item)
+    {
+        SelectedItem.Value = item;
+        SetVisible(item != null, false);
+    }
+}

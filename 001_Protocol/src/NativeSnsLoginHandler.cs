@@ -1,0 +1,1 @@
+public delegate void NativeSnsLoginHandler(bool success, string tokenOrReason);

@@ -1,0 +1,4 @@
+// The ranking list view; MainGameUIViewInstaller hands it the RankingViewModel.
+public class RankingView : UxView<RankingViewModel>
+{
+}

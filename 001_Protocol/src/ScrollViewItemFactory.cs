@@ -1,0 +1,7 @@
+public class ScrollViewItemFactory
+{
+    public ScrollViewItem Create(IItemDataBase itemDataBase, IItemData itemData, DefPortrait.Data portraitData)
+    {
+        return new ScrollViewItem(itemDataBase, itemData, portraitData);
+    }
+}

@@ -1,0 +1,4 @@
+// Shows or hides the transform (speed-up) button set; ActionViewsVisibleController drives it.
+public class TransformActionViewModel : ViewModel
+{
+}

@@ -1,0 +1,58 @@
+using System;
+using Protocol;
+using UniRx;
+using UnityEngine;
+
+// The unit data an actor stands on: filled from the server's unit data, read by the actor, its models and controllers.
+public class UnitBase : Mvc.Model, IUnit
+{
+    private readonly ReactiveProperty<long> _exp = new ReactiveProperty<long>();
+    private readonly ReactiveCommand<Pair<short>> _whenLevelUp = new ReactiveCommand<Pair<short>>();
+    private short _level;
+    private string _name;
+
+    public UNIT_TYPE UnitType { get; set; }
+    public long Quid { get; set; }
+    public string Name { get => _name; set => SetField(ref _name, value); }
+    public int ClassNo { get; set; }
+    public short Level { get => _level; set { var prev = _level; SetField(ref _level, value); if (value > prev) _whenLevelUp.Execute(new Pair<short>(prev, value)); } }
+    public int HP { get => (int)Abilities.Get(ABIL_TYPE.HP); set => Abilities.Set(ABIL_TYPE.HP, value); }
+    public bool IsDead => HP <= 0;
+    public int MapNo { get; set; }
+    public long MapQuid { get; set; }
+    public Vector3 CurrMapPos { get; set; }
+    public float CurrMapDir { get; set; }
+    public Vector3 DestMapPos { get; set; }
+    public float DestMapDir { get; set; }
+    public long Exp { get => _exp.Value; set { _exp.Value = value; OnPropertyChanged(); } }
+    public IReadOnlyReactiveProperty<long> ExpProperty => _exp;
+    public AbilityList Abilities { get; } = new AbilityList();
+    public ExteriorStateModel ExteriorStateModel { get; } = new ExteriorStateModel();
+    public SoulWeaponStateModel SoulWeaponStateModel { get; } = new SoulWeaponStateModel();
+    public InventoryStorage InventoryStorage { get; }
+    public LearnedSkillModel LearnedSkillModel { get; }
+    public QuestModel QuestModel { get; } = new QuestModel();
+
+    // A unit made without the tables, such as a vehicle, holds no inventory or skills.
+    public UnitBase(TableLoader tableLoader = null)
+    {
+        if (tableLoader == null) return;
+        InventoryStorage = new InventoryStorage(tableLoader);
+        LearnedSkillModel = new LearnedSkillModel(tableLoader);
+    }
+
+    public IObservable<Pair<short>> WhenLevelUp() => _whenLevelUp;
+
+    // Players and monsters fight each other; NPCs and world objects are nobody's enemy.
+    public bool IsEnemy(IUnit other) =>
+        other != null && (UnitType == UNIT_TYPE.PC && other.UnitType == UNIT_TYPE.MONSTER || UnitType == UNIT_TYPE.MONSTER && other.UnitType == UNIT_TYPE.PC);
+
+    public void CopyFromUnit_PC(ref AddUnit_Header_ header, ref UnitData_PC_ info, ref UnitData_PC_ASync_ asyncData)
+    {
+        UnitType = header._eUnitType;
+        Quid = info._kUnitIDX;
+        Name = info._strUnitName;
+        ClassNo = info._iClassNo;
+        Level = info._nLevel;
+    }
+}

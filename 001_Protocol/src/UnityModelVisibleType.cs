@@ -1,0 +1,5 @@
+public enum UnityModelVisibleType
+{
+    Invisible,
+    Visible,
+}

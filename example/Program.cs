@@ -1,0 +1,94 @@
+// The start: does Unity's part for the client. It builds the project context and the login scene
+// from the game's installers, runs frames, loads the scene the game asks for, and reads commands
+// on standard input in place of the device's input and screen.
+using System;
+using System.Linq;
+using UnityEngine;
+using Zenject;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        Application.dataPath = args.Length > 0 ? args[0] : Application.dataPath;
+        Context.Create<ProjectContext>(typeof(GameInstaller));
+        Engine.SceneLoadRequested += LoadScene;
+        LoadScene(UnitySceneManager.LoginSceneName);
+        Engine.RunFrame();
+
+        for (string line; (line = Console.ReadLine()) != null;)
+        {
+            var words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+                continue;
+            try
+            {
+                Run(words);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.Message);
+            }
+        }
+    }
+
+    // A scene is its context: the login scene, or a map scene for any other name.
+    static void LoadScene(string name)
+    {
+        Context.Create<SceneContext>(name == UnitySceneManager.LoginSceneName ? typeof(LoginSceneInstaller) : typeof(MainGameSceneInstaller));
+    }
+
+    static void Run(string[] words)
+    {
+        switch (words[0])
+        {
+            case "frames":
+                for (int i = words.Length > 1 ? int.Parse(words[1]) : 1; i > 0; i--)
+                    Engine.RunFrame();
+                break;
+            case "click":
+                UICamera.Click(Find(words[1]));
+                Engine.RunFrame();
+                break;
+            case "type":
+                Find(words[1]).GetComponent<UIInput>().value = words.Length > 2 ? words[2] : "";
+                Engine.RunFrame();
+                break;
+            case "submit":
+                UICamera.Submit(Find(words[1]));
+                Engine.RunFrame();
+                break;
+            case "views":
+                PrintViews();
+                break;
+            case "quit":
+                Environment.Exit(0);
+                break;
+            default:
+                Console.WriteLine("commands: frames [N] | click PATH | type PATH TEXT | submit PATH | views | quit");
+                break;
+        }
+    }
+
+    static GameObject Find(string path) => GameObject.Find("/" + path.TrimStart('/')) ?? throw new ArgumentException("no active object at " + path);
+
+    // Every visible view under a UIViews root, with its labels, inputs and buttons.
+    static void PrintViews()
+    {
+        foreach (var root in new[] { GameObject.Find("/UIViews"), GameObject.Find("/ProjectContext/UIViews") }.Where(r => r != null))
+            foreach (Transform view in root.transform)
+            {
+                if (!view.gameObject.activeInHierarchy)
+                    continue;
+                Console.WriteLine(Path(view.transform));
+                foreach (var label in view.GetComponentsInChildren<UILabel>())
+                    Console.WriteLine($"  {Path(label.transform)} \"{label.text}\"");
+                foreach (var input in view.GetComponentsInChildren<UIInput>())
+                    Console.WriteLine($"  {Path(input.transform)} input \"{input.value}\"");
+                foreach (var button in view.GetComponentsInChildren<UIButton>())
+                    Console.WriteLine($"  {Path(button.transform)} button");
+            }
+    }
+
+    static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+}
