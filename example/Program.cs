@@ -2,6 +2,7 @@
 // from the game's installers, runs frames, loads the scene the game asks for, and reads commands
 // on standard input in place of the device's input and screen.
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Zenject;
@@ -10,7 +11,7 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        Application.dataPath = args.Length > 0 ? args[0] : Application.dataPath;
+        Application.dataPath = Path.GetFullPath(args.Length > 0 ? args[0] : "Assets");
         Context.Create<ProjectContext>(typeof(GameInstaller));
         Engine.SceneLoadRequested += LoadScene;
         LoadScene(UnitySceneManager.LoginSceneName);
@@ -80,15 +81,15 @@ public static class Program
             {
                 if (!view.gameObject.activeInHierarchy)
                     continue;
-                Console.WriteLine(Path(view.transform));
+                Console.WriteLine(PathOf(view.transform));
                 foreach (var label in view.GetComponentsInChildren<UILabel>())
-                    Console.WriteLine($"  {Path(label.transform)} \"{label.text}\"");
+                    Console.WriteLine($"  {PathOf(label.transform)} \"{label.text}\"");
                 foreach (var input in view.GetComponentsInChildren<UIInput>())
-                    Console.WriteLine($"  {Path(input.transform)} input \"{input.value}\"");
+                    Console.WriteLine($"  {PathOf(input.transform)} input \"{input.value}\"");
                 foreach (var button in view.GetComponentsInChildren<UIButton>())
-                    Console.WriteLine($"  {Path(button.transform)} button");
+                    Console.WriteLine($"  {PathOf(button.transform)} button");
             }
     }
 
-    static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+    static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 }

@@ -75,7 +75,7 @@ public class NetworkTests : IDisposable
         _session.SetAddress("127.0.0.1", Port);
         _session.Connect();
         _peer = _listener.AcceptSocket();
-        Until(() => _session.State == SessionState.Connected);
+        Until(() => _session.State == SessionState.Connected && _session.IsReceiving);
     }
 
     byte[] Read(int count)
@@ -161,10 +161,11 @@ public class NetworkTests : IDisposable
         UnityEngine.Engine.RunFrame(3.5f);
         _dispatcher.Tick();
         _peer = _listener.AcceptSocket();
-        Until(() => _session.State == SessionState.Connected);
+        Until(() => _session.State == SessionState.Connected && _session.IsReceiving);
 
         _listener.Stop();
         _session.Reset();
+        Until(() => !_session.IsReceiving);
         _indicator.Events.Clear();
         UnityEngine.Engine.RunFrame(3.5f);
         _session.SetAddress("127.0.0.1", Port);

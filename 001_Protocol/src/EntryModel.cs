@@ -8,6 +8,9 @@ public class EntryModel : MonoBehaviour
 
     public Camera GetCamera => _camera != null ? _camera : (_camera = GetComponentInChildren<Camera>());
 
+    // What the slot's camera renders, for a UI texture to show.
+    public Texture Texture => GetCamera.targetTexture ?? (GetCamera.targetTexture = new RenderTexture(512, 512, 16));
+
     public void UpdateBounds()
     {
         _bounds = new Bounds(transform.position, Vector3.zero);

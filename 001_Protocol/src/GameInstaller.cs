@@ -8,19 +8,18 @@ using Zenject;
 
 /// <summary>
 /// Binds, for the whole run, what the game's classes need and no other installer binds: the
-/// server session (pointed at the address in Assets/Settings.txt) and its dispatcher, the lobby
-/// calls, the tables, the scene manager, the main unit and the account's models.
+/// server session (pointed at the address in the project's Assets/Settings.txt) and its
+/// dispatcher, the lobby calls, the tables, the scene manager, the main unit and the account's
+/// models.
 /// </summary>
 public class GameInstaller : Installer<GameInstaller>
 {
-    public const string SettingsPath = "Assets/Settings.txt";
-
     // Quids count from this date on the client and on the server.
     public static readonly DateTime QuidEpoch = new DateTime(2020, 1, 1);
 
     public override void InstallBindings()
     {
-        var settings = File.ReadAllLines(SettingsPath)
+        var settings = File.ReadAllLines(Path.Combine(Application.dataPath, "Settings.txt"))
             .Where(line => line.Contains('=') && !line.StartsWith("#"))
             .ToDictionary(line => line.Split('=')[0].Trim(), line => line.Substring(line.IndexOf('=') + 1).Trim());
         Quid.Initialize(QuidEpoch, 2);
@@ -38,6 +37,7 @@ public class GameInstaller : Installer<GameInstaller>
         Container.BindInterfacesAndSelfTo<Dispatcher>().AsSingle();
         Container.Bind<Protocol.Lobby>().AsSingle();
 
+        Container.BindInstance(Path.GetDirectoryName(Application.dataPath)).WithId("TableRoot");
         Container.BindInterfacesAndSelfTo<TableLoader>().AsSingle();
         Container.Bind<SceneLoadingModel>().AsSingle();
         Container.Bind<UnitySceneManager>()
@@ -50,7 +50,32 @@ public class GameInstaller : Installer<GameInstaller>
             return model;
         }).AsSingle();
 
+        Container.BindInterfacesAndSelfTo<Timing>().AsSingle();
+        Container.Bind<Bundle.IService>().To<AssetDatabaseService>().AsSingle();
+        Container.BindInterfacesAndSelfTo<PoolManager>().AsSingle();
+        Container.BindInterfacesAndSelfTo<ResourceFromPool>().AsSingle();
+        Container.BindInterfacesAndSelfTo<PopupMessageBoxModel>().AsSingle();
+        Container.Bind<Model.SystemMessageService>().AsSingle();
+        Container.Bind<GlobalConfig>().AsSingle();
+        Container.Bind<TutorialGuideModel>().AsSingle();
+        Container.Bind<RedDotModel>().AsSingle();
+        Container.Bind<Model.DeviceModel>().AsSingle();
+        Container.BindInterfacesAndSelfTo<AchievementController>().AsSingle().NonLazy();
+        Container.BindInterfacesAndSelfTo<NativeService>().AsSingle();
+        Container.BindInterfacesAndSelfTo<NativeController>().AsSingle();
+        Container.BindInterfacesAndSelfTo<AtlasBundlePool>().AsSingle();
+        Container.BindInterfacesAndSelfTo<Bundle.AssetPathUtil>().AsSingle();
+        Container.Bind<AssetBundles.Model.Patch>().AsSingle();
+        Container.BindInterfacesAndSelfTo<HttpPatchService>().AsSingle();
+
         Container.Bind<IUnit>().WithId("MAIN").To<UnitBase>().AsSingle();
+        Container.Bind<InventoryStorage>().FromMethod(c => c.Container.ResolveId<IUnit>("MAIN").InventoryStorage);
+        Container.BindInterfacesAndSelfTo<UnitPlayerPrefsController>().AsSingle();
+        Container.Bind<Model.EnterCountModel>().AsSingle();
+        Container.Bind<ClearRecoredModel>().WithId("MAIN").AsSingle();
+        Container.BindInterfacesAndSelfTo<BookModel>().AsSingle();
+        Container.BindInterfacesAndSelfTo<QuizInfoModel>().AsSingle();
+        Container.BindInterfacesAndSelfTo<SanctumStateModel>().AsSingle();
         Container.Bind<Model.Account>().AsSingle();
         Container.Bind<Model.History>().AsSingle();
         Container.Bind<Model.CardShopCandidateModel>().AsSingle();

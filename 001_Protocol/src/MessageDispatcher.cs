@@ -18,12 +18,13 @@ public class MessageDispatcher : Network.Protocol, IMessageDispatcher, IDisposab
         { ServiceSequence.FRONT_SERVICE, ServiceSequence.CHANNEL_SERVICE, ServiceSequence.MAP_SERVICE, ServiceSequence.PING_SERVICE };
 
     private readonly Network.IDispatcher _dispatcher;
-    private readonly List<IPacketHandler> _handlers;
 
-    public MessageDispatcher(Network.IDispatcher dispatcher, [InjectOptional] List<IPacketHandler> handlers) : base(dispatcher)
+    // Injected after construction, as the handlers' own dependencies send through this dispatcher.
+    [InjectOptional] private List<IPacketHandler> _handlers = new List<IPacketHandler>();
+
+    public MessageDispatcher(Network.IDispatcher dispatcher) : base(dispatcher)
     {
         _dispatcher = dispatcher;
-        _handlers = handlers ?? new List<IPacketHandler>();
         foreach (var seq in Services)
             dispatcher.AddService(new Service { SeqNo = (short) seq, OnRecv = OnService });
     }

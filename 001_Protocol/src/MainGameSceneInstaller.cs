@@ -1,0 +1,43 @@
+using UnityEngine;
+using Zenject;
+
+/// <summary>
+/// A map scene: the main game's screens, the server's notices to them, and the quest selected
+/// before the scene was loaded (AccountController binds it for this installer).
+/// </summary>
+public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
+{
+    [InjectOptional] private int _selectQuestId;
+
+    public override void InstallBindings()
+    {
+        MainGameUIViewInstaller.Install(Container);
+        Container.Bind<ICamera>().FromMethod(c =>
+        {
+            var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+            return c.Container.InstantiateComponent<CameraController>(camera);
+        }).AsSingle();
+        Container.Bind<QuestModel>().WithId("MAIN").FromMethod(c =>
+        {
+            var model = c.Container.Instantiate<QuestModel>();
+            model.SelectQuestId.Value = _selectQuestId;
+            return model;
+        }).AsSingle();
+        Container.BindInterfacesAndSelfTo<ContentsSelectModel>().AsSingle();
+        Container.Bind<AutoAttackModel>().AsSingle();
+        Container.BindInterfacesAndSelfTo<ActorResources>().AsSingle();
+        Container.Bind<ModelPanelEntryLocator>().AsSingle();
+        Container.Bind<MainActor>().FromMethod(c => c.Container.Resolve<ActorResources>().SpawnMainActor()).AsSingle();
+        Container.BindInterfacesAndSelfTo<MainGamePacketHandler>().AsSingle();
+        Container.BindInterfacesAndSelfTo<ChatModel>().AsSingle();
+        Container.BindInterfacesAndSelfTo<MessageDispatcher>().AsSingle();
+        Container.BindInterfacesAndSelfTo<AccountController>().AsSingle().NonLazy();
+        Container.BindInterfacesAndSelfTo<TransitModel>().AsSingle();
+        Container.BindFactory<int, Protocol.QeustInstance_, bool, bool, QuestInfo, QuestInfo.Factory>();
+        Container.BindInterfacesAndSelfTo<TransitController>().AsSingle().NonLazy();
+        Container.BindInterfacesAndSelfTo<QuestController>().AsSingle().NonLazy();
+        Container.BindInterfacesAndSelfTo<SelectedQuestController>().AsSingle().NonLazy();
+        Container.BindInterfacesAndSelfTo<QuestMapMoveController>().AsSingle().NonLazy();
+        Container.BindInterfacesAndSelfTo<TutorialGuideController>().AsSingle().NonLazy();
+    }
+}

@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
+using Protocol;
+using UnityEngine;
+using Xunit;
+using Zenject;
+
+public class ModelTests
+{
+    class Tables : TableRegister
+    {
+        public override void Initialize()
+        {
+            Register<DefQuestTable, DefQuestTable.Data>("Quest/Quest");
+            Register<DefClassTable.Npc, DefClassTable.Npc.Data>("NPC/Class_NPC");
+            Register<DefItem.Material, DefItem.Material.Data>("Item/Item_Material");
+            Register<DefClassTable.Pc, DefClassTable.Pc.Data>("");
+            Register<DefClassTable.Monster, DefClassTable.Monster.Data>("");
+            Register<DefClassTable.Object, DefClassTable.Object.Data>("");
+            Register<DefClassTable.Pet, DefClassTable.Pet.Data>("");
+            Register<DefClassTable.Ride, DefClassTable.Ride.Data>("");
+            Register<DefModelTable.PCModel, DefModelTable.PCModel.Data>("");
+            Register<DefModelTable.NPCModel, DefModelTable.NPCModel.Data>("");
+            Register<DefModelTable.MonsterModel, DefModelTable.MonsterModel.Data>("");
+            Register<DefModelTable.ObjectModel, DefModelTable.ObjectModel.Data>("");
+            Register<DefModelTable.PetModel, DefModelTable.PetModel.Data>("");
+            Register<DefModelTable.RideModel, DefModelTable.RideModel.Data>("");
+            Register<DefItem.Equipment, DefItem.Equipment.Data>("");
+            Register<DefItem.Consume, DefItem.Consume.Data>("");
+            Register<DefItem.Jewel, DefItem.Jewel.Data>("");
+            Register<DefItem.Piece, DefItem.Piece.Data>("");
+            Register<DefItem.Card, DefItem.Card.Data>("");
+            Register<DefRuneTable.Rune, DefRuneTable.Rune.Data>("");
+            Register<DefRuneTable.RuneLevelUp, DefRuneTable.RuneLevelUp.Data>("");
+        }
+    }
+
+    static string TestsDir([CallerFilePath] string path = "") => Path.GetDirectoryName(path);
+
+    readonly DiContainer _tables = new DiContainer();
+    readonly TableLoader _loader;
+
+    public ModelTests()
+    {
+        _loader = new TableLoader(_tables, new Tables(), Path.Combine(TestsDir(), "TableData"));
+        _loader.Initialize();
+        _tables.BindInterfacesAndSelfTo<DefModelTable>().AsSingle();
+        _tables.BindInterfacesAndSelfTo<DefClassTable>().AsSingle();
+        _tables.BindInterfacesAndSelfTo<DefItem>().AsSingle();
+        _tables.BindInterfacesAndSelfTo<DefRuneTable>().AsSingle();
+    }
+
+    static Changed_Quest_ Change(int prevId, int prevProgress, int newId, int newProgress)
+    {
+        QuestProgress_ P(int id, int progress) => new QuestProgress_ { _iQuestId = id, _kProgressValue = new QeustInstance_ { _iQuestId = id, _iProgressValue = progress } };
+        return new Changed_Quest_ { _kModifyInfo_Prev = P(prevId, prevProgress), _kModifyInfo_New = P(newId, newProgress) };
+    }
+
+    [Fact]
+    public void QuestChangesFromTheServerAddProgressAndRemoveQuests()
+    {
+        _tables.BindFactory<int, QeustInstance_, bool, bool, QuestInfo, QuestInfo.Factory>();
+        var model = new QuestModel();
+        var sceneManager = new GameObject().AddComponent<UnitySceneManager>();
+        var controller = new QuestController(model, null, _tables.Resolve<QuestInfo.Factory>(), sceneManager);
+        IQuestInfo main = null, updated = null, done = null;
+        model.MainQuest.Subscribe(q => main = q);
+        model.WhenUpdateQuest().Subscribe(q => updated = q);
+        model.WhenDonedContact().Subscribe(q => done = q);
+
+        controller.Update(Change(0, 0, 100, 0));
+        var quest = model.QuestDic[100];
+        Assert.Same(quest, main);
+        Assert.Equal(5001, quest.ConditionActorID);
+        Assert.Equal("NPC_Elder", quest.ConditionActorNameID);
+        Assert.Equal(100, model.QuestDic[100].QuestID);
+
+        controller.Update(Change(100, 0, 100, 1));
+        Assert.Same(quest, updated);
+        Assert.Equal(1, quest.ProgressValue.Value);
+        Assert.True(controller.DoneQuest(100));
+        Assert.Same(quest, done);
+
+        controller.Update(Change(100, 1, 101, 0));
+        Assert.Equal(new[] { 101 }, model.QuestDic.Keys);
+        Assert.Equal(QUEST_TYPE.HUNT, model.QuestDic[101].QuestType);
+        Assert.Equal(100, model.QuestDic[101].PreQuestID);
+
+        controller.Update(Change(101, 0, 0, 0));
+        Assert.Empty(model.QuestDic);
+        UnityEngine.Object.DestroyImmediate(sceneManager.gameObject);
+    }
+
+    [Fact]
+    public void ItemChangesFromTheServerUpdateTheInventoryAndItsCounts()
+    {
+        var storage = new InventoryStorage(_loader);
+        var changes = new List<INVENTORY_CHANGED_TYPE>();
+        storage.WhenChangedInventory().Subscribe(e => changes.Add(e.ChangedType));
+        var counts = new List<int>();
+
+        foreach (var (prev, now) in new[] { (0, 5), (5, 2), (2, 0) })
+        {
+            var change = new Changed_ItemInfo_ETC_ { _eInvType = INV_TYPE.IT_MATERIAL, _kItemNo = 300, _kItemCount_Prev = prev, _kItemCount_New = now };
+            storage.UpdateInven(ref change);
+            if (prev == 0)
+            {
+                Assert.True(storage.TryGetItemByItemID(INV_TYPE.IT_MATERIAL, 300, out var item));
+                Assert.Equal("Item_Iron", item.ItemData.NameId);
+                item.ObservableItemCount.Subscribe(counts.Add);
+            }
+        }
+
+        Assert.Equal(new[] { INVENTORY_CHANGED_TYPE.ADD, INVENTORY_CHANGED_TYPE.MODIFY, INVENTORY_CHANGED_TYPE.REMOVE }, changes);
+        Assert.Equal(new[] { 5, 2, 0 }, counts);
+        Assert.Empty(storage.GetItems(INV_TYPE.IT_MATERIAL));
+    }
+}

@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Network;
+using Protocol;
+using Xunit;
+
+public class WireTests
+{
+    class CapturingDispatcher : IDispatcher
+    {
+        public readonly List<(byte[] Bytes, Action<Network.Stream> Callback)> Pushed = new List<(byte[], Action<Network.Stream>)>();
+        public readonly Dictionary<short, IService> Services = new Dictionary<short, IService>();
+        public bool HasGlobalModalRequest => false;
+        public void Push(Network.Stream packet, Action<Network.Stream> callback, bool globalModal) => Pushed.Add((packet.ToBytes(), callback));
+        public void AddService(IService service) => Services.Add(service.SeqNo, service);
+        public void RemoveService(short seqNo) => Services.Remove(seqNo);
+        public void Reset() { }
+    }
+
+    class FakeSession : ISession
+    {
+        public SessionState State => SessionState.Connected;
+        public bool IsReceiving => true;
+        public bool KeepConnection { get; set; }
+        public Action<byte[]> OnRecv { get; set; }
+        public void Reset() { }
+        public void SetAddress(string host, int port) { }
+        public bool Send(byte[] packet) => true;
+        public void Connect() { }
+        public void Disconnect(float forceDelay = 0f) { }
+    }
+
+    static byte[] Bytes(params object[] parts) => parts.SelectMany(p => p switch
+    {
+        ushort u => BitConverter.GetBytes(u),
+        int i => BitConverter.GetBytes(i),
+        byte b => new[] { b },
+        string s => BitConverter.GetBytes(s.Length).Concat(System.Text.Encoding.Unicode.GetBytes(s)),
+        _ => throw new ArgumentException()
+    }).ToArray();
+
+    [Fact]
+    public void LobbyCreateCharacterSendsTypeThenArgumentsAndPopsTheReply()
+    {
+        var dispatcher = new CapturingDispatcher();
+        var replies = new List<Protocol.CreateCharacter.Response>();
+        new Lobby(dispatcher).CreateCharacter("Hero", 670000001, 0, replies.Add);
+
+        Assert.Equal(Bytes((ushort) 1050, "Hero", 670000001, 0), dispatcher.Pushed[0].Bytes);
+
+        var sent = new Protocol.CreateCharacter.Response { result = ResponseResult.Success, characterId = new Quid(77) };
+        dispatcher.Pushed[0].Callback(Network.Stream.New(Network.Stream.New().Push(sent).ToBytes()));
+        dispatcher.Pushed[0].Callback(null);
+        Assert.Equal(sent, replies[0]);
+        Assert.Equal(ResponseResult.RequestTimeout, replies[1].result);
+    }
+
+    [Fact]
+    public void SelectCharacterReplyWithCollectionsPopsEqual()
+    {
+        var dispatcher = new CapturingDispatcher();
+        Protocol.SelectCharacter.Response got = default;
+        new Lobby(dispatcher).SelectCharacter(5, (r, isEnterToMap) => got = r);
+        var sent = new Protocol.SelectCharacter.Response
+        {
+            mapId = new MapId_ { _iMapNo = 3, _kQuid = 9 },
+            unitPc = new UnitData_PC_ { _kUnitIDX = 5, _strUnitName = "Hero", _iClassNo = 670000002, _nLevel = 7 },
+            unitDataAsync = new UnitData_PC_ASync_
+            {
+                _kContHistory = new Dictionary<HISTORY_TYPE, long> { { HISTORY_TYPE.KILL_MONSTER, 12 } },
+                _kCardShopCandidate = new List<int> { 4, 5 },
+            },
+        };
+        dispatcher.Pushed[0].Callback(Network.Stream.New(Network.Stream.New().Push(sent).ToBytes()));
+
+        Assert.Equal(sent.unitPc, got.unitPc);
+        Assert.Equal(sent.mapId, got.mapId);
+        Assert.Equal(12, got.unitDataAsync._kContHistory[HISTORY_TYPE.KILL_MONSTER]);
+        Assert.Equal(new[] { 4, 5 }, got.unitDataAsync._kCardShopCandidate);
+        Assert.Empty(got.unitDataAsync._kEnterCount._kContEnterCount_Today);
+    }
+
+    [Fact]
+    public void MessageDispatcherSendsTypeThenArgumentsAndAcks()
+    {
+        var dispatcher = new CapturingDispatcher();
+        IMessageDispatcher messages = new MessageDispatcher(dispatcher);
+        var process = QUIZ_PROCESS_TYPE.ANSWER;
+        var answer = new QuizAnswer_Req_(3, 1);
+        messages.SendMessage(0, STREAM_TYPE.REQ_QUIZ_PROCESS, ref process, ref answer);
+        Assert.Equal(Bytes((ushort) 1800, (byte) 2, (byte) 3, (byte) 1), dispatcher.Pushed[0].Bytes);
+        Assert.Null(dispatcher.Pushed[0].Callback);
+
+        var acks = new List<bool>();
+        var trigger = new TouchTrigger_Req_ { _iTriggerNo = 8 };
+        messages.SendMessageAck(STREAM_TYPE.REQ_TOUCH_TRIGGER, ref trigger, (ok, stream) => acks.Add(ok));
+        dispatcher.Pushed[1].Callback(Network.Stream.New());
+        dispatcher.Pushed[1].Callback(null);
+        Assert.Equal(new[] { true, false }, acks);
+    }
+
+    [Fact]
+    public void ServicePacketReachesThePacketHandlerAndABundleIsSplit()
+    {
+        var session = new FakeSession();
+        var dispatcher = new Dispatcher(session) { MaxResponseProcessPerTick = 2 };
+        var container = new Zenject.DiContainer();
+        container.BindInstance<Network.IDispatcher>(dispatcher);
+        container.BindInterfacesAndSelfTo<MainGamePacketHandler>().AsSingle();
+        container.BindInterfacesAndSelfTo<MessageDispatcher>().AsSingle();
+        container.Resolve<MessageDispatcher>();
+        var handler = container.Resolve<MainGamePacketHandler>();
+        var events = new List<object>();
+        handler.WhenNotifyStart.Subscribe(t => events.Add(t));
+        handler.WhenNotifyItemEtc.Subscribe(c => events.Add(c));
+        handler.WhenNotifyFinished.Subscribe(t => events.Add(t));
+
+        var change = new Changed_ItemInfo_ETC_ { _eInvType = INV_TYPE.IT_CONSUME, _kItemNo = 40, _kItemCount_Prev = 3, _kItemCount_New = 5 };
+        byte[] Packet(short seqNo) => Network.Stream.New().Push(seqNo).Push(STREAM_TYPE.NFY_UNIT_TRAN).Push(UNIT_TRAN_TYPE.SHOP_BUY)
+            .Push(1).Push(UNIT_TRAN_EVENT_TYPE.ITEM_ETC).Push(change).ToBytes();
+        session.OnRecv(Packet((short) ServiceSequence.MAP_SERVICE));
+        session.OnRecv(Network.Stream.New().Push((short) 99).Push((short) 1).Push(new List<byte[]> { Packet((short) ServiceSequence.FRONT_SERVICE) }).ToBytes());
+        dispatcher.Tick();
+
+        var one = new object[] { UNIT_TRAN_TYPE.SHOP_BUY, change, UNIT_TRAN_TYPE.SHOP_BUY };
+        Assert.Equal(one.Concat(one), events);
+    }
+}
