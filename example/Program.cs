@@ -9,14 +9,12 @@ using Zenject;
 
 public static class Program
 {
+    // The scene loaded last.
+    public static SceneContext Scene { get; private set; }
+
     public static void Main(string[] args)
     {
-        Application.dataPath = Path.GetFullPath(args.Length > 0 ? args[0] : "Assets");
-        Context.Create<ProjectContext>(typeof(GameInstaller));
-        Engine.SceneLoadRequested += LoadScene;
-        LoadScene(UnitySceneManager.LoginSceneName);
-        Engine.RunFrame();
-
+        Start(args.Length > 0 ? args[0] : "Assets");
         for (string line; (line = Console.ReadLine()) != null;)
         {
             var words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
@@ -33,10 +31,20 @@ public static class Program
         }
     }
 
-    // A scene is its context: the login scene, or a map scene for any other name.
-    static void LoadScene(string name)
+    // The project context from the game's installer, then the login scene, with its first frame.
+    public static void Start(string dataPath)
     {
-        Context.Create<SceneContext>(name == UnitySceneManager.LoginSceneName ? typeof(LoginSceneInstaller) : typeof(MainGameSceneInstaller));
+        Application.dataPath = Path.GetFullPath(dataPath);
+        Context.Create<ProjectContext>(typeof(GameInstaller));
+        Engine.SceneLoadRequested += LoadScene;
+        LoadScene(UnitySceneManager.LoginSceneName);
+        Engine.RunFrame();
+    }
+
+    // A scene is its context: the login scene, or a map scene for any other name.
+    public static void LoadScene(string name)
+    {
+        Scene = Context.Create<SceneContext>(name == UnitySceneManager.LoginSceneName ? typeof(LoginSceneInstaller) : typeof(MainGameSceneInstaller));
     }
 
     static void Run(string[] words)

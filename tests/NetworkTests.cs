@@ -70,6 +70,14 @@ public class NetworkTests : IDisposable
         _invoker.Tick();
     }
 
+    // The closed socket's receive fails on another thread, and its handler disconnects the session
+    // once more after it clears IsReceiving; a new connection waits for that to pass.
+    void AwaitClosed()
+    {
+        Until(() => !_session.IsReceiving);
+        Thread.Sleep(100);
+    }
+
     void Connect()
     {
         _session.SetAddress("127.0.0.1", Port);
@@ -156,19 +164,19 @@ public class NetworkTests : IDisposable
         Assert.Equal(new[] { "Connecting", "Connected" }, _indicator.Events);
 
         _session.Disconnect();
-        Until(() => !_session.IsReceiving);
+        AwaitClosed();
         _session.KeepConnection = true;
         UnityEngine.Engine.RunFrame(3.5f);
         _dispatcher.Tick();
         _peer = _listener.AcceptSocket();
         Until(() => _session.State == SessionState.Connected && _session.IsReceiving);
 
-        _listener.Stop();
         _session.Reset();
-        Until(() => !_session.IsReceiving);
+        AwaitClosed();
         _indicator.Events.Clear();
         UnityEngine.Engine.RunFrame(3.5f);
-        _session.SetAddress("127.0.0.1", Port);
+        // Port 1 has no listener, and unlike a freed ephemeral port it can't be connected to itself.
+        _session.SetAddress("127.0.0.1", 1);
         _session.Connect();
         Until(() => _indicator.Events.Contains("ConnectFailed"));
         Assert.Equal(SessionState.Disconnected, _session.State);
