@@ -34,6 +34,8 @@ public class ModelTests
             Register<DefItem.Card, DefItem.Card.Data>("");
             Register<DefRuneTable.Rune, DefRuneTable.Rune.Data>("");
             Register<DefRuneTable.RuneLevelUp, DefRuneTable.RuneLevelUp.Data>("");
+            Register<DefQuizDaily, DefQuizDaily.Data>("Event/Quiz");
+            Register<DefEnterCount, DefEnterCount.Data>("Event/Quiz_EnterCount");
         }
     }
 
@@ -116,5 +118,55 @@ public class ModelTests
         Assert.Equal(new[] { INVENTORY_CHANGED_TYPE.ADD, INVENTORY_CHANGED_TYPE.MODIFY, INVENTORY_CHANGED_TYPE.REMOVE }, changes);
         Assert.Equal(new[] { 5, 2, 0 }, counts);
         Assert.Empty(storage.GetItems(INV_TYPE.IT_MATERIAL));
+    }
+
+    class Session : Network.ISession
+    {
+        public readonly List<byte[]> Sent = new List<byte[]>();
+        public Network.SessionState State => Network.SessionState.Connected;
+        public bool IsReceiving => true;
+        public bool KeepConnection { get; set; }
+        public Action<byte[]> OnRecv { get; set; }
+        public void Reset() { }
+        public void SetAddress(string host, int port) { }
+        public bool Send(byte[] packet) { Sent.Add(packet); return true; }
+        public void Connect() { }
+        public void Disconnect(float forceDelay = 0f) { }
+    }
+
+    [Fact]
+    public void AQuizAnswerIsSentAndTheNextQuizShownAfterTheServerNotice()
+    {
+        var session = new Session();
+        var dispatcher = new Network.Dispatcher(session);
+        _tables.BindInstance<Network.IDispatcher>(dispatcher);
+        _tables.Bind<Model.EnterCountModel>().AsSingle();
+        _tables.Bind<CoolTimeModel>().WithId("MAIN").AsSingle();
+        _tables.BindInterfacesAndSelfTo<QuizInfoModel>().AsSingle();
+        _tables.BindInterfacesAndSelfTo<MainGamePacketHandler>().AsSingle();
+        _tables.BindInterfacesAndSelfTo<MessageDispatcher>().AsSingle();
+        var quiz = _tables.Resolve<QuizInfoModel>();
+        var vm = _tables.Instantiate<DailyQuizViewModel>();
+        QuizInfo_ Info(byte curr, int no) => new QuizInfo_ { _byQuizCount_Total = 5, _byQuizCount_Curr = curr,
+            _kCurrQuizElem = new Quiz_Elem_Impl_ { iQuizNo = no, _kContAnswerCandidate = new List<int> { 3, 4 } } };
+        var first = Info(1, 7);
+        quiz.SetQuizInfo(ref first);
+        Assert.Equal(9107, vm.QuestionLocalIdx.Value);
+
+        vm.SendAnswer(2);
+        dispatcher.Tick();
+        Assert.True(vm.WaitingPacket.Value);
+        Assert.Equal([.. BitConverter.GetBytes((ushort) 1800), 2, 1, 2], session.Sent[0][6..^1]);
+
+        session.OnRecv(Network.Stream.New().Push((short) ServiceSequence.MAP_SERVICE).Push(STREAM_TYPE.NFY_UNIT_TRAN).Push(UNIT_TRAN_TYPE.NONE)
+            .Push(1).Push(UNIT_TRAN_EVENT_TYPE.QUIZ).Push(new Changed_Quiz_ { _kQuizInfo = Info(2, 8) }).ToBytes());
+        dispatcher.Tick();
+        Assert.Equal(9107, vm.QuestionLocalIdx.Value);
+        for (var i = 0; i < 3; i++) Engine.RunFrame(1f);
+
+        Assert.Equal(9108, vm.QuestionLocalIdx.Value);
+        Assert.Equal(4, vm.AnswerIndex);
+        Assert.False(vm.WaitingPacket.Value);
+        Assert.Equal(2, vm.CurrentCount.Value);
     }
 }

@@ -73,6 +73,7 @@ public class GameInstaller : Installer<GameInstaller>
         Container.BindInterfacesAndSelfTo<UnitPlayerPrefsController>().AsSingle();
         Container.Bind<Model.EnterCountModel>().AsSingle();
         Container.Bind<ClearRecoredModel>().WithId("MAIN").AsSingle();
+        Container.Bind<CoolTimeModel>().WithId("MAIN").AsSingle();
         Container.BindInterfacesAndSelfTo<BookModel>().AsSingle();
         Container.BindInterfacesAndSelfTo<QuizInfoModel>().AsSingle();
         Container.BindInterfacesAndSelfTo<SanctumStateModel>().AsSingle();

@@ -1385,11 +1385,11 @@ public class MainGameUIViewInstaller : UIViewInstaller<MainGameUIViewInstaller>
             .AsSingle()
             .NonLazy();
 
-        Container.Bind<QuizViewModel>()
+        Container.Bind<DailyQuizViewModel>()
          .AsSingle();
 
 
-        Container.BindInterfacesAndSelfTo<QuizViewController>()
+        Container.BindInterfacesAndSelfTo<DailyQuizViewModelController>()
             .AsSingle()
             .NonLazy();
 

@@ -319,9 +319,7 @@ public class QuestCinematicController { }
 public class QuestDialogViewController { }
 public class QuestSupportTalkModel { }
 public class QuestUseViewController { }
-public class QuizView : UxView<QuizViewModel> { }
-public class QuizViewController { }
-public class QuizViewModel : ViewModel { }
+public class QuizView : UxView<DailyQuizViewModel> { }
 public class RankingMenuView : UxView<RankingMenuViewModel> { }
 public class RankingMenuViewModel : ViewModel { }
 public class RankingViewModel : ViewModel { }
