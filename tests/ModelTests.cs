@@ -120,24 +120,10 @@ public class ModelTests
         Assert.Empty(storage.GetItems(INV_TYPE.IT_MATERIAL));
     }
 
-    class Session : Network.ISession
-    {
-        public readonly List<byte[]> Sent = new List<byte[]>();
-        public Network.SessionState State => Network.SessionState.Connected;
-        public bool IsReceiving => true;
-        public bool KeepConnection { get; set; }
-        public Action<byte[]> OnRecv { get; set; }
-        public void Reset() { }
-        public void SetAddress(string host, int port) { }
-        public bool Send(byte[] packet) { Sent.Add(packet); return true; }
-        public void Connect() { }
-        public void Disconnect(float forceDelay = 0f) { }
-    }
-
     [Fact]
     public void AQuizAnswerIsSentAndTheNextQuizShownAfterTheServerNotice()
     {
-        var session = new Session();
+        var session = new FakeSession();
         var dispatcher = new Network.Dispatcher(session);
         _tables.BindInstance<Network.IDispatcher>(dispatcher);
         _tables.Bind<Model.EnterCountModel>().AsSingle();

@@ -5,6 +5,21 @@ using Network;
 using Protocol;
 using Xunit;
 
+// A session that is always connected and keeps what is sent to it; the test hands it replies through OnRecv.
+class FakeSession : ISession
+{
+    public readonly List<byte[]> Sent = new List<byte[]>();
+    public SessionState State => SessionState.Connected;
+    public bool IsReceiving => true;
+    public bool KeepConnection { get; set; }
+    public Action<byte[]> OnRecv { get; set; }
+    public void Reset() { }
+    public void SetAddress(string host, int port) { }
+    public bool Send(byte[] packet) { Sent.Add(packet); return true; }
+    public void Connect() { }
+    public void Disconnect(float forceDelay = 0f) { }
+}
+
 public class WireTests
 {
     class CapturingDispatcher : IDispatcher
@@ -16,19 +31,6 @@ public class WireTests
         public void AddService(IService service) => Services.Add(service.SeqNo, service);
         public void RemoveService(short seqNo) => Services.Remove(seqNo);
         public void Reset() { }
-    }
-
-    class FakeSession : ISession
-    {
-        public SessionState State => SessionState.Connected;
-        public bool IsReceiving => true;
-        public bool KeepConnection { get; set; }
-        public Action<byte[]> OnRecv { get; set; }
-        public void Reset() { }
-        public void SetAddress(string host, int port) { }
-        public bool Send(byte[] packet) => true;
-        public void Connect() { }
-        public void Disconnect(float forceDelay = 0f) { }
     }
 
     static byte[] Bytes(params object[] parts) => parts.SelectMany(p => p switch

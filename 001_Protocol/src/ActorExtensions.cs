@@ -4,8 +4,8 @@ using UnityEngine;
 
 public static class ActorExtensions
 {
-    // A Unity object counts only while it is not destroyed; anything else while it is not null.
-    public static bool IsValid(this object target) => target is UnityEngine.Object o ? o != null : target != null;
+    // A Unity object counts only while it is not destroyed (IsNull sees that); anything else while it is not null.
+    public static bool IsValid(this object target) => !target.IsNull();
 
     public static IObservable<T> NotNull<T, TValue>(this IObservable<T> source, Func<T, TValue> selector) => source.Where(e => e.IsValid() && selector(e).IsValid());
 

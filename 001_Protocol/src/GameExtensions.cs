@@ -33,17 +33,12 @@ public static class GameExtensions
     public static bool IsLess<T>(this T a, T b) where T : IComparable<T> => a.CompareTo(b) < 0;
     public static bool IsLessOrEqual<T>(this T a, T b) where T : IComparable<T> => a.CompareTo(b) <= 0;
 
-    public static T GetOrAddComponent<T>(this Component component) where T : Component
-    {
-        return component.TryGetComponent(out T found) ? found : component.gameObject.AddComponent<T>();
-    }
+    public static T GetOrAddComponent<T>(this Component component) where T : Component => component.gameObject.AddOrGetComponent<T>();
 
     public static void RemoveClonePostfixFromName(this GameObject gameObject)
     {
         gameObject.name = gameObject.name.Replace("(Clone)", string.Empty);
     }
-
-    public static bool IsValid(this UnityEngine.Object target) => target != null;
 
     public static bool IsNullOrEmpty(this string text) => string.IsNullOrEmpty(text);
 
