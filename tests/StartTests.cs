@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
-using System.Threading;
-using UniRx;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -37,39 +35,14 @@ public class StartTests : IDisposable
         Directory.Delete(_dir, true);
     }
 
-    static void Until(Func<bool> done)
-    {
-        for (var end = DateTime.Now.AddSeconds(10); !done(); Thread.Sleep(5))
-        {
-            Assert.True(DateTime.Now < end, "timed out");
-            Engine.RunFrame();
-        }
-    }
-
     [Fact]
     public void NewCharacterIsCreatedAndEntersItsStartMap()
     {
         Program.Start(Path.Combine(_dir, "Assets"));
         var login = Program.Scene;
-        var account = login.Container.Resolve<AccountController>();
-        var slots = login.Container.Resolve<Model.Account>();
-        bool loggedIn = false, created = false;
-        slots.WhenCharacterCreateSucess().Subscribe(_ => created = true);
-
-        // What the login and character screens would do.
-        login.Container.Resolve<Protocol.Lobby>().LoginNew("tester", response =>
-        {
-            account.OnLoginNew(response);
-            loggedIn = true;
-        });
-        Until(() => loggedIn);
-        account.SelectedSlot = 0;
-        slots.SelectedSlotModel.ClassNo = 670000001;
-        account.NewCharName = "HeroOfTheNorthernLands";
-        account.EnterToMap();
-        Until(() => created);
-        account.EndIntro();
-        Until(() => Program.Scene != login);
+        Program.Login("tester");
+        Program.CreateCharacter(670000001, "HeroOfTheNorthernLands");
+        Assert.NotSame(login, Program.Scene);
 
         var unit = Program.Scene.Container.ResolveId<IUnit>("MAIN");
         Assert.Equal("HeroOfTheN", unit.Name);
