@@ -62,8 +62,9 @@ public static class Program
                 Engine.RunFrame();
                 break;
             case "press":
-                UICamera.Press(Find(words[1]), true);
-                UICamera.Press(Find(words[1]), false);
+                var pressed = Find(words[1]);
+                UICamera.Press(pressed, true);
+                UICamera.Press(pressed, false);
                 Engine.RunFrame();
                 break;
             // The login and character screens have no behaviour of their own here, so these two
