@@ -121,6 +121,21 @@ public class ModelTests
     }
 
     [Fact]
+    public void AnEmptiedEquipSlotClearsTheBookCountOfItsItem()
+    {
+        var loader = new TableLoader(new DiContainer(), new TableRegister(), Path.Combine(TestsDir(), ".."));
+        loader.Initialize();
+        var book = new BookModel(loader);
+        var slot = new ItemPos_ { f_inv_type = INV_TYPE.IT_EQUIP, f_inv_pos = 3 };
+        var gained = new Changed_ItemInfo_Equip_ { _kItemPos = slot, _kItemInst_New = new DB_ItemData_Equip_ { _kItemNo = 2001 } };
+        var emptied = new Changed_ItemInfo_Equip_ { _kItemPos = slot };
+        book.UpdateInven(ref gained);
+        book.UpdateInven(ref emptied);
+        Assert.True(book.TryGetBookInfo(2001, out var info));
+        Assert.Equal(0, info.ItemCount);
+    }
+
+    [Fact]
     public void AQuizAnswerIsSentAndTheNextQuizShownAfterTheServerNotice()
     {
         var session = new FakeSession();

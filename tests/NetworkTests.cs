@@ -215,7 +215,7 @@ public class NetworkTests : IDisposable
         var bytes = new byte[] { 1, 2, 3 };
         var wire = new Wire { _iCount = 7, _wstrName = "이름", _list = new List<short> { 1, -2 }, _dict = new Dictionary<int, string> { { 5, "five" } }, _eSmall = Small.B };
         var stream = Stream.New().Push((byte) 200).Push(bytes).Push((short) -3).Push((ushort) 65000).Push(-70000).Push(4000000000u)
-            .Push(1.5f).Push(2.25).Push(true).Push(-1L << 40).Push(ulong.MaxValue).Push("ab").Push(guid).Push(wire).Push((sbyte) -5);
+            .Push(1.5f).Push(2.25).Push(true).Push(-1L << 40).Push(ulong.MaxValue).Push("ab").Push(guid).Push(wire).Push((sbyte) -5).Push(0x5A5A5A5A);
         stream = Stream.New(stream.ToBytes());
         Assert.Equal(200, stream.Pop<byte>());
         Assert.Equal(bytes, stream.Pop<byte[]>());
@@ -235,6 +235,7 @@ public class NetworkTests : IDisposable
         Assert.Equal(wire._list, back._list);
         Assert.Equal(wire._dict, back._dict);
         Assert.Equal(-5, stream.Pop<sbyte>());
+        Assert.Equal(0x5A5A5A5A, stream.Pop<int>());
     }
 
     [Fact]

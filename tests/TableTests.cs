@@ -70,6 +70,7 @@ public class TableTests
         Assert.False(limited.IsInTime(DayOfWeek.Tuesday, 10, 0));
         Assert.True(enterCount.FindDataEnterCount(2).IsInTime(DayOfWeek.Sunday, 3, 0));
         Assert.False(enterCount.FindDataEnterCount(3).IsInTime(DayOfWeek.Tuesday, 9, 30));
+        Assert.True(enterCount.FindDataEnterCount(4).IsInTime(DayOfWeek.Sunday, 9, 30));
     }
 
     [Fact]

@@ -14,6 +14,7 @@ using Debug = UnityEngine.Debug;
 public class BookModel : IDisposable
 {
     private readonly Dictionary<int, ItemMenuBookInfo> _itemBooks = new Dictionary<int, ItemMenuBookInfo>(); 
+    private readonly Dictionary<Protocol.ItemPos_, int> _equipSlots = new Dictionary<Protocol.ItemPos_, int>();
     private readonly ReactiveCommand _initCommand = new ReactiveCommand();
     private readonly CompositeDisposable _disposables = new CompositeDisposable();
     private DefItem _defItem;
@@ -315,6 +316,8 @@ public class BookModel : IDisposable
         
         if (object.Equals(itemInfoItemNo,0))
         {
+            // An emptied slot clears the item this model last saw there.
+            _equipSlots.Remove(equipInfo._kItemPos, out itemInfoItemNo);
             ItemMenuBookInfo menuBookInfo;
             if (TryGetOrNewAddBookInfo(itemInfoItemNo, out menuBookInfo))
             {
@@ -324,6 +327,7 @@ public class BookModel : IDisposable
         else
         {
             // A nonzero new item number adds one to that item's count.
+            _equipSlots[equipInfo._kItemPos] = itemInfoItemNo;
             ItemMenuBookInfo menuBookInfo;
             if (TryGetOrNewAddBookInfo(itemInfoItemNo, out menuBookInfo))
             {

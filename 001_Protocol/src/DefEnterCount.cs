@@ -363,7 +363,7 @@ public class DefEnterCount : DictionaryTable<DefEnterCount.Data>
     }
     
     /// <summary>
-    /// Only MON through SAT map. Every other value, NONE included, throws
+    /// SUN through SAT map; NONE is SUN's value, so it maps to Sunday. Any other value throws
     /// ArgumentOutOfRangeException.
     /// </summary>
     public static DayOfWeek DAY_OF_WEEKToDayOfWeek(DAY_OF_WEEK dow)
@@ -376,6 +376,7 @@ public class DefEnterCount : DictionaryTable<DefEnterCount.Data>
             case DAY_OF_WEEK.THU: return DayOfWeek.Thursday;
             case DAY_OF_WEEK.FRI: return DayOfWeek.Friday;
             case DAY_OF_WEEK.SAT: return DayOfWeek.Saturday;
+            case DAY_OF_WEEK.SUN: return DayOfWeek.Sunday;
             default: throw new ArgumentOutOfRangeException("dow", dow, null);
         }
     }

@@ -42,6 +42,8 @@ public class LoadingPanelView : UxView
 
 	private LoadingTweenAlphaManager _loadingTweenAlphaManager;
 
+    private IEnumerator _visibleOffRoutine;
+
     private CullDespawnedPoolBridge _cullDespawnedPoolBridge;
 
 	#region 화면 넘기개 관련 변수들
@@ -142,7 +144,7 @@ public class LoadingPanelView : UxView
     {
         base.OnTerminate();
         _disposables.Dispose();
-        StopCoroutine(VisibleOff());
+        StopCoroutine(_visibleOffRoutine);
 		_loadingTweenAlphaManager.SafeDispose();
 		_loadingTweenAlphaManager = null;
     }
@@ -187,7 +189,7 @@ public class LoadingPanelView : UxView
                 OnProgressChange(1);
             }
 
-            StartCoroutine(VisibleOff());
+            StartCoroutine(_visibleOffRoutine = VisibleOff());
         }
     }
 
@@ -200,7 +202,7 @@ public class LoadingPanelView : UxView
             {
                 OnProgressChange(1);
             }
-            StartCoroutine(VisibleOff());
+            StartCoroutine(_visibleOffRoutine = VisibleOff());
         }
     }
 

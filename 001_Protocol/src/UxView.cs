@@ -115,7 +115,7 @@ public class UxView : IView, IDisposable
     protected void StopCoroutine(IEnumerator routine)
     {
         IDisposable running;
-        if (_coroutines.TryGetValue(routine, out running))
+        if (routine != null && _coroutines.TryGetValue(routine, out running))
         {
             _coroutines.Remove(routine);
             running.Dispose();

@@ -20,8 +20,8 @@ namespace Network
             if (bytes.Length <= cursor)
                 return 0;
 
-            cursor += 1;
-            return (sbyte) bytes[cursor - 1];
+            cursor += 2;
+            return (sbyte) BitConverter.ToInt16(bytes, cursor - 2);
         }
 
         short IExtracter<short>.Extract(byte[] bytes, ref int cursor)
