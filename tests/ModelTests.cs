@@ -157,7 +157,7 @@ public class ModelTests
         vm.SendAnswer(2);
         dispatcher.Tick();
         Assert.True(vm.WaitingPacket.Value);
-        Assert.Equal([.. BitConverter.GetBytes((ushort) 1800), 2, 1, 2], session.Sent[0][6..^1]);
+        Assert.Equal([.. BitConverter.GetBytes((ushort) 1800), .. new byte[8], 2, 1, 2], session.Sent[0][6..^1]);
 
         session.OnRecv(Network.Stream.New().Push((short) ServiceSequence.MAP_SERVICE).Push(STREAM_TYPE.NFY_UNIT_TRAN).Push(UNIT_TRAN_TYPE.NONE)
             .Push(1).Push(UNIT_TRAN_EVENT_TYPE.QUIZ).Push(new Changed_Quiz_ { _kQuizInfo = Info(2, 8) }).ToBytes());

@@ -37,6 +37,7 @@ public class WireTests
     {
         ushort u => BitConverter.GetBytes(u),
         int i => BitConverter.GetBytes(i),
+        long l => BitConverter.GetBytes(l),
         byte b => new[] { b },
         string s => BitConverter.GetBytes(s.Length).Concat(System.Text.Encoding.Unicode.GetBytes(s)),
         _ => throw new ArgumentException()
@@ -84,14 +85,14 @@ public class WireTests
     }
 
     [Fact]
-    public void MessageDispatcherSendsTypeThenArgumentsAndAcks()
+    public void MessageDispatcherSendsTypeQuidThenArgumentsAndAcks()
     {
         var dispatcher = new CapturingDispatcher();
         IMessageDispatcher messages = new MessageDispatcher(dispatcher);
         var process = QUIZ_PROCESS_TYPE.ANSWER;
         var answer = new QuizAnswer_Req_(3, 1);
-        messages.SendMessage(0, STREAM_TYPE.REQ_QUIZ_PROCESS, ref process, ref answer);
-        Assert.Equal(Bytes((ushort) 1800, (byte) 2, (byte) 3, (byte) 1), dispatcher.Pushed[0].Bytes);
+        messages.SendMessage(77L, STREAM_TYPE.REQ_QUIZ_PROCESS, ref process, ref answer);
+        Assert.Equal(Bytes((ushort) 1800, 77L, (byte) 2, (byte) 3, (byte) 1), dispatcher.Pushed[0].Bytes);
         Assert.Null(dispatcher.Pushed[0].Callback);
 
         var acks = new List<bool>();

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Protocol;
 using Zenject;
 
-// Sends the game's messages (the STREAM_TYPE, then each argument) and hands the packets of the
+// Sends the game's messages (the STREAM_TYPE, the acting unit's quid, then each argument) and hands the packets of the
 // standing services (ServiceSequence 1 to 4) to the scene's packet handlers by their STREAM_TYPE.
 public class MessageDispatcher : Network.Protocol, IMessageDispatcher, IDisposable
 {
@@ -37,15 +37,15 @@ public class MessageDispatcher : Network.Protocol, IMessageDispatcher, IDisposab
                 return;
     }
 
-    public void SendMessage(long quid, STREAM_TYPE type, bool globalModal = false) => Send(null, globalModal, type);
+    public void SendMessage(long quid, STREAM_TYPE type, bool globalModal = false) => Send(null, globalModal, type, quid);
 
-    public void SendMessage<T1>(long quid, STREAM_TYPE type, ref T1 arg1, bool globalModal = false) => Send(null, globalModal, type, arg1);
+    public void SendMessage<T1>(long quid, STREAM_TYPE type, ref T1 arg1, bool globalModal = false) => Send(null, globalModal, type, quid, arg1);
 
     public void SendMessage<T1, T2>(long quid, STREAM_TYPE type, ref T1 arg1, ref T2 arg2, bool globalModal = false) =>
-        Send(null, globalModal, type, arg1, arg2);
+        Send(null, globalModal, type, quid, arg1, arg2);
 
     public void SendMessage<T1, T2, T3>(long quid, STREAM_TYPE type, ref T1 arg1, ref T2 arg2, ref T3 arg3, bool globalModal = false) =>
-        Send(null, globalModal, type, arg1, arg2, arg3);
+        Send(null, globalModal, type, quid, arg1, arg2, arg3);
 
     public void SendMessageAck<T>(STREAM_TYPE type, ref T arg, Action<bool, Network.Stream> onAck) =>
         Send(stream => onAck(stream != null, stream), false, type, arg);
@@ -55,7 +55,15 @@ public class MessageDispatcher : Network.Protocol, IMessageDispatcher, IDisposab
         Request();
         foreach (var value in values)
             Push(value);
-        Response(onRecv, globalModal);
+        // The dispatcher ends a modal request when it calls back: at its answer, which the handlers
+        // take as they take a notice, or when it expires unanswered.
+        Response(onRecv ?? (globalModal ? OnAnswer : null), globalModal);
+    }
+
+    private void OnAnswer(Network.Stream stream)
+    {
+        if (stream != null)
+            OnService(stream);
     }
 
     public void Dispose()

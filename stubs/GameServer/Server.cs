@@ -32,7 +32,7 @@ namespace GameServer
 
         public Server(int port, string tablesFolder)
         {
-            Quid.Initialize(DateTime.Today, 1);
+            Quid.Initialize(GameInstaller.QuidEpoch, 1);
             _startMap = Rows(Path.Combine(tablesFolder, "Map/MAP_ID.txt"))
                 .Where(r => Enum.TryParse(r["MAP_TYPE"], true, out DefMapTable.MAP_TYPE type) && type == DefMapTable.MAP_TYPE.START)
                 .Select(r => int.Parse(r["INDEX"])).FirstOrDefault();
@@ -68,6 +68,8 @@ namespace GameServer
                         var request = Network.Stream.New(payload);
                         var seqNo = request.Pop<short>();
                         var type = request.Pop<STREAM_TYPE>();
+                        // SendMessage's requests carry the acting unit's quid after the type; the selected character acts.
+                        if (type > STREAM_TYPE.REQ_LIST_CHARACTERS && type != STREAM_TYPE.REQ_TOUCH_TRIGGER) request.Pop<long>();
                         object reply;
                         lock (_accounts)
                             reply = Answer(client, type, request);
