@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // Shakes a hit actor's model: passes run one after another, each swinging the model child back and forth along its
-// direction count times in its duration, fading out.
+// direction speed times a second, for count swings or its time, whichever ends first, fading out.
 public class DamageShake : MonoBehaviour
 {
-    private struct Pass { public float Time, Count, Amount; public Vector3 Direction; }
+    private struct Pass { public float Time, Speed, Amount; public Vector3 Direction; }
 
     private readonly Queue<Pass> _passes = new Queue<Pass>();
     private Pass _current;
@@ -19,9 +19,9 @@ public class DamageShake : MonoBehaviour
         float time3, int count3, float amplitude3, Vector3 normal)
     {
         Stop();
-        _passes.Enqueue(new Pass { Time = time1, Count = count1, Amount = force1 * 0.001f, Direction = Axis(axis1) });
-        _passes.Enqueue(new Pass { Time = time2, Count = count2, Amount = force2 * 0.001f, Direction = Axis(axis2) });
-        _passes.Enqueue(new Pass { Time = time3, Count = count3, Amount = amplitude3, Direction = transform.InverseTransformDirection(normal) });
+        _passes.Enqueue(new Pass { Time = Mathf.Min(time1, count1 / speed1), Speed = speed1, Amount = force1 * 0.001f, Direction = Axis(axis1) });
+        _passes.Enqueue(new Pass { Time = Mathf.Min(time2, count2 / speed2), Speed = speed2, Amount = force2 * 0.001f, Direction = Axis(axis2) });
+        _passes.Enqueue(new Pass { Time = time3, Speed = count3 / time3, Amount = amplitude3, Direction = transform.InverseTransformDirection(normal) });
         _bone = transform.childCount > 0 ? transform.GetChild(0) : transform;
         _rest = _bone.localPosition;
         _running = Next();
@@ -48,7 +48,7 @@ public class DamageShake : MonoBehaviour
             return;
         }
         var t = _elapsed / Mathf.Max(_current.Time, 0.0001f);
-        _bone.localPosition = _rest + _current.Direction * (Mathf.Sin(t * _current.Count * Mathf.PI * 2) * _current.Amount * (1 - t));
+        _bone.localPosition = _rest + _current.Direction * (Mathf.Sin(_elapsed * _current.Speed * Mathf.PI * 2) * _current.Amount * (1 - t));
     }
 
     private void Stop()
