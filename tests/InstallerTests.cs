@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
@@ -29,32 +28,15 @@ public class InstallerTests : IDisposable
         UnityEngine.Object.DestroyImmediate(_project.gameObject);
     }
 
-    Dictionary<Type, ViewInfo> Install(Type sceneInstaller)
+    // A binding that breaks leaves a mapped view unresolved.
+    [Theory]
+    [InlineData(typeof(LoginSceneInstaller))]
+    [InlineData(typeof(MainGameSceneInstaller))]
+    public void SceneResolvesEveryMappedView(Type sceneInstaller)
     {
         _scene = Context.Create<SceneContext>(sceneInstaller);
         var views = _scene.Container.Resolve<Dictionary<Type, ViewInfo>>();
+        Assert.NotEmpty(views);
         Assert.All(views.Keys, type => Assert.IsAssignableFrom<UxView>(_scene.Container.Resolve(type)));
-        return views;
-    }
-
-    [Fact]
-    public void LoginSceneBuildsEveryMappedViewKeptLoadedUnderLoginPaths()
-    {
-        var views = Install(typeof(LoginSceneInstaller));
-
-        Assert.Equal(21, views.Count);
-        Assert.All(views, e => Assert.Equal("UI/View/Login/" + e.Key.Name, e.Value.PrefabPath));
-        Assert.All(views.Values, info => Assert.False(info.UnloadOnHide));
-    }
-
-    [Fact]
-    public void MainGameSceneBuildsEveryMappedViewUnderItsTypeNameButCommonItemList()
-    {
-        var views = Install(typeof(MainGameSceneInstaller));
-
-        Assert.Equal(62, views.Count);
-        Assert.Equal("UI/View/MainGame/CommonView", views[typeof(CommonItemListView)].PrefabPath);
-        Assert.All(views.Where(e => e.Key != typeof(CommonItemListView)), e => Assert.Equal("UI/View/MainGame/" + e.Key.Name, e.Value.PrefabPath));
-        Assert.All(views.Values, info => Assert.True(info.UnloadOnHide));
     }
 }

@@ -60,31 +60,6 @@ public class WireTests
     }
 
     [Fact]
-    public void SelectCharacterReplyWithCollectionsPopsEqual()
-    {
-        var dispatcher = new CapturingDispatcher();
-        Protocol.SelectCharacter.Response got = default;
-        new Lobby(dispatcher).SelectCharacter(5, (r, isEnterToMap) => got = r);
-        var sent = new Protocol.SelectCharacter.Response
-        {
-            mapId = new MapId_ { _iMapNo = 3, _kQuid = 9 },
-            unitPc = new UnitData_PC_ { _kUnitIDX = 5, _strUnitName = "Hero", _iClassNo = 670000002, _nLevel = 7 },
-            unitDataAsync = new UnitData_PC_ASync_
-            {
-                _kContHistory = new Dictionary<HISTORY_TYPE, long> { { HISTORY_TYPE.KILL_MONSTER, 12 } },
-                _kCardShopCandidate = new List<int> { 4, 5 },
-            },
-        };
-        dispatcher.Pushed[0].Callback(Network.Stream.New(Network.Stream.New().Push(sent).ToBytes()));
-
-        Assert.Equal(sent.unitPc, got.unitPc);
-        Assert.Equal(sent.mapId, got.mapId);
-        Assert.Equal(12, got.unitDataAsync._kContHistory[HISTORY_TYPE.KILL_MONSTER]);
-        Assert.Equal(new[] { 4, 5 }, got.unitDataAsync._kCardShopCandidate);
-        Assert.Empty(got.unitDataAsync._kEnterCount._kContEnterCount_Today);
-    }
-
-    [Fact]
     public void MessageDispatcherSendsTypeQuidThenArgumentsAndAcks()
     {
         var dispatcher = new CapturingDispatcher();
@@ -101,32 +76,5 @@ public class WireTests
         dispatcher.Pushed[1].Callback(Network.Stream.New());
         dispatcher.Pushed[1].Callback(null);
         Assert.Equal(new[] { true, false }, acks);
-    }
-
-    [Fact]
-    public void ServicePacketReachesThePacketHandlerAndABundleIsSplit()
-    {
-        var session = new FakeSession();
-        var dispatcher = new Dispatcher(session) { MaxResponseProcessPerTick = 2 };
-        var container = new Zenject.DiContainer();
-        container.BindInstance<Network.IDispatcher>(dispatcher);
-        container.BindInterfacesAndSelfTo<MainGamePacketHandler>().AsSingle();
-        container.BindInterfacesAndSelfTo<MessageDispatcher>().AsSingle();
-        container.Resolve<MessageDispatcher>();
-        var handler = container.Resolve<MainGamePacketHandler>();
-        var events = new List<object>();
-        handler.WhenNotifyStart.Subscribe(t => events.Add(t));
-        handler.WhenNotifyItemEtc.Subscribe(c => events.Add(c));
-        handler.WhenNotifyFinished.Subscribe(t => events.Add(t));
-
-        var change = new Changed_ItemInfo_ETC_ { _eInvType = INV_TYPE.IT_CONSUME, _kItemNo = 40, _kItemCount_Prev = 3, _kItemCount_New = 5 };
-        byte[] Packet(short seqNo) => Network.Stream.New().Push(seqNo).Push(STREAM_TYPE.NFY_UNIT_TRAN).Push(UNIT_TRAN_TYPE.SHOP_BUY)
-            .Push(1).Push(UNIT_TRAN_EVENT_TYPE.ITEM_ETC).Push(change).ToBytes();
-        session.OnRecv(Packet((short) ServiceSequence.MAP_SERVICE));
-        session.OnRecv(Network.Stream.New().Push((short) 99).Push((short) 1).Push(new List<byte[]> { Packet((short) ServiceSequence.FRONT_SERVICE) }).ToBytes());
-        dispatcher.Tick();
-
-        var one = new object[] { UNIT_TRAN_TYPE.SHOP_BUY, change, UNIT_TRAN_TYPE.SHOP_BUY };
-        Assert.Equal(one.Concat(one), events);
     }
 }

@@ -54,7 +54,7 @@ public class ActionViewsVisibleController : IDisposable
 			.Where(e => e == true)
 			.Subscribe(_ =>
 			{
-				UpdateVisibleType(Protocol.STANCE_TYPE.NONE);
+				UpdateVisibleType(Protocol.STANCE_TYPE.NORMAL);
 			})
 			.AddTo(_compositeDisposable);
 		

@@ -174,7 +174,7 @@ public class ItemInfoViewModel : ViewModel
         ItemRefTable.Value = typeof(DefItem);
 
         ItemInvenSlotIndex.Value = 0;
-        ItemInvenType.Value = Protocol.INV_TYPE.NONE;
+        ItemInvenType.Value = Protocol.INV_TYPE.CLASS_0;
         ItemWearPos.Value = Protocol.WEAR_POS.WEAPON;
 
         ExteriorType = Protocol.EXTERIOR_TYPE.NONE;
@@ -186,7 +186,7 @@ public class ItemInfoViewModel : ViewModel
         TextInfoValue.Value = string.Empty;
 
         ButtonBuyValue.Value = string.Empty;
-        ButtonBuyMoneyType.Value = Protocol.MONEY_TYPE.DIA_CASH;
+        ButtonBuyMoneyType.Value = Protocol.MONEY_TYPE.DIA;
         ButtonBuyMoneyItem.Value = 0;
 
         ButtonDonateValue.Value = string.Empty;

@@ -29,7 +29,14 @@ public class CategoryViewInItemMenu { public class Factory : Factory<GameObject,
 
 public class CategoryViewInItemMenuFactory : IFactory<GameObject, GameObject, Recipe, CategoryViewInItemMenu>
 {
-    public CategoryViewInItemMenu Create(GameObject a, GameObject b, Recipe recipe) => new CategoryViewInItemMenu();
+    private readonly DiContainer _container;
+
+    public CategoryViewInItemMenuFactory(DiContainer container)
+    {
+        _container = container;
+    }
+
+    public CategoryViewInItemMenu Create(GameObject a, GameObject b, Recipe recipe) => _container.Instantiate<CategoryViewInItemMenu>(a, b, recipe);
 }
 
 public class CharacterBagViewModel : ViewModel { }
@@ -153,7 +160,19 @@ public class ItemInfoSimpleViewModel : ViewModel { }
 public class ItemInfoSimpleViewModelController { }
 public class ItemLevelLayoutUtilityModel { }
 public class ItemMainAbility : IItemMainAbility { public class Factory : Factory<IItemData, IItemMainAbility> { } }
-public class ItemMainAbilityFactory : IFactory<IItemData, IItemMainAbility> { public IItemMainAbility Create(IItemData data) => new ItemMainAbility(); }
+
+public class ItemMainAbilityFactory : IFactory<IItemData, IItemMainAbility>
+{
+    private readonly DiContainer _container;
+
+    public ItemMainAbilityFactory(DiContainer container)
+    {
+        _container = container;
+    }
+
+    public IItemMainAbility Create(IItemData data) => _container.Instantiate<ItemMainAbility>(data);
+}
+
 public class ItemPolishViewModel : ViewModel { }
 public class ItemPolishViewModelController { }
 public class ItemShiftViewModel : ViewModel { }
@@ -257,7 +276,15 @@ public class MatterAndCraftItemView { public class Factory : Factory<Transform, 
 
 public class MatterAndCraftItemViewFactory : IFactory<Transform, IObservable<Unit>, IObservable<Recipe>, IObservable<Unit>, MatterAndCraftItemView>
 {
-    public MatterAndCraftItemView Create(Transform parent, IObservable<Unit> a, IObservable<Recipe> b, IObservable<Unit> c) => new MatterAndCraftItemView();
+    private readonly DiContainer _container;
+
+    public MatterAndCraftItemViewFactory(DiContainer container)
+    {
+        _container = container;
+    }
+
+    public MatterAndCraftItemView Create(Transform parent, IObservable<Unit> a, IObservable<Recipe> b, IObservable<Unit> c) =>
+        _container.Instantiate<MatterAndCraftItemView>(parent, a, b, c);
 }
 
 public class MatterBuyPopupMessageBoxController { }
@@ -299,13 +326,6 @@ public class OrbiterTransformViewModelController { }
 public class PartyDungeonView : UxView<PartyDungeonViewModel> { }
 public class PartyDungeonViewController { }
 
-public class PartyMemberHudInfoFactory : IFactory<Protocol.PartySlotCondition, PartyMemberHudInfo>
-{
-    [Inject] DiContainer _container = null;
-
-    public PartyMemberHudInfo Create(Protocol.PartySlotCondition condition) => _container.Instantiate<PartyMemberHudInfo>(condition);
-}
-
 public class PetMenuView : UxView<PetMenuViewModel> { }
 public class PetMenuViewModel : ViewModel { }
 public class PetMenuViewModelController { }
@@ -322,27 +342,28 @@ public class QuestUseViewController { }
 public class QuizView : UxView<DailyQuizViewModel> { }
 public class RankingMenuView : UxView<RankingMenuViewModel> { }
 public class RankingMenuViewModel : ViewModel { }
+public class RankingView : UxView<RankingViewModel> { }
 public class RankingViewModel : ViewModel { }
 public class RankingViewModelController { }
 public class RectAngleFocusFx { public class Factory : Factory<UIWidget, int, RectAngleFocusFx> { } }
-public class RectAngleFocusFxFactory : IFactory<UIWidget, int, RectAngleFocusFx> { public RectAngleFocusFx Create(UIWidget widget, int value) => new RectAngleFocusFx(); }
+
+public class RectAngleFocusFxFactory : IFactory<UIWidget, int, RectAngleFocusFx>
+{
+    private readonly DiContainer _container;
+
+    public RectAngleFocusFxFactory(DiContainer container)
+    {
+        _container = container;
+    }
+
+    public RectAngleFocusFx Create(UIWidget widget, int value) => _container.Instantiate<RectAngleFocusFx>(widget, value);
+}
+
 public class ReplayMenuView : UxView<ReplayMenuViewModel> { }
 public class ReplayMenuViewModel : ViewModel { }
 public class ReplayMenuViewModelController { }
 public class RestRewardView : UxView<RestRewardViewModel> { }
 public class RestRewardViewModel : ViewModel { }
-
-public class ReuseEquipSlotCellFactory : IFactory<Transform, ReuseEquipSlotCell>
-{
-    [Inject] DiContainer _container = null;
-
-    public ReuseEquipSlotCell Create(Transform parent)
-    {
-        var cell = new GameObject(nameof(ReuseEquipSlotCell));
-        cell.transform.SetParent(parent, false);
-        return _container.InstantiateComponent<ReuseEquipSlotCell>(cell);
-    }
-}
 
 public class ReuseScrollViewFacroty { }
 public class RewardActivityMenuView : UxView<RewardActivityMenuViewModel> { }
@@ -393,7 +414,14 @@ public class UxScrollViewAlarm { public class Factory : Factory<GameObject, UISc
 
 public class UxScrollViewAlarmFactory : IFactory<GameObject, UIScrollBar, GameObject, UxScrollViewAlarm>
 {
-    public UxScrollViewAlarm Create(GameObject a, UIScrollBar bar, GameObject b) => new UxScrollViewAlarm();
+    private readonly DiContainer _container;
+
+    public UxScrollViewAlarmFactory(DiContainer container)
+    {
+        _container = container;
+    }
+
+    public UxScrollViewAlarm Create(GameObject a, UIScrollBar bar, GameObject b) => _container.Instantiate<UxScrollViewAlarm>(a, bar, b);
 }
 
 public class UxViewUtility { }

@@ -923,7 +923,10 @@ namespace Protocol
         ETC_END,                                    // INTERNAL
 
         // 카운트 최대
-        MAX = ETC_END
+        MAX = ETC_END,
+
+        // Another name for IT_WEAR, the first inventory (MIN).
+        CLASS_0 = IT_WEAR
     };
 
     public enum ITEM_GRADE_COLOR : byte
@@ -1367,6 +1370,9 @@ namespace Protocol
         /// CURRENCY_REAL is 18, past MAX (17), so loops from ARR_MIN up to MAX never reach it.
         /// </summary>
         CURRENCY_REAL,	// 재화 아이템.
+
+        // Another name for DIA_CASH, the bought diamonds.
+        DIA = DIA_CASH,
     }
 
     public struct MailData

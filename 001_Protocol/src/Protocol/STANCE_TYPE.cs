@@ -9,5 +9,7 @@ namespace Protocol
         RIDE = 1,
         SITDOWN = 2,
         TRANSFORM = 3,
+        // Another name for NONE: standing, with no ride, seat or transform.
+        NORMAL = NONE,
     }
 }
