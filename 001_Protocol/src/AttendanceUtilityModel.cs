@@ -13,9 +13,9 @@ public class AttendanceUtilityModel
 
     public AttendanceUtilityModel(History history, EnterCountModel enterCountModel, DefAttendance defAttendance)
     {
-        _defAttendance = defAttendance;
         _history = history;
         _enterCountModel = enterCountModel;
+        _defAttendance = defAttendance;
     }
 
     public void GetCondition(DefAttendance.REWARD_CATEGORY category, int index, int conditionId, int conditionValue,

@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using Protocol;
 using Zenject;
 
-// Sends the game's messages (the STREAM_TYPE, the acting unit's quid, then each argument) and hands the packets of the
-// standing services (ServiceSequence 1 to 4) to the scene's packet handlers by their STREAM_TYPE.
+// Sends the game's messages (the STREAM_TYPE, the acting unit's quid where the caller hands one,
+// then each argument) and hands the packets of the standing services (ServiceSequence 1 to 4) to
+// the scene's packet handlers by their STREAM_TYPE.
 public class MessageDispatcher : Network.Protocol, IMessageDispatcher, IDisposable
 {
     private class Service : Network.IService
