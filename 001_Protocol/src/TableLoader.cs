@@ -21,8 +21,8 @@ public class TableLoader : IInitializable
     public TableLoader(DiContainer container, [InjectOptional] TableRegister register, [InjectOptional(Id = "TableRoot")] string rootPath)
     {
         _container = container;
-        _register = register ?? new TableRegister();
         _rootPath = rootPath ?? Directory.GetCurrentDirectory();
+        _register = register ?? new TsvTableRegister(_rootPath);
     }
 
     /// <summary>
