@@ -35,7 +35,7 @@ public class ModelTests
             Register<DefRuneTable.Rune, DefRuneTable.Rune.Data>("");
             Register<DefRuneTable.RuneLevelUp, DefRuneTable.RuneLevelUp.Data>("");
             Register<DefQuizDaily, DefQuizDaily.Data>("Event/Quiz");
-            Register<DefEnterCount, DefEnterCount.Data>("Event/Quiz_EnterCount");
+            Register<DefEnterCount, DefEnterCount.Data>("Scenario/EnterCount");
         }
     }
 
@@ -46,7 +46,7 @@ public class ModelTests
 
     public ModelTests()
     {
-        _loader = new TableLoader(_tables, new Tables(), Path.Combine(TestsDir(), "TableData"));
+        _loader = new TableLoader(_tables, new Tables(), Path.Combine(TestsDir(), ".."));
         _loader.Initialize();
         _tables.BindInterfacesAndSelfTo<DefModelTable>().AsSingle();
         _tables.BindInterfacesAndSelfTo<DefClassTable>().AsSingle();
@@ -72,25 +72,25 @@ public class ModelTests
         model.WhenUpdateQuest().Subscribe(q => updated = q);
         model.WhenDonedContact().Subscribe(q => done = q);
 
-        controller.Update(Change(0, 0, 100, 0));
-        var quest = model.QuestDic[100];
+        controller.Update(Change(0, 0, 810000001, 0));
+        var quest = model.QuestDic[810000001];
         Assert.Same(quest, main);
-        Assert.Equal(5001, quest.ConditionActorID);
-        Assert.Equal("NPC_Elder", quest.ConditionActorNameID);
-        Assert.Equal(100, model.QuestDic[100].QuestID);
+        Assert.Equal(620000001, quest.ConditionActorID);
+        Assert.Equal("Npc_Elder", quest.ConditionActorNameID);
+        Assert.Equal(810000001, model.QuestDic[810000001].QuestID);
 
-        controller.Update(Change(100, 0, 100, 1));
+        controller.Update(Change(810000001, 0, 810000001, 1));
         Assert.Same(quest, updated);
         Assert.Equal(1, quest.ProgressValue.Value);
-        Assert.True(controller.DoneQuest(100));
+        Assert.True(controller.DoneQuest(810000001));
         Assert.Same(quest, done);
 
-        controller.Update(Change(100, 1, 101, 0));
-        Assert.Equal(new[] { 101 }, model.QuestDic.Keys);
-        Assert.Equal(QUEST_TYPE.HUNT, model.QuestDic[101].QuestType);
-        Assert.Equal(100, model.QuestDic[101].PreQuestID);
+        controller.Update(Change(810000001, 1, 810000002, 0));
+        Assert.Equal(new[] { 810000002 }, model.QuestDic.Keys);
+        Assert.Equal(QUEST_TYPE.HUNT, model.QuestDic[810000002].QuestType);
+        Assert.Equal(810000001, model.QuestDic[810000002].PreQuestID);
 
-        controller.Update(Change(101, 0, 0, 0));
+        controller.Update(Change(810000002, 0, 0, 0));
         Assert.Empty(model.QuestDic);
         UnityEngine.Object.DestroyImmediate(sceneManager.gameObject);
     }
@@ -105,12 +105,12 @@ public class ModelTests
 
         foreach (var (prev, now) in new[] { (0, 5), (5, 2), (2, 0) })
         {
-            var change = new Changed_ItemInfo_ETC_ { _eInvType = INV_TYPE.IT_MATERIAL, _kItemNo = 300, _kItemCount_Prev = prev, _kItemCount_New = now };
+            var change = new Changed_ItemInfo_ETC_ { _eInvType = INV_TYPE.IT_MATERIAL, _kItemNo = 190000001, _kItemCount_Prev = prev, _kItemCount_New = now };
             storage.UpdateInven(ref change);
             if (prev == 0)
             {
-                Assert.True(storage.TryGetItemByItemID(INV_TYPE.IT_MATERIAL, 300, out var item));
-                Assert.Equal("Item_Iron", item.ItemData.NameId);
+                Assert.True(storage.TryGetItemByItemID(INV_TYPE.IT_MATERIAL, 190000001, out var item));
+                Assert.Equal("Item_IronOre", item.ItemData.NameId);
                 item.ObservableItemCount.Subscribe(counts.Add);
             }
         }
@@ -134,10 +134,10 @@ public class ModelTests
         var quiz = _tables.Resolve<QuizInfoModel>();
         var vm = _tables.Instantiate<DailyQuizViewModel>();
         QuizInfo_ Info(byte curr, int no) => new QuizInfo_ { _byQuizCount_Total = 5, _byQuizCount_Curr = curr,
-            _kCurrQuizElem = new Quiz_Elem_Impl_ { iQuizNo = no, _kContAnswerCandidate = new List<int> { 3, 4 } } };
-        var first = Info(1, 7);
+            _kCurrQuizElem = new Quiz_Elem_Impl_ { iQuizNo = no, _kContAnswerCandidate = new List<int> { 9101, 9102 } } };
+        var first = Info(1, 900000001);
         quiz.SetQuizInfo(ref first);
-        Assert.Equal(9107, vm.QuestionLocalIdx.Value);
+        Assert.Equal(9001, vm.QuestionLocalIdx.Value);
 
         vm.SendAnswer(2);
         dispatcher.Tick();
@@ -145,13 +145,13 @@ public class ModelTests
         Assert.Equal([.. BitConverter.GetBytes((ushort) 1800), 2, 1, 2], session.Sent[0][6..^1]);
 
         session.OnRecv(Network.Stream.New().Push((short) ServiceSequence.MAP_SERVICE).Push(STREAM_TYPE.NFY_UNIT_TRAN).Push(UNIT_TRAN_TYPE.NONE)
-            .Push(1).Push(UNIT_TRAN_EVENT_TYPE.QUIZ).Push(new Changed_Quiz_ { _kQuizInfo = Info(2, 8) }).ToBytes());
+            .Push(1).Push(UNIT_TRAN_EVENT_TYPE.QUIZ).Push(new Changed_Quiz_ { _kQuizInfo = Info(2, 900000002) }).ToBytes());
         dispatcher.Tick();
-        Assert.Equal(9107, vm.QuestionLocalIdx.Value);
+        Assert.Equal(9001, vm.QuestionLocalIdx.Value);
         for (var i = 0; i < 3; i++) Engine.RunFrame(1f);
 
-        Assert.Equal(9108, vm.QuestionLocalIdx.Value);
-        Assert.Equal(4, vm.AnswerIndex);
+        Assert.Equal(9002, vm.QuestionLocalIdx.Value);
+        Assert.Equal(9102, vm.AnswerIndex);
         Assert.False(vm.WaitingPacket.Value);
         Assert.Equal(2, vm.CurrentCount.Value);
     }

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Protocol;
+using UnityEngine;
 using Xunit;
 using Zenject;
 
@@ -11,11 +13,9 @@ public class TableTests
     {
         public override void Initialize()
         {
-            Register<DefLevelUp, DefLevelUp.Data>("Character/PC_Level_Exp");
             Register<DefEnterCount, DefEnterCount.Data>("Scenario/EnterCount");
             Register<DefDungeon.Daily, DefDungeon.Daily.Data>("Scenario/Dungeon_Daily");
             Register<DefQuestPackSub, DefQuestPackSub.Data>("Quest/QuestPack_Sub");
-            Register<DefNpcSpawnPoint, DefSpawnPointBase.Data>(GetFilePathsFromFolder("Map/regen/", "Npc"));
         }
     }
 
@@ -30,46 +30,85 @@ public class TableTests
         return tables;
     }
 
+    // The test's own rows: the error paths and branches that the shipped rows don't take.
     readonly DiContainer _tables = Load(new TestRegister(), Path.Combine(TestsDir(), "TableData"));
+    // The shipped tables, through the game's default register.
+    readonly DiContainer _shipped = Load(null, Path.Combine(TestsDir(), ".."));
 
     [Fact]
     public void LoaderFillsRowsFromColumnsAndBindsEachTable()
     {
-        Assert.True(_tables.Resolve<DefLevelUp>().TryGetValue(2, out var level));
-        Assert.Equal(250L, level.NEED_EXP);
+        Assert.True(_shipped.Resolve<DefLevelUp>().TryGetValue(2, out var level));
+        Assert.Equal(200L, level.NEED_EXP);
         Assert.Equal(100L, level.TOTAL_EXP);
-        var enterCount = _tables.Resolve<DefEnterCount>();
-        Assert.Equal(3, enterCount.FindDataEnterCount(1).EnterCount);
-        Assert.Equal(ENTER_COUNT_CATEGORY.DAILY, enterCount.FindDataEnterCount(1).ENTER_COUNT_CATEGORY);
-        Assert.Equal(ENTER_COUNT_CATEGORY.WEEKLY, enterCount.FindDataEnterCount(2).ENTER_COUNT_CATEGORY);
+        var enterCount = _shipped.Resolve<DefEnterCount>();
+        Assert.Equal(1, enterCount.FindDataEnterCount(DefEnterCount.ENTER_COUNT_KEY_QUIZ).EnterCount);
+        Assert.Equal(ENTER_COUNT_CATEGORY.DAILY, enterCount.FindDataEnterCount(DefEnterCount.ENTER_COUNT_KEY_QUIZ).ENTER_COUNT_CATEGORY);
+        Assert.Equal(ENTER_COUNT_CATEGORY.WEEKLY, _tables.Resolve<DefEnterCount>().FindDataEnterCount(2).ENTER_COUNT_CATEGORY);
         Assert.Same(DefEnterCount.NullIEnterCountData, enterCount.FindDataEnterCount(9));
-        Assert.Equal(0, _tables.Resolve<DefNpcSpawnPoint>().Count);
+        // Spawn points come from every file of Map/regen named for their kind.
+        Assert.True(_shipped.Resolve<DefSpawnPoint>().TryFindData(1, 1, out var npc));
+        Assert.Equal(new Vector3(3, 0, 3), npc.POS);
+        Assert.Equal(3, _shipped.Resolve<DefMonsterSpawnPoint>().Count);
+        Assert.Equal(0, _shipped.Resolve<DefMonsterGroupSpawnPoint>().Count);
     }
 
     [Fact]
-    public void ShippedTablesLoadWithTheGameRegister()
+    public void ShippedMapsTriggersAndClassesAgree()
     {
-        var tables = Load(new TableRegister(), Path.Combine(TestsDir(), ".."));
-        Assert.True(tables.Resolve<DefMapTable>().IsStartingMap(1));
-        Assert.True(tables.Resolve<DefMapTable>().IsWorldMap(1));
-        var classModel = tables.Resolve<IClassModelTable>();
+        var maps = _shipped.Resolve<DefMapTable>();
+        Assert.True(maps.IsStartingMap(1) && maps.IsWorldMap(1));
+        Assert.True(maps.IsWorldMap(2) && !maps.IsStartingMap(2));
+        Assert.True(maps.IsDungeon(3));
+        Assert.Equal(2, _shipped.Resolve<DefMapTriggerTable>().FindData(1).TargetMapID);
+        var classModel = _shipped.Resolve<IClassModelTable>();
         Assert.True(classModel.TryGetClassData(670000001, out var classData));
         Assert.True(classModel.TryGetModelData<DefModelTable.BaseData>(classData.ModelId, out var model));
         Assert.Equal(0.5f, model.Radius);
+        Assert.True(classModel.TryGetClassData(610000002, out var monster));
+        Assert.True(classModel.TryGetModelData<DefModelTable.MonsterModel.Data>(monster.ModelId, out _));
     }
 
     [Fact]
     public void EnterCountKeepsListedDaysAndHalfOpenTimeWindows()
     {
-        var enterCount = _tables.Resolve<DefEnterCount>();
-        var limited = enterCount.FindDataEnterCount(1);
+        var enterCount = _shipped.Resolve<DefEnterCount>();
+        var limited = enterCount.FindDataEnterCount(400000003);
         Assert.True(limited.IsInTime(DayOfWeek.Monday, 9, 0));
         Assert.True(limited.IsInTime(DayOfWeek.Wednesday, 19, 59));
         Assert.False(limited.IsInTime(DayOfWeek.Monday, 12, 0));
         Assert.False(limited.IsInTime(DayOfWeek.Monday, 15, 0));
         Assert.False(limited.IsInTime(DayOfWeek.Tuesday, 10, 0));
-        Assert.True(enterCount.FindDataEnterCount(2).IsInTime(DayOfWeek.Sunday, 3, 0));
-        Assert.False(enterCount.FindDataEnterCount(3).IsInTime(DayOfWeek.Tuesday, 9, 30));
+        Assert.True(enterCount.FindDataEnterCount(DefEnterCount.ENTER_COUNT_KEY_QUIZ).IsInTime(DayOfWeek.Sunday, 3, 0));
+        Assert.False(_tables.Resolve<DefEnterCount>().FindDataEnterCount(3).IsInTime(DayOfWeek.Tuesday, 9, 30));
+    }
+
+    [Fact]
+    public void ItemsShopsAndDungeonsAreFoundByIdAcrossTheirTables()
+    {
+        var items = _shipped.Resolve<DefItem>();
+        Assert.Equal(INV_TYPE.IT_ACCESSORY, items.FindItemData(120000001).InvType);
+        Assert.Equal(new[] { 200000001, 200000002 }, items.GetItems(INV_TYPE.IT_JEWEL).Select(i => i.Index).OrderBy(i => i));
+        Assert.Same(DefItem.NullItemData, items.FindItemData(1));
+        var shop = _shipped.Resolve<DefShop>();
+        Assert.True(shop.TryGetShopValue(310000002, out var gacha));
+        Assert.Equal(10, gacha.GoodsItemCount);
+        var dungeons = _shipped.Resolve<DefDungeon>();
+        Assert.Equal(410000001, dungeons.GetPrevClearReqDungeonNo(410000002));
+        Assert.Equal("Dungeon_Ruins", dungeons.FindDungeonData(420000001).NameId);
+    }
+
+    [Fact]
+    public void QuizOffersTheRightAnswerAmongThreeOthersOfItsCategory()
+    {
+        var quiz = _shipped.Resolve<DefQuizDaily>();
+        Assert.True(quiz.DiceCategory(out var category));
+        Assert.True(quiz.DiceQuizNo(category, out var quizNo));
+        var answer = quiz.FindData(quizNo).Quiz_Answer_ID;
+        Assert.True(quiz.DiceQuizAnswer(category, answer, out var answers));
+        Assert.Equal(4, answers.Distinct().Count());
+        Assert.Contains(answer, answers);
+        Assert.False(quiz.DiceQuizAnswer(QUIZ_CATEGORY.NATION, answer, out _));
     }
 
     [Fact]
@@ -96,5 +135,13 @@ public class TableTests
         Assert.True(packs.TryGetClearPackID(401, out packIndex));
         Assert.Equal(4, packIndex);
         Assert.False(packs.TryGetClearPackID(101, out _));
+    }
+
+    [Fact]
+    public void ConditionTextsComeFromTheShippedLanguageTable()
+    {
+        Application.dataPath = Path.Combine(TestsDir(), "..", "Assets");
+        Assert.Equal("Opens at level 5", new LevelConditionString().GetConditionString(5));
+        Assert.Equal("Needs the quest Greet the Elder", new QuestConditionString(_shipped.Resolve<DefQuestTable>()).GetConditionString(810000001));
     }
 }
