@@ -81,6 +81,7 @@ public class TableTests
         Assert.False(limited.IsInTime(DayOfWeek.Tuesday, 10, 0));
         Assert.True(enterCount.FindDataEnterCount(DefEnterCount.ENTER_COUNT_KEY_QUIZ).IsInTime(DayOfWeek.Sunday, 3, 0));
         Assert.False(_tables.Resolve<DefEnterCount>().FindDataEnterCount(3).IsInTime(DayOfWeek.Tuesday, 9, 30));
+        Assert.True(_tables.Resolve<DefEnterCount>().FindDataEnterCount(4).IsInTime(DayOfWeek.Sunday, 9, 30));
     }
 
     [Fact]
