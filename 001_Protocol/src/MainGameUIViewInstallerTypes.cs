@@ -247,8 +247,6 @@ public class MainHUDShopPointViewModel : ViewModel { }
 public class MainHUDShopPointViewModelContorller : ViewController<MainHUDShopPointViewModel> { public MainHUDShopPointViewModelContorller(MainHUDShopPointViewModel model) : base(model) { } }
 public class MainHudEventViewModel : ViewModel { }
 public class MainHudEventViewModelController { }
-public class MainHudMenuView : UxView<MainHudMenuViewModel> { }
-public class MainHudMenuViewModelController { }
 public class MainHudPartyMemberView : UxView<IMainHudPartyMemberViewModelSetter> { }
 public class MarketMenuView : UxView<MarketMenuViewModel> { }
 public class MarketMenuViewModel : ViewModel { }

@@ -1,6 +1,7 @@
 using UniRx;
 
-// The main HUD menu; MenuVisible tells whether it is open.
+// The main HUD menu; MenuVisible tells whether it is open, OnClickContents carries the screen a
+// button asks for.
 public class MainHudMenuViewModel : ViewModel
 {
     public MainHudMenuViewModel()
@@ -9,4 +10,6 @@ public class MainHudMenuViewModel : ViewModel
     }
 
     public IReadOnlyReactiveProperty<bool> MenuVisible { get; private set; }
+
+    public ReactiveCommand<CONTENTS_TYPE> OnClickContents { get; } = new ReactiveCommand<CONTENTS_TYPE>();
 }
