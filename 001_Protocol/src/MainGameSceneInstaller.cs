@@ -12,6 +12,12 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
     public override void InstallBindings()
     {
         MainGameUIViewInstaller.Install(Container);
+        // The game's own screens that the view installer's prefab table leaves out, bound as it binds its views.
+        foreach (var view in new[] { typeof(MainHUDItemMenuScrollView), typeof(MainHUDChronicleCardPossessionView), typeof(ItemInfoView) })
+        {
+            Container.Bind(view).AsSingle().NonLazy();
+            Container.Bind<System.IDisposable>().FromMethod(c => (System.IDisposable)c.Container.Resolve(view)).AsCached();
+        }
         Container.Bind<ICamera>().FromMethod(c =>
         {
             var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };

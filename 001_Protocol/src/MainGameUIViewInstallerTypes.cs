@@ -41,7 +41,6 @@ public class CharacterInfoViewModelController { }
 public class CharacterLevelUpView : UxView<CharacterLevelUpViewModel> { }
 public class CharacterLevelUpViewModel : ViewModel { }
 public class CharacterLevelUpViewModelController : ViewController<CharacterLevelUpViewModel> { public CharacterLevelUpViewModelController(CharacterLevelUpViewModel model) : base(model) { } }
-public class CharacterMenuView : UxView<CharacterMenuViewModel> { }
 public class CharacterMenuViewModel : ViewModel { }
 public class CharacterMenuViewModelController { }
 public class CharacterPreviewViewModelController { }
