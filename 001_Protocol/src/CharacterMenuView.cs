@@ -28,13 +28,13 @@ public class CharacterMenuView : UxView<MainHUDCharacterInfoViewModel>
         FrameTransform.LinkComponent("Label_Exp", ref _labelExp);
 
         foreach (MainHUDCharacterInfoViewModel.Category category in Enum.GetValues(typeof(MainHUDCharacterInfoViewModel.Category)))
-            LinkButton("Category/Button_" + category, () => Model.OnClickButtonCategory.Execute(category));
+            FrameTransform.LinkClick("Category/Button_" + category, () => Model.OnClickButtonCategory.Execute(category));
         foreach (Protocol.WEAR_POS pos in Enum.GetValues(typeof(Protocol.WEAR_POS)))
             if (pos != Protocol.WEAR_POS.NONE)
-                LinkButton("Slots/" + pos, () => Model.OnClickSlotCell.Execute(pos));
+                FrameTransform.LinkClick("Slots/" + pos, () => Model.OnClickSlotCell.Execute(pos));
 
-        Model.WhenRefreshdefaultInfos.Subscribe(_ => ShowLabels(_infos, Model.DefaultInfos, true)).AddTo(Frame);
-        Model.WhenRefreshAbils.Subscribe(all => ShowLabels(_abils, Model.Abils, all)).AddTo(Frame);
+        Model.WhenRefreshdefaultInfos.Subscribe(_ => _infos.ShowRows(Model.DefaultInfos)).AddTo(Frame);
+        Model.WhenRefreshAbils.Subscribe(_ => _abils.ShowRows(Model.Abils)).AddTo(Frame);
         Model.Exp.CombineLatest(Model.ExpMax, (exp, max) => exp + " / " + max).Subscribe(e => _labelExp.text = e).AddTo(Frame);
         Model.InventoryPropertyChanged.Subscribe(_ => ShowSlots()).AddTo(Frame);
     }
@@ -42,31 +42,9 @@ public class CharacterMenuView : UxView<MainHUDCharacterInfoViewModel>
     protected override void OnShow()
     {
         base.OnShow();
-        ShowLabels(_infos, Model.DefaultInfos, true);
+        _infos.ShowRows(Model.DefaultInfos);
         ShowSlots();
         Model.OnClickButtonCategory.Execute(MainHUDCharacterInfoViewModel.Category.Basic);
-    }
-
-    void LinkButton(string path, Action onClick)
-    {
-        UIButton button = null;
-        FrameTransform.LinkComponent(path, ref button);
-        button.OnClickAsObservable().Subscribe(_ => onClick()).AddTo(Frame);
-    }
-
-    // A label per entry, named after its key; a full refresh hides the labels of entries now gone.
-    static void ShowLabels(Transform parent, System.Collections.Generic.Dictionary<string, string> values, bool all)
-    {
-        if (all)
-            foreach (Transform child in parent)
-                child.gameObject.SetActive(values.ContainsKey(child.name));
-        foreach (var value in values)
-        {
-            UILabel label = null;
-            parent.LinkComponent(value.Key, ref label);
-            label.gameObject.SetActive(true);
-            label.text = value.Value;
-        }
     }
 
     // Each slot's label names the item worn there, or is empty.

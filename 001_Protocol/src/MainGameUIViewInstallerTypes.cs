@@ -173,10 +173,6 @@ public class MainHUDCharacterElixirViewModel : ViewModel { }
 public class MainHUDCharacterElixirViewModelController { }
 public class MainHUDCharacterFriendshipViewModel : ViewModel { }
 public class MainHUDCharacterFriendshipViewModelController { }
-public class MainHUDChronicleCardPossessionViewModelController : ContentsViewModelController<MainHUDChronicleCardPossessionViewModel>
-{
-    public MainHUDChronicleCardPossessionViewModelController(MainHUDChronicleCardPossessionViewModel model, ContentsSelectModel contentsSelectModel) : base(model, contentsSelectModel) { }
-}
 public class MainHUDChronicleCardShopViewModel : ViewModel { }
 public class MainHUDChronicleCardShopViewModelController { }
 public class MainHUDFameMenuView : UxView<MainHUDFameMenuViewModel> { }
@@ -377,7 +373,6 @@ public class SoulBattleViewModel : ViewModel { }
 public class SoulBattleViewModelController { }
 public class SoulCardInfoViewModel : ViewModel { }
 public class SoulCardInfoViewModelController { }
-public class SummonShopMenuView : UxView<SummonShopMenuViewModel> { }
 public class SummonShopMenuViewModel : ViewModel { }
 public class SystemSettingMenuController { }
 public class SystemSettingMenuViewModel : ViewModel { }

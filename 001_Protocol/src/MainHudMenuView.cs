@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UniRx;
 
 /// <summary>
 /// The main HUD's menu: one button per screen, each asking for its screen by contents type, and a
@@ -22,11 +21,6 @@ public class MainHudMenuView : UxView<MainHudMenuViewModel>
     {
         base.OnFrameLoaded();
         foreach (var button in Buttons)
-        {
-            UIButton uiButton = null;
-            var contents = button.Value;
-            FrameTransform.LinkComponent(button.Key, ref uiButton);
-            uiButton.OnClickAsObservable().Subscribe(_ => Model.OnClickContents.Execute(contents)).AddTo(Frame);
-        }
+            FrameTransform.LinkClick(button.Key, () => Model.OnClickContents.Execute(button.Value));
     }
 }
