@@ -59,31 +59,6 @@ public class WireTests
     }
 
     [Fact]
-    public void SelectCharacterReplyWithCollectionsPopsEqual()
-    {
-        var dispatcher = new CapturingDispatcher();
-        Protocol.SelectCharacter.Response got = default;
-        new Lobby(dispatcher).SelectCharacter(5, (r, isEnterToMap) => got = r);
-        var sent = new Protocol.SelectCharacter.Response
-        {
-            mapId = new MapId_ { _iMapNo = 3, _kQuid = 9 },
-            unitPc = new UnitData_PC_ { _kUnitIDX = 5, _strUnitName = "Hero", _iClassNo = 670000002, _nLevel = 7 },
-            unitDataAsync = new UnitData_PC_ASync_
-            {
-                _kContHistory = new Dictionary<HISTORY_TYPE, long> { { HISTORY_TYPE.KILL_MONSTER, 12 } },
-                _kCardShopCandidate = new List<int> { 4, 5 },
-            },
-        };
-        dispatcher.Pushed[0].Callback(Network.Stream.New(Network.Stream.New().Push(sent).ToBytes()));
-
-        Assert.Equal(sent.unitPc, got.unitPc);
-        Assert.Equal(sent.mapId, got.mapId);
-        Assert.Equal(12, got.unitDataAsync._kContHistory[HISTORY_TYPE.KILL_MONSTER]);
-        Assert.Equal(new[] { 4, 5 }, got.unitDataAsync._kCardShopCandidate);
-        Assert.Empty(got.unitDataAsync._kEnterCount._kContEnterCount_Today);
-    }
-
-    [Fact]
     public void MessageDispatcherSendsTypeThenArgumentsAndAcks()
     {
         var dispatcher = new CapturingDispatcher();

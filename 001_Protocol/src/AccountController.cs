@@ -284,6 +284,7 @@ public class AccountController : IDisposable
 				_mainUnit.MapQuid = mapId._kQuid;
 
 				CopyFromASync(ref kAsyncData);
+				CopyFromUnitData(ref info);
 
 				FirebaseAnalytics.SetUserId(_mainUnit.Quid.ToString());
 				FirebaseAnalytics.SetUserProperty("CLASS_NO", _mainUnit.ClassNo.ToString());
@@ -376,6 +377,14 @@ public class AccountController : IDisposable
 
 		var kCardShopCandidateModel = _container.Resolve<Model.CardShopCandidateModel>();
 		kCardShopCandidateModel.Set(ref kUnitDataASync._kCardShopCandidate);
+	}
+
+	// The account's models that the unit data fills beside the main unit's own.
+	private void CopyFromUnitData(ref Protocol.UnitData_PC_ kUnitData)
+	{
+		_container.Resolve<SanctumStateModel>().SetupSanctum(ref kUnitData._kSanctum);
+		_container.ResolveId<ClearRecoredModel>("MAIN").SetClearRerocdData(ref kUnitData._kClearRecord);
+		_container.Resolve<QuizInfoModel>().SetQuizInfo(ref kUnitData._kQuizInfo);
 	}
 
 	private void OnCreateCharacter(Protocol.CreateCharacter.Response response)

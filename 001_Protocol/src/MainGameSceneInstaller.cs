@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Zenject;
 
@@ -21,6 +22,9 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
         {
             var model = c.Container.Instantiate<QuestModel>();
             model.SelectQuestId.Value = _selectQuestId;
+            var questInfoFactory = c.Container.Resolve<QuestInfo.Factory>();
+            foreach (var quest in ((UnitBase) c.Container.ResolveId<IUnit>("MAIN")).QuestProgress.Values)
+                model.AddQuest(new KeyValuePair<int, IQuestInfo>(quest._iQuestId, questInfoFactory.Create(quest._iQuestId, quest._kProgressValue, false, false)));
             return model;
         }).AsSingle();
         Container.BindInterfacesAndSelfTo<ContentsSelectModel>().AsSingle();

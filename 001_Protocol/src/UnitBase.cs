@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Protocol;
 using UniRx;
 using UnityEngine;
@@ -32,6 +33,8 @@ public class UnitBase : Mvc.Model, IUnit
     public InventoryStorage InventoryStorage { get; }
     public LearnedSkillModel LearnedSkillModel { get; }
     public QuestModel QuestModel { get; } = new QuestModel();
+    // The quests in progress at map entry, which the map's quest model starts from.
+    public Dictionary<int, QuestProgress_> QuestProgress { get; private set; } = new Dictionary<int, QuestProgress_>();
 
     // A unit made without the tables, such as a vehicle, holds no inventory or skills.
     public UnitBase(TableLoader tableLoader = null)
@@ -54,5 +57,33 @@ public class UnitBase : Mvc.Model, IUnit
         Name = info._strUnitName;
         ClassNo = info._iClassNo;
         Level = info._nLevel;
+        Exp = info._iExp;
+        CurrMapPos = DestMapPos = info._kUnitPos._kPos;
+        CurrMapDir = DestMapDir = info._kUnitPos._fDir;
+        if (info._kContAbil != null)
+            foreach (var abil in info._kContAbil)
+                Abilities.Set(abil.Key, abil.Value);
+        QuestProgress = info._kContQuestProgress ?? new Dictionary<int, QuestProgress_>();
+        if (InventoryStorage != null)
+        {
+            if (info._kInvenStorage._kContExtensionInvenCount != null)
+                InventoryStorage.SetExtensionInvenCount(info._kInvenStorage._kContExtensionInvenCount);
+            if (info._kInvenStorage._kContInvenEquip != null)
+                InventoryStorage.SetInven(ref info._kInvenStorage._kContInvenEquip);
+            if (info._kInvenStorage._kContInvenETC != null)
+                InventoryStorage.SetInven(ref info._kInvenStorage._kContInvenETC);
+            InventoryStorage.SetMoney(ref info._kContMoney);
+            if (info._kContStone != null)
+                InventoryStorage.SetStone(ref info._kContStone);
+            if (info._kContRune != null)
+                InventoryStorage.SetRune(ref info._kContRune);
+        }
+
+        if (LearnedSkillModel != null)
+        {
+            LearnedSkillModel.SetSkill(ref info._kContLearnedSkill);
+            LearnedSkillModel.SetDefaultSkillSlot(ref info._kContDefaultSkillSlot);
+            LearnedSkillModel.SetRuneDisk(ref info._kArrRuneDiskSlot);
+        }
     }
 }

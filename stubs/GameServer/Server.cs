@@ -10,9 +10,9 @@ using Protocol;
 
 namespace GameServer
 {
-    public class Server
+    public partial class Server
     {
-        private class Character
+        private partial class Character
         {
             public CharacterSimpleData_ Data;
             public int MapNo;
@@ -28,11 +28,13 @@ namespace GameServer
         private readonly Dictionary<int, long> _mapQuids = new Dictionary<int, long>();
         private readonly Dictionary<int, int> _triggerTargets;
         private readonly int _startMap;
+        private readonly string _tablesFolder;
         private readonly TcpListener _listener;
 
         public Server(int port, string tablesFolder)
         {
             Quid.Initialize(DateTime.Today, 1);
+            _tablesFolder = tablesFolder;
             _startMap = Rows(Path.Combine(tablesFolder, "Map/MAP_ID.txt"))
                 .Where(r => Enum.TryParse(r["MAP_TYPE"], true, out DefMapTable.MAP_TYPE type) && type == DefMapTable.MAP_TYPE.START)
                 .Select(r => int.Parse(r["INDEX"])).FirstOrDefault();
@@ -121,11 +123,11 @@ namespace GameServer
                     if (result != ResponseResult.Success)
                         return new CreateCharacter.Response { result = result };
                     var id = Quid.NewQuid();
-                    client.Account.Add(id.Value, new Character
+                    client.Account.Add(id.Value, Start(new Character
                     {
                         Data = new CharacterSimpleData_ { _kUnitIDX = id.Value, _strUnitName = create._strUnitName, _iClassNo = create._iClassNo, _nLevel = 1 },
                         MapNo = _startMap,
-                    });
+                    }));
                     return new CreateCharacter.Response { characterId = id };
                 case STREAM_TYPE.REQ_SELECT_CHARACTER:
                     var characterId = request.Pop<long>();
@@ -154,12 +156,12 @@ namespace GameServer
                 return new SelectCharacter.Response { result = failure };
             if (!_mapQuids.TryGetValue(character.MapNo, out var mapQuid))
                 _mapQuids.Add(character.MapNo, mapQuid = Quid.NewQuid().Value);
-            var data = character.Data;
             return new SelectCharacter.Response
             {
                 mapId = new MapId_ { _iMapNo = character.MapNo, _kQuid = mapQuid },
                 header = new AddUnit_Header_ { _eUnitType = UNIT_TYPE.PC, _iNow = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), _bIsFirstAdd = true, _bIsFullData = true },
-                unitPc = new UnitData_PC_ { _kUnitIDX = data._kUnitIDX, _strUnitName = data._strUnitName, _iClassNo = data._iClassNo, _nLevel = data._nLevel },
+                unitPc = character.Unit,
+                unitDataAsync = character.Async,
             };
         }
     }

@@ -1,0 +1,88 @@
+// The stand-in game server's keeping of each character's state: the unit data it sends at map entry, started from the tables' rows for the character's class and level.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Protocol;
+
+namespace GameServer
+{
+    public partial class Server
+    {
+        private partial class Character
+        {
+            public UnitData_PC_ Unit;
+            public UnitData_PC_ASync_ Async;
+        }
+
+        private readonly Dictionary<string, Dictionary<int, Dictionary<string, string>>> _tables = new Dictionary<string, Dictionary<int, Dictionary<string, string>>>();
+
+        // The rows of a table under the tables folder by their INDEX, read once.
+        private Dictionary<int, Dictionary<string, string>> Table(string name)
+        {
+            if (!_tables.TryGetValue(name, out var table))
+                _tables.Add(name, table = Rows(Path.Combine(_tablesFolder, name + ".txt")).ToDictionary(r => int.Parse(r["INDEX"])));
+            return table;
+        }
+
+        private static T Cell<T>(Dictionary<string, string> row, string column) where T : struct, Enum =>
+            row.TryGetValue(column, out var cell) && Enum.TryParse(cell, true, out T value) ? value : default;
+
+        private static int Number(Dictionary<string, string> row, string column) =>
+            row.TryGetValue(column, out var cell) && double.TryParse(cell, out var value) ? (int) value : 0;
+
+        // A new character: the abilities of its level's stats row (HP full), every inventory, currency and
+        // record empty, and the first main quest its level may take in progress.
+        private Character Start(Character character)
+        {
+            var data = character.Data;
+            var abil = Table("Character/PC_Stats_Common").TryGetValue(data._nLevel, out var stats)
+                ? stats.Where(e => Enum.TryParse(e.Key, true, out ABIL_TYPE _) && int.TryParse(e.Value, out _)).ToDictionary(e => Enum.Parse<ABIL_TYPE>(e.Key, true), e => int.Parse(e.Value))
+                : new Dictionary<ABIL_TYPE, int>();
+            abil[ABIL_TYPE.HP] = abil.TryGetValue(ABIL_TYPE.MAX_HP, out var maxHp) ? maxHp : 0;
+            var quests = Table("Quest/Quest").Values
+                .Where(r => Cell<QUEST_CATEGORY>(r, "QUEST_CATEGORY") == QUEST_CATEGORY.MAIN && Number(r, "REQ_LEVEL") <= data._nLevel)
+                .OrderBy(r => Number(r, "INDEX")).Take(1)
+                .ToDictionary(r => Number(r, "INDEX"), r => new QuestProgress_ { _iQuestId = Number(r, "INDEX"), _kProgressValue = Progress(r, 0) });
+            character.Unit = new UnitData_PC_
+            {
+                _kUnitIDX = data._kUnitIDX, _strUnitName = data._strUnitName, _iClassNo = data._iClassNo, _nLevel = data._nLevel,
+                _kContAbil = abil,
+                _kContMoney = Enumerable.Range((int) MONEY_TYPE.ARR_MIN, MONEY_TYPE.MAX - MONEY_TYPE.ARR_MIN).ToDictionary(m => (MONEY_TYPE) m, _ => 0L),
+                _kInvenStorage = new InvenStorage_
+                {
+                    _kContExtensionInvenCount = new Dictionary<INV_TYPE, short>(),
+                    _kContInvenEquip = Enumerable.Range((int) INV_TYPE.EQUIP_START, INV_TYPE.EQUIP_END - INV_TYPE.EQUIP_START)
+                        .ToDictionary(t => (INV_TYPE) t, _ => new InvenEquip { _kContItemEquip = new Dictionary<short, DB_ItemData_Equip_>() }),
+                    _kContInvenETC = Enumerable.Range((int) INV_TYPE.ETC_START, INV_TYPE.ETC_END - INV_TYPE.ETC_START)
+                        .ToDictionary(t => (INV_TYPE) t, _ => new InvenETC { _kContItemETC = new Dictionary<int, int>() }),
+                },
+                _kContStone = new Dictionary<STONE_TYPE, StoneData_Common_>(),
+                _kContRune = new Dictionary<RUNE_TYPE, RuneData_Common_>(),
+                _kContLearnedSkill = new Dictionary<int, byte>(),
+                _kContDefaultSkillSlot = new List<byte>(),
+                _kArrRuneDiskSlot = new List<int>(),
+                _kClearRecord = new ClearRecord_ { _kContClearRecord = new Dictionary<int, CLEAR_RESULT_GRADE>() },
+                _kContQuestProgress = quests,
+            };
+            character.Async = new UnitData_PC_ASync_
+            {
+                _kContHistory = new Dictionary<HISTORY_TYPE, long>(),
+                _kEnterCount = new EnterCount_ { _kContEnterCount_Today = new Dictionary<int, int>(), _kContEnterCount_Yesterday = new Dictionary<int, int>() },
+                _kCardShopCandidate = new List<int>(),
+            };
+            return character;
+        }
+
+        // A quest's progress as the client's quest info reads it from the quest's row.
+        private static QeustInstance_ Progress(Dictionary<string, string> quest, int value) => new QeustInstance_
+        {
+            _iQuestId = Number(quest, "INDEX"),
+            _iProgressValue = value,
+            _iReqLevel = (short) Number(quest, "REQ_LEVEL"),
+            _eQuestType = Cell<QUEST_TYPE>(quest, "QUEST_TYPE"),
+            _iQuestConditionValue = Number(quest, "CONDITION_VALUE"),
+            _iNextQuestId = Number(quest, "NEXT_QUEST"),
+        };
+    }
+}
