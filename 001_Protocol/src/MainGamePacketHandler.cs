@@ -19,6 +19,10 @@ public class MainGamePacketHandler : IPacketHandler
     [InjectOptional] private SanctumStateModel _sanctumStateModel;
     [InjectOptional(Id = "MAIN")] private ClearRecoredModel _clearRecoredModel;
     [InjectOptional] private Model.EnterCountModel _enterCountModel;
+    [InjectOptional(Id = "MAIN")] private IUnit _unit;
+    [InjectOptional(Id = "MAIN")] private CoolTimeModel _coolTimeModel;
+    [InjectOptional] private Model.History _history;
+    [InjectOptional] private Model.CardShopCandidateModel _cardShopCandidateModel;
 
     public IObservable<UNIT_TRAN_TYPE> WhenNotifyStart => _whenNotifyStart;
     public IObservable<Changed_ItemInfo_ETC_> WhenNotifyItemEtc => _whenNotifyItemEtc;
@@ -33,8 +37,9 @@ public class MainGamePacketHandler : IPacketHandler
         _whenNotifyStart.Execute(tranType);
         for (var count = stream.Pop<int>(); count > 0; count--)
         {
-            // An event of a kind not handled here has no known length, so the rest is dropped.
-            if (!Apply(stream.Pop<UNIT_TRAN_EVENT_TYPE>(), stream))
+            // A kind with no model here is still read past by its struct; an unknown kind has no
+            // known length, so the rest is dropped.
+            if (!Apply(stream.Pop<UNIT_TRAN_EVENT_TYPE>(), tranType, stream))
                 break;
         }
 
@@ -42,7 +47,7 @@ public class MainGamePacketHandler : IPacketHandler
         return true;
     }
 
-    private bool Apply(UNIT_TRAN_EVENT_TYPE eventType, Network.Stream stream)
+    private bool Apply(UNIT_TRAN_EVENT_TYPE eventType, UNIT_TRAN_TYPE tranType, Network.Stream stream)
     {
         switch (eventType)
         {
@@ -85,6 +90,86 @@ public class MainGamePacketHandler : IPacketHandler
                 var value = stream.Pop<Changed_EnterCount_Value_>();
                 _enterCountModel?.Update(ref value);
                 return true;
+            case UNIT_TRAN_EVENT_TYPE.ABIL:
+                var abil = stream.Pop<Changed_Abil_>();
+                _unit?.Abilities.Set(abil._eAbilType, abil._iValue_New, tranType, abil._eResult);
+                return true;
+            case UNIT_TRAN_EVENT_TYPE.EXP:
+                var exp = stream.Pop<Changed_Exp_>();
+                if (_unit != null) _unit.Exp = exp._iExp_New;
+                return true;
+            case UNIT_TRAN_EVENT_TYPE.LEVEL:
+                var level = stream.Pop<Changed_Level_>();
+                if (_unit != null) _unit.Level = level._nLevel_New;
+                return true;
+            case UNIT_TRAN_EVENT_TYPE.MONEY:
+                var money = stream.Pop<Changed_Money_>();
+                _inventoryStorage?.UpdateMoney(money._eMoneyType, money._iMoney_New);
+                return true;
+            case UNIT_TRAN_EVENT_TYPE.STONE:
+                var stone = stream.Pop<Changed_Stone_>();
+                _inventoryStorage?.UpdateStone(stone._eStoneType, ref stone._kStoneData_New);
+                return true;
+            case UNIT_TRAN_EVENT_TYPE.INV_COUNT:
+                var invCount = stream.Pop<Changed_InvCount_>();
+                _inventoryStorage?.UpdateExtensionInvenCount(invCount._eInvType, invCount._nInvCount_New);
+                return true;
+            case UNIT_TRAN_EVENT_TYPE.SKILL_LEARNED:
+                var skill = stream.Pop<Changed_Skill_>();
+                _unit?.LearnedSkillModel?.LearnSkill(skill._iSkillNo, skill._bySkillLv_New);
+                return true;
+            case UNIT_TRAN_EVENT_TYPE.SKILL_SLOT_DEFAULT:
+                var slot = stream.Pop<Changed_SkillSlot_Default_>();
+                _unit?.LearnedSkillModel?.ChangedDefaultSkillslot(slot._bySlotIndex, slot._bySkillLv_New);
+                return true;
+            case UNIT_TRAN_EVENT_TYPE.SKILL_SLOT_RUNE_DISK:
+                var runeDisk = stream.Pop<Changed_SkillSlot_RuneDisk_>();
+                _unit?.LearnedSkillModel?.ChangedSlotRuneDisk(runeDisk._bySlotIndex, runeDisk._iSkillNo_New);
+                return true;
+            case UNIT_TRAN_EVENT_TYPE.COOL_TIME:
+                var coolTime = stream.Pop<Changed_CoolTime_>();
+                _coolTimeModel?.AddCoolTime(coolTime._iCoolTimeIdx, coolTime._iRemainTime);
+                return true;
+            case UNIT_TRAN_EVENT_TYPE.HISTORY:
+                var history = stream.Pop<Changed_History_>();
+                var values = new System.Collections.Generic.Dictionary<HISTORY_TYPE, long> { { history._eHistoryType, history._iValue_New } };
+                _history?.Set(ref values);
+                return true;
+            case UNIT_TRAN_EVENT_TYPE.EXTERIOR:
+                var exterior = stream.Pop<Changed_Exterior_>();
+                _unit?.ExteriorStateModel.Set(exterior._eExteriorType, exterior._kExteriorState_New);
+                return true;
+            case UNIT_TRAN_EVENT_TYPE.CARD_SHOP:
+                var cardShop = stream.Pop<Changed_CardShop_>();
+                _cardShopCandidateModel?.Set(ref cardShop._kCardShopCandidate_New);
+                return true;
+            case UNIT_TRAN_EVENT_TYPE.SOUL_WEAPON_STATE:
+                var soulWeapon = stream.Pop<SoulWeaponState_>();
+                if (_unit != null)
+                {
+                    _unit.SoulWeaponStateModel.SelectSoulWeaponNo = soulWeapon._SoulWeaponNo;
+                    _unit.SoulWeaponStateModel.SelectSoulWeaponLevel = soulWeapon._SoulWeaponLv;
+                }
+                return true;
+            // Kinds no model here keeps: read past.
+            case UNIT_TRAN_EVENT_TYPE.ACHIEVEMENT: stream.Pop<Changed_Achievement_>(); return true;
+            case UNIT_TRAN_EVENT_TYPE.ELIXIR: stream.Pop<Changed_Abil_>(); return true;
+            case UNIT_TRAN_EVENT_TYPE.NAME_TITLE:
+            case UNIT_TRAN_EVENT_TYPE.UNLOCK_CONTENTS: stream.Pop<int>(); return true;
+            case UNIT_TRAN_EVENT_TYPE.COSTUME: stream.Pop<Costume_Impl_>(); return true;
+            case UNIT_TRAN_EVENT_TYPE.PET: stream.Pop<Pet_Impl_>(); return true;
+            case UNIT_TRAN_EVENT_TYPE.RIDE: stream.Pop<Ride_Impl_>(); return true;
+            case UNIT_TRAN_EVENT_TYPE.ORBITER_MODEL: stream.Pop<OrbiterModel_Impl_>(); return true;
+            case UNIT_TRAN_EVENT_TYPE.EFFECT: stream.Pop<EffectState_>(); return true;
+            case UNIT_TRAN_EVENT_TYPE.LIFE_TIME: stream.Pop<LifeTime_>(); return true;
+            case UNIT_TRAN_EVENT_TYPE.INSTANT_ZONE_INFO: stream.Pop<IndunPlayRuleDesc_>(); return true;
+            case UNIT_TRAN_EVENT_TYPE.ENTER_COUNT_TIME:
+            case UNIT_TRAN_EVENT_TYPE.LATEST_LOGIN_DATE:
+            case UNIT_TRAN_EVENT_TYPE.LATEST_LOGOUT_DATE: stream.Pop<DBTIMESTAMP_EX_>(); return true;
+            case UNIT_TRAN_EVENT_TYPE.POS:
+            case UNIT_TRAN_EVENT_TYPE.LATEST_SAVE_POS: stream.Pop<UnitPosition_>(); return true;
+            case UNIT_TRAN_EVENT_TYPE.SOUL_WEAPON_LV:
+            case UNIT_TRAN_EVENT_TYPE.SOUL_WEAPON_SELECT: stream.Pop<SoulWeapon_>(); return true;
         }
 
         return false;

@@ -1,0 +1,8 @@
+namespace Protocol
+{
+    public struct Changed_CoolTime_
+    {
+        public int _iCoolTimeIdx;
+        public long _iRemainTime;
+    }
+}

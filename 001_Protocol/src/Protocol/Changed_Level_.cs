@@ -1,0 +1,7 @@
+namespace Protocol
+{
+    public struct Changed_Level_
+    {
+        public short _nLevel_New;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Protocol
+{
+    public struct Changed_Skill_
+    {
+        public int _iSkillNo;
+        public byte _bySkillLv_New;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Protocol
+{
+    public struct Changed_Stone_
+    {
+        public STONE_TYPE _eStoneType;
+        public StoneData_Common_ _kStoneData_New;
+    }
+}
