@@ -1,5 +1,8 @@
-// Stand-in for the Unity engine's animation part: Animator keeps its parameters and the state played; curves evaluate linearly.
+// Stand-in for the Unity engine's animation part: Animator keeps its parameters and its states: the base layer starts in
+// Idle, a state played or a trigger's state of the same name is entered, and any other state than Idle ends after a clip
+// length of one second, back in Idle. Curves evaluate linearly.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -19,8 +22,11 @@ namespace UnityEngine
     {
         Dictionary<int, AnimatorControllerParameter> names = new Dictionary<int, AnimatorControllerParameter>();
         Dictionary<int, float> values = new Dictionary<int, float>();
-        Dictionary<int, int> states = new Dictionary<int, int>();
-        internal override void Cloned() { names = new Dictionary<int, AnimatorControllerParameter>(names); values = new Dictionary<int, float>(values); states = new Dictionary<int, int>(states); }
+        Dictionary<int, (int hash, float at)> states = new Dictionary<int, (int, float)>();
+        internal override void Cloned() { names = new Dictionary<int, AnimatorControllerParameter>(names); values = new Dictionary<int, float>(values); states = new Dictionary<int, (int, float)>(states); }
+        static readonly ConcurrentDictionary<int, string> hashed = new ConcurrentDictionary<int, string>();
+        static readonly int idle = StringToHash("Base Layer.Idle");
+        const float ClipLength = 1;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public bool applyRootMotion { get; set; }
         public AnimatorCullingMode cullingMode { get; set; }
@@ -30,8 +36,15 @@ namespace UnityEngine
 
         public static int StringToHash(string name)
         {
-            unchecked { uint h = 2166136261; foreach (var c in name ?? "") { h ^= c; h *= 16777619; } return (int)h; }
+            int hash;
+            unchecked { uint h = 2166136261; foreach (var c in name ?? "") { h ^= c; h *= 16777619; } hash = (int)h; }
+            hashed[hash] = name ?? "";
+            return hash;
         }
+        // A state's short name stands for its full path in the base layer.
+        static int FullPath(int hash) => hashed.TryGetValue(hash, out var n) && !n.Contains('.') ? StringToHash("Base Layer." + n) : hash;
+        void Enter(int layer, int hash) => states[Math.Max(layer, 0)] = (FullPath(hash), Time.time);
+        int Current(int layer) => states.TryGetValue(layer, out var s) && (s.hash == idle || Time.time - s.at < ClipLength) ? s.hash : layer == 0 ? idle : 0;
         void Set(string name, int id, AnimatorControllerParameterType type, float v)
         {
             if (name is not null && !names.ContainsKey(id)) names[id] = new AnimatorControllerParameter { name = name, type = type };
@@ -54,20 +67,20 @@ namespace UnityEngine
         public int GetInteger(int id) => (int)Get(id);
         public void SetInteger(string name, int value) => Set(name, StringToHash(name), AnimatorControllerParameterType.Int, value);
         public void SetInteger(int id, int value) => Set(null, id, AnimatorControllerParameterType.Int, value);
-        public void SetTrigger(string name) => Set(name, StringToHash(name), AnimatorControllerParameterType.Trigger, 1);
-        public void SetTrigger(int id) => Set(null, id, AnimatorControllerParameterType.Trigger, 1);
+        public void SetTrigger(string name) { Set(name, StringToHash(name), AnimatorControllerParameterType.Trigger, 1); Enter(0, StringToHash(name)); }
+        public void SetTrigger(int id) { Set(null, id, AnimatorControllerParameterType.Trigger, 1); Enter(0, id); }
         public void ResetTrigger(string name) => Set(name, StringToHash(name), AnimatorControllerParameterType.Trigger, 0);
         public void ResetTrigger(int id) => Set(null, id, AnimatorControllerParameterType.Trigger, 0);
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(StringToHash(stateName), layer, normalizedTime);
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) => states[Math.Max(layer, 0)] = stateNameHash;
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) => Enter(layer, stateNameHash);
         public bool HasState(int layerIndex, int stateID) => runtimeAnimatorController is not null;
         public bool IsInTransition(int layerIndex) => false;
-        public bool IsInState(int layerIndex, int stateHash) => states.TryGetValue(layerIndex, out var s) && s == stateHash;
+        public bool IsInState(int layerIndex, int stateHash) => Current(layerIndex) == FullPath(stateHash);
         public bool IsInState(int layerIndex, string stateName) => IsInState(layerIndex, StringToHash(stateName));
         public bool IsInState(int stateHash) => IsInState(0, stateHash);
         public bool IsInState(string stateName) => IsInState(0, stateName);
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { fullPathHash = states.TryGetValue(layerIndex, out var s) ? s : 0 };
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { fullPathHash = Current(layerIndex) };
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
         public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layerIndex) => default;
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];

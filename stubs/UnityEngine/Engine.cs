@@ -151,15 +151,51 @@ namespace UnityEngine
                         f.SetValue(k, Activator.CreateInstance(v.GetType(), v));
                     else if (v == null || f.FieldType.IsValueType || v is string || v is Object || v is Array)
                         f.SetValue(k, v);
+                    else if (Serialized(f, v, c)) f.SetValue(k, MemberwiseCloneOf(v));
                 }
             return k;
         }
 
-        static void Repoint(Component k, Dictionary<Object, Object> map)
+        // As a prefab saved in the editor would have them: each serialized field of a game component on a blank prefab that is
+        // left empty gets a blank object named after the field (a child for a game object or a component), and a serializable
+        // class an instance wired alike. A type already being wired further up is left empty, so cycles end.
+        [ThreadStatic] static HashSet<Type> wiring;
+        static bool Serialized(FieldInfo f) => !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
+        internal static void Wire(object o, GameObject owner)
         {
-            for (var t = k.GetType(); t is not null && t != typeof(Component); t = t.BaseType)
+            var type = o.GetType();
+            if (type.Assembly == typeof(Engine).Assembly || !(wiring ??= new HashSet<Type>()).Add(type)) return;
+            try
+            {
+                for (var t = type; t is not null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+                    foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    {
+                        var ft = f.FieldType;
+                        if (!Serialized(f) || ft.IsAbstract || wiring.Contains(ft)
+                            || f.GetValue(o) is not null || f.GetCustomAttributes(true).Any(a => a.GetType().Namespace == "Zenject")) continue;
+                        object v = null;
+                        if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
+                        {
+                            var child = owner._transform.Find(f.Name).go;
+                            v = ft == typeof(GameObject) ? child : child.GetComponent(ft);
+                        }
+                        else if (typeof(Object).IsAssignableFrom(ft)) { var a = (Object)Activator.CreateInstance(ft, true); a._name = f.Name; v = a; }
+                        else if (ft.IsClass && ft.IsSerializable && ft.Assembly == type.Assembly && ft.GetConstructor(Type.EmptyTypes) is not null) { v = Activator.CreateInstance(ft); Wire(v, owner); }
+                        if (v is not null) f.SetValue(o, v);
+                    }
+            }
+            finally { wiring.Remove(type); }
+        }
+
+        // A serializable class of the game held by a component is copied with it, as the engine's serialization does.
+        static bool Serialized(FieldInfo f, object v, object owner) => Serialized(f) && v.GetType().IsClass && v.GetType().IsSerializable && v.GetType().Assembly == owner.GetType().Assembly && v.GetType().Assembly != typeof(Engine).Assembly;
+
+        static void Repoint(object k, Dictionary<Object, Object> map)
+        {
+            for (var t = k.GetType(); t is not null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     if (typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(k) is Object v && map.TryGetValue(v, out var n)) f.SetValue(k, n);
+                    else if (k is Component && !f.FieldType.IsValueType && f.GetValue(k) is { } s && Serialized(f, s, k)) Repoint(s, map);
         }
     }
 }

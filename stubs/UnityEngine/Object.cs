@@ -68,18 +68,20 @@ namespace UnityEngine
             if (was != activeInHierarchy) Engine.Refresh(this);
         }
 
-        internal Component Attach(Component c)
+        internal Component Attach(Component c, bool wire = false)
         {
             c.go = this; components.Add(c);
             if (c is Transform t) _transform = t;
-            if (c is MonoBehaviour mb) { Engine.behaviours.Add(mb); Engine.Refresh(mb); }
+            if (c is MonoBehaviour mb) { if (wire) Engine.Wire(mb, this); Engine.behaviours.Add(mb); Engine.Refresh(mb); }
             return c;
         }
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type) => Attach((Component)Activator.CreateInstance(type, true));
+        // A component that a blank prefab holds comes with the fields its prefab would wire.
+        Component AddBlank(Type type) => Attach((Component)Activator.CreateInstance(type, true), true);
         bool CanAdd(Type t) => blank && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && t != typeof(Transform) && !t.ContainsGenericParameters;
 
-        public Component GetComponent(Type type) => (Component)components.FirstOrDefault(type.IsInstanceOfType) ?? (CanAdd(type) ? AddComponent(type) : null);
+        public Component GetComponent(Type type) => (Component)components.FirstOrDefault(type.IsInstanceOfType) ?? (CanAdd(type) ? AddBlank(type) : null);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public bool TryGetComponent<T>(out T component) { component = components.OfType<T>().FirstOrDefault(); return component != null; }
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
@@ -91,7 +93,7 @@ namespace UnityEngine
             foreach (var c in _transform.children.ToArray()) foreach (var g in c.go.Tree(includeInactive)) yield return g;
         }
         public Component GetComponentInChildren(Type type, bool includeInactive = false) =>
-            (Component)Tree(includeInactive).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType) ?? (CanAdd(type) ? AddComponent(type) : null);
+            (Component)Tree(includeInactive).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType) ?? (CanAdd(type) ? AddBlank(type) : null);
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
