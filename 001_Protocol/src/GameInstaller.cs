@@ -55,6 +55,7 @@ public class GameInstaller : Installer<GameInstaller>
         Container.BindInterfacesAndSelfTo<PoolManager>().AsSingle();
         Container.BindInterfacesAndSelfTo<ResourceFromPool>().AsSingle();
         Container.BindInterfacesAndSelfTo<PopupMessageBoxModel>().AsSingle();
+        Container.Bind<PopupMessageBoxView>().AsSingle().NonLazy();
         Container.Bind<Model.SystemMessageService>().AsSingle();
         Container.Bind<GlobalConfig>().AsSingle();
         Container.Bind<TutorialGuideModel>().AsSingle();
