@@ -27,7 +27,7 @@ public class UiFrameworkTests : System.IDisposable
             Container.Bind<SceneLoadingModel>().AsSingle();
             Container.Bind<ContentsSelectModel>().AsSingle();
             Container.Bind<MainHUDChronicleCardPossessionViewModel>().AsSingle();
-            Container.BindInterfacesAndSelfTo<MainHUDChronicleCardPossessionViewModelController>().AsSingle();
+            Container.BindInterfacesAndSelfTo<ContentsViewModelController<MainHUDChronicleCardPossessionViewModel>>().AsSingle();
         }
     }
 
@@ -84,7 +84,7 @@ public class UiFrameworkTests : System.IDisposable
     {
         var contents = _scene.Container.Resolve<ContentsSelectModel>();
         var model = _scene.Container.Resolve<MainHUDChronicleCardPossessionViewModel>();
-        _scene.Container.Resolve<MainHUDChronicleCardPossessionViewModelController>();
+        _scene.Container.Resolve<ContentsViewModelController<MainHUDChronicleCardPossessionViewModel>>();
 
         contents.SetContents(model.ContentsTypes.First());
         Assert.True(model.IsVisible);

@@ -19,6 +19,8 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
             Container.Bind(view).AsSingle().NonLazy();
             Container.Bind<System.IDisposable>().FromMethod(c => (System.IDisposable)c.Container.Resolve(view)).AsCached();
         }
+        // The material purchase popup's prefab carries the component that binds its widgets.
+        Resources.Load<MatterBuyPopupMessageBoxMono>("UI/View/MainGame/MatterBuyPopupMessageBoxView");
         Container.Bind<ICamera>().FromMethod(c =>
         {
             var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };

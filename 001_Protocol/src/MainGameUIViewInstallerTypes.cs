@@ -75,7 +75,6 @@ public class DailyDungeonViewModel : ViewModel { }
 public class DeathNoticeView : UxView<DeathNoticeViewModel> { }
 public class DeathNoticeViewModel : ViewModel { }
 public class DeathNoticeViewModelController : ViewController<DeathNoticeViewModel> { public DeathNoticeViewModelController(DeathNoticeViewModel model) : base(model) { } }
-public class DiaBuyPopupBoxView : UxView<DiaBuyPopupBoxViewModel> { }
 public class DungeonDifficultViewModelFactory { }
 public class DungeonMenuView : UxView<DungeonMenuViewModel> { }
 public class DungeonMenuViewModel : ViewModel { }
@@ -182,7 +181,6 @@ public class MainHUDHonorNameTagViewModel : ViewModel { }
 public class MainHUDHonorNameTagViewModelController { }
 public class MainHUDItemMenuBookController { }
 public class MainHUDItemMenuBookHelpController { }
-public class MainHUDItemMenuCraftController : ViewController<MainHUDItemMenuCraftViewModel> { public MainHUDItemMenuCraftController(MainHUDItemMenuCraftViewModel model) : base(model) { } }
 public class MainHUDItemMenuHelpController : ViewController<MainHUDItemMenuHelpViewModel> { public MainHUDItemMenuHelpController(MainHUDItemMenuHelpViewModel model) : base(model) { } }
 public class MainHUDItemMenuViewModel : ViewModel { }
 public class MainHUDLegendMenuView : UxView<MainHUDLegendMenuViewModel> { }
@@ -194,8 +192,6 @@ public class MainHUDLegendWeaponViewModel : ViewModel { }
 public class MainHUDLegendWeaponViewModelController { }
 public class MainHUDMagicCharMenuViewModel : ViewModel { }
 public class MainHUDMagicCharMenuViewModelController { }
-public class MainHUDMakingMenuView : UxView<MainHUDMakingMenuViewModel> { }
-public class MainHUDMakingMenuViewModelController { }
 public class MainHUDMasteryMakingViewModel : ViewModel { }
 public class MainHUDMasteryMakingViewModelController { }
 public class MainHUDMasteryMenuViewModel : ViewModel { }
@@ -253,7 +249,6 @@ public class MatterAndCraftItemViewFactory : IFactory<Transform, IObservable<Uni
     public MatterAndCraftItemView Create(Transform parent, IObservable<Unit> a, IObservable<Recipe> b, IObservable<Unit> c) => new MatterAndCraftItemView();
 }
 
-public class MatterBuyPopupMessageBoxController { }
 public class MiniMapViewController { }
 public class MissionCampaignViewModel : ViewModel { }
 public class MissionCampaignViewModelController { }

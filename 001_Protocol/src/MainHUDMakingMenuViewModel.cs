@@ -1,7 +1,9 @@
 using UniRx;
 
-// The making menu and the contents it has open.
+// The making menu and the contents it has open; OnClickCraft opens its craft panel.
 public class MainHUDMakingMenuViewModel : ViewModel
 {
     public ReactiveProperty<CONTENTS_TYPE> CurrentMenuContentsType { get; } = new ReactiveProperty<CONTENTS_TYPE>(CONTENTS_TYPE.NONE);
+
+    public ReactiveCommand OnClickCraft { get; } = new ReactiveCommand();
 }

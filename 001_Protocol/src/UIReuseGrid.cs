@@ -61,7 +61,8 @@ public class UIReuseGrid : MonoBehaviour
     {
         while (_cells.Count < DataList.Count)
         {
-            var cell = _createCell();
+            // Without a creator set by the view, the grid makes its cells from its prefab.
+            var cell = _createCell != null ? _createCell() : Instantiate(m_ScrollViewPrefab);
             cell.transform.SetParent(transform, false);
             _cells.Add(cell);
         }

@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using System.Linq;
+using UniRx;
+using UnityEngine;
+
+/// <summary>
+/// The making menu beside the item menu: its craft button, and the craft panel listing each
+/// recipe with what it makes, its materials held and needed, and a craft button.
+/// </summary>
+public class MainHUDMakingMenuView : UxView<MainHUDMakingMenuViewModel>
+{
+    MainHUDItemMenuCraftViewModel _craft;
+    Transform _craftPanel;
+    int _linkedRows;
+
+    protected override void InitDependencies()
+    {
+        base.InitDependencies();
+        Resolve(ref _craft);
+    }
+
+    protected override void OnFrameLoaded()
+    {
+        base.OnFrameLoaded();
+        _craftPanel = FrameTransform.Find("Craft");
+        _linkedRows = 0;
+        FrameTransform.LinkClick("Button_Craft", () => Model.OnClickCraft.Execute());
+        _craftPanel.LinkClick("Button_Close", () => _craft.OnClickClose.Execute());
+        _craft.Visible.Subscribe(e => _craftPanel.gameObject.SetActive(e.Visible)).AddTo(Frame);
+        _craft.WhenRefreshRecipes.Subscribe(_ => ShowRecipes()).AddTo(Frame);
+        ShowRecipes();
+    }
+
+    void ShowRecipes()
+    {
+        var rows = _craftPanel.Find("Recipes");
+        rows.ShowRows(_craft.Recipes.Select((recipe, i) => new KeyValuePair<string, string>("Recipe_" + i, RecipeText(recipe))));
+        for (; _linkedRows < _craft.Recipes.Count; _linkedRows++)
+        {
+            var index = _linkedRows;
+            rows.Find("Recipe_" + index).LinkClick("Button_Craft", () => _craft.OnClickCraft.Execute(index));
+        }
+    }
+
+    // "2 x Potion: Iron Ore 1/2 (Craftable)"
+    static string RecipeText(Recipe recipe)
+    {
+        var matters = new[] { recipe.FirstMatterItem, recipe.SecondMatterItem }.Where(e => e.Index != 0)
+            .Select(e => Localization.Get(e.NameId) + " " + e.ItemCount + "/" + e.ReqCount);
+        return recipe.Craft_Item_Count + " x " + Localization.Get(recipe.CraftItem.NameId) + ": " + string.Join(", ", matters)
+            + " (" + recipe.CraftStateAndBuyInfo.Value.Item1 + ")";
+    }
+}
