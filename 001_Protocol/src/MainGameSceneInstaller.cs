@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Zenject;
 
@@ -12,6 +13,14 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
     public override void InstallBindings()
     {
         MainGameUIViewInstaller.Install(Container);
+        // The game's own screens that the view installer's prefab table leaves out, bound as it binds its views.
+        foreach (var view in new[] { typeof(MainHUDItemMenuScrollView), typeof(MainHUDChronicleCardPossessionView), typeof(ItemInfoView) })
+        {
+            Container.Bind(view).AsSingle().NonLazy();
+            Container.Bind<System.IDisposable>().FromMethod(c => (System.IDisposable)c.Container.Resolve(view)).AsCached();
+        }
+        // The material purchase popup's prefab carries the component that binds its widgets.
+        Resources.Load<MatterBuyPopupMessageBoxMono>("UI/View/MainGame/MatterBuyPopupMessageBoxView");
         Container.Bind<ICamera>().FromMethod(c =>
         {
             var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
@@ -21,6 +30,9 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
         {
             var model = c.Container.Instantiate<QuestModel>();
             model.SelectQuestId.Value = _selectQuestId;
+            var questInfoFactory = c.Container.Resolve<QuestInfo.Factory>();
+            foreach (var quest in ((UnitBase) c.Container.ResolveId<IUnit>("MAIN")).QuestProgress.Values)
+                model.AddQuest(new KeyValuePair<int, IQuestInfo>(quest._iQuestId, questInfoFactory.Create(quest._iQuestId, quest._kProgressValue, false, false)));
             return model;
         }).AsSingle();
         Container.BindInterfacesAndSelfTo<ContentsSelectModel>().AsSingle();
