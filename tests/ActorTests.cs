@@ -145,6 +145,23 @@ public class ActorTests : IDisposable
     }
 
     [Fact]
+    public void AddUnitNoticeSpawnsItsActorWhereTheUnitStandsAndDeleteNoticeRemovesIt()
+    {
+        var handler = _c.Instantiate<UnitPacketHandler>();
+        var monster = new UnitData_Monster_ { _kUnitIDX = 9, _iClassNo = 200, _nLevel = 3, _iHP = 50, _kUnitPos = new UnitPosition_ { _kPos = new Vector3(2, 0, 3) } };
+        var add = Network.Stream.New(Network.Stream.New().Push(new AddUnit_Header_ { _eUnitType = UNIT_TYPE.MONSTER }).Push(monster).ToBytes());
+
+        Assert.True(handler.Handle(STREAM_TYPE.NFY_ADD_UNIT, add));
+        Frames(1);
+
+        var actor = Assert.IsType<MonsterActor>(_actors.Find(9));
+        Assert.Equal(50, actor.ActorUnit.HP);
+        Near(new Vector3(2, 0, 3), actor.Model.GameObject.transform.position);
+        Assert.True(handler.Handle(STREAM_TYPE.NFY_DELETE_UNIT, Network.Stream.New(Network.Stream.New().Push(9L).ToBytes())));
+        Assert.Null(_actors.Find(9));
+    }
+
+    [Fact]
     public void MainActorSkillHitStrikesEnemiesInItsShapeUpToItsCountTargetFirstThenNearest()
     {
         var main = _actors.SpawnMainActor();

@@ -29,6 +29,7 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
         Container.Bind<ModelPanelEntryLocator>().AsSingle();
         Container.Bind<MainActor>().FromMethod(c => c.Container.Resolve<ActorResources>().SpawnMainActor()).AsSingle();
         Container.BindInterfacesAndSelfTo<MainGamePacketHandler>().AsSingle();
+        Container.BindInterfacesAndSelfTo<UnitPacketHandler>().AsSingle();
         Container.BindInterfacesAndSelfTo<ChatModel>().AsSingle();
         Container.BindInterfacesAndSelfTo<MessageDispatcher>().AsSingle();
         Container.BindInterfacesAndSelfTo<AccountController>().AsSingle().NonLazy();

@@ -1,0 +1,67 @@
+using Protocol;
+
+/// <summary>
+/// Takes the server's notices of the other units in the map: NFY_ADD_UNIT (an AddUnit_Header_,
+/// then the data of its UNIT_TYPE) fills a unit and spawns its actor; NFY_DELETE_UNIT (the unit's
+/// quid) removes its actor and ends it.
+/// </summary>
+public class UnitPacketHandler : IPacketHandler
+{
+    private readonly ActorResources _actorResources;
+
+    public UnitPacketHandler(ActorResources actorResources)
+    {
+        _actorResources = actorResources;
+    }
+
+    public bool Handle(STREAM_TYPE type, Network.Stream stream)
+    {
+        switch (type)
+        {
+            case STREAM_TYPE.NFY_ADD_UNIT:
+                var header = stream.Pop<AddUnit_Header_>();
+                var unit = Read(ref header, stream);
+                if (unit != null)
+                    _actorResources.Spawn(unit);
+                return true;
+            case STREAM_TYPE.NFY_DELETE_UNIT:
+                _actorResources.Remove(stream.Pop<long>())?.Terminate();
+                return true;
+        }
+
+        return false;
+    }
+
+    // The unit of the header's type, filled from the data that follows it; a type that sends no
+    // data gives none.
+    private static IUnit Read(ref AddUnit_Header_ header, Network.Stream stream)
+    {
+        switch (header._eUnitType)
+        {
+            case UNIT_TYPE.PC:
+                var pc = stream.Pop<UnitData_PC_>();
+                var async = new UnitData_PC_ASync_();
+                var unit = new UnitBase();
+                unit.CopyFromUnit_PC(ref header, ref pc, ref async);
+                return unit;
+            case UNIT_TYPE.MONSTER:
+                var monster = stream.Pop<UnitData_Monster_>();
+                return Place(new Unit_Monster { Quid = monster._kUnitIDX, ClassNo = monster._iClassNo, Level = monster._nLevel, HP = monster._iHP }, monster._kUnitPos);
+            case UNIT_TYPE.NPC:
+                var npc = stream.Pop<UnitData_NPC_>();
+                return Place(new UnitBase { UnitType = UNIT_TYPE.NPC, Quid = npc._kUnitIDX, ClassNo = npc._iClassNo }, npc._kUnitPos);
+            case UNIT_TYPE.WORLD_OBJECT:
+                var obj = stream.Pop<UnitData_Object_>();
+                return Place(new UnitBase { UnitType = UNIT_TYPE.WORLD_OBJECT, Quid = obj._kUnitIDX, ClassNo = obj._iClassNo }, obj._kUnitPos);
+        }
+
+        return null;
+    }
+
+    private static UnitBase Place(UnitBase unit, UnitPosition_ position)
+    {
+        unit.CurrMapPos = unit.DestMapPos = position._kPos;
+        unit.CurrMapDir = unit.DestMapDir = position._fDir;
+        return unit;
+    }
+}
