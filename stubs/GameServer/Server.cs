@@ -10,7 +10,7 @@ using Protocol;
 
 namespace GameServer
 {
-    public class Server
+    public partial class Server
     {
         private class Character
         {
@@ -37,6 +37,7 @@ namespace GameServer
                 .Where(r => Enum.TryParse(r["MAP_TYPE"], true, out DefMapTable.MAP_TYPE type) && type == DefMapTable.MAP_TYPE.START)
                 .Select(r => int.Parse(r["INDEX"])).FirstOrDefault();
             _triggerTargets = Rows(Path.Combine(tablesFolder, "Map/MAP_Trigger.txt")).ToDictionary(r => int.Parse(r["INDEX"]), r => int.Parse(r["TARGETMAPID"]));
+            LoadMapUnits(tablesFolder);
             _listener = new TcpListener(IPAddress.Loopback, port);
             _listener.Start();
             new Thread(() => { while (true) { var tcp = _listener.AcceptTcpClient(); new Thread(() => Serve(tcp)) { IsBackground = true }.Start(); } }) { IsBackground = true }.Start();
@@ -79,11 +80,19 @@ namespace GameServer
 
                         var frame = Network.Stream.New().Push(0).Push(seqNo).Push(reply).Push(false).ToBytes();
                         BitConverter.GetBytes(frame.Length - 4).CopyTo(frame, 0);
-                        net.Write(frame);
+                        lock (net)
+                            net.Write(frame);
+                        lock (_accounts)
+                            Entered(client, net, reply);
                     }
                 }
                 catch (IOException)
                 {
+                }
+                finally
+                {
+                    lock (_accounts)
+                        Left(client);
                 }
             }
         }

@@ -1,0 +1,104 @@
+// The stand-in for the game's server, its map part: which client stands in which map, and the
+// notices that show each client the other players there and the map's monsters and NPCs
+// (NFY_ADD_UNIT), and tell the others when a player leaves (NFY_DELETE_UNIT).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using Protocol;
+
+namespace GameServer
+{
+    public partial class Server
+    {
+        private class Presence
+        {
+            public NetworkStream Net;
+            public int MapNo;
+            public UnitData_PC_ Unit;
+        }
+
+        private readonly Dictionary<Client, Presence> _present = new Dictionary<Client, Presence>();
+
+        // Each map's monsters and NPCs, made once from the spawn-point rows: the map's number, then
+        // the header and the data of each unit.
+        private readonly List<(int MapNo, AddUnit_Header_ Header, object Data)> _mapUnits = new List<(int, AddUnit_Header_, object)>();
+
+        private void LoadMapUnits(string tablesFolder)
+        {
+            var folder = Path.Combine(tablesFolder, "Map/regen");
+            if (!Directory.Exists(folder))
+                return;
+            foreach (var path in Directory.GetFiles(folder, "*.txt").Where(p => !p.EndsWith("_grp.txt")))
+            {
+                var type = path.EndsWith("Monster.txt") ? UNIT_TYPE.MONSTER : path.EndsWith("Npc.txt") ? UNIT_TYPE.NPC : UNIT_TYPE.NONE;
+                foreach (var row in type == UNIT_TYPE.NONE ? Enumerable.Empty<Dictionary<string, string>>() : Rows(path))
+                {
+                    var position = new UnitPosition_ { _kPos = new UnityEngine.Vector3(float.Parse(row["X"]), float.Parse(row["Y"]), float.Parse(row["Z"])) };
+                    var quid = Quid.NewQuid().Value;
+                    var classNo = int.Parse(row["CLASSID"]);
+                    object data = type == UNIT_TYPE.MONSTER
+                        ? new UnitData_Monster_ { _kUnitIDX = quid, _iClassNo = classNo, _nLevel = 1, _iHP = 100, _kUnitPos = position }
+                        : new UnitData_NPC_ { _kUnitIDX = quid, _iClassNo = classNo, _kUnitPos = position };
+                    _mapUnits.Add((int.Parse(row["MAPINDEX"]), new AddUnit_Header_ { _eUnitType = type, _bIsFullData = true }, data));
+                }
+            }
+        }
+
+        // After the reply to an entry: the client leaves the map it stood in, it and the players
+        // already in its new map are shown to each other, and it is shown the map's monsters and NPCs.
+        private void Entered(Client client, NetworkStream net, object reply)
+        {
+            if (!(reply is SelectCharacter.Response entry) || entry.result != ResponseResult.Success)
+                return;
+            Left(client);
+            var pc = entry.unitPc;
+            var entered = _present[client] = new Presence
+            {
+                Net = net,
+                MapNo = entry.mapId._iMapNo,
+                Unit = new UnitData_PC_ { _kUnitIDX = pc._kUnitIDX, _strUnitName = pc._strUnitName, _iClassNo = pc._iClassNo, _nLevel = pc._nLevel },
+            };
+            foreach (var other in _present.Values.Where(p => p != entered && p.MapNo == entered.MapNo))
+            {
+                Notify(other.Net, STREAM_TYPE.NFY_ADD_UNIT, Header(UNIT_TYPE.PC, true), entered.Unit);
+                Notify(net, STREAM_TYPE.NFY_ADD_UNIT, Header(UNIT_TYPE.PC, false), other.Unit);
+            }
+
+            foreach (var unit in _mapUnits.Where(u => u.MapNo == entered.MapNo))
+                Notify(net, STREAM_TYPE.NFY_ADD_UNIT, unit.Header, unit.Data);
+        }
+
+        // A client that leaves its map, or is gone, is taken off the screens of those in its map.
+        private void Left(Client client)
+        {
+            if (!_present.Remove(client, out var left))
+                return;
+            foreach (var other in _present.Values.Where(p => p.MapNo == left.MapNo))
+                Notify(other.Net, STREAM_TYPE.NFY_DELETE_UNIT, left.Unit._kUnitIDX);
+        }
+
+        private static AddUnit_Header_ Header(UNIT_TYPE type, bool isFirstAdd) =>
+            new AddUnit_Header_ { _eUnitType = type, _iNow = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), _bIsFirstAdd = isFirstAdd, _bIsFullData = true };
+
+        // A notice goes to the map service's sequence number; a client whose connection has broken
+        // misses it, and its own thread takes it off the map.
+        private static void Notify(NetworkStream net, STREAM_TYPE type, params object[] values)
+        {
+            var stream = Network.Stream.New().Push(0).Push((short) ServiceSequence.MAP_SERVICE).Push(type);
+            foreach (var value in values)
+                stream.Push(value);
+            var frame = stream.Push(false).ToBytes();
+            BitConverter.GetBytes(frame.Length - 4).CopyTo(frame, 0);
+            try
+            {
+                lock (net)
+                    net.Write(frame);
+            }
+            catch (IOException)
+            {
+            }
+        }
+    }
+}
