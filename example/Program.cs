@@ -157,7 +157,7 @@ public static class Program
         // Then each actor in the world: its unit, and the model that stands for it and where.
         var actors = Scene.Container.Resolve<IActorResources>();
         foreach (var actor in actors.GetActorQuidList().Select(actors.Find))
-            Console.WriteLine($"actor {actor.ActorUnit.UnitType} {actor.ActorUnit.Quid} \"{actor.ActorUnit.Name}\" class {actor.ActorUnit.ClassNo} model {actor.Model.GameObject?.name} at {actor.Model.GameObject?.transform.position}");
+            Console.WriteLine($"actor {actor.ActorUnit.UnitType} {actor.ActorUnit.Quid} \"{actor.ActorUnit.Name}\" class {actor.ActorUnit.ClassNo} HP {actor.ActorUnit.HP} model {actor.Model.GameObject?.name} at {actor.Model.GameObject?.transform.position}");
     }
 
     static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;

@@ -58,7 +58,8 @@ namespace GameServer
             {
                 Net = net,
                 MapNo = entry.mapId._iMapNo,
-                Unit = new UnitData_PC_ { _kUnitIDX = pc._kUnitIDX, _strUnitName = pc._strUnitName, _iClassNo = pc._iClassNo, _nLevel = pc._nLevel },
+                // What the others see of the player: who it is, where it stands and its abilities (its HP among them).
+                Unit = new UnitData_PC_ { _kUnitIDX = pc._kUnitIDX, _strUnitName = pc._strUnitName, _iClassNo = pc._iClassNo, _nLevel = pc._nLevel, _kUnitPos = pc._kUnitPos, _kContAbil = pc._kContAbil },
             };
             foreach (var other in _present.Values.Where(p => p != entered && p.MapNo == entered.MapNo))
             {
