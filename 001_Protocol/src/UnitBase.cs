@@ -63,6 +63,9 @@ public class UnitBase : Mvc.Model, IUnit
         if (info._kContAbil != null)
             foreach (var abil in info._kContAbil)
                 Abilities.Set(abil.Key, abil.Value);
+        if (info._kContExteriorState != null)
+            foreach (var exterior in info._kContExteriorState)
+                ExteriorStateModel.Set(exterior.Key, exterior.Value);
         QuestProgress = info._kContQuestProgress ?? new Dictionary<int, QuestProgress_>();
         if (InventoryStorage != null)
         {

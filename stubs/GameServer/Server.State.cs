@@ -63,11 +63,12 @@ namespace GameServer
                 _kContDefaultSkillSlot = new List<byte>(),
                 _kArrRuneDiskSlot = new List<int>(),
                 _kClearRecord = new ClearRecord_ { _kContClearRecord = new Dictionary<int, CLEAR_RESULT_GRADE>() },
+                _kContExteriorState = new Dictionary<EXTERIOR_TYPE, ExteriorState_>(),
                 _kContQuestProgress = quests,
             };
             character.Async = new UnitData_PC_ASync_
             {
-                _kContHistory = new Dictionary<HISTORY_TYPE, long>(),
+                _kContHistory = new Dictionary<HISTORY_TYPE, long> { { HISTORY_TYPE.PLAY_DAY, 1 }, { HISTORY_TYPE.MAX_LEVEL, data._nLevel } },
                 _kEnterCount = new EnterCount_ { _kContEnterCount_Today = new Dictionary<int, int>(), _kContEnterCount_Yesterday = new Dictionary<int, int>() },
                 _kCardShopCandidate = new List<int>(),
             };

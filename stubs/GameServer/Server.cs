@@ -81,7 +81,10 @@ namespace GameServer
                             continue;
                         }
 
-                        var frame = Network.Stream.New().Push(0).Push(seqNo).Push(reply).Push(false).ToBytes();
+                        if (reply == Taken)
+                            continue;
+                        // A notice goes on the map service, not as the answer to the request's number.
+                        var frame = Network.Stream.New().Push(0).Push(reply is Notice ? (short) ServiceSequence.MAP_SERVICE : seqNo).Push(reply).Push(false).ToBytes();
                         BitConverter.GetBytes(frame.Length - 4).CopyTo(frame, 0);
                         net.Write(frame);
                     }
@@ -149,7 +152,7 @@ namespace GameServer
                     return Enter(client.Selected, ResponseResult.Success);
             }
 
-            return null;
+            return client.Selected == null ? null : Process(client.Selected, type, request);
         }
 
         private SelectCharacter.Response Enter(Character character, ResponseResult failure)

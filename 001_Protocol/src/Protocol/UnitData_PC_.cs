@@ -30,6 +30,7 @@ namespace Protocol
         public Sanctum_ _kSanctum;
         public ClearRecord_ _kClearRecord;
         public QuizInfo_ _kQuizInfo;
+        public Dictionary<EXTERIOR_TYPE, ExteriorState_> _kContExteriorState;
 
         // Dict<QuestId, QuestProgress_>: the quests in progress
         public Dictionary<int, QuestProgress_> _kContQuestProgress;
