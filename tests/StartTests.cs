@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Threading;
+using Protocol;
 using System.IO;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -49,5 +52,52 @@ public class StartTests : IDisposable
         Assert.Equal(670000001, unit.ClassNo);
         Assert.Equal(1, unit.MapNo);
         Assert.Same(unit, Program.Scene.Container.Resolve<MainActor>().ActorUnit);
+    }
+
+    static void Until(Func<bool> done)
+    {
+        for (var end = DateTime.Now.AddSeconds(10); !done(); Thread.Sleep(5))
+        {
+            Assert.True(DateTime.Now < end, "no notice from the server");
+            Engine.RunFrame(0.2f);
+        }
+    }
+
+    // The server's notices, through the map's handler: the quiz's questions and rewards (quiz, enter
+    // count, money, exp, level, history), a newcomer reward, a purchase (money, item), and refusals.
+    [Fact]
+    public void TheServersNoticesChangeTheUnitsModels()
+    {
+        Program.Start(Path.Combine(_dir, "Assets"));
+        Program.Login("tester");
+        Program.CreateCharacter(670000001, "Quizzer");
+        var container = Program.Scene.Container;
+        var unit = container.ResolveId<IUnit>("MAIN");
+        var quiz = container.Resolve<DailyQuizViewModel>();
+        var send = container.Resolve<IMessageDispatcher>();
+        Assert.Equal(500, unit.HP);
+        Assert.Equal(810000001, Assert.Single(container.ResolveId<QuestModel>("MAIN").QuestDic).Key);
+
+        quiz.SendQuizStart();
+        Until(() => quiz.CurrentCount.Value == 1);
+        quiz.SendAnswer(0);
+        Until(() => quiz.CurrentCount.Value == 2);
+        quiz.SendAnswer(0);
+        Until(() => quiz.CurrentCount.Value == 3);
+        quiz.SendAnswer(2);
+        Until(() => quiz.CurrentCount.Value == 4);
+        Assert.Equal(100, unit.Exp);
+        Assert.Equal(2, unit.Level);
+        Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.GOLD, out var gold) && gold == 200);
+
+        void Send<T1, T2>(STREAM_TYPE type, T1 arg1, T2 arg2) => send.SendMessage(unit.Quid, type, ref arg1, ref arg2);
+        Send(STREAM_TYPE.REQ_REWARD_PROCESS, REWARD_PROCESS_TYPE.RP_ATTENDANCE, 790000001);
+        Send(STREAM_TYPE.REQ_REWARD_PROCESS, REWARD_PROCESS_TYPE.RP_ATTENDANCE, 790000001);
+        Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 300000004, 1 } });
+        Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 300000001, 2 } });
+        Until(() => unit.InventoryStorage.TryGetItemByItemID(INV_TYPE.IT_CONSUME, 180000001, out var potions) && potions.ItemCount == 2);
+        Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.GOLD, out gold) && gold == 1000);
+        Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.DIA_CASH, out var dia) && dia == 0);
+        Assert.Equal(1, container.Resolve<Model.EnterCountModel>().GetEnterCount(790000001));
     }
 }
