@@ -42,9 +42,10 @@ namespace GameServer
                         ? Sweep(character, request.Pop<List<int>>())
                         : Refuse(type, UNIT_TRAN_TYPE.NONE, "only DUNGEON_SWEEP is kept");
                 case STREAM_TYPE.REQ_ITEM_PROCESS:
-                    return request.Pop<ITEM_PROCESS_TYPE>() == ITEM_PROCESS_TYPE.EQUIP
-                        ? Equip(character, request.Pop<ItemPos_>())
-                        : Refuse(type, UNIT_TRAN_TYPE.NONE, "only EQUIP is kept");
+                    var itemProcess = request.Pop<ITEM_PROCESS_TYPE>();
+                    return itemProcess == ITEM_PROCESS_TYPE.EQUIP ? Equip(character, request.Pop<ItemPos_>())
+                        : itemProcess == ITEM_PROCESS_TYPE.MAKE ? Make(character, request.Pop<ItemMake_Req_>())
+                        : Refuse(type, UNIT_TRAN_TYPE.NONE, $"{itemProcess} is not kept");
                 case STREAM_TYPE.REQ_REWARD_PROCESS:
                     var rewardType = request.Pop<REWARD_PROCESS_TYPE>();
                     return rewardType == REWARD_PROCESS_TYPE.RP_ATTENDANCE
@@ -210,9 +211,9 @@ namespace GameServer
                 return Refuse(STREAM_TYPE.REQ_ITEM_PROCESS, UNIT_TRAN_TYPE.NONE, "no item there");
             var wear = pos.f_inv_type == INV_TYPE.IT_WEAR;
             var to = new ItemPos_ { f_inv_type = wear ? Cell<INV_TYPE>(row, "INVTYPE") : INV_TYPE.IT_WEAR };
-            if (!storage.TryGetValue(to.f_inv_type, out var target) || to.f_inv_type == INV_TYPE.IT_WEAR && Number(row, "WEAR_POS") == 0)
+            if (!storage.TryGetValue(to.f_inv_type, out var target) || to.f_inv_type == INV_TYPE.IT_WEAR && Cell<WEAR_POS>(row, "WEAR_POS") == WEAR_POS.NONE)
                 return Refuse(STREAM_TYPE.REQ_ITEM_PROCESS, UNIT_TRAN_TYPE.NONE, "the item is not worn");
-            to.f_inv_pos = wear ? FreeSlot(target) : (short) Number(row, "WEAR_POS");
+            to.f_inv_pos = wear ? FreeSlot(target) : (short) Cell<WEAR_POS>(row, "WEAR_POS");
             var hasSwapped = target._kContItemEquip.TryGetValue(to.f_inv_pos, out var swapped);
             target._kContItemEquip[to.f_inv_pos] = item;
             if (hasSwapped)
@@ -223,6 +224,23 @@ namespace GameServer
             var notice = new Notice();
             Add(notice, UNIT_TRAN_EVENT_TYPE.ITEM_EQUIP, new Changed_ItemInfo_Equip_ { _kItemPos = pos, _kItemInst_New = hasSwapped ? swapped : new DB_ItemData_Equip_() });
             Add(notice, UNIT_TRAN_EVENT_TYPE.ITEM_EQUIP, new Changed_ItemInfo_Equip_ { _kItemPos = to, _kItemInst_New = item });
+            return notice;
+        }
+
+        // A recipe made count times takes its materials and gives what it crafts.
+        private Notice Make(Character character, ItemMake_Req_ make)
+        {
+            if (!Table("Item/Recipe_Item").TryGetValue(make._iRecipeNo, out var recipe) || !Flag(recipe, "ISACTIVATE") || make._nCount <= 0)
+                return Refuse(STREAM_TYPE.REQ_ITEM_PROCESS, UNIT_TRAN_TYPE.NONE, $"unknown recipe {make._iRecipeNo}");
+            if (character.Data._nLevel < Number(recipe, "REQ_MAKE_LV"))
+                return Refuse(STREAM_TYPE.REQ_ITEM_PROCESS, UNIT_TRAN_TYPE.NONE, "level too low");
+            var materials = new[] { 1, 2 }.Select(i => (No: Number(recipe, "REQ_ITEM_ID_" + i), Count: Number(recipe, "REQ_ITEM_COUNT_" + i) * make._nCount)).Where(m => m.No != 0).ToList();
+            if (materials.Any(m => Item(m.No) == null || ItemCount(character, Cell<INV_TYPE>(Item(m.No), "INVTYPE"), m.No) < m.Count))
+                return Refuse(STREAM_TYPE.REQ_ITEM_PROCESS, UNIT_TRAN_TYPE.NONE, "not enough materials");
+            var notice = new Notice();
+            foreach (var (no, count) in materials)
+                AddItem(character, notice, no, -count);
+            AddItem(character, notice, Number(recipe, "CRAFT_ITEM_ID"), Number(recipe, "CRAFT_ITEM_COUNT") * make._nCount);
             return notice;
         }
 

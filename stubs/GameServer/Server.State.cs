@@ -31,8 +31,9 @@ namespace GameServer
         private static int Number(Dictionary<string, string> row, string column) =>
             row.TryGetValue(column, out var cell) && double.TryParse(cell, out var value) ? (int) value : 0;
 
-        // A new character: the abilities of its level's stats row (HP full), every inventory, currency and
-        // record empty, and the first main quest its level may take in progress.
+        // A new character: the abilities of its level's stats row (HP full), the default skills at level 1,
+        // the sanctum buildings at the levels that cost no gold, every inventory, currency and record
+        // empty, and the first main quest its level may take in progress.
         private Character Start(Character character)
         {
             var data = character.Data;
@@ -44,6 +45,9 @@ namespace GameServer
                 .Where(r => Cell<QUEST_CATEGORY>(r, "QUEST_CATEGORY") == QUEST_CATEGORY.MAIN && Number(r, "REQ_LEVEL") <= data._nLevel)
                 .OrderBy(r => Number(r, "INDEX")).Take(1)
                 .ToDictionary(r => Number(r, "INDEX"), r => new QuestProgress_ { _iQuestId = Number(r, "INDEX"), _kProgressValue = Progress(r, 0) });
+            byte Building(SANCTUM_BUILDING_TYPE type) => (byte) Table("Sanctum/Sanctum_Upgrade").Values
+                .Where(r => Cell<SANCTUM_BUILDING_TYPE>(r, "SANCTUM_BUILDING_TYPE") == type && Number(r, "REQ_GOLD") == 0 && Number(r, "REQ_CHARACTER_LV") <= data._nLevel)
+                .Select(r => Number(r, "BUILDING_LV")).DefaultIfEmpty(0).Max();
             character.Unit = new UnitData_PC_
             {
                 _kUnitIDX = data._kUnitIDX, _strUnitName = data._strUnitName, _iClassNo = data._iClassNo, _nLevel = data._nLevel,
@@ -59,9 +63,14 @@ namespace GameServer
                 },
                 _kContStone = new Dictionary<STONE_TYPE, StoneData_Common_>(),
                 _kContRune = new Dictionary<RUNE_TYPE, RuneData_Common_>(),
-                _kContLearnedSkill = new Dictionary<int, byte>(),
+                _kContLearnedSkill = Table("Skill/Skill").Values.Where(r => Cell<SKILL_TYPE>(r, "SKILL_TYPE") == SKILL_TYPE.DEFAULT).ToDictionary(r => Number(r, "INDEX"), _ => (byte) 1),
                 _kContDefaultSkillSlot = new List<byte>(),
                 _kArrRuneDiskSlot = new List<int>(),
+                _kSanctum = new Sanctum_
+                {
+                    _byLabLv = Building(SANCTUM_BUILDING_TYPE.LAB), _byCabalaLv = Building(SANCTUM_BUILDING_TYPE.CABALA), _byAirshipLv = Building(SANCTUM_BUILDING_TYPE.AIRSHIP),
+                    _byExchangeShopLv = Building(SANCTUM_BUILDING_TYPE.EXCHANGE_SHOP), _byFarmLv = Building(SANCTUM_BUILDING_TYPE.FARM),
+                },
                 _kClearRecord = new ClearRecord_ { _kContClearRecord = new Dictionary<int, CLEAR_RESULT_GRADE>() },
                 _kContExteriorState = new Dictionary<EXTERIOR_TYPE, ExteriorState_>(),
                 _kContQuestProgress = quests,
