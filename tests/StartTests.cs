@@ -88,6 +88,7 @@ public class StartTests : IDisposable
         Until(() => quiz.CurrentCount.Value == 4);
         Assert.Equal(100, unit.Exp);
         Assert.Equal(2, unit.Level);
+        Assert.Equal(600, unit.HP);
         Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.GOLD, out var gold) && gold == 200);
 
         void Send<T1, T2>(STREAM_TYPE type, T1 arg1, T2 arg2) => send.SendMessage(unit.Quid, type, ref arg1, ref arg2);

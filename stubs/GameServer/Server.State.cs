@@ -37,10 +37,7 @@ namespace GameServer
         private Character Start(Character character)
         {
             var data = character.Data;
-            var abil = Table("Character/PC_Stats_Common").TryGetValue(data._nLevel, out var stats)
-                ? stats.Where(e => Enum.TryParse(e.Key, true, out ABIL_TYPE _) && int.TryParse(e.Value, out _)).ToDictionary(e => Enum.Parse<ABIL_TYPE>(e.Key, true), e => int.Parse(e.Value))
-                : new Dictionary<ABIL_TYPE, int>();
-            abil[ABIL_TYPE.HP] = abil.TryGetValue(ABIL_TYPE.MAX_HP, out var maxHp) ? maxHp : 0;
+            var abil = Stats(data._nLevel);
             var quests = Table("Quest/Quest").Values
                 .Where(r => Cell<QUEST_CATEGORY>(r, "QUEST_CATEGORY") == QUEST_CATEGORY.MAIN && Number(r, "REQ_LEVEL") <= data._nLevel)
                 .OrderBy(r => Number(r, "INDEX")).Take(1)
@@ -82,6 +79,16 @@ namespace GameServer
                 _kCardShopCandidate = new List<int>(),
             };
             return character;
+        }
+
+        // The abilities of a level's stats row, the columns named after ABIL_TYPE, with HP full.
+        private Dictionary<ABIL_TYPE, int> Stats(short level)
+        {
+            var abil = Table("Character/PC_Stats_Common").TryGetValue(level, out var stats)
+                ? stats.Where(e => Enum.TryParse(e.Key, true, out ABIL_TYPE _) && int.TryParse(e.Value, out _)).ToDictionary(e => Enum.Parse<ABIL_TYPE>(e.Key, true), e => int.Parse(e.Value))
+                : new Dictionary<ABIL_TYPE, int>();
+            abil[ABIL_TYPE.HP] = abil.TryGetValue(ABIL_TYPE.MAX_HP, out var maxHp) ? maxHp : 0;
+            return abil;
         }
 
         // A quest's progress as the client's quest info reads it from the quest's row.

@@ -102,7 +102,7 @@ namespace GameServer
             return slot;
         }
 
-        // Exp raises the level to the highest whose TOTAL_EXP it reaches.
+        // Exp raises the level to the highest whose TOTAL_EXP it reaches, with that level's abilities.
         private void AddExp(Character character, Notice notice, long exp)
         {
             character.Unit._iExp += exp;
@@ -112,6 +112,8 @@ namespace GameServer
                 return;
             character.Unit._nLevel = character.Data._nLevel = level;
             Add(notice, UNIT_TRAN_EVENT_TYPE.LEVEL, new Changed_Level_ { _nLevel_New = level });
+            foreach (var abil in character.Unit._kContAbil = Stats(level))
+                Add(notice, UNIT_TRAN_EVENT_TYPE.ABIL, new Changed_Abil_ { _eAbilType = abil.Key, _iValue_New = abil.Value, _eResult = UNIT_TRAN_RESULT.SUCCESS });
             AddHistory(character, notice, HISTORY_TYPE.MAX_LEVEL, level - character.Async._kContHistory.GetValueOrDefault(HISTORY_TYPE.MAX_LEVEL));
         }
 
