@@ -244,16 +244,21 @@ namespace GameServer
             return notice;
         }
 
-        // An attendance or newcomer entry is claimed once, when its history condition is met: its
-        // rewards are given and its claim counted under its index.
+        // An attendance or newcomer entry is claimed once, when its condition is met: its rewards are
+        // given and its claim counted under its index.
         private Notice Attend(Character character, int index)
         {
-            var row = new[] { "Event/Attendance", "Event/Welfare", "Event/NewComer" }.Select(t => Table(t).GetValueOrDefault(index)).FirstOrDefault(r => r != null);
+            var rows = new[] { "Event/Attendance", "Event/Welfare", "Event/NewComer" }.SelectMany(t => Table(t).Values).ToList();
+            var row = rows.FirstOrDefault(r => Number(r, "INDEX") == index);
             if (row == null)
                 return Refuse(STREAM_TYPE.REQ_REWARD_PROCESS, UNIT_TRAN_TYPE.NONE, $"unknown entry {index}");
             if (EnterCount(character, index) > 0)
                 return Refuse(STREAM_TYPE.REQ_REWARD_PROCESS, UNIT_TRAN_TYPE.NONE, "already claimed");
-            if (character.Async._kContHistory.GetValueOrDefault((HISTORY_TYPE) Number(row, "CONDITION_ID")) < Number(row, "CONDITION_VALUE"))
+            // The newcomer event's completion counts the event's claimed missions; the others a history counter.
+            var done = Cell<DefAttendance.REWARD_CATEGORY>(row, "REWARD_CATEGORY") == DefAttendance.REWARD_CATEGORY.ACC_NEW_COMER_EVENT_COMPLETE
+                ? rows.Count(r => Cell<DefAttendance.REWARD_CATEGORY>(r, "REWARD_CATEGORY") == DefAttendance.REWARD_CATEGORY.ACC_NEW_COMER_EVENT && EnterCount(character, Number(r, "INDEX")) > 0)
+                : character.Async._kContHistory.GetValueOrDefault((HISTORY_TYPE) Number(row, "CONDITION_ID"));
+            if (done < Number(row, "CONDITION_VALUE"))
                 return Refuse(STREAM_TYPE.REQ_REWARD_PROCESS, UNIT_TRAN_TYPE.NONE, "condition not met");
             var notice = new Notice();
             GiveRewards(character, notice, row);
