@@ -49,12 +49,13 @@ public static class Program
         Scene = Context.Create<SceneContext>(name == UnitySceneManager.LoginSceneName ? typeof(LoginSceneInstaller) : typeof(MainGameSceneInstaller));
     }
 
-    static void Run(string[] words)
+    public static void Run(string[] words)
     {
         switch (words[0])
         {
             case "frames":
-                for (int i = words.Length > 1 ? int.Parse(words[1]) : 1; i > 0; i--)
+                // At a device's pace, 30 frames a second, so the servers' replies arrive meanwhile.
+                for (int i = words.Length > 1 ? int.Parse(words[1]) : 1; i > 0; i--, Thread.Sleep(33))
                     Engine.RunFrame();
                 break;
             case "click":
@@ -66,14 +67,6 @@ public static class Program
                 UICamera.Press(pressed, true);
                 UICamera.Press(pressed, false);
                 Engine.RunFrame();
-                break;
-            // The login and character screens have no behaviour of their own here, so these two
-            // commands do what they would: log in, then create a character and enter its map.
-            case "login":
-                Login(words[1]);
-                break;
-            case "create":
-                CreateCharacter(int.Parse(words[1]), words[2]);
                 break;
             case "type":
                 Find(words[1]).GetComponent<UIInput>().value = words.Length > 2 ? words[2] : "";
@@ -90,49 +83,8 @@ public static class Program
                 Environment.Exit(0);
                 break;
             default:
-                Console.WriteLine("commands: frames [N] | click PATH | press PATH | type PATH TEXT | submit PATH | login ID | create CLASSNO NAME | views | quit");
+                Console.WriteLine("commands: frames [N] | click PATH | press PATH | type PATH TEXT | submit PATH | views | quit");
                 break;
-        }
-    }
-
-    // The login screen's part: logs in with the id, and runs frames until the reply is handled.
-    public static void Login(string id)
-    {
-        var handled = false;
-        Scene.Container.Resolve<Protocol.Lobby>().LoginNew(id, response =>
-        {
-            Scene.Container.Resolve<AccountController>().OnLoginNew(response);
-            handled = true;
-        });
-        RunFramesUntil(() => handled);
-    }
-
-    // The character screen's part: the first slot gets the class and name; once the server has
-    // created the character, the intro's end selects it, and frames run until its map is loaded.
-    public static void CreateCharacter(int classNo, string name)
-    {
-        var login = Scene;
-        var account = login.Container.Resolve<AccountController>();
-        var slots = login.Container.Resolve<Model.Account>();
-        var failed = false;
-        using (slots.WhenCharacterCreateSucess().Take(1).Subscribe(_ => account.EndIntro()))
-        using (account.WhenCreateCharacterError.Subscribe(result => { failed = true; Console.WriteLine("create refused: " + result); }))
-        {
-            account.SelectedSlot = 0;
-            slots.SelectedSlotModel.ClassNo = classNo;
-            account.NewCharName = name;
-            account.EnterToMap();
-            RunFramesUntil(() => failed || Scene != login);
-        }
-    }
-
-    static void RunFramesUntil(Func<bool> done)
-    {
-        for (var end = DateTime.Now.AddSeconds(10); !done(); Thread.Sleep(5))
-        {
-            if (DateTime.Now > end)
-                throw new TimeoutException("no reply from the server");
-            Engine.RunFrame();
         }
     }
 

@@ -1,15 +1,20 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 using Zenject;
 
-// The program as it starts: the game's installers, the login scene, and the stand-in server.
+// The program as it starts: the game's installers, the login scene, the stand-in server and its
+// patch download, driven through the screens' widgets as the README does.
 public class StartTests : IDisposable
 {
     readonly GameServer.Server _server;
     readonly string _dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+    readonly string _bundles;
 
     static string RepoDir([CallerFilePath] string path = "") => Path.GetDirectoryName(Path.GetDirectoryName(path));
 
@@ -17,13 +22,25 @@ public class StartTests : IDisposable
     {
         var assets = Path.Combine(RepoDir(), "Assets");
         _server = new GameServer.Server(0, Path.Combine(assets, "_AssetBundles/Tables"));
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var patchPort = ((IPEndPoint) listener.LocalEndpoint).Port;
+        listener.Stop();
+        _bundles = Directory.CreateDirectory(Path.Combine(_dir, "patch/AssetBundles", Utility.GetPlatformName())).FullName;
+        new GameServer.PatchServer(patchPort, Path.Combine(_dir, "patch"));
         Directory.CreateDirectory(Path.Combine(_dir, "Assets"));
         Directory.CreateSymbolicLink(Path.Combine(_dir, "Assets/_AssetBundles"), Path.Combine(assets, "_AssetBundles"));
-        File.WriteAllText(Path.Combine(_dir, "Assets/Settings.txt"),
-            File.ReadAllText(Path.Combine(assets, "Settings.txt")).Replace("server.port=7000", "server.port=" + _server.Port));
+        File.WriteAllText(Path.Combine(_dir, "Assets/Settings.txt"), File.ReadAllText(Path.Combine(assets, "Settings.txt"))
+            .Replace("server.port=7000", "server.port=" + _server.Port).Replace(":7001/", ":" + patchPort + "/"));
     }
 
     public void Dispose()
+    {
+        Stop();
+        Directory.Delete(_dir, true);
+    }
+
+    static void Stop()
     {
         Engine.SceneLoadRequested -= Program.LoadScene;
         UnityEngine.SceneManagement.SceneManager.LoadScene("Empty");
@@ -32,22 +49,90 @@ public class StartTests : IDisposable
         project.Container.Resolve<Network.ISession>().Reset();
         UnityEngine.Object.DestroyImmediate(project.Container.Resolve<UnitySceneManager>().gameObject);
         UnityEngine.Object.DestroyImmediate(project.gameObject);
-        Directory.Delete(_dir, true);
+    }
+
+    static void Run(string line) => Program.Run(line.Split(' ', 3));
+
+    static GameObject Shown(string path) => GameObject.Find("/" + path);
+
+    static void RunFramesUntil(Func<bool> done)
+    {
+        for (var end = DateTime.Now.AddSeconds(10); !done(); Thread.Sleep(5))
+        {
+            Assert.True(DateTime.Now < end, "timed out");
+            Engine.RunFrame();
+        }
+    }
+
+    // From the patch screen to the title, and the list of the account's characters.
+    void LogIn(string id)
+    {
+        Program.Start(Path.Combine(_dir, "Assets"));
+        RunFramesUntil(() => Shown("UIViews/MainTitleView/TouchTheScreen") != null);
+        Run("type UIViews/MainTitleView/InputId " + id);
+        Run("click UIViews/MainTitleView/TouchTheScreen");
+        RunFramesUntil(() => Shown("UIViews/CharacterListView") != null);
     }
 
     [Fact]
-    public void NewCharacterIsCreatedAndEntersItsStartMap()
+    public void NewCharacterIsCreatedAndAReturningUserSelectsIt()
     {
-        Program.Start(Path.Combine(_dir, "Assets"));
+        LogIn("tester");
         var login = Program.Scene;
-        Program.Login("tester");
-        Program.CreateCharacter(670000001, "HeroOfTheNorthernLands");
-        Assert.NotSame(login, Program.Scene);
+        Run("click UIViews/CharacterListView/Slots/Slot0");
+        Run("click UIViews/CharacterListView/Classes/670000001");
+        Run("type UIViews/CharacterListView/InputName HeroOfTheNorthernLands");
+        Run("click UIViews/CharacterListView/ButtonStart");
+        RunFramesUntil(() => Shown("UIViews/IntroMovieView") != null);
+        Run("click UIViews/IntroMovieView/ButtonSkip");
+        RunFramesUntil(() => Program.Scene != login);
 
         var unit = Program.Scene.Container.ResolveId<IUnit>("MAIN");
         Assert.Equal("HeroOfTheN", unit.Name);
         Assert.Equal(670000001, unit.ClassNo);
         Assert.Equal(1, unit.MapNo);
         Assert.Same(unit, Program.Scene.Container.Resolve<MainActor>().ActorUnit);
+
+        Stop();
+        LogIn("tester");
+        login = Program.Scene;
+        RunFramesUntil(() => Shown("UIViews/CharacterListView/Slots/Slot0/Label").GetComponent<UILabel>().text == "HeroOfTheN Lv.1");
+        Run("click UIViews/CharacterListView/Slots/Slot0");
+        Run("click UIViews/CharacterListView/ButtonStart");
+        RunFramesUntil(() => Program.Scene != login);
+        Assert.Equal(unit.Quid, Program.Scene.Container.ResolveId<IUnit>("MAIN").Quid);
+    }
+
+    [Fact]
+    public void ARefusedLoginShowsThePopupAndItsOkGoesBackToTheTitle()
+    {
+        Program.Start(Path.Combine(_dir, "Assets"));
+        RunFramesUntil(() => Shown("UIViews/MainTitleView/TouchTheScreen") != null);
+        Run("type UIViews/MainTitleView/InputId");
+        Run("click UIViews/MainTitleView/TouchTheScreen");
+        RunFramesUntil(() => Shown("ProjectContext/UIViews/PopupMessageBoxView") != null);
+        Assert.Equal("tomaintitle", Shown("ProjectContext/UIViews/PopupMessageBoxView/Text").GetComponent<UILabel>().text);
+
+        Run("click ProjectContext/UIViews/PopupMessageBoxView/ButtonOk");
+        Run("frames");
+        Assert.Null(Shown("ProjectContext/UIViews/PopupMessageBoxView"));
+        Assert.NotNull(Shown("UIViews/MainTitleView/TouchTheScreen"));
+        Assert.False(ProjectContext.Instance.Container.Resolve<UnitySceneManager>().GetTrigger("tomaintitle"));
+    }
+
+    [Fact]
+    public void ThePatchDownloadsTheListedBundlesAndNamesAMissingOne()
+    {
+        File.WriteAllText(Path.Combine(_bundles, "a.bundle"), "bundle a");
+        File.WriteAllText(Path.Combine(_bundles, "assetbundleinfo.json"), "{\"buildTimestamp\":\"2026-01-01\",\"assetbundleList\":["
+            + "{\"name\":\"a.bundle\",\"size\":8,\"hash\":\"h\",\"crc\":1},{\"name\":\"missing.bundle\",\"size\":1,\"hash\":\"h\",\"crc\":1}],\"scenebundleList\":[]}");
+        Program.Start(Path.Combine(_dir, "Assets"));
+        RunFramesUntil(() => Shown("UIViews/PatchView/ButtonDownload") != null);
+        Run("click UIViews/PatchView/ButtonDownload");
+        RunFramesUntil(() => Shown("UIViews/PatchView/ButtonRetry") != null);
+
+        Assert.Equal("ERROR missing.bundle", Shown("UIViews/PatchView/State").GetComponent<UILabel>().text);
+        Assert.Equal("bundle a", File.ReadAllText(Path.Combine(_dir, "Assets/AssetBundles/a.bundle")));
+        Assert.Null(Shown("UIViews/MainTitleView/TouchTheScreen"));
     }
 }

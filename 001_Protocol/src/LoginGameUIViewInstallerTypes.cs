@@ -4,17 +4,10 @@
 
 public class ChannelListModelController { }
 public class ChannelListView : UxView { }
-public class CharacterListController { }
-public class CharacterListView : UxView<CharacterListViewModel> { }
-public class CharacterListViewModel : ViewModel { }
 public class CinematicController { }
 public class CopyrightModel { }
 public class CopyrightModelController { }
 public class CopyrightView : UxView { }
-public interface IIntroMovieViewModel { }
-public interface IIntroMovieViewModelSetter { }
-public class IntroMovieView : UxView<IIntroMovieViewModelSetter> { }
-public class IntroMovieViewModel : ViewModel, IIntroMovieViewModel, IIntroMovieViewModelSetter { }
 public class LoginEventWebView : UxView<LoginEventWebViewModel> { }
 public class LoginEventWebViewModel : ViewModel { }
 public class LoginNoticeView : UxView<LoginNoticeViewModel> { }
@@ -30,11 +23,9 @@ public class LoginSettingSystemView : UxView<LoginSettingSystemViewModel> { }
 public class LoginSettingSystemViewModel : ViewModel { }
 public class LoginTimeLineSkipModel { }
 public class LoginTimeLineSkipView : UxView { }
-public class MainTitleView : UxView { }
 public class NewAccountView : UxView { }
 public class NoticeView : UxView<NoticeViewModel> { }
 public class NoticeViewModel : ViewModel { }
-public class PatchView : UxView { }
 public class ServerConnectStepView : UxView<ServerConnectStepViewModel> { }
 public class ServerConnectStepViewController { }
 public class ServerConnectStepViewModel : ViewModel { }

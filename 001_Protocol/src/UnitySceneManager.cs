@@ -57,6 +57,7 @@ public class UnitySceneManager : MonoBehaviour
     }
 
     public AnimatorControllerParameter[] GetParameters() => _animator.parameters;
+    public bool GetTrigger(string name) => _animator.GetBool(name);
     public void SetTrigger(string name) => _animator.SetTrigger(name);
     public void ResetTrigger(string name) => _animator.ResetTrigger(name);
 }

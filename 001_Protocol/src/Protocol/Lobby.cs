@@ -38,7 +38,8 @@ namespace Protocol
             Push(type);
             foreach (var arg in args)
                 Push(arg);
-            Response(stream => onRecv(stream == null ? timeout : stream.Pop<T>()));
+            // Global modal: the wait indicator shows until the reply or its expiry.
+            Response(stream => onRecv(stream == null ? timeout : stream.Pop<T>()), true);
         }
     }
 }
