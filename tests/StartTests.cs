@@ -121,6 +121,17 @@ public class StartTests : IDisposable
     }
 
     [Fact]
+    public void AChannelIsChosenOnTheTitle()
+    {
+        Program.Start(Path.Combine(_dir, "Assets"));
+        RunFramesUntil(() => Shown("UIViews/MainTitleView/ButtonServer") != null);
+        Run("click UIViews/MainTitleView/ButtonServer");
+        Run("click UIViews/ChannelListView/Channels/2");
+        Assert.Null(Shown("UIViews/ChannelListView"));
+        Assert.Equal("Channel 2", Shown("UIViews/MainTitleView/ButtonServer/Label").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
     public void ThePatchDownloadsTheListedBundlesAndNamesAMissingOne()
     {
         File.WriteAllText(Path.Combine(_bundles, "a.bundle"), "bundle a");

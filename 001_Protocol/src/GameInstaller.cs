@@ -23,6 +23,7 @@ public class GameInstaller : Installer<GameInstaller>
             .Where(line => line.Contains('=') && !line.StartsWith("#"))
             .ToDictionary(line => line.Split('=')[0].Trim(), line => line.Substring(line.IndexOf('=') + 1).Trim());
         Quid.Initialize(QuidEpoch, 2);
+        Container.BindInstance(settings).WithId("Settings");
 
         Container.BindInterfacesAndSelfTo<Invoker>().AsSingle();
         Container.BindInterfacesAndSelfTo<SessionController>().AsSingle();
@@ -81,5 +82,6 @@ public class GameInstaller : Installer<GameInstaller>
         Container.Bind<Model.Account>().AsSingle();
         Container.Bind<Model.History>().AsSingle();
         Container.Bind<Model.CardShopCandidateModel>().AsSingle();
+        Container.Bind<ChannelInfos>().AsSingle();
     }
 }

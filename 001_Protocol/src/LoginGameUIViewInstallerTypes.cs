@@ -2,8 +2,6 @@
 // LoginGameUIViewInstaller (some also by MainGameUIViewInstaller): each has only the base type, interfaces and
 // constructor its binding needs.
 
-public class ChannelListModelController { }
-public class ChannelListView : UxView { }
 public class CinematicController { }
 public class CopyrightModel { }
 public class CopyrightModelController { }

@@ -1,9 +1,10 @@
 using UniRx;
 
 /// <summary>
-/// The title screen over MainTitleModel: the account id input, the start and Facebook buttons and
-/// the patch version. Start logs in with the id (LoginNew, then LoginSyn, each reply handed to
-/// AccountController) and, once the account is in, leaves the title for the character list.
+/// The title screen over MainTitleModel: the account id input, the start and Facebook buttons, the
+/// channel button with the selected channel, and the patch version. Start logs in with the id
+/// (LoginNew, then LoginSyn, each reply handed to AccountController) and, once the account is in,
+/// leaves the title for the character list.
 /// </summary>
 public class MainTitleView : UxView
 {
@@ -14,11 +15,14 @@ public class MainTitleView : UxView
     IPopupMessageBoxModel _popupMessageBoxModel;
     CharacterListViewModel _characterListViewModel;
     AssetBundles.Model.Patch _patch;
+    Model.ChannelList _channelList;
 
     readonly UxElement<UIInput> _inputId = new UxElement<UIInput>("InputId");
     readonly UxElement<UIButton> _touchTheScreen = new UxElement<UIButton>("TouchTheScreen");
     readonly UxElement<UIButton> _buttonAccountConnect = new UxElement<UIButton>("ButtonAccountConnect");
     readonly UxElement<UILabel> _revision = new UxElement<UILabel>("Revision");
+    readonly UxElement<UIButton> _buttonServer = new UxElement<UIButton>("ButtonServer");
+    readonly UxElement<UILabel> _serverName = new UxElement<UILabel>("ButtonServer/Label");
 
     readonly CompositeDisposable _disposables = new CompositeDisposable();
 
@@ -32,6 +36,7 @@ public class MainTitleView : UxView
         Resolve(ref _popupMessageBoxModel);
         Resolve(ref _characterListViewModel);
         Resolve(ref _patch);
+        Resolve(ref _channelList);
 
         _model.OnTouchTheScreen.Subscribe(_ => Login(_inputId.Value.value)).AddTo(_disposables);
         _model.OnAccoutnConnect.Subscribe(_ => _nativeService.FacebookLogin(OnFacebookLogin)).AddTo(_disposables);
@@ -44,6 +49,8 @@ public class MainTitleView : UxView
         _touchTheScreen.Link(FrameTransform);
         _buttonAccountConnect.Link(FrameTransform);
         _revision.Link(FrameTransform);
+        _buttonServer.Link(FrameTransform);
+        _serverName.Link(FrameTransform);
 
         // The id and the start go together, as does the Facebook sign-in.
         _model.VisibleTouchTheScreen.Subscribe(e =>
@@ -52,6 +59,8 @@ public class MainTitleView : UxView
             _touchTheScreen.Value.gameObject.SetActive(e);
             _buttonAccountConnect.Value.gameObject.SetActive(e);
         }).AddTo(Frame);
+        _model.VisibleServerButton.Subscribe(e => _buttonServer.Value.gameObject.SetActive(e)).AddTo(Frame);
+        _channelList.SelectedChannelInfo.Subscribe(e => _serverName.Value.text = e == null ? string.Empty : e.Name).AddTo(Frame);
         _model.VisibleRevision.Subscribe(e =>
         {
             _revision.Value.gameObject.SetActive(e);
@@ -61,6 +70,7 @@ public class MainTitleView : UxView
         _touchTheScreen.Value.OnClickAsObservable().Subscribe(_ => _model.OnTouchTheScreen.Execute()).AddTo(Frame);
         _inputId.Value.OnSubmitAsObservable().Subscribe(_ => _model.OnTouchTheScreen.Execute()).AddTo(Frame);
         _buttonAccountConnect.Value.OnClickAsObservable().Subscribe(_ => _model.OnAccoutnConnect.Execute()).AddTo(Frame);
+        _buttonServer.Value.OnClickAsObservable().Subscribe(_ => _channelList.Visible.Value = true).AddTo(Frame);
     }
 
     void OnFacebookLogin(bool success, string tokenOrReason)
