@@ -30,6 +30,7 @@ public class StartTests : IDisposable
         new GameServer.PatchServer(patchPort, Path.Combine(_dir, "patch"));
         Directory.CreateDirectory(Path.Combine(_dir, "Assets"));
         Directory.CreateSymbolicLink(Path.Combine(_dir, "Assets/_AssetBundles"), Path.Combine(assets, "_AssetBundles"));
+        Directory.CreateSymbolicLink(Path.Combine(_dir, "Assets/Resources"), Path.Combine(assets, "Resources"));
         File.WriteAllText(Path.Combine(_dir, "Assets/Settings.txt"), File.ReadAllText(Path.Combine(assets, "Settings.txt"))
             .Replace("server.port=7000", "server.port=" + _server.Port).Replace(":7001/", ":" + patchPort + "/"));
     }
@@ -71,6 +72,7 @@ public class StartTests : IDisposable
         RunFramesUntil(() => Shown("UIViews/MainTitleView/TouchTheScreen") != null);
         Run("type UIViews/MainTitleView/InputId " + id);
         Run("click UIViews/MainTitleView/TouchTheScreen");
+        Assert.True(MNP.IsPreloaderShown);
         RunFramesUntil(() => Shown("UIViews/CharacterListView") != null);
     }
 
@@ -111,7 +113,7 @@ public class StartTests : IDisposable
         Run("type UIViews/MainTitleView/InputId");
         Run("click UIViews/MainTitleView/TouchTheScreen");
         RunFramesUntil(() => Shown("ProjectContext/UIViews/PopupMessageBoxView") != null);
-        Assert.Equal("tomaintitle", Shown("ProjectContext/UIViews/PopupMessageBoxView/Text").GetComponent<UILabel>().text);
+        Assert.Equal("Disconnected (InvalidAccessToken). Back to the title screen.", Shown("ProjectContext/UIViews/PopupMessageBoxView/Text").GetComponent<UILabel>().text);
 
         Run("click ProjectContext/UIViews/PopupMessageBoxView/ButtonOk");
         Run("frames");
