@@ -79,6 +79,10 @@ public static class Program
                 Find(words[1]).GetComponent<UIInput>().value = words.Length > 2 ? words[2] : "";
                 Engine.RunFrame();
                 break;
+            case "drag":
+                UICamera.Drag(Find(words[1]), new Vector2(float.Parse(words[2]), 0f));
+                Engine.RunFrame();
+                break;
             case "submit":
                 UICamera.Submit(Find(words[1]));
                 Engine.RunFrame();
@@ -90,7 +94,7 @@ public static class Program
                 Environment.Exit(0);
                 break;
             default:
-                Console.WriteLine("commands: frames [N] | click PATH | press PATH | type PATH TEXT | submit PATH | login ID | create CLASSNO NAME | views | quit");
+                Console.WriteLine("commands: frames [N] | click PATH | press PATH | type PATH TEXT | submit PATH | drag PATH DX | login ID | create CLASSNO NAME | views | quit");
                 break;
         }
     }

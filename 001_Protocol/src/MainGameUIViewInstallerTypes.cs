@@ -43,7 +43,6 @@ public class CharacterLevelUpViewModel : ViewModel { }
 public class CharacterLevelUpViewModelController : ViewController<CharacterLevelUpViewModel> { public CharacterLevelUpViewModelController(CharacterLevelUpViewModel model) : base(model) { } }
 public class CharacterMenuViewModel : ViewModel { }
 public class CharacterMenuViewModelController { }
-public class CharacterPreviewViewModelController { }
 public class ChatHUDExtensionView : UxView<IChatViewModelSetter> { }
 public class ChatView : UxView<IChatViewModelSetter> { }
 public class ChatViewController : ViewController<IChatViewModelSetter> { public ChatViewController(IChatViewModelSetter model) : base(model) { } }

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's input side (UICamera, UIEventListener, UIButtonColor, UIButton, UIToggle, UIInput, UIProgressBar, UIScrollBar).
-// The host delivers input with UICamera.Click(go), UICamera.Press(go, pressed) and UICamera.Submit(go).
+// The host delivers input with UICamera.Click(go), UICamera.Press(go, pressed), UICamera.Submit(go) and UICamera.Drag(go, delta).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -22,6 +22,7 @@ public class UICamera : MonoBehaviour
     public static void Click(GameObject go) { if (Reachable(go)) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); }
     public static void Press(GameObject go, bool pressed) { if (Reachable(go)) go.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver); }
     public static void Submit(GameObject go) { if (Reachable(go)) go.SendMessage("OnSubmit", SendMessageOptions.DontRequireReceiver); }
+    public static void Drag(GameObject go, Vector2 delta) { if (Reachable(go)) go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver); }
 }
 
 public class UIEventListener : MonoBehaviour
