@@ -4,19 +4,26 @@ using UniRx;
 using UnityEngine;
 
 /// <summary>
-/// The making menu beside the item menu: its craft button, and the craft panel listing each
-/// recipe with what it makes, its materials held and needed, and a craft button.
+/// The making menu beside the item menu: the help panel of the item clicked in the grid with where
+/// to get it, its craft button, and the craft panel listing each recipe with what it makes, its
+/// materials held and needed, and a craft button.
 /// </summary>
 public class MainHUDMakingMenuView : UxView<MainHUDMakingMenuViewModel>
 {
     MainHUDItemMenuCraftViewModel _craft;
+    MainHUDItemMenuHelpViewModel _help;
+    DetailView.Factory _detailFactory;
+    DetailView _detail;
     Transform _craftPanel;
+    Transform _helpPanel;
     int _linkedRows;
 
     protected override void InitDependencies()
     {
         base.InitDependencies();
         Resolve(ref _craft);
+        Resolve(ref _help);
+        Resolve(ref _detailFactory);
     }
 
     protected override void OnFrameLoaded()
@@ -29,6 +36,22 @@ public class MainHUDMakingMenuView : UxView<MainHUDMakingMenuViewModel>
         _craft.Visible.Subscribe(e => _craftPanel.gameObject.SetActive(e.Visible)).AddTo(Frame);
         _craft.WhenRefreshRecipes.Subscribe(_ => ShowRecipes()).AddTo(Frame);
         ShowRecipes();
+
+        _helpPanel = FrameTransform.Find("Help");
+        var spawner = _helpPanel.Find("Detail").gameObject.AddComponent<FrameSpawner>();
+        spawner.FramePath = "UI/View/MainGame/DetailView";
+        _detail = _detailFactory.Create(spawner);
+        _help.Visible.Subscribe(e => _helpPanel.gameObject.SetActive(e.Visible)).AddTo(Frame);
+        _help.SelectedItem.Where(item => item != null).Subscribe(ShowHelp).AddTo(Frame);
+    }
+
+    // The clicked item's name, count and grade; the detail below it tells where to get it.
+    void ShowHelp(ScrollViewItem item)
+    {
+        _helpPanel.SetLabel("Label_Name", Localization.Get(item.ItemData.NameId));
+        _helpPanel.SetLabel("Label_Count", item.ItemDataBase == null ? string.Empty : item.ItemDataBase.ItemCount.ToString());
+        _helpPanel.SetLabel("Label_Grade", item.ItemData.Grade.ToString());
+        _detail.OnSelectedItem(item.Index);
     }
 
     void ShowRecipes()

@@ -63,6 +63,7 @@ public class UIReuseGrid : MonoBehaviour
         {
             // Without a creator set by the view, the grid makes its cells from its prefab.
             var cell = _createCell != null ? _createCell() : Instantiate(m_ScrollViewPrefab);
+            cell.name = "Cell_" + _cells.Count;
             cell.transform.SetParent(transform, false);
             _cells.Add(cell);
         }
