@@ -48,7 +48,6 @@ public class CharacterInfoViewModelController { }
 public class CharacterLevelUpView : UxView<CharacterLevelUpViewModel> { }
 public class CharacterLevelUpViewModel : ViewModel { }
 public class CharacterLevelUpViewModelController : ViewController<CharacterLevelUpViewModel> { public CharacterLevelUpViewModelController(CharacterLevelUpViewModel model) : base(model) { } }
-public class CharacterMenuView : UxView<CharacterMenuViewModel> { }
 public class CharacterMenuViewModel : ViewModel { }
 public class CharacterMenuViewModelController { }
 public class CharacterPreviewViewModelController { }
@@ -83,7 +82,6 @@ public class DailyDungeonViewModel : ViewModel { }
 public class DeathNoticeView : UxView<DeathNoticeViewModel> { }
 public class DeathNoticeViewModel : ViewModel { }
 public class DeathNoticeViewModelController : ViewController<DeathNoticeViewModel> { public DeathNoticeViewModelController(DeathNoticeViewModel model) : base(model) { } }
-public class DiaBuyPopupBoxView : UxView<DiaBuyPopupBoxViewModel> { }
 public class DungeonDifficultViewModelFactory { }
 public class DungeonMenuView : UxView<DungeonMenuViewModel> { }
 public class DungeonMenuViewModel : ViewModel { }
@@ -193,10 +191,6 @@ public class MainHUDCharacterElixirViewModel : ViewModel { }
 public class MainHUDCharacterElixirViewModelController { }
 public class MainHUDCharacterFriendshipViewModel : ViewModel { }
 public class MainHUDCharacterFriendshipViewModelController { }
-public class MainHUDChronicleCardPossessionViewModelController : ContentsViewModelController<MainHUDChronicleCardPossessionViewModel>
-{
-    public MainHUDChronicleCardPossessionViewModelController(MainHUDChronicleCardPossessionViewModel model, ContentsSelectModel contentsSelectModel) : base(model, contentsSelectModel) { }
-}
 public class MainHUDChronicleCardShopViewModel : ViewModel { }
 public class MainHUDChronicleCardShopViewModelController { }
 public class MainHUDFameMenuView : UxView<MainHUDFameMenuViewModel> { }
@@ -206,7 +200,6 @@ public class MainHUDHonorNameTagViewModel : ViewModel { }
 public class MainHUDHonorNameTagViewModelController { }
 public class MainHUDItemMenuBookController { }
 public class MainHUDItemMenuBookHelpController { }
-public class MainHUDItemMenuCraftController : ViewController<MainHUDItemMenuCraftViewModel> { public MainHUDItemMenuCraftController(MainHUDItemMenuCraftViewModel model) : base(model) { } }
 public class MainHUDItemMenuHelpController : ViewController<MainHUDItemMenuHelpViewModel> { public MainHUDItemMenuHelpController(MainHUDItemMenuHelpViewModel model) : base(model) { } }
 public class MainHUDItemMenuViewModel : ViewModel { }
 public class MainHUDLegendMenuView : UxView<MainHUDLegendMenuViewModel> { }
@@ -218,8 +211,6 @@ public class MainHUDLegendWeaponViewModel : ViewModel { }
 public class MainHUDLegendWeaponViewModelController { }
 public class MainHUDMagicCharMenuViewModel : ViewModel { }
 public class MainHUDMagicCharMenuViewModelController { }
-public class MainHUDMakingMenuView : UxView<MainHUDMakingMenuViewModel> { }
-public class MainHUDMakingMenuViewModelController { }
 public class MainHUDMasteryMakingViewModel : ViewModel { }
 public class MainHUDMasteryMakingViewModelController { }
 public class MainHUDMasteryMenuViewModel : ViewModel { }
@@ -266,8 +257,6 @@ public class MainHUDShopPointViewModel : ViewModel { }
 public class MainHUDShopPointViewModelContorller : ViewController<MainHUDShopPointViewModel> { public MainHUDShopPointViewModelContorller(MainHUDShopPointViewModel model) : base(model) { } }
 public class MainHudEventViewModel : ViewModel { }
 public class MainHudEventViewModelController { }
-public class MainHudMenuView : UxView<MainHudMenuViewModel> { }
-public class MainHudMenuViewModelController { }
 public class MainHudPartyMemberView : UxView<IMainHudPartyMemberViewModelSetter> { }
 public class MarketMenuView : UxView<MarketMenuViewModel> { }
 public class MarketMenuViewModel : ViewModel { }
@@ -287,7 +276,6 @@ public class MatterAndCraftItemViewFactory : IFactory<Transform, IObservable<Uni
         _container.Instantiate<MatterAndCraftItemView>(parent, a, b, c);
 }
 
-public class MatterBuyPopupMessageBoxController { }
 public class MiniMapViewController { }
 public class MissionCampaignViewModel : ViewModel { }
 public class MissionCampaignViewModelController { }
@@ -401,7 +389,6 @@ public class SoulBattleViewModel : ViewModel { }
 public class SoulBattleViewModelController { }
 public class SoulCardInfoViewModel : ViewModel { }
 public class SoulCardInfoViewModelController { }
-public class SummonShopMenuView : UxView<SummonShopMenuViewModel> { }
 public class SummonShopMenuViewModel : ViewModel { }
 public class SystemSettingMenuController { }
 public class SystemSettingMenuViewModel : ViewModel { }
