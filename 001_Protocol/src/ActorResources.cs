@@ -85,6 +85,8 @@ public class ActorResources : IActorResources, IFactory<UIModelActor>
         c.Bind<ActorInitializer>().AsSingle();
         c.Bind<SoundPlayer>().AsSingle();
         c.Bind<TargetingModel>().AsSingle();
+        // Each actor's name panel opens and closes its own chat bubble.
+        c.BindInterfacesTo<NamePanelModel>().AsSingle();
         c.Bind<IRiderModel, RiderModel>().To<RiderModel>().AsSingle();
         c.BindFactory<Unit_Monster, VehicleActor, VehicleActor.Factory>().FromFactory<VehicleActorFactory>();
         c.Bind<IActorController>().To<NetMoveableController>().AsSingle();

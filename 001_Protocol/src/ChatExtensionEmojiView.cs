@@ -21,6 +21,7 @@ public class ChatExtensionEmojiView : IDisposable
             foreach (var symbol in font.symbols)
             {
                 var cell = NGUITools.AddChild(grid.gameObject, emojiPrefab.gameObject);
+                cell.name = grid.transform.childCount.ToString();
                 cell.SetActive(true);
                 var sequence = symbol.sequence;
                 cell.GetComponent<UILabel>().text = sequence;

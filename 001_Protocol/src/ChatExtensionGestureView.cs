@@ -21,6 +21,7 @@ public class ChatExtensionGestureView : IDisposable
             if (gesture.GestureCommand_LocalizeIDList.Count == 0) continue;
             var command = Localization.Get(gesture.GestureCommand_LocalizeIDList[0]);
             var cell = NGUITools.AddChild(grid.gameObject, gesturePrefab.gameObject);
+            cell.name = gesture.Index.ToString();
             cell.SetActive(true);
             var label = cell.GetComponentInChildren<UILabel>();
             if (label != null) label.text = command;

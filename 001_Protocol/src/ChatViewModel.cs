@@ -1,7 +1,7 @@
 using System;
 using UniRx;
 
-// The chat panel's state: the quick-message macros, kept in the player's prefs, and the messages from the chat model.
+// The chat panel's state: the quick-message macros, kept in the player's prefs, the messages from the chat model, and the text sent.
 public class ChatViewModel : ViewModel, IChatViewModel, IChatViewModelSetter, IDisposable
 {
     public const int MacroCount = 5;
@@ -11,6 +11,7 @@ public class ChatViewModel : ViewModel, IChatViewModel, IChatViewModelSetter, ID
     readonly ReactiveCollection<string> _macro;
     readonly ReactiveCommand<Tuple<int, string>> _onUpdateMacro = new ReactiveCommand<Tuple<int, string>>();
     readonly ReactiveCommand _onClickExit = new ReactiveCommand();
+    readonly ReactiveCommand<string> _onSend = new ReactiveCommand<string>();
 
     public ChatViewModel(IChatModel chatModel)
     {
@@ -28,6 +29,8 @@ public class ChatViewModel : ViewModel, IChatViewModel, IChatViewModelSetter, ID
     public IReactiveCommand<Tuple<int, string>> OnUpdateMacro() { return _onUpdateMacro; }
     public IReadOnlyReactiveCollection<Protocol.ChatMessage.Nfy_> ChatMessages { get { return _chatModel.ChatMessages; } }
 
+    public IReactiveCommand<string> OnSend() { return _onSend; }
+
     public ReactiveCommand ClickExit { get { return _onClickExit; } }
     public IObservable<Unit> OnClickExit() { return _onClickExit; }
 
@@ -35,5 +38,6 @@ public class ChatViewModel : ViewModel, IChatViewModel, IChatViewModelSetter, ID
     {
         _onUpdateMacro.Dispose();
         _onClickExit.Dispose();
+        _onSend.Dispose();
     }
 }

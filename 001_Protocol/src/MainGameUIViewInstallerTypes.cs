@@ -51,8 +51,6 @@ public class CharacterLevelUpViewModelController : ViewController<CharacterLevel
 public class CharacterMenuViewModel : ViewModel { }
 public class CharacterMenuViewModelController { }
 public class ChatHUDExtensionView : UxView<IChatViewModelSetter> { }
-public class ChatView : UxView<IChatViewModelSetter> { }
-public class ChatViewController : ViewController<IChatViewModelSetter> { public ChatViewController(IChatViewModelSetter model) : base(model) { } }
 public class ChronicleMenuView : UxView<ChronicleMenuViewModel> { }
 public class ChronicleMenuViewModel : ViewModel { }
 public class ChronicleMenuViewModelController { }

@@ -6,7 +6,8 @@ public class UIStack : MonoBehaviour
     readonly List<UIWidget> _children = new List<UIWidget>();
     UIWidget _widget;
 
-    public int MaxWidth;
+    // The widest line, as the chat prefabs set it.
+    public int MaxWidth = 600;
 
     public UIWidget Widget { get { return _widget != null ? _widget : (_widget = GetComponent<UIWidget>()); } }
 

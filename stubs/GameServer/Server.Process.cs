@@ -27,6 +27,8 @@ namespace GameServer
             {
                 case STREAM_TYPE.REQ_SET_BATTLE_TARGET:
                     return Taken;
+                case STREAM_TYPE.REQ_CHAT:
+                    return Chat(character, request);
                 case STREAM_TYPE.REQ_SHOP_PROCESS:
                     return request.Pop<SHOP_PROCESS_TYPE>() == SHOP_PROCESS_TYPE.BUY
                         ? Buy(character, request.Pop<Dictionary<int, int>>())
