@@ -61,6 +61,11 @@ public static class Program
                 UICamera.Click(Find(words[1]));
                 Engine.RunFrame();
                 break;
+            // A tap on the screen at a point that no widget takes: the world under it.
+            case "tap":
+                UICamera.Tap(new Vector2(float.Parse(words[1]), float.Parse(words[2])));
+                Engine.RunFrame();
+                break;
             case "press":
                 var pressed = Find(words[1]);
                 UICamera.Press(pressed, true);
@@ -90,7 +95,7 @@ public static class Program
                 Environment.Exit(0);
                 break;
             default:
-                Console.WriteLine("commands: frames [N] | click PATH | press PATH | type PATH TEXT | submit PATH | login ID | create CLASSNO NAME | views | quit");
+                Console.WriteLine("commands: frames [N] | click PATH | tap X Y | press PATH | type PATH TEXT | submit PATH | login ID | create CLASSNO NAME | views | quit");
                 break;
         }
     }

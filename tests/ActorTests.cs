@@ -41,6 +41,10 @@ public class ActorTests : IDisposable
             Register<DefItem.Chair, DefItem.Chair.Data>("");
             Register<DefAttachSkillEffect, DefAttachSkillEffect.Data>("");
             Register<DefMapTable.Map, DefMapTable.Map.Data>("");
+            Register<DefMonsterSpawnPoint, DefSpawnPointBase.Data>("");
+            Register<DefMonsterGroupSpawnPoint, DefSpawnPointBase.Data>("");
+            Register<DefNpcSpawnPoint, DefSpawnPointBase.Data>("");
+            Register<DefObjectSpawnPoint, DefSpawnPointBase.Data>("");
         }
     }
 
@@ -71,13 +75,15 @@ public class ActorTests : IDisposable
     public ActorTests()
     {
         new TableLoader(_c, new Tables(), Path.Combine(TestsDir(), "TableData")).Initialize();
-        foreach (var t in new[] { typeof(DefClassTable), typeof(DefModelTable), typeof(DefSkillTable), typeof(DefItem), typeof(DefMapTable) }) _c.BindInterfacesAndSelfTo(t).AsSingle();
+        foreach (var t in new[] { typeof(DefClassTable), typeof(DefModelTable), typeof(DefSkillTable), typeof(DefItem), typeof(DefMapTable), typeof(DefSpawnPoint) }) _c.BindInterfacesAndSelfTo(t).AsSingle();
         _c.Bind<ITiming>().To<Timing>().AsSingle();
         _c.Bind<Bundle.IService>().To<Bundles>().AsSingle();
         _c.BindInterfacesAndSelfTo<PoolManager>().AsSingle();
         _c.Bind<IResourceFromPool>().To<ResourceFromPool>().AsSingle();
         _c.Bind<IMessageDispatcher>().To<Server>().AsSingle();
         _c.Bind<GlobalConfig>().AsSingle();
+        _c.Bind<AutoAttackModel>().AsSingle();
+        _c.Bind<QuestModel>().WithId("MAIN").AsSingle();
         _c.Bind<Model.SystemMessageService>().AsSingle();
         _c.Bind<IUnit>().WithId("MAIN").FromInstance(Unit(UNIT_TYPE.PC, 1, 100, Vector3.zero));
         _c.BindInterfacesAndSelfTo<ActorResources>().AsSingle();

@@ -93,8 +93,20 @@ public class ActorResources : IActorResources, IFactory<UIModelActor>
         c.Bind<IActorController>().To<TransformController>().AsSingle();
         // The map scene's HUD roots and minimap bring the panels and icon that follow each actor on it.
         if (!isUIModel && _container.TryResolve<NamePanelUiRootComponent>() != null) c.Bind<IActorController>().To<NamePanelController>().AsSingle();
-        if (!isUIModel && _container.TryResolve<DamagePanelUiRootComponent>() != null) c.Bind<IActorController>().To<DamagePanelController>().AsSingle();
-        if (!isUIModel && _container.TryResolve<MiniMapIconModel>() != null) c.Bind<IActorController>().To<MiniMapIconController>().AsSingle();
+        if (!isUIModel && _container.TryResolve<DamagePanelUiRootComponent>() != null)
+        {
+            c.Bind<IActorController>().To<DamagePanelController>().AsSingle();
+            if (type == ActorType.MAIN_ACTOR) c.Bind<IDamageTextSetting>().To<MainActorDamageTextSetting>().AsSingle();
+            else c.Bind<IDamageTextSetting>().To<DamageTextSetting>().AsSingle();
+        }
+        var iconSpawner = unit.UnitType == UNIT_TYPE.NPC ? typeof(NPCMiniMapIconSpawner) : unit.UnitType == UNIT_TYPE.MONSTER ? typeof(MonsterMiniMapIconSpawner)
+            : unit.UnitType == UNIT_TYPE.WORLD_OBJECT ? typeof(WorldObjectMiniMapIconSpawner) : null;
+        if (!isUIModel && iconSpawner != null && _container.TryResolve<MiniMapIconModel>() != null)
+        {
+            c.Bind<IMiniMapIconSpawner>().FromMethod(x => (IMiniMapIconSpawner)x.Container.Instantiate(iconSpawner)).AsSingle();
+            c.Bind<IActorController>().To<MiniMapIconController>().AsSingle();
+        }
+        c.Bind<IFactory<GameObject, PartsEquipService>>().To<PartsEquipServiceFactory>().AsSingle();
         if (type == ActorType.MONSTER)
         {
             c.Bind<IModelInitializer>().To<MonsterModelInitializer>().AsSingle();
@@ -122,7 +134,9 @@ public class ActorResources : IActorResources, IFactory<UIModelActor>
             if (type == ActorType.MAIN_ACTOR)
             {
                 c.Bind<IActor, MainActor>().To<MainActor>().AsSingle();
-                c.Bind<AutoAttackModel>().AsSingle();
+                c.Bind<TimeLineRemoteModel>().AsSingle();
+                c.Bind<IActorController>().To<TimeLineRemoteController>().AsSingle();
+                c.Bind<IActorController>().To<InstantZoneCheckController>().AsSingle();
                 c.Bind<INavigationMoveModel>().To<NavigationMoveModel>().AsSingle();
                 c.Bind<IActorController, INavigationMovable>().To<NavigationMoveController>().AsSingle();
                 c.Bind<IModelInitializer>().To<MainModelInitializer>().AsSingle();

@@ -80,5 +80,10 @@ public class GameInstaller : Installer<GameInstaller>
         Container.Bind<Model.Account>().AsSingle();
         Container.Bind<Model.History>().AsSingle();
         Container.Bind<Model.CardShopCandidateModel>().AsSingle();
+        // The loading panel is shown over every scene load; the login scene's channel list reads the channels.
+        Container.BindInterfacesAndSelfTo<CullDespawnedPoolBridge>().AsSingle();
+        Container.Bind(typeof(LoadingPanelView), typeof(IDisposable)).To<LoadingPanelView>().AsSingle().NonLazy();
+        Container.Bind<ChannelInfos>().AsSingle();
+        Container.Bind<ExteriorStorageModel>().AsSingle();
     }
 }

@@ -3,12 +3,19 @@ using Zenject;
 
 public class JoystickController : ITickable
 {
+    private readonly System.Collections.Generic.List<IToucheEvent> _touchEvents;
+
     public JoystickController(System.Collections.Generic.List<IToucheEvent> touchEvents)
     {
+        _touchEvents = touchEvents;
     }
 
     public void Tick()
     {
+        foreach (var touchEvent in _touchEvents)
+        {
+            TickJoystick(touchEvent);
+        }
     }
 
     /// <summary>

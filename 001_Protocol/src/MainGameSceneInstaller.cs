@@ -1,3 +1,5 @@
+using System.Reflection;
+using UniRx;
 using UnityEngine;
 using Zenject;
 
@@ -15,6 +17,10 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
         Container.Bind<ICamera>().FromMethod(c =>
         {
             var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+            // As the scene places it: above the map's origin, looking down on the ground at 45 degrees.
+            camera.transform.position = new Vector3(0, 20, -20);
+            camera.transform.rotation = Quaternion.Euler(45, 0, 0);
+            c.Container.InstantiateComponent<PostProcessController>(camera);
             return c.Container.InstantiateComponent<CameraController>(camera);
         }).AsSingle();
         Container.Bind<QuestModel>().WithId("MAIN").FromMethod(c =>
@@ -39,5 +45,34 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
         Container.BindInterfacesAndSelfTo<SelectedQuestController>().AsSingle().NonLazy();
         Container.BindInterfacesAndSelfTo<QuestMapMoveController>().AsSingle().NonLazy();
         Container.BindInterfacesAndSelfTo<TutorialGuideController>().AsSingle().NonLazy();
+
+        // Taps on the world (NGUI's fall-through object takes what no widget takes) and the gamepad move the main actor.
+        Container.BindInterfacesAndSelfTo<BehaviourTreeModel>().AsSingle();
+        Container.Bind<TargetingModel>().WithId("MAIN").FromMethod(c => c.Container.Resolve<MainActor>().Container.Resolve<TargetingModel>());
+        Container.BindInterfacesAndSelfTo<TouchSelectController>().AsSingle();
+        Container.BindInterfacesTo<JoystickController>().AsSingle();
+        UIEventListener.Get(UICamera.fallThrough = new GameObject("World")).onClick = _ => Container.Resolve<TouchSelectController>().Touched(UICamera.currentTouch.pos);
+        // The scene's objects: Unity's map scene holds them with their fields wired, here they are made from blank prefabs.
+        Container.Bind<MiniMapIconModel>().AsSingle();
+        Container.Bind<MiniMapCamera>().FromMethod(c => SceneObject<MiniMapCamera>(c.Container)).AsSingle().NonLazy();
+        Container.Bind<NamePanelUiRootComponent>().FromMethod(c => SceneObject<NamePanelUiRootComponent>(c.Container)).AsSingle();
+        Container.Bind<DamagePanelUiRootComponent>().FromMethod(c => SceneObject<DamagePanelUiRootComponent>(c.Container)).AsSingle();
+        Container.BindInterfacesAndSelfTo<NamePanelModel>().AsSingle();
+        Container.Bind<LocalizeBroadCaster>().FromMethod(c => c.Container.InstantiateComponent<LocalizeBroadCaster>(new GameObject("UI Root", typeof(UIRoot)))).AsSingle().NonLazy();
+        Container.BindInterfacesAndSelfTo<BottomHudMenuViewModel>().AsSingle();
+        Container.BindInterfacesAndSelfTo<BottomHudMenuViewModelController>().AsSingle().NonLazy();
+        Container.Bind<ActionViewModel>().AsSingle();
+        Container.BindInterfacesAndSelfTo<ActionViewsVisibleController>().AsSingle().NonLazy();
+        Container.BindInterfacesAndSelfTo<MainResponseResultReviceController>().AsSingle().NonLazy();
+        // The camera options are a view placed in the scene: the engine runs its Start on the scene's first frame.
+        Container.Bind(typeof(CameraOptionView), typeof(System.IDisposable)).To<CameraOptionView>().AsSingle().NonLazy();
+        Observable.NextFrame().Subscribe(_ => typeof(CameraOptionView).GetMethod("Start", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Container.Resolve<CameraOptionView>(), null));
+    }
+
+    static T SceneObject<T>(DiContainer container) where T : Component
+    {
+        var instance = container.InstantiatePrefab(Resources.Load<T>(typeof(T).Name).gameObject);
+        instance.name = typeof(T).Name;
+        return instance.GetComponent<T>();
     }
 }

@@ -22,6 +22,9 @@ public class UICamera : MonoBehaviour
     public static void Click(GameObject go) { if (Reachable(go)) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver); }
     public static void Press(GameObject go, bool pressed) { if (Reachable(go)) go.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver); }
     public static void Submit(GameObject go) { if (Reachable(go)) go.SendMessage("OnSubmit", SendMessageOptions.DontRequireReceiver); }
+    // A touch that no widget takes goes to the fall-through object, at the touch's screen point.
+    public static GameObject fallThrough;
+    public static void Tap(Vector2 screenPosition) { currentTouch.pos = screenPosition; Click(fallThrough); }
 }
 
 public class UIEventListener : MonoBehaviour

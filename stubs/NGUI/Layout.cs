@@ -1,6 +1,15 @@
-// Stand-in for NGUI's layout helpers (UIGrid, UITable, UIScrollView, UIWrapContent, NGUITools, NGUIMath): children are placed by plain rules.
+// Stand-in for NGUI's layout helpers (UIRoot, UIGrid, UITable, UIScrollView, UIWrapContent, NGUITools, NGUIMath): children are placed by plain rules.
 using System.Collections.Generic;
 using UnityEngine;
+
+// The roots of the UI, which NGUI's messages to the whole UI (a language change) are broadcast to.
+public class UIRoot : MonoBehaviour
+{
+    public static List<UIRoot> list = new List<UIRoot>();
+    void OnEnable() => list.Add(this);
+    void OnDisable() => list.Remove(this);
+    public static void Broadcast(string funcName) { foreach (var root in list.ToArray()) root.BroadcastMessage(funcName, SendMessageOptions.DontRequireReceiver); }
+}
 
 public class UIGrid : MonoBehaviour
 {

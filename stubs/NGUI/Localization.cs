@@ -14,6 +14,7 @@ public static class Localization
     {
         language = languageName;
         mDictionary = dictionary ?? new Dictionary<string, string>();
+        UIRoot.Broadcast("OnLocalize");
         onLocalize?.Invoke();
     }
 

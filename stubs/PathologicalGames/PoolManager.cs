@@ -24,6 +24,8 @@ namespace PathologicalGames
         public SpawnPool Create(string poolName)
         {
             var pool = new GameObject(poolName + "Pool").AddComponent<SpawnPool>();
+            // The program makes its pools once for the whole run, so they stay across scene loads.
+            Object.DontDestroyOnLoad(pool.gameObject);
             pool.poolName = poolName;
             this[poolName] = pool;
             return pool;
