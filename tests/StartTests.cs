@@ -76,16 +76,24 @@ public class StartTests : IDisposable
         RunFramesUntil(() => Shown("UIViews/CharacterListView") != null);
     }
 
+    // A new character in the first slot, up to the intro that follows its creation.
+    void Create(string id, string name)
+    {
+        LogIn(id);
+        Run("click UIViews/CharacterListView/Slots/Slot0");
+        Run("click UIViews/CharacterListView/Classes/670000001");
+        Run("type UIViews/CharacterListView/InputName " + name);
+        Run("click UIViews/CharacterListView/ButtonStart");
+        RunFramesUntil(() => Shown("UIViews/IntroMovieView") != null);
+    }
+
+    static string SlotText(int slot) => Shown("UIViews/CharacterListView/Slots/Slot" + slot + "/Label").GetComponent<UILabel>().text;
+
     [Fact]
     public void NewCharacterIsCreatedAndAReturningUserSelectsIt()
     {
-        LogIn("tester");
+        Create("tester", "HeroOfTheNorthernLands");
         var login = Program.Scene;
-        Run("click UIViews/CharacterListView/Slots/Slot0");
-        Run("click UIViews/CharacterListView/Classes/670000001");
-        Run("type UIViews/CharacterListView/InputName HeroOfTheNorthernLands");
-        Run("click UIViews/CharacterListView/ButtonStart");
-        RunFramesUntil(() => Shown("UIViews/IntroMovieView") != null);
         Run("click UIViews/IntroMovieView/ButtonSkip");
         RunFramesUntil(() => Program.Scene != login);
 
@@ -98,11 +106,23 @@ public class StartTests : IDisposable
         Stop();
         LogIn("tester");
         login = Program.Scene;
-        RunFramesUntil(() => Shown("UIViews/CharacterListView/Slots/Slot0/Label").GetComponent<UILabel>().text == "HeroOfTheN Lv.1");
+        RunFramesUntil(() => SlotText(0) == "HeroOfTheN Lv.1");
         Run("click UIViews/CharacterListView/Slots/Slot0");
         Run("click UIViews/CharacterListView/ButtonStart");
         RunFramesUntil(() => Program.Scene != login);
         Assert.Equal(unit.Quid, Program.Scene.Container.ResolveId<IUnit>("MAIN").Quid);
+    }
+
+    [Fact]
+    public void AListedCharacterIsDeleted()
+    {
+        Create("tester", "Doomed");
+        Stop();
+        LogIn("tester");
+        RunFramesUntil(() => SlotText(0) == "Doomed Lv.1");
+        Run("click UIViews/CharacterListView/Slots/Slot0");
+        Run("click UIViews/CharacterListView/ButtonDelete");
+        RunFramesUntil(() => SlotText(0) == "");
     }
 
     [Fact]
