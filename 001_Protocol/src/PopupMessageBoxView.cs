@@ -32,9 +32,9 @@ public class PopupMessageBoxView : UxView<PopupMessageBoxModel>
             var confirmCode = type.Has(PopupMessageBoxModel.MessageBoxType.MBT_ConfirmCode);
             _code.Value.gameObject.SetActive(confirmCode);
             _inputCode.Value.gameObject.SetActive(confirmCode);
-            _inputCode.Value.value = string.Empty;
             _buttonCancel.Value.gameObject.SetActive(confirmCode || type.Has(PopupMessageBoxModel.MessageBoxType.MBT_Cancel | PopupMessageBoxModel.MessageBoxType.MBT_Both));
         }).AddTo(Frame);
+        Model.WhenShowPopup.Subscribe(_ => _inputCode.Value.value = string.Empty).AddTo(Frame);
 
         // The model makes new commands and a new code property for each popup, so they are read
         // when a button is clicked, with the code typed so far.
