@@ -2,6 +2,7 @@
 // from the game's installers, runs frames, loads the scene the game asks for, and reads commands
 // on standard input in place of the device's input and screen.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -62,6 +63,11 @@ public static class Program
                 UICamera.Click(Find(words[1]));
                 Engine.RunFrame();
                 break;
+            // A tap on the screen at a point that no widget takes: the world under it.
+            case "tap":
+                UICamera.Tap(new Vector2(float.Parse(words[1]), float.Parse(words[2])));
+                Engine.RunFrame();
+                break;
             case "press":
                 var pressed = Find(words[1]);
                 UICamera.Press(pressed, true);
@@ -87,7 +93,7 @@ public static class Program
                 Environment.Exit(0);
                 break;
             default:
-                Console.WriteLine("commands: frames [N] | click PATH | press PATH | type PATH TEXT | submit PATH | drag PATH DX | views | quit");
+                Console.WriteLine("commands: frames [N] | click PATH | tap X Y | press PATH | type PATH TEXT | submit PATH | drag PATH DX | views | quit");
                 break;
         }
     }
@@ -110,10 +116,16 @@ public static class Program
                 foreach (var button in view.GetComponentsInChildren<UIButton>())
                     Console.WriteLine($"  {PathOf(button.transform)} button");
             }
-        // Then each actor in the world: its unit, and the model that stands for it and where.
+        // Then each actor in the world: its unit, and the model that stands for it and where, and
+        // the labels of the shown panels that follow it.
         var actors = Scene.Container.Resolve<IActorResources>();
         foreach (var actor in actors.GetActorQuidList().Select(actors.Find))
+        {
             Console.WriteLine($"actor {actor.ActorUnit.UnitType} {actor.ActorUnit.Quid} \"{actor.ActorUnit.Name}\" class {actor.ActorUnit.ClassNo} HP {actor.ActorUnit.HP} model {actor.Model.GameObject?.name} at {actor.Model.GameObject?.transform.position}");
+            foreach (var panel in actor.Container.Resolve<List<IActorController>>().OfType<ActorComponent>().Where(p => p.FrameTransform != null && p.FrameTransform.gameObject.activeInHierarchy))
+                foreach (var label in panel.FrameTransform.GetComponentsInChildren<UILabel>())
+                    Console.WriteLine($"  {PathOf(label.transform)} \"{label.text}\"");
+        }
     }
 
     static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;

@@ -27,7 +27,7 @@ public abstract class ActorComponent : IActorController
     protected Func<GameObject, GameObject> ZenjectInstantiator => prefab => _container.InstantiatePrefab(prefab);
     protected Bundle.IService PrefabService { get; }
     protected IUnityModel UnityModel { get; }
-    protected Transform FrameTransform { get; private set; }
+    public Transform FrameTransform { get; private set; }
     protected Vector3 SyncOffset { get; set; }
 
     protected bool Visible

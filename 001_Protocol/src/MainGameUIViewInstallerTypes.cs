@@ -273,7 +273,6 @@ public class MatterAndCraftItemViewFactory : IFactory<Transform, IObservable<Uni
         _container.Instantiate<MatterAndCraftItemView>(parent, a, b, c);
 }
 
-public class MiniMapViewController { }
 public class MissionCampaignViewModel : ViewModel { }
 public class MissionCampaignViewModelController { }
 public class MissionDailyViewModel : ViewModel { }
