@@ -30,31 +30,31 @@ namespace GameServer
                 case STREAM_TYPE.REQ_SHOP_PROCESS:
                     return request.Pop<SHOP_PROCESS_TYPE>() == SHOP_PROCESS_TYPE.BUY
                         ? Buy(character, request.Pop<Dictionary<int, int>>())
-                        : Refuse(type, UNIT_TRAN_TYPE.NONE, "only BUY is kept");
+                        : Refuse(type, "only BUY is kept");
                 case STREAM_TYPE.REQ_QUIZ_PROCESS:
                     return request.Pop<QUIZ_PROCESS_TYPE>() == QUIZ_PROCESS_TYPE.START ? StartQuiz(character) : Answer(character, request.Pop<QuizAnswer_Req_>());
                 case STREAM_TYPE.REQ_QUEST_PROCESS:
                     return request.Pop<QUEST_PROCESS_TYPE>() == QUEST_PROCESS_TYPE.AUTO_PLAY_ID
                         ? AutoPlay(character, request.Pop<int>())
-                        : Refuse(type, UNIT_TRAN_TYPE.NONE, "only AUTO_PLAY_ID is kept");
+                        : Refuse(type, "only AUTO_PLAY_ID is kept");
                 case STREAM_TYPE.REQ_DUNGEON_PROCESS:
                     return request.Pop<DUNGEON_PROCESS_TYPE>() == DUNGEON_PROCESS_TYPE.DUNGEON_SWEEP
                         ? Sweep(character, request.Pop<List<int>>())
-                        : Refuse(type, UNIT_TRAN_TYPE.NONE, "only DUNGEON_SWEEP is kept");
+                        : Refuse(type, "only DUNGEON_SWEEP is kept");
                 case STREAM_TYPE.REQ_ITEM_PROCESS:
                     var itemProcess = request.Pop<ITEM_PROCESS_TYPE>();
                     return itemProcess == ITEM_PROCESS_TYPE.EQUIP ? Equip(character, request.Pop<ItemPos_>())
                         : itemProcess == ITEM_PROCESS_TYPE.MAKE ? Make(character, request.Pop<ItemMake_Req_>())
-                        : Refuse(type, UNIT_TRAN_TYPE.NONE, $"{itemProcess} is not kept");
+                        : Refuse(type, $"{itemProcess} is not kept");
                 case STREAM_TYPE.REQ_REWARD_PROCESS:
                     var rewardType = request.Pop<REWARD_PROCESS_TYPE>();
                     return rewardType == REWARD_PROCESS_TYPE.RP_ATTENDANCE
                         ? Attend(character, request.Pop<int>())
-                        : Refuse(type, UNIT_TRAN_TYPE.NONE, $"{rewardType} is not kept");
+                        : Refuse(type, $"{rewardType} is not kept");
                 case STREAM_TYPE.REQ_EXTERIOR_PROCESS:
                     return request.Pop<EXTERIOR_PROCESS_TYPE>() == EXTERIOR_PROCESS_TYPE.STATE_CHANGE
                         ? ChangeExterior(character, request.Pop<EXTERIOR_TYPE>(), request.Pop<ExteriorState_>())
-                        : Refuse(type, UNIT_TRAN_TYPE.NONE, "only STATE_CHANGE is kept");
+                        : Refuse(type, "only STATE_CHANGE is kept");
             }
 
             return null;
@@ -66,16 +66,16 @@ namespace GameServer
         {
             var rows = goods.Select(g => (Row: ShopTables.Select(t => Table("Shop/" + t).GetValueOrDefault(g.Key)).FirstOrDefault(r => r != null && Flag(r, "ISACTIVATE")), Count: g.Value)).ToList();
             if (rows.Any(r => r.Row == null || r.Count <= 0))
-                return Refuse(STREAM_TYPE.REQ_SHOP_PROCESS, UNIT_TRAN_TYPE.SHOP_BUY, "unknown goods");
+                return Refuse(STREAM_TYPE.REQ_SHOP_PROCESS, "unknown goods");
             int Price(Dictionary<string, string> row, string actual, string original) => Number(row, actual) != 0 ? Number(row, actual) : Number(row, original);
             var moneyCost = rows.Where(r => Number(r.Row, "PAYITEMNO") == 0).GroupBy(r => Cell<MONEY_TYPE>(r.Row, "PAYMONEYTYPE"))
                 .ToDictionary(g => g.Key, g => g.Sum(r => (long) Price(r.Row, "ACTUALPRICE", "ORIGINALPRICE") * r.Count));
             var itemCost = rows.Where(r => Number(r.Row, "PAYITEMNO") != 0).GroupBy(r => Number(r.Row, "PAYITEMNO"))
                 .ToDictionary(g => g.Key, g => g.Sum(r => Price(r.Row, "ACTUALITEMCOUNT", "ORIGINALITEMCOUNT") * r.Count));
             if (moneyCost.Any(c => c.Value > 0 && Money(character, c.Key) < c.Value))
-                return Refuse(STREAM_TYPE.REQ_SHOP_PROCESS, UNIT_TRAN_TYPE.SHOP_BUY, "not enough money");
+                return Refuse(STREAM_TYPE.REQ_SHOP_PROCESS, "not enough money");
             if (itemCost.Any(c => Item(c.Key) == null || ItemCount(character, Cell<INV_TYPE>(Item(c.Key), "INVTYPE"), c.Key) < c.Value))
-                return Refuse(STREAM_TYPE.REQ_SHOP_PROCESS, UNIT_TRAN_TYPE.SHOP_BUY, "not enough items to pay");
+                return Refuse(STREAM_TYPE.REQ_SHOP_PROCESS, "not enough items to pay");
 
             var notice = new Notice { TranType = UNIT_TRAN_TYPE.SHOP_BUY };
             foreach (var cost in moneyCost.Where(c => c.Value > 0))
@@ -154,7 +154,7 @@ namespace GameServer
         // The quiz screen waits for the quiz info, so a refusal sends it back unchanged.
         private static Notice QuizRefused(Character character, string why)
         {
-            var notice = Refuse(STREAM_TYPE.REQ_QUIZ_PROCESS, UNIT_TRAN_TYPE.NONE, why);
+            var notice = Refuse(STREAM_TYPE.REQ_QUIZ_PROCESS, why);
             Add(notice, UNIT_TRAN_EVENT_TYPE.QUIZ, new Changed_Quiz_ { _kQuizInfo = character.Unit._kQuizInfo });
             return notice;
         }
@@ -164,7 +164,7 @@ namespace GameServer
         {
             var quests = character.Unit._kContQuestProgress;
             if (questId != 0 && !quests.ContainsKey(questId))
-                return Refuse(STREAM_TYPE.REQ_QUEST_PROCESS, UNIT_TRAN_TYPE.NONE, $"quest {questId} is not in progress");
+                return Refuse(STREAM_TYPE.REQ_QUEST_PROCESS, $"quest {questId} is not in progress");
             var notice = new Notice();
             foreach (var quest in quests.Values)
                 Add(notice, UNIT_TRAN_EVENT_TYPE.QUEST, new Changed_Quest_ { _kModifyInfo_Prev = quest, _kModifyInfo_New = quest, _bAutoPlaying = quest._iQuestId == questId });
@@ -177,15 +177,15 @@ namespace GameServer
         {
             var rows = maps.Select(m => Table("Scenario/Dungeon_Scenario").GetValueOrDefault(m)).ToList();
             if (maps.Count == 0 || rows.Any(r => r == null))
-                return Refuse(STREAM_TYPE.REQ_DUNGEON_PROCESS, UNIT_TRAN_TYPE.NONE, "unknown dungeon");
+                return Refuse(STREAM_TYPE.REQ_DUNGEON_PROCESS, "unknown dungeon");
             if (maps.Any(m => !character.Unit._kClearRecord._kContClearRecord.TryGetValue(m, out var grade) || grade < CLEAR_RESULT_GRADE.PERPECT))
-                return Refuse(STREAM_TYPE.REQ_DUNGEON_PROCESS, UNIT_TRAN_TYPE.NONE, "not cleared perfectly");
+                return Refuse(STREAM_TYPE.REQ_DUNGEON_PROCESS, "not cleared perfectly");
             if (rows.Any(r => !CanEnter(character, Number(r, "ENTERCOUNTID"))))
-                return Refuse(STREAM_TYPE.REQ_DUNGEON_PROCESS, UNIT_TRAN_TYPE.NONE, "no entry left today");
+                return Refuse(STREAM_TYPE.REQ_DUNGEON_PROCESS, "no entry left today");
             var cost = rows.Sum(r => (long) Number(r, "SWEEPCOST"));
             var fromEvent = Math.Min(cost, Money(character, MONEY_TYPE.DIA_EVENT));
             if (Money(character, MONEY_TYPE.DIA_CASH) < cost - fromEvent)
-                return Refuse(STREAM_TYPE.REQ_DUNGEON_PROCESS, UNIT_TRAN_TYPE.NONE, "not enough diamonds");
+                return Refuse(STREAM_TYPE.REQ_DUNGEON_PROCESS, "not enough diamonds");
 
             var notice = new Notice();
             if (fromEvent > 0)
@@ -208,11 +208,11 @@ namespace GameServer
         {
             var storage = character.Unit._kInvenStorage._kContInvenEquip;
             if (!storage.TryGetValue(pos.f_inv_type, out var from) || !from._kContItemEquip.TryGetValue(pos.f_inv_pos, out var item) || Item(item._kItemNo) is not { } row)
-                return Refuse(STREAM_TYPE.REQ_ITEM_PROCESS, UNIT_TRAN_TYPE.NONE, "no item there");
+                return Refuse(STREAM_TYPE.REQ_ITEM_PROCESS, "no item there");
             var wear = pos.f_inv_type == INV_TYPE.IT_WEAR;
             var to = new ItemPos_ { f_inv_type = wear ? Cell<INV_TYPE>(row, "INVTYPE") : INV_TYPE.IT_WEAR };
             if (!storage.TryGetValue(to.f_inv_type, out var target) || to.f_inv_type == INV_TYPE.IT_WEAR && Cell<WEAR_POS>(row, "WEAR_POS") == WEAR_POS.NONE)
-                return Refuse(STREAM_TYPE.REQ_ITEM_PROCESS, UNIT_TRAN_TYPE.NONE, "the item is not worn");
+                return Refuse(STREAM_TYPE.REQ_ITEM_PROCESS, "the item is not worn");
             to.f_inv_pos = wear ? FreeSlot(target) : (short) Cell<WEAR_POS>(row, "WEAR_POS");
             var hasSwapped = target._kContItemEquip.TryGetValue(to.f_inv_pos, out var swapped);
             target._kContItemEquip[to.f_inv_pos] = item;
@@ -231,12 +231,12 @@ namespace GameServer
         private Notice Make(Character character, ItemMake_Req_ make)
         {
             if (!Table("Item/Recipe_Item").TryGetValue(make._iRecipeNo, out var recipe) || !Flag(recipe, "ISACTIVATE") || make._nCount <= 0)
-                return Refuse(STREAM_TYPE.REQ_ITEM_PROCESS, UNIT_TRAN_TYPE.NONE, $"unknown recipe {make._iRecipeNo}");
+                return Refuse(STREAM_TYPE.REQ_ITEM_PROCESS, $"unknown recipe {make._iRecipeNo}");
             if (character.Data._nLevel < Number(recipe, "REQ_MAKE_LV"))
-                return Refuse(STREAM_TYPE.REQ_ITEM_PROCESS, UNIT_TRAN_TYPE.NONE, "level too low");
+                return Refuse(STREAM_TYPE.REQ_ITEM_PROCESS, "level too low");
             var materials = new[] { 1, 2 }.Select(i => (No: Number(recipe, "REQ_ITEM_ID_" + i), Count: Number(recipe, "REQ_ITEM_COUNT_" + i) * make._nCount)).Where(m => m.No != 0).ToList();
             if (materials.Any(m => Item(m.No) == null || ItemCount(character, Cell<INV_TYPE>(Item(m.No), "INVTYPE"), m.No) < m.Count))
-                return Refuse(STREAM_TYPE.REQ_ITEM_PROCESS, UNIT_TRAN_TYPE.NONE, "not enough materials");
+                return Refuse(STREAM_TYPE.REQ_ITEM_PROCESS, "not enough materials");
             var notice = new Notice();
             foreach (var (no, count) in materials)
                 AddItem(character, notice, no, -count);
@@ -251,15 +251,15 @@ namespace GameServer
             var rows = new[] { "Event/Attendance", "Event/Welfare", "Event/NewComer" }.SelectMany(t => Table(t).Values).ToList();
             var row = rows.FirstOrDefault(r => Number(r, "INDEX") == index);
             if (row == null)
-                return Refuse(STREAM_TYPE.REQ_REWARD_PROCESS, UNIT_TRAN_TYPE.NONE, $"unknown entry {index}");
+                return Refuse(STREAM_TYPE.REQ_REWARD_PROCESS, $"unknown entry {index}");
             if (EnterCount(character, index) > 0)
-                return Refuse(STREAM_TYPE.REQ_REWARD_PROCESS, UNIT_TRAN_TYPE.NONE, "already claimed");
+                return Refuse(STREAM_TYPE.REQ_REWARD_PROCESS, "already claimed");
             // The newcomer event's completion counts the event's claimed missions; the others a history counter.
             var done = Cell<DefAttendance.REWARD_CATEGORY>(row, "REWARD_CATEGORY") == DefAttendance.REWARD_CATEGORY.ACC_NEW_COMER_EVENT_COMPLETE
                 ? rows.Count(r => Cell<DefAttendance.REWARD_CATEGORY>(r, "REWARD_CATEGORY") == DefAttendance.REWARD_CATEGORY.ACC_NEW_COMER_EVENT && EnterCount(character, Number(r, "INDEX")) > 0)
                 : character.Async._kContHistory.GetValueOrDefault((HISTORY_TYPE) Number(row, "CONDITION_ID"));
             if (done < Number(row, "CONDITION_VALUE"))
-                return Refuse(STREAM_TYPE.REQ_REWARD_PROCESS, UNIT_TRAN_TYPE.NONE, "condition not met");
+                return Refuse(STREAM_TYPE.REQ_REWARD_PROCESS, "condition not met");
             var notice = new Notice();
             GiveRewards(character, notice, row);
             AddEnterCount(character, notice, index);
@@ -270,7 +270,7 @@ namespace GameServer
         private Notice ChangeExterior(Character character, EXTERIOR_TYPE type, ExteriorState_ state)
         {
             if (state._iExteriorNo != 0 && (!ExteriorTables.TryGetValue(type, out var table) || !Table("Exterior/" + table).ContainsKey(state._iExteriorNo)))
-                return Refuse(STREAM_TYPE.REQ_EXTERIOR_PROCESS, UNIT_TRAN_TYPE.NONE, $"unknown {type} {state._iExteriorNo}");
+                return Refuse(STREAM_TYPE.REQ_EXTERIOR_PROCESS, $"unknown {type} {state._iExteriorNo}");
             state._bIsActivate = state._iExteriorNo != 0;
             character.Unit._kContExteriorState[type] = state;
             var notice = new Notice();

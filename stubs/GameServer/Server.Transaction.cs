@@ -30,11 +30,13 @@ namespace GameServer
 
         private static void Add(Notice notice, UNIT_TRAN_EVENT_TYPE type, object changed) => notice.Events.Add(new Event { Type = type, Changed = changed });
 
-        // A refusal changes nothing: the notice goes out empty, and the server says why.
-        private static Notice Refuse(STREAM_TYPE request, UNIT_TRAN_TYPE tranType, string why)
+        // A refusal changes nothing: the notice goes out empty and of no transaction type (the gacha
+        // screen drops its per-purchase watch only after a SHOP_BUY that gave items), and the server
+        // says why.
+        private static Notice Refuse(STREAM_TYPE request, string why)
         {
             Console.WriteLine($"refused {request}: {why}");
-            return new Notice { TranType = tranType };
+            return new Notice();
         }
 
         private static long Money(Character character, MONEY_TYPE type) => character.Unit._kContMoney.TryGetValue(type, out var value) ? value : 0;
