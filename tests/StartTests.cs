@@ -95,11 +95,14 @@ public class StartTests : IDisposable
         Send(STREAM_TYPE.REQ_REWARD_PROCESS, REWARD_PROCESS_TYPE.RP_ATTENDANCE, 790000001);
         Send(STREAM_TYPE.REQ_REWARD_PROCESS, REWARD_PROCESS_TYPE.RP_ATTENDANCE, 790000001);
         Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 300000004, 1 } });
+        Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 310000001, 1 } });
+        Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 310000001, 1 } });
         Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 300000001, 2 } });
         Until(() => unit.InventoryStorage.TryGetItemByItemID(INV_TYPE.IT_CONSUME, 180000001, out var potions) && potions.ItemCount == 2);
         Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.GOLD, out gold) && gold == 1000);
         Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.DIA_CASH, out var dia) && dia == 0);
         Assert.Equal(1, container.Resolve<Model.EnterCountModel>().GetEnterCount(790000001));
+        Assert.True(unit.InventoryStorage.TryGetItemByItemID(INV_TYPE.IT_CARD, 220000001, out var cards) && cards.ItemCount == 1);
 
         // A hairband made from a ruby and five iron ore, then worn; a transform put on.
         Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 300000003, 1 }, { 300000002, 5 } });

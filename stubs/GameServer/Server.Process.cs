@@ -60,14 +60,17 @@ namespace GameServer
             return null;
         }
 
-        // Each shop row bought count times: its price in money (or in a paying item) is taken, and
-        // its goods given (a package's goods drawn from its bag), or its exchange money.
+        // Each shop row bought count times: its price in money (or in a paying item) is taken, unless a
+        // free buy is left, and its goods given (a package's goods drawn from its bag), or its exchange money.
         private Notice Buy(Character character, Dictionary<int, int> goods)
         {
             var rows = goods.Select(g => (Row: ShopTables.Select(t => Table("Shop/" + t).GetValueOrDefault(g.Key)).FirstOrDefault(r => r != null && Flag(r, "ISACTIVATE")), Count: g.Value)).ToList();
             if (rows.Any(r => r.Row == null || r.Count <= 0))
                 return Refuse(STREAM_TYPE.REQ_SHOP_PROCESS, "unknown goods");
-            int Price(Dictionary<string, string> row, string actual, string original) => Number(row, actual) != 0 ? Number(row, actual) : Number(row, original);
+            // A row with an enter-count row of its index is free while that count allows, each free buy counted.
+            var free = rows.Select(r => Number(r.Row, "INDEX")).Where(i => Table("Scenario/EnterCount").ContainsKey(i) && CanEnter(character, i)).ToList();
+            int Price(Dictionary<string, string> row, string actual, string original) =>
+                free.Contains(Number(row, "INDEX")) ? 0 : Number(row, actual) != 0 ? Number(row, actual) : Number(row, original);
             var moneyCost = rows.Where(r => Number(r.Row, "PAYITEMNO") == 0).GroupBy(r => Cell<MONEY_TYPE>(r.Row, "PAYMONEYTYPE"))
                 .ToDictionary(g => g.Key, g => g.Sum(r => (long) Price(r.Row, "ACTUALPRICE", "ORIGINALPRICE") * r.Count));
             var itemCost = rows.Where(r => Number(r.Row, "PAYITEMNO") != 0).GroupBy(r => Number(r.Row, "PAYITEMNO"))
@@ -80,8 +83,10 @@ namespace GameServer
             var notice = new Notice { TranType = UNIT_TRAN_TYPE.SHOP_BUY };
             foreach (var cost in moneyCost.Where(c => c.Value > 0))
                 AddMoney(character, notice, cost.Key, -cost.Value);
-            foreach (var cost in itemCost)
+            foreach (var cost in itemCost.Where(c => c.Value > 0))
                 AddItem(character, notice, cost.Key, -cost.Value);
+            foreach (var index in free)
+                AddEnterCount(character, notice, index);
             foreach (var (row, count) in rows)
             {
                 if (Number(row, "EXCHANGEMONEYVALUE") != 0)
