@@ -1,6 +1,6 @@
 // The stand-in for the game's server, its map part: which client stands in which map, and the
-// notices that show each client the other players there and the map's monsters and NPCs
-// (NFY_ADD_UNIT), and tell the others when a player leaves (NFY_DELETE_UNIT).
+// notices that show each client the other players there and the map's monsters, NPCs and
+// objects (NFY_ADD_UNIT), and tell the others when a player leaves (NFY_DELETE_UNIT).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,33 +21,37 @@ namespace GameServer
 
         private readonly Dictionary<Client, Presence> _present = new Dictionary<Client, Presence>();
 
-        // Each map's monsters and NPCs, made once from the spawn-point rows: the map's number, then
-        // the header and the data of each unit.
+        // Each map's monsters, NPCs and objects, made once from the spawn-point rows: the map's
+        // number, then the header and the data of each unit.
         private readonly List<(int MapNo, AddUnit_Header_ Header, object Data)> _mapUnits = new List<(int, AddUnit_Header_, object)>();
 
+        // The spawn points name each unit's class (CLASSNO) but no level, so a monster is level 1,
+        // with the HP of that level's stats row.
         private void LoadMapUnits(string tablesFolder)
         {
             var folder = Path.Combine(tablesFolder, "Map/regen");
-            if (!Directory.Exists(folder))
-                return;
-            foreach (var path in Directory.GetFiles(folder, "*.txt").Where(p => !p.EndsWith("_grp.txt")))
+            var kinds = new Dictionary<string, UNIT_TYPE> { { "_Monster", UNIT_TYPE.MONSTER }, { "_Npc", UNIT_TYPE.NPC }, { "_Object", UNIT_TYPE.WORLD_OBJECT } };
+            foreach (var path in Directory.Exists(folder) ? Directory.GetFiles(folder, "*.txt") : new string[0])
             {
-                var type = path.EndsWith("Monster.txt") ? UNIT_TYPE.MONSTER : path.EndsWith("Npc.txt") ? UNIT_TYPE.NPC : UNIT_TYPE.NONE;
-                foreach (var row in type == UNIT_TYPE.NONE ? Enumerable.Empty<Dictionary<string, string>>() : Rows(path))
+                var kind = kinds.FirstOrDefault(k => Path.GetFileNameWithoutExtension(path).EndsWith(k.Key));
+                foreach (var row in kind.Key == null ? Enumerable.Empty<Dictionary<string, string>>() : Rows(path))
                 {
                     var position = new UnitPosition_ { _kPos = new UnityEngine.Vector3(float.Parse(row["X"]), float.Parse(row["Y"]), float.Parse(row["Z"])) };
                     var quid = Quid.NewQuid().Value;
-                    var classNo = int.Parse(row["CLASSID"]);
-                    object data = type == UNIT_TYPE.MONSTER
-                        ? new UnitData_Monster_ { _kUnitIDX = quid, _iClassNo = classNo, _nLevel = 1, _iHP = 100, _kUnitPos = position }
-                        : new UnitData_NPC_ { _kUnitIDX = quid, _iClassNo = classNo, _kUnitPos = position };
-                    _mapUnits.Add((int.Parse(row["MAPINDEX"]), new AddUnit_Header_ { _eUnitType = type, _bIsFullData = true }, data));
+                    var classNo = Number(row, "CLASSNO");
+                    object data = kind.Value == UNIT_TYPE.MONSTER
+                        ? new UnitData_Monster_ { _kUnitIDX = quid, _iClassNo = classNo, _nLevel = 1, _iHP = Table("Monster/Monster_Stats_Common").TryGetValue(1, out var stats) ? Number(stats, "MAX_HP") : 0, _kUnitPos = position }
+                        : kind.Value == UNIT_TYPE.NPC
+                            ? new UnitData_NPC_ { _kUnitIDX = quid, _iClassNo = classNo, _kUnitPos = position }
+                            : new UnitData_Object_ { _kUnitIDX = quid, _iClassNo = classNo, _kUnitPos = position };
+                    _mapUnits.Add((Number(row, "MAPINDEX"), Header(kind.Value, true), data));
                 }
             }
         }
 
         // After the reply to an entry: the client leaves the map it stood in, it and the players
-        // already in its new map are shown to each other, and it is shown the map's monsters and NPCs.
+        // already in its new map are shown to each other, and it is shown the map's monsters, NPCs
+        // and objects.
         private void Entered(Client client, NetworkStream net, object reply)
         {
             if (!(reply is SelectCharacter.Response entry) || entry.result != ResponseResult.Success)
