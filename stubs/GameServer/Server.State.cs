@@ -31,19 +31,20 @@ namespace GameServer
         private static int Number(Dictionary<string, string> row, string column) =>
             row.TryGetValue(column, out var cell) && double.TryParse(cell, out var value) ? (int) value : 0;
 
-        // A new character: the abilities of its level's stats row (HP full), every inventory, currency and
-        // record empty, and the first main quest its level may take in progress.
+        // A new character: the abilities of its level's stats row (HP full), the default skills at level 1,
+        // the sanctum buildings at the levels that cost no gold, every inventory, currency and record
+        // empty, and the first main quest its level may take in progress.
         private Character Start(Character character)
         {
             var data = character.Data;
-            var abil = Table("Character/PC_Stats_Common").TryGetValue(data._nLevel, out var stats)
-                ? stats.Where(e => Enum.TryParse(e.Key, true, out ABIL_TYPE _) && int.TryParse(e.Value, out _)).ToDictionary(e => Enum.Parse<ABIL_TYPE>(e.Key, true), e => int.Parse(e.Value))
-                : new Dictionary<ABIL_TYPE, int>();
-            abil[ABIL_TYPE.HP] = abil.TryGetValue(ABIL_TYPE.MAX_HP, out var maxHp) ? maxHp : 0;
+            var abil = Stats(data._nLevel);
             var quests = Table("Quest/Quest").Values
                 .Where(r => Cell<QUEST_CATEGORY>(r, "QUEST_CATEGORY") == QUEST_CATEGORY.MAIN && Number(r, "REQ_LEVEL") <= data._nLevel)
                 .OrderBy(r => Number(r, "INDEX")).Take(1)
                 .ToDictionary(r => Number(r, "INDEX"), r => new QuestProgress_ { _iQuestId = Number(r, "INDEX"), _kProgressValue = Progress(r, 0) });
+            byte Building(SANCTUM_BUILDING_TYPE type) => (byte) Table("Sanctum/Sanctum_Upgrade").Values
+                .Where(r => Cell<SANCTUM_BUILDING_TYPE>(r, "SANCTUM_BUILDING_TYPE") == type && Number(r, "REQ_GOLD") == 0 && Number(r, "REQ_CHARACTER_LV") <= data._nLevel)
+                .Select(r => Number(r, "BUILDING_LV")).DefaultIfEmpty(0).Max();
             character.Unit = new UnitData_PC_
             {
                 _kUnitIDX = data._kUnitIDX, _strUnitName = data._strUnitName, _iClassNo = data._iClassNo, _nLevel = data._nLevel,
@@ -59,19 +60,35 @@ namespace GameServer
                 },
                 _kContStone = new Dictionary<STONE_TYPE, StoneData_Common_>(),
                 _kContRune = new Dictionary<RUNE_TYPE, RuneData_Common_>(),
-                _kContLearnedSkill = new Dictionary<int, byte>(),
+                _kContLearnedSkill = Table("Skill/Skill").Values.Where(r => Cell<SKILL_TYPE>(r, "SKILL_TYPE") == SKILL_TYPE.DEFAULT).ToDictionary(r => Number(r, "INDEX"), _ => (byte) 1),
                 _kContDefaultSkillSlot = new List<byte>(),
                 _kArrRuneDiskSlot = new List<int>(),
+                _kSanctum = new Sanctum_
+                {
+                    _byLabLv = Building(SANCTUM_BUILDING_TYPE.LAB), _byCabalaLv = Building(SANCTUM_BUILDING_TYPE.CABALA), _byAirshipLv = Building(SANCTUM_BUILDING_TYPE.AIRSHIP),
+                    _byExchangeShopLv = Building(SANCTUM_BUILDING_TYPE.EXCHANGE_SHOP), _byFarmLv = Building(SANCTUM_BUILDING_TYPE.FARM),
+                },
                 _kClearRecord = new ClearRecord_ { _kContClearRecord = new Dictionary<int, CLEAR_RESULT_GRADE>() },
+                _kContExteriorState = new Dictionary<EXTERIOR_TYPE, ExteriorState_>(),
                 _kContQuestProgress = quests,
             };
             character.Async = new UnitData_PC_ASync_
             {
-                _kContHistory = new Dictionary<HISTORY_TYPE, long>(),
+                _kContHistory = new Dictionary<HISTORY_TYPE, long> { { HISTORY_TYPE.PLAY_DAY, 1 }, { HISTORY_TYPE.MAX_LEVEL, data._nLevel } },
                 _kEnterCount = new EnterCount_ { _kContEnterCount_Today = new Dictionary<int, int>(), _kContEnterCount_Yesterday = new Dictionary<int, int>() },
                 _kCardShopCandidate = new List<int>(),
             };
             return character;
+        }
+
+        // The abilities of a level's stats row, the columns named after ABIL_TYPE, with HP full.
+        private Dictionary<ABIL_TYPE, int> Stats(short level)
+        {
+            var abil = Table("Character/PC_Stats_Common").TryGetValue(level, out var stats)
+                ? stats.Where(e => Enum.TryParse(e.Key, true, out ABIL_TYPE _) && int.TryParse(e.Value, out _)).ToDictionary(e => Enum.Parse<ABIL_TYPE>(e.Key, true), e => int.Parse(e.Value))
+                : new Dictionary<ABIL_TYPE, int>();
+            abil[ABIL_TYPE.HP] = abil.TryGetValue(ABIL_TYPE.MAX_HP, out var maxHp) ? maxHp : 0;
+            return abil;
         }
 
         // A quest's progress as the client's quest info reads it from the quest's row.
