@@ -27,9 +27,9 @@ namespace GameServer
 
         // The spawn points name each unit's class (CLASSNO) but no level, so a monster is level 1,
         // with the HP of that level's stats row.
-        private void LoadMapUnits(string tablesFolder)
+        private void LoadMapUnits()
         {
-            var folder = Path.Combine(tablesFolder, "Map/regen");
+            var folder = Path.Combine(_tablesFolder, "Map/regen");
             var kinds = new Dictionary<string, UNIT_TYPE> { { "_Monster", UNIT_TYPE.MONSTER }, { "_Npc", UNIT_TYPE.NPC }, { "_Object", UNIT_TYPE.WORLD_OBJECT } };
             foreach (var path in Directory.Exists(folder) ? Directory.GetFiles(folder, "*.txt") : new string[0])
             {

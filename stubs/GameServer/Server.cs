@@ -39,7 +39,7 @@ namespace GameServer
                 .Where(r => Enum.TryParse(r["MAP_TYPE"], true, out DefMapTable.MAP_TYPE type) && type == DefMapTable.MAP_TYPE.START)
                 .Select(r => int.Parse(r["INDEX"])).FirstOrDefault();
             _triggerTargets = Rows(Path.Combine(tablesFolder, "Map/MAP_Trigger.txt")).ToDictionary(r => int.Parse(r["INDEX"]), r => int.Parse(r["TARGETMAPID"]));
-            LoadMapUnits(tablesFolder);
+            LoadMapUnits();
             _listener = new TcpListener(IPAddress.Loopback, port);
             _listener.Start();
             new Thread(() => { while (true) { var tcp = _listener.AcceptTcpClient(); new Thread(() => Serve(tcp)) { IsBackground = true }.Start(); } }) { IsBackground = true }.Start();
