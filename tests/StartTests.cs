@@ -3,16 +3,21 @@ using System.Collections.Generic;
 using System.Threading;
 using Protocol;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 using Zenject;
 
-// The program as it starts: the game's installers, the login scene, and the stand-in server.
+// The program as it starts: the game's installers, the login scene, the stand-in server and its
+// patch download, driven through the screens' widgets as the README does.
 public class StartTests : IDisposable
 {
     readonly GameServer.Server _server;
     readonly string _dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+    readonly string _bundles;
 
     static string RepoDir([CallerFilePath] string path = "") => Path.GetDirectoryName(Path.GetDirectoryName(path));
 
@@ -20,13 +25,26 @@ public class StartTests : IDisposable
     {
         var assets = Path.Combine(RepoDir(), "Assets");
         _server = new GameServer.Server(0, Path.Combine(assets, "_AssetBundles/Tables"));
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var patchPort = ((IPEndPoint) listener.LocalEndpoint).Port;
+        listener.Stop();
+        _bundles = Directory.CreateDirectory(Path.Combine(_dir, "patch/AssetBundles", Utility.GetPlatformName())).FullName;
+        new GameServer.PatchServer(patchPort, Path.Combine(_dir, "patch"));
         Directory.CreateDirectory(Path.Combine(_dir, "Assets"));
         Directory.CreateSymbolicLink(Path.Combine(_dir, "Assets/_AssetBundles"), Path.Combine(assets, "_AssetBundles"));
-        File.WriteAllText(Path.Combine(_dir, "Assets/Settings.txt"),
-            File.ReadAllText(Path.Combine(assets, "Settings.txt")).Replace("server.port=7000", "server.port=" + _server.Port));
+        Directory.CreateSymbolicLink(Path.Combine(_dir, "Assets/Resources"), Path.Combine(assets, "Resources"));
+        File.WriteAllText(Path.Combine(_dir, "Assets/Settings.txt"), File.ReadAllText(Path.Combine(assets, "Settings.txt"))
+            .Replace("server.port=7000", "server.port=" + _server.Port).Replace(":7001/", ":" + patchPort + "/"));
     }
 
     public void Dispose()
+    {
+        Stop();
+        Directory.Delete(_dir, true);
+    }
+
+    static void Stop()
     {
         Engine.SceneLoadRequested -= Program.LoadScene;
         UnityEngine.SceneManagement.SceneManager.LoadScene("Empty");
@@ -35,32 +53,123 @@ public class StartTests : IDisposable
         project.Container.Resolve<Network.ISession>().Reset();
         UnityEngine.Object.DestroyImmediate(project.Container.Resolve<UnitySceneManager>().gameObject);
         UnityEngine.Object.DestroyImmediate(project.gameObject);
-        Directory.Delete(_dir, true);
     }
 
-    [Fact]
-    public void NewCharacterIsCreatedAndEntersItsStartMap()
+    static void Run(string line) => Program.Run(line.Split(' ', 3));
+
+    static GameObject Shown(string path) => GameObject.Find("/" + path);
+
+    static void RunFramesUntil(Func<bool> done)
+    {
+        for (var end = DateTime.Now.AddSeconds(10); !done(); Thread.Sleep(5))
+        {
+            Assert.True(DateTime.Now < end, "timed out");
+            Engine.RunFrame();
+        }
+    }
+
+    // From the patch screen to the title, and the list of the account's characters.
+    void LogIn(string id)
     {
         Program.Start(Path.Combine(_dir, "Assets"));
+        RunFramesUntil(() => Shown("UIViews/MainTitleView/TouchTheScreen") != null);
+        Run("type UIViews/MainTitleView/InputId " + id);
+        Run("click UIViews/MainTitleView/TouchTheScreen");
+        Assert.True(MNP.IsPreloaderShown);
+        RunFramesUntil(() => Shown("UIViews/CharacterListView") != null);
+    }
+
+    // A new character in the first slot, up to the intro that follows its creation.
+    void Create(string id, string name)
+    {
+        LogIn(id);
+        Run("click UIViews/CharacterListView/Slots/Slot0");
+        Run("click UIViews/CharacterListView/Classes/670000001");
+        Run("type UIViews/CharacterListView/InputName " + name);
+        Run("click UIViews/CharacterListView/ButtonStart");
+        RunFramesUntil(() => Shown("UIViews/IntroMovieView") != null);
+    }
+
+    static string SlotText(int slot) => Shown("UIViews/CharacterListView/Slots/Slot" + slot + "/Label").GetComponent<UILabel>().text;
+
+    [Fact]
+    public void NewCharacterIsCreatedAndAReturningUserSelectsIt()
+    {
+        Create("tester", "HeroOfTheNorthernLands");
         var login = Program.Scene;
-        Program.Login("tester");
-        Program.CreateCharacter(670000001, "HeroOfTheNorthernLands");
-        Assert.NotSame(login, Program.Scene);
+        Run("click UIViews/IntroMovieView/ButtonSkip");
+        RunFramesUntil(() => Program.Scene != login);
 
         var unit = Program.Scene.Container.ResolveId<IUnit>("MAIN");
         Assert.Equal("HeroOfTheN", unit.Name);
         Assert.Equal(670000001, unit.ClassNo);
         Assert.Equal(1, unit.MapNo);
         Assert.Same(unit, Program.Scene.Container.Resolve<MainActor>().ActorUnit);
+
+        Stop();
+        LogIn("tester");
+        login = Program.Scene;
+        RunFramesUntil(() => SlotText(0) == "HeroOfTheN Lv.1");
+        Run("click UIViews/CharacterListView/Slots/Slot0");
+        Run("click UIViews/CharacterListView/ButtonStart");
+        RunFramesUntil(() => Program.Scene != login);
+        Assert.Equal(unit.Quid, Program.Scene.Container.ResolveId<IUnit>("MAIN").Quid);
     }
 
-    static void Until(Func<bool> done)
+    [Fact]
+    public void AListedCharacterIsDeleted()
     {
-        for (var end = DateTime.Now.AddSeconds(10); !done(); Thread.Sleep(5))
-        {
-            Assert.True(DateTime.Now < end, "no notice from the server");
-            Engine.RunFrame(0.2f);
-        }
+        Create("tester", "Doomed");
+        Stop();
+        LogIn("tester");
+        RunFramesUntil(() => SlotText(0) == "Doomed Lv.1");
+        Run("click UIViews/CharacterListView/Slots/Slot0");
+        Run("click UIViews/CharacterListView/ButtonDelete");
+        RunFramesUntil(() => SlotText(0) == "");
+    }
+
+    [Fact]
+    public void ARefusedLoginShowsThePopupAndItsOkGoesBackToTheTitle()
+    {
+        Program.Start(Path.Combine(_dir, "Assets"));
+        RunFramesUntil(() => Shown("UIViews/MainTitleView/TouchTheScreen") != null);
+        Run("type UIViews/MainTitleView/InputId");
+        Run("click UIViews/MainTitleView/TouchTheScreen");
+        RunFramesUntil(() => Shown("ProjectContext/UIViews/PopupMessageBoxView") != null);
+        Assert.Equal("Disconnected (InvalidAccessToken). Back to the title screen.", Shown("ProjectContext/UIViews/PopupMessageBoxView/Text").GetComponent<UILabel>().text);
+
+        Run("click ProjectContext/UIViews/PopupMessageBoxView/ButtonOk");
+        Run("frames");
+        Assert.Null(Shown("ProjectContext/UIViews/PopupMessageBoxView"));
+        Assert.NotNull(Shown("UIViews/MainTitleView/TouchTheScreen"));
+        Assert.False(ProjectContext.Instance.Container.Resolve<UnitySceneManager>().GetTrigger("tomaintitle"));
+    }
+
+    [Fact]
+    public void AChannelIsChosenOnTheTitle()
+    {
+        Program.Start(Path.Combine(_dir, "Assets"));
+        RunFramesUntil(() => Shown("UIViews/MainTitleView/ButtonServer") != null);
+        Run("click UIViews/MainTitleView/ButtonServer");
+        Run("click UIViews/ChannelListView/Channels/2");
+        Assert.Null(Shown("UIViews/ChannelListView"));
+        Assert.Equal("Channel 2", Shown("UIViews/MainTitleView/ButtonServer/Label").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void ThePatchDownloadsTheListedBundlesAndNamesAMissingOne()
+    {
+        File.WriteAllText(Path.Combine(_bundles, "a.bundle"), "bundle a");
+        File.WriteAllText(Path.Combine(_bundles, "assetbundleinfo.json"), "{\"buildTimestamp\":\"2026-01-01\",\"assetbundleList\":["
+            + "{\"name\":\"a.bundle\",\"size\":8,\"hash\":\"h\",\"crc\":1},{\"name\":\"missing.bundle\",\"size\":1,\"hash\":\"h\",\"crc\":1}],\"scenebundleList\":[]}");
+        Program.Start(Path.Combine(_dir, "Assets"));
+        RunFramesUntil(() => Shown("UIViews/PatchView/ButtonDownload") != null);
+        Run("click UIViews/PatchView/ButtonDownload");
+        RunFramesUntil(() => Shown("UIViews/PatchView/ButtonRetry") != null);
+
+        Assert.Equal("ERROR missing.bundle", Shown("UIViews/PatchView/State").GetComponent<UILabel>().text);
+        Assert.Equal("bundle a", File.ReadAllText(Path.Combine(_dir, "Assets/AssetBundles/a.bundle")));
+        Assert.Null(Shown("UIViews/MainTitleView/TouchTheScreen"));
     }
 
     // The server's notices, through the map's handler: the quiz's questions and rewards (quiz, enter
@@ -68,9 +177,10 @@ public class StartTests : IDisposable
     [Fact]
     public void TheServersNoticesChangeTheUnitsModels()
     {
-        Program.Start(Path.Combine(_dir, "Assets"));
-        Program.Login("tester");
-        Program.CreateCharacter(670000001, "Quizzer");
+        Create("tester", "Quizzer");
+        var login = Program.Scene;
+        Run("click UIViews/IntroMovieView/ButtonSkip");
+        RunFramesUntil(() => Program.Scene != login);
         var container = Program.Scene.Container;
         var unit = container.ResolveId<IUnit>("MAIN");
         var quiz = container.Resolve<DailyQuizViewModel>();
@@ -79,13 +189,13 @@ public class StartTests : IDisposable
         Assert.Equal(810000001, Assert.Single(container.ResolveId<QuestModel>("MAIN").QuestDic).Key);
 
         quiz.SendQuizStart();
-        Until(() => quiz.CurrentCount.Value == 1);
+        RunFramesUntil(() => quiz.CurrentCount.Value == 1);
         quiz.SendAnswer(0);
-        Until(() => quiz.CurrentCount.Value == 2);
+        RunFramesUntil(() => quiz.CurrentCount.Value == 2);
         quiz.SendAnswer(0);
-        Until(() => quiz.CurrentCount.Value == 3);
+        RunFramesUntil(() => quiz.CurrentCount.Value == 3);
         quiz.SendAnswer(2);
-        Until(() => quiz.CurrentCount.Value == 4);
+        RunFramesUntil(() => quiz.CurrentCount.Value == 4);
         Assert.Equal(100, unit.Exp);
         Assert.Equal(2, unit.Level);
         Assert.Equal(600, unit.HP);
@@ -98,7 +208,7 @@ public class StartTests : IDisposable
         Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 310000001, 1 } });
         Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 310000001, 1 } });
         Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 300000001, 2 } });
-        Until(() => unit.InventoryStorage.TryGetItemByItemID(INV_TYPE.IT_CONSUME, 180000001, out var potions) && potions.ItemCount == 2);
+        RunFramesUntil(() => unit.InventoryStorage.TryGetItemByItemID(INV_TYPE.IT_CONSUME, 180000001, out var potions) && potions.ItemCount == 2);
         Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.GOLD, out gold) && gold == 1000);
         Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.DIA_CASH, out var dia) && dia == 0);
         Assert.Equal(1, container.Resolve<Model.EnterCountModel>().GetEnterCount(790000001));
@@ -110,7 +220,7 @@ public class StartTests : IDisposable
         Send(STREAM_TYPE.REQ_ITEM_PROCESS, ITEM_PROCESS_TYPE.EQUIP, new ItemPos_ { f_inv_type = INV_TYPE.IT_EQUIP, f_inv_pos = 0 });
         var (process, exterior, state) = (EXTERIOR_PROCESS_TYPE.STATE_CHANGE, EXTERIOR_TYPE.TRANSFORM, new ExteriorState_ { _iExteriorNo = 660100001 });
         send.SendMessage(unit.Quid, STREAM_TYPE.REQ_EXTERIOR_PROCESS, ref process, ref exterior, ref state);
-        Until(() => unit.ExteriorStateModel.TryGetValue(EXTERIOR_TYPE.TRANSFORM, out var worn) && worn.IsActivate());
+        RunFramesUntil(() => unit.ExteriorStateModel.TryGetValue(EXTERIOR_TYPE.TRANSFORM, out var worn) && worn.IsActivate());
         Assert.Equal(110000002, Assert.Single(unit.InventoryStorage.GetItems(INV_TYPE.IT_WEAR)).Value.ItemNo);
         Assert.Empty(unit.InventoryStorage.GetItems(INV_TYPE.IT_EQUIP));
         Assert.Empty(unit.InventoryStorage.GetItems(INV_TYPE.IT_JEWEL));
