@@ -107,6 +107,9 @@ public class MapSceneTests : IDisposable
         EnterMap();
         Assert.Equal(new[] { "NamePanel(Clone)" }, Visible("/NamePanelUiRootComponent"));
         Assert.Equal(new[] { "DamagePanel_MainActor(Clone)" }, Visible("/DamagePanelUiRootComponent"));
+        var npc = Scene.Resolve<ActorResources>().Spawn(new UnitBase { UnitType = Protocol.UNIT_TYPE.NPC, Quid = 77, ClassNo = 620000001 });
+        Assert.True(Scene.Resolve<MiniMapIconModel>().TryGetIconInfo(npc.Model.GameObject.transform, out _));
+        Assert.Equal(2, Visible("/NamePanelUiRootComponent").Length);
         var linked = 0;
         var linker = new GameObject("Linker").AddComponent<LocalizeActionLinker>();
         linker.transform.SetParent(GameObject.Find("/UIViews").transform);

@@ -157,8 +157,8 @@ namespace UnityEngine
         }
 
         // As a prefab saved in the editor would have them: each serialized field of a game component on a blank prefab that is
-        // left empty gets a blank object named after the field (a child for a game object or a component), and a serializable
-        // class an instance wired alike. A type already being wired further up is left empty, so cycles end.
+        // left empty gets a blank object named after the field (a child for a game object or a component), an array none of its
+        // items, and a serializable class an instance wired alike. A type already being wired further up is left empty, so cycles end.
         [ThreadStatic] static HashSet<Type> wiring;
         static bool Serialized(FieldInfo f) => !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
         internal static void Wire(object o, GameObject owner)
@@ -179,6 +179,7 @@ namespace UnityEngine
                             var child = owner._transform.Find(f.Name).go;
                             v = ft == typeof(GameObject) ? child : child.GetComponent(ft);
                         }
+                        else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
                         else if (typeof(Object).IsAssignableFrom(ft)) { var a = (Object)Activator.CreateInstance(ft, true); a._name = f.Name; v = a; }
                         else if (ft.IsClass && ft.IsSerializable && ft.Assembly == type.Assembly && ft.GetConstructor(Type.EmptyTypes) is not null) { v = Activator.CreateInstance(ft); Wire(v, owner); }
                         if (v is not null) f.SetValue(o, v);
