@@ -92,7 +92,14 @@ public class ActorResources : IActorResources, IFactory<UIModelActor>
         c.Bind<IActorController>().To<TargetingController>().AsSingle();
         c.Bind<IActorController>().To<TransformController>().AsSingle();
         // The map scene's HUD roots and minimap bring the panels and icon that follow each actor on it.
-        if (!isUIModel && _container.TryResolve<NamePanelUiRootComponent>() != null) c.Bind<IActorController>().To<NamePanelController>().AsSingle();
+        // A campfire is a world object whose class counts visits (a row in the enter counts).
+        var isCampFire = unit.UnitType == UNIT_TYPE.WORLD_OBJECT && _container.TryResolve<DefEnterCount>()?.FindData(unit.ClassNo) != null;
+        if (isCampFire) c.Bind<IActorController>().To<CampFireWorldObjController>().AsSingle();
+        if (!isUIModel && _container.TryResolve<NamePanelUiRootComponent>() != null)
+        {
+            if (isCampFire) c.Bind<IActorController>().To<CampFireNamePanelController>().AsSingle();
+            else c.Bind<IActorController>().To<NamePanelController>().AsSingle();
+        }
         if (!isUIModel && _container.TryResolve<DamagePanelUiRootComponent>() != null)
         {
             c.Bind<IActorController>().To<DamagePanelController>().AsSingle();

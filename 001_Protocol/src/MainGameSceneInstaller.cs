@@ -64,9 +64,10 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
         Container.Bind<ActionViewModel>().AsSingle();
         Container.BindInterfacesAndSelfTo<ActionViewsVisibleController>().AsSingle().NonLazy();
         Container.BindInterfacesAndSelfTo<MainResponseResultReviceController>().AsSingle().NonLazy();
-        // The camera options are a view placed in the scene: the engine runs its Start on the scene's first frame.
+        // The camera options are a view placed in the scene: the engine runs its Start on the scene's first frame, unless the scene is gone.
         Container.Bind(typeof(CameraOptionView), typeof(System.IDisposable)).To<CameraOptionView>().AsSingle().NonLazy();
-        Observable.NextFrame().Subscribe(_ => typeof(CameraOptionView).GetMethod("Start", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Container.Resolve<CameraOptionView>(), null));
+        Container.Bind<System.IDisposable>().FromInstance(Observable.NextFrame()
+            .Subscribe(_ => typeof(CameraOptionView).GetMethod("Start", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Container.Resolve<CameraOptionView>(), null)));
     }
 
     static T SceneObject<T>(DiContainer container) where T : Component
