@@ -97,6 +97,8 @@ public class ActorResources : IActorResources, IFactory<UIModelActor>
         if (isCampFire) c.Bind<IActorController>().To<CampFireWorldObjController>().AsSingle();
         if (!isUIModel && _container.TryResolve<NamePanelUiRootComponent>() != null)
         {
+            // Each actor's chat bubble: what it says is set on its own name panel model.
+            c.BindInterfacesAndSelfTo<NamePanelModel>().AsSingle();
             if (isCampFire) c.Bind<IActorController>().To<CampFireNamePanelController>().AsSingle();
             else c.Bind<IActorController>().To<NamePanelController>().AsSingle();
         }

@@ -57,7 +57,6 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
         Container.Bind<MiniMapCamera>().FromMethod(c => SceneObject<MiniMapCamera>(c.Container)).AsSingle().NonLazy();
         Container.Bind<NamePanelUiRootComponent>().FromMethod(c => SceneObject<NamePanelUiRootComponent>(c.Container)).AsSingle();
         Container.Bind<DamagePanelUiRootComponent>().FromMethod(c => SceneObject<DamagePanelUiRootComponent>(c.Container)).AsSingle();
-        Container.BindInterfacesAndSelfTo<NamePanelModel>().AsSingle();
         Container.Bind<LocalizeBroadCaster>().FromMethod(c => c.Container.InstantiateComponent<LocalizeBroadCaster>(new GameObject("UI Root", typeof(UIRoot)))).AsSingle().NonLazy();
         Container.BindInterfacesAndSelfTo<BottomHudMenuViewModel>().AsSingle();
         Container.BindInterfacesAndSelfTo<BottomHudMenuViewModelController>().AsSingle().NonLazy();
