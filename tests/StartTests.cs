@@ -186,9 +186,10 @@ public class StartTests : IDisposable
     [Fact]
     public void TheServersNoticesChangeTheUnitsModels()
     {
-        Program.Start(Path.Combine(_dir, "Assets"));
-        Program.Login("tester");
-        Program.CreateCharacter(670000001, "Quizzer");
+        Create("tester", "Quizzer");
+        var login = Program.Scene;
+        Run("click UIViews/IntroMovieView/ButtonSkip");
+        RunFramesUntil(() => Program.Scene != login);
         var container = Program.Scene.Container;
         var unit = container.ResolveId<IUnit>("MAIN");
         var quiz = container.Resolve<DailyQuizViewModel>();
