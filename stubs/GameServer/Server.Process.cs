@@ -26,6 +26,7 @@ namespace GameServer
             switch (type)
             {
                 case STREAM_TYPE.REQ_SET_BATTLE_TARGET:
+                case STREAM_TYPE.REQ_READY_PLAY:
                     return Taken;
                 case STREAM_TYPE.REQ_SHOP_PROCESS:
                     return request.Pop<SHOP_PROCESS_TYPE>() == SHOP_PROCESS_TYPE.BUY
