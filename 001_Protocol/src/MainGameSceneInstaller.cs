@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using UniRx;
 using UnityEngine;
@@ -27,6 +28,9 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
         {
             var model = c.Container.Instantiate<QuestModel>();
             model.SelectQuestId.Value = _selectQuestId;
+            var questInfoFactory = c.Container.Resolve<QuestInfo.Factory>();
+            foreach (var quest in ((UnitBase) c.Container.ResolveId<IUnit>("MAIN")).QuestProgress.Values)
+                model.AddQuest(new KeyValuePair<int, IQuestInfo>(quest._iQuestId, questInfoFactory.Create(quest._iQuestId, quest._kProgressValue, false, false)));
             return model;
         }).AsSingle();
         Container.BindInterfacesAndSelfTo<ContentsSelectModel>().AsSingle();
@@ -35,6 +39,7 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
         Container.Bind<ModelPanelEntryLocator>().AsSingle();
         Container.Bind<MainActor>().FromMethod(c => c.Container.Resolve<ActorResources>().SpawnMainActor()).AsSingle();
         Container.BindInterfacesAndSelfTo<MainGamePacketHandler>().AsSingle();
+        Container.BindInterfacesAndSelfTo<UnitPacketHandler>().AsSingle();
         Container.BindInterfacesAndSelfTo<ChatModel>().AsSingle();
         Container.BindInterfacesAndSelfTo<MessageDispatcher>().AsSingle();
         Container.BindInterfacesAndSelfTo<AccountController>().AsSingle().NonLazy();
