@@ -2,19 +2,10 @@
 // LoginGameUIViewInstaller (some also by MainGameUIViewInstaller): each has only the base type, interfaces and
 // constructor its binding needs.
 
-public class ChannelListModelController { }
-public class ChannelListView : UxView { }
-public class CharacterListController { }
-public class CharacterListView : UxView<CharacterListViewModel> { }
-public class CharacterListViewModel : ViewModel { }
 public class CinematicController { }
 public class CopyrightModel { }
 public class CopyrightModelController { }
 public class CopyrightView : UxView { }
-public interface IIntroMovieViewModel { }
-public interface IIntroMovieViewModelSetter { }
-public class IntroMovieView : UxView<IIntroMovieViewModelSetter> { }
-public class IntroMovieViewModel : ViewModel, IIntroMovieViewModel, IIntroMovieViewModelSetter { }
 public class LoginEventWebView : UxView<LoginEventWebViewModel> { }
 public class LoginEventWebViewModel : ViewModel { }
 public class LoginNoticeView : UxView<LoginNoticeViewModel> { }
@@ -30,11 +21,9 @@ public class LoginSettingSystemView : UxView<LoginSettingSystemViewModel> { }
 public class LoginSettingSystemViewModel : ViewModel { }
 public class LoginTimeLineSkipModel { }
 public class LoginTimeLineSkipView : UxView { }
-public class MainTitleView : UxView { }
 public class NewAccountView : UxView { }
 public class NoticeView : UxView<NoticeViewModel> { }
 public class NoticeViewModel : ViewModel { }
-public class PatchView : UxView { }
 public class ServerConnectStepView : UxView<ServerConnectStepViewModel> { }
 public class ServerConnectStepViewController { }
 public class ServerConnectStepViewModel : ViewModel { }
