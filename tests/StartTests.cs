@@ -13,7 +13,7 @@ using Zenject;
 
 // The program as it starts: the game's installers, the login scene, the stand-in server and its
 // patch download, driven through the screens' widgets as the README does.
-public class StartTests : IDisposable
+public partial class StartTests : IDisposable
 {
     readonly GameServer.Server _server;
     readonly string _dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
@@ -79,18 +79,24 @@ public class StartTests : IDisposable
         RunFramesUntil(() => Shown("UIViews/CharacterListView") != null);
     }
 
-    [Fact]
-    public void NewCharacterIsCreatedAndAReturningUserSelectsIt()
+    // A new character of the first class in the first slot, through its map's loading.
+    void EnterNewCharacter(string id, string name)
     {
-        LogIn("tester");
+        LogIn(id);
         var login = Program.Scene;
         Run("click UIViews/CharacterListView/Slots/Slot0");
         Run("click UIViews/CharacterListView/Classes/670000001");
-        Run("type UIViews/CharacterListView/InputName HeroOfTheNorthernLands");
+        Run("type UIViews/CharacterListView/InputName " + name);
         Run("click UIViews/CharacterListView/ButtonStart");
         RunFramesUntil(() => Shown("UIViews/IntroMovieView") != null);
         Run("click UIViews/IntroMovieView/ButtonSkip");
         RunFramesUntil(() => Program.Scene != login);
+    }
+
+    [Fact]
+    public void NewCharacterIsCreatedAndAReturningUserSelectsIt()
+    {
+        EnterNewCharacter("tester", "HeroOfTheNorthernLands");
 
         var unit = Program.Scene.Container.ResolveId<IUnit>("MAIN");
         Assert.Equal("HeroOfTheN", unit.Name);
@@ -100,7 +106,7 @@ public class StartTests : IDisposable
 
         Stop();
         LogIn("tester");
-        login = Program.Scene;
+        var login = Program.Scene;
         RunFramesUntil(() => Shown("UIViews/CharacterListView/Slots/Slot0/Label").GetComponent<UILabel>().text == "HeroOfTheN Lv.1");
         Run("click UIViews/CharacterListView/Slots/Slot0");
         Run("click UIViews/CharacterListView/ButtonStart");
@@ -166,9 +172,7 @@ public class StartTests : IDisposable
     [Fact]
     public void TheServersNoticesChangeTheUnitsModels()
     {
-        Program.Start(Path.Combine(_dir, "Assets"));
-        Program.Login("tester");
-        Program.CreateCharacter(670000001, "Quizzer");
+        EnterNewCharacter("tester", "Quizzer");
         var container = Program.Scene.Container;
         var unit = container.ResolveId<IUnit>("MAIN");
         var quiz = container.Resolve<DailyQuizViewModel>();
