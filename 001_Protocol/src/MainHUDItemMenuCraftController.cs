@@ -33,8 +33,8 @@ public class MainHUDItemMenuCraftController : ViewController<MainHUDItemMenuCraf
             if (state.Item1 == Recipe.CraftState.Craftable)
             {
                 var processType = ITEM_PROCESS_TYPE.MAKE;
-                var recipeIndex = recipe.Index;
-                messageDispatcher.SendMessage(mainUnit.Quid, STREAM_TYPE.REQ_ITEM_PROCESS, ref processType, ref recipeIndex);
+                var make = new ItemMake_Req_ { _iRecipeNo = recipe.Index, _nCount = 1 };
+                messageDispatcher.SendMessage(mainUnit.Quid, STREAM_TYPE.REQ_ITEM_PROCESS, ref processType, ref make);
             }
             else if (state.Item1 == Recipe.CraftState.Buyable)
                 matterBuyViewModel.Show(state.Item2);
