@@ -1,6 +1,6 @@
 using Xunit;
 
-// The map's screens, opened from the HUD menu through their widgets.
+// The character info and summon shop, opened from the HUD menu through their widgets.
 public partial class StartTests
 {
     static string Label(string path) => Shown(path).GetComponent<UILabel>().text;
