@@ -16,7 +16,8 @@ public partial class StartTests
         Assert.Equal("20", Label("UIViews/CharacterMenuView/Abils/ATK_PHY"));
         Run("click UIViews/CharacterMenuView/Category/Button_History");
         Assert.Null(Shown("UIViews/CharacterMenuView/Abils/ATK_PHY"));
-        Assert.NotNull(Shown("UIViews/CharacterPreviewView"));
+        Run("drag UIViews/CharacterPreviewView/Widget_Preview/Preview_Touch 30");
+        Assert.Equal(-30f, Program.Scene.Container.Resolve<CharacterPreviewViewModel>().RotationY);
 
         // An empty slot opens no item info.
         Run("click UIViews/CharacterMenuView/Slots/WEAPON");
@@ -26,7 +27,7 @@ public partial class StartTests
     }
 
     [Fact]
-    public void TheSummonShopListsItsPacksAndConfirmsAPurchase()
+    public void TheSummonShopsFreePullShowsItsCardAndTheCardsScreenCountsIt()
     {
         EnterNewCharacter("shop", "Shopper");
         Run("click UIViews/MainHudMenuView/Button_SummonShop");
@@ -36,5 +37,13 @@ public partial class StartTests
         Assert.Equal("270 DIA", Label("UIViews/SummonShopMenuView/Popup/Label_Cost"));
         Run("click UIViews/SummonShopMenuView/Popup/Button_Cancel");
         Assert.Null(Shown("UIViews/SummonShopMenuView/Popup"));
+
+        Run("click UIViews/SummonShopMenuView/Categories/Category_0/Button_1");
+        Run("click UIViews/SummonShopMenuView/Popup/Button_Buy");
+        Until(() => Shown("UIViews/SummonShopMenuView/Result/Items/Item_0") != null);
+        Assert.Equal("Wolf Card x1", Label("UIViews/SummonShopMenuView/Result/Items/Item_0"));
+        Assert.Equal("30 DIA", Label("UIViews/SummonShopMenuView/Categories/Category_0/Button_1/Label"));
+        Run("click UIViews/MainHudMenuView/Button_ChronicleCard");
+        Assert.Equal("x1", Label("UIViews/MainHUDChronicleCardPossessionView/Widget/Widget_ScrollView/Scroll View/Grid/Cell_0/Label_Count"));
     }
 }
