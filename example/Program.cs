@@ -59,7 +59,8 @@ public static class Program
                     Engine.RunFrame();
                 break;
             case "click":
-                UICamera.Click(Find(words[1]));
+                // A path may hold spaces, as NGUI's "Scroll View" does: the rest of the line.
+                UICamera.Click(Find(string.Join(" ", words, 1, words.Length - 1)));
                 Engine.RunFrame();
                 break;
             // A tap on the screen at a point that no widget takes: the world under it.

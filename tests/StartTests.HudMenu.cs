@@ -45,5 +45,7 @@ public partial class StartTests
         Assert.Equal("30 DIA", Label("UIViews/SummonShopMenuView/Categories/Category_0/Button_1/Label"));
         Run("click UIViews/MainHudMenuView/Button_ChronicleCard");
         Assert.Equal("x1", Label("UIViews/MainHUDChronicleCardPossessionView/Widget/Widget_ScrollView/Scroll View/Grid/Cell_0/Label_Count"));
+        Run("click UIViews/MainHUDChronicleCardPossessionView/Widget/Widget_ScrollView/Scroll View/Grid/Cell_0");
+        Assert.Equal("Wolf Card", Label("UIViews/MainHUDChronicleCardPossessionView/Widget/ItemInfo/Label_Name"));
     }
 }

@@ -30,6 +30,8 @@ public class MainHUDChronicleCardPossessionViewModelController : ContentsViewMod
         _defPortrait = defPortrait;
 
         model.ObserveCardCategoryMenu().Subscribe(menu => model.CardCategoryType = MenuCategories[(int)menu]).AddTo(GetDisposable());
+        // A selected card's name, count and explanation are shown from its cell.
+        model.SelectCardIndex.Subscribe(_ => model.WhenRefreshSelectInfo.Execute(Unit.Default)).AddTo(GetDisposable());
         Observable.Merge(model.ObserveCardCategoryMenu().AsUnitObservable(), model.WhenChangeValueShowOwn, model.Visible.Where(e => e.Visible).AsUnitObservable(),
                 unit.InventoryStorage.ObserveAddFromInven(Protocol.INV_TYPE.IT_CARD).AsUnitObservable(),
                 unit.InventoryStorage.ObserveReplaceFromInven(Protocol.INV_TYPE.IT_CARD).AsUnitObservable(),
