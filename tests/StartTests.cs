@@ -13,7 +13,7 @@ using Zenject;
 
 // The program as it starts: the game's installers, the login scene, the stand-in server and its
 // patch download, driven through the screens' widgets as the README does.
-public class StartTests : IDisposable
+public partial class StartTests : IDisposable
 {
     readonly GameServer.Server _server;
     readonly string _dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
@@ -92,13 +92,19 @@ public class StartTests : IDisposable
 
     static string SlotText(int slot) => Shown("UIViews/CharacterListView/Slots/Slot" + slot + "/Label").GetComponent<UILabel>().text;
 
-    [Fact]
-    public void NewCharacterIsCreatedAndAReturningUserSelectsIt()
+    // A new character of the first class in the first slot, through its map's loading.
+    void EnterNewCharacter(string id, string name)
     {
-        Create("tester", "HeroOfTheNorthernLands");
+        Create(id, name);
         var login = Program.Scene;
         Run("click UIViews/IntroMovieView/ButtonSkip");
         RunFramesUntil(() => Program.Scene != login);
+    }
+
+    [Fact]
+    public void NewCharacterIsCreatedAndAReturningUserSelectsIt()
+    {
+        EnterNewCharacter("tester", "HeroOfTheNorthernLands");
 
         var unit = Program.Scene.Container.ResolveId<IUnit>("MAIN");
         Assert.Equal("HeroOfTheN", unit.Name);
@@ -108,7 +114,7 @@ public class StartTests : IDisposable
 
         Stop();
         LogIn("tester");
-        login = Program.Scene;
+        var login = Program.Scene;
         RunFramesUntil(() => SlotText(0) == "HeroOfTheN Lv.1");
         Run("click UIViews/CharacterListView/Slots/Slot0");
         Run("click UIViews/CharacterListView/ButtonStart");
@@ -177,10 +183,7 @@ public class StartTests : IDisposable
     [Fact]
     public void TheServersNoticesChangeTheUnitsModels()
     {
-        Create("tester", "Quizzer");
-        var login = Program.Scene;
-        Run("click UIViews/IntroMovieView/ButtonSkip");
-        RunFramesUntil(() => Program.Scene != login);
+        EnterNewCharacter("tester", "Quizzer");
         var container = Program.Scene.Container;
         var unit = container.ResolveId<IUnit>("MAIN");
         var quiz = container.Resolve<DailyQuizViewModel>();
