@@ -72,6 +72,10 @@ public static class Program
                 Find(words[1]).GetComponent<UIInput>().value = words.Length > 2 ? words[2] : "";
                 Engine.RunFrame();
                 break;
+            case "drag":
+                UICamera.Drag(Find(words[1]), new Vector2(float.Parse(words[2]), 0f));
+                Engine.RunFrame();
+                break;
             case "submit":
                 UICamera.Submit(Find(words[1]));
                 Engine.RunFrame();
@@ -83,7 +87,7 @@ public static class Program
                 Environment.Exit(0);
                 break;
             default:
-                Console.WriteLine("commands: frames [N] | click PATH | press PATH | type PATH TEXT | submit PATH | views | quit");
+                Console.WriteLine("commands: frames [N] | click PATH | press PATH | type PATH TEXT | submit PATH | drag PATH DX | views | quit");
                 break;
         }
     }
