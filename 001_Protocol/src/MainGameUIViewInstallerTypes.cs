@@ -149,7 +149,6 @@ public interface IItemMainAbility { }
 public interface IJoyStickViewModel { }
 public interface IJoyStickViewModelSetter { }
 public interface IMainHudPartyMemberViewModel { }
-public interface IMissionViewModelSetter { }
 public class ItemAutoInheritController { }
 public class ItemHelpContainerView : UxView<ItemHelpContainerViewModel> { }
 public class ItemHelpContainerViewModel : ViewModel { }
@@ -283,8 +282,6 @@ public class MissionDailyViewModelController { }
 public class MissionInfoView : UxView<IMissionViewModelSetter> { }
 public class MissionTabMono : MonoBehaviour { }
 public class MissionTutorialGuideView : UxView<IMissionViewModelSetter> { }
-public class MissionView : UxView<IMissionViewModelSetter> { }
-public class MissionViewModelController : ViewController<IMissionViewModelSetter> { public MissionViewModelController(IMissionViewModelSetter model) : base(model) { } }
 public class MissionViewMono : MonoBehaviour { }
 public class MoneyCheckPopupMessageBoxView : UxView<MoneyCheckPopupMessageBoxViewModel> { }
 public class MoneyCheckPopupMessageBoxViewModel : ViewModel { }

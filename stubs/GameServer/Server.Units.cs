@@ -37,7 +37,7 @@ namespace GameServer
                 {
                     var position = new UnitPosition_ { _kPos = new UnityEngine.Vector3(float.Parse(row["X"]), float.Parse(row["Y"]), float.Parse(row["Z"])) };
                     var quid = Quid.NewQuid().Value;
-                    var classNo = int.Parse(row["CLASSID"]);
+                    var classNo = int.Parse(row["CLASSNO"]);
                     object data = type == UNIT_TYPE.MONSTER
                         ? new UnitData_Monster_ { _kUnitIDX = quid, _iClassNo = classNo, _nLevel = 1, _iHP = 100, _kUnitPos = position }
                         : new UnitData_NPC_ { _kUnitIDX = quid, _iClassNo = classNo, _kUnitPos = position };
