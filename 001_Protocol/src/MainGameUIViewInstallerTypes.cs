@@ -281,7 +281,6 @@ public class MissionDailyViewModel : ViewModel { }
 public class MissionDailyViewModelController { }
 public class MissionInfoView : UxView<IMissionViewModelSetter> { }
 public class MissionTabMono : MonoBehaviour { }
-public class MissionTutorialGuideView : UxView<IMissionViewModelSetter> { }
 public class MissionViewMono : MonoBehaviour { }
 public class MoneyCheckPopupMessageBoxView : UxView<MoneyCheckPopupMessageBoxViewModel> { }
 public class MoneyCheckPopupMessageBoxViewModel : ViewModel { }
