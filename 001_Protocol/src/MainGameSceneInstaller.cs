@@ -16,7 +16,7 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
     {
         MainGameUIViewInstaller.Install(Container);
         // The game's own screens that the view installer's prefab table leaves out, bound as it binds its views.
-        foreach (var view in new[] { typeof(MainHUDItemMenuScrollView), typeof(MainHUDChronicleCardPossessionView), typeof(ItemInfoView), typeof(MissionView), typeof(MissionTutorialGuideView), typeof(ActionView) })
+        foreach (var view in new[] { typeof(MainHUDItemMenuScrollView), typeof(MainHUDChronicleCardPossessionView), typeof(ItemInfoView), typeof(MissionView), typeof(MissionTutorialGuideView), typeof(ActionView), typeof(AreaView) })
         {
             Container.Bind(view).AsSingle().NonLazy();
             Container.Bind<System.IDisposable>().FromMethod(c => (System.IDisposable)c.Container.Resolve(view)).AsCached();

@@ -407,6 +407,5 @@ public class UxScrollViewAlarmFactory : IFactory<GameObject, UIScrollBar, GameOb
 }
 
 public class UxViewUtility { }
-public class WebConnector { }
 public class ZodiacViewModel : ViewModel { }
 public class ZodiacViewModelController { }
