@@ -74,6 +74,7 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
         Container.Bind<LocalizeBroadCaster>().FromMethod(c => c.Container.InstantiateComponent<LocalizeBroadCaster>(new GameObject("UI Root", typeof(UIRoot)))).AsSingle().NonLazy();
         Container.BindInterfacesAndSelfTo<BottomHudMenuViewModel>().AsSingle();
         Container.BindInterfacesAndSelfTo<BottomHudMenuViewModelController>().AsSingle().NonLazy();
+        Container.Bind(typeof(BottomHudMenuView), typeof(System.IDisposable), typeof(IInitializable)).To<BottomHudMenuView>().AsSingle().NonLazy();
         Container.Bind<ActionViewModel>().AsSingle();
         Container.BindInterfacesAndSelfTo<ActionViewsVisibleController>().AsSingle().NonLazy();
         Container.BindInterfacesAndSelfTo<MainResponseResultReviceController>().AsSingle().NonLazy();
