@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 using UniRx;
@@ -19,12 +22,18 @@ public class MapSceneTests : IDisposable
     {
         var assets = Path.Combine(RepoDir(), "Assets");
         _server = new GameServer.Server(0, Path.Combine(assets, "_AssetBundles/Tables"));
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var patchPort = ((IPEndPoint) listener.LocalEndpoint).Port;
+        listener.Stop();
+        Directory.CreateDirectory(Path.Combine(_dir, "patch/AssetBundles", Utility.GetPlatformName()));
+        new GameServer.PatchServer(patchPort, Path.Combine(_dir, "patch"));
         Directory.CreateDirectory(Path.Combine(_dir, "Assets"));
         Directory.CreateSymbolicLink(Path.Combine(_dir, "Assets/_AssetBundles"), Path.Combine(assets, "_AssetBundles"));
-        File.WriteAllText(Path.Combine(_dir, "Assets/Settings.txt"),
-            File.ReadAllText(Path.Combine(assets, "Settings.txt")).Replace("server.port=7000", "server.port=" + _server.Port));
+        Directory.CreateSymbolicLink(Path.Combine(_dir, "Assets/Resources"), Path.Combine(assets, "Resources"));
+        File.WriteAllText(Path.Combine(_dir, "Assets/Settings.txt"), File.ReadAllText(Path.Combine(assets, "Settings.txt"))
+            .Replace("server.port=7000", "server.port=" + _server.Port).Replace(":7001/", ":" + patchPort + "/"));
         Program.Start(Path.Combine(_dir, "Assets"));
-        Program.Login("tester");
     }
 
     public void Dispose()
@@ -39,6 +48,29 @@ public class MapSceneTests : IDisposable
         Directory.Delete(_dir, true);
     }
 
+    static void RunUntil(string line, Func<bool> done)
+    {
+        if (line != null) Program.Run(line.Split(' ', 3));
+        for (var end = DateTime.Now.AddSeconds(10); !done(); Thread.Sleep(5))
+        {
+            Assert.True(DateTime.Now < end, "timed out");
+            Engine.RunFrame();
+        }
+    }
+
+    // From the title, a new character, up to its start map, as the README's commands go.
+    static void EnterMap()
+    {
+        RunUntil(null, () => GameObject.Find("/UIViews/MainTitleView/TouchTheScreen") != null);
+        RunUntil("type UIViews/MainTitleView/InputId tester", () => true);
+        RunUntil("click UIViews/MainTitleView/TouchTheScreen", () => GameObject.Find("/UIViews/CharacterListView") != null);
+        foreach (var line in new[] { "click UIViews/CharacterListView/Slots/Slot0", "click UIViews/CharacterListView/Classes/670000001", "type UIViews/CharacterListView/InputName Hero" })
+            RunUntil(line, () => true);
+        RunUntil("click UIViews/CharacterListView/ButtonStart", () => GameObject.Find("/UIViews/IntroMovieView") != null);
+        var login = Program.Scene;
+        RunUntil("click UIViews/IntroMovieView/ButtonSkip", () => Program.Scene != login);
+    }
+
     static DiContainer Scene => Program.Scene.Container;
 
     static string[] Visible(string root) => GameObject.Find(root).transform.Cast<Transform>().Where(t => t.gameObject.activeInHierarchy).Select(t => t.name).ToArray();
@@ -49,7 +81,7 @@ public class MapSceneTests : IDisposable
         var shownAtEnd = false;
         ProjectContext.Instance.Container.Resolve<SceneLoadingModel>().ProgressProperty.Where(p => p >= 1)
             .Subscribe(_ => shownAtEnd = Visible("/ProjectContext/UIViews").Contains("LoadingPanelView"));
-        Program.CreateCharacter(670000001, "Hero");
+        EnterMap();
         Engine.RunFrame();
         Assert.True(shownAtEnd);
         Assert.Contains("CameraOptionView", Visible("/UIViews"));
@@ -60,7 +92,7 @@ public class MapSceneTests : IDisposable
     [Fact]
     public void TapOnTheGroundWalksTheMainActorThere()
     {
-        Program.CreateCharacter(670000001, "Hero");
+        EnterMap();
         var main = Scene.Resolve<MainActor>();
         Assert.Same(Scene.Resolve<AutoAttackModel>(), main.AutoAttackModel);
         ((UnitBase)main.ActorUnit).HP = 100; // the unit's state at entry is issue 20's
@@ -72,9 +104,12 @@ public class MapSceneTests : IDisposable
     [Fact]
     public void ActorsGetTheirPanelsAndALanguageChangeReachesTheViews()
     {
-        Program.CreateCharacter(670000001, "Hero");
+        EnterMap();
         Assert.Equal(new[] { "NamePanel(Clone)" }, Visible("/NamePanelUiRootComponent"));
         Assert.Equal(new[] { "DamagePanel_MainActor(Clone)" }, Visible("/DamagePanelUiRootComponent"));
+        var npc = Scene.Resolve<ActorResources>().Spawn(new UnitBase { UnitType = Protocol.UNIT_TYPE.NPC, Quid = 77, ClassNo = 620000001 });
+        Assert.True(Scene.Resolve<MiniMapIconModel>().TryGetIconInfo(npc.Model.GameObject.transform, out _));
+        Assert.Equal(2, Visible("/NamePanelUiRootComponent").Length);
         var linked = 0;
         var linker = new GameObject("Linker").AddComponent<LocalizeActionLinker>();
         linker.transform.SetParent(GameObject.Find("/UIViews").transform);
