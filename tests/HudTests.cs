@@ -83,6 +83,15 @@ public class HudTests : IDisposable
     }
 
     [Fact]
+    public void TheNavigationGuideWalksTheUnitToTheSelectedQuestsTarget()
+    {
+        Assert.Null(GameObject.Find("/UIViews/NavigationGuideView"));
+        RunUntil("click UIViews/MissionView/Quests/810000001", () => Label("NavigationGuideView/Target") == "(3.0, 0.0, 3.0)");
+        var actor = Program.Scene.Container.Resolve<MainActor>().Model.GameObject.transform;
+        RunUntil("click UIViews/NavigationGuideView/ButtonGo", () => Vector3.Distance(actor.position, new Vector3(3, 0, 3)) < 0.1f);
+    }
+
+    [Fact]
     public void TheAreaNoticeShowsTheServedAreaData()
     {
         RunUntil(null, () => Label("AreaView/City") == "Riverside");

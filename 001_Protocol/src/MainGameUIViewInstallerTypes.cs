@@ -286,8 +286,6 @@ public class MoneyCheckPopupMessageBoxView : UxView<MoneyCheckPopupMessageBoxVie
 public class MoneyCheckPopupMessageBoxViewModel : ViewModel { }
 public class MoneyCheckPopupMessageBoxViewModelController { }
 public class MoneyListViewModelController { }
-public class NavigationGuideView : UxView<NavigationGuideViewModel> { }
-public class NavigationGuideViewModel : ViewModel { }
 public class NewClothesView : UxView<NewClothesViewModel> { }
 public class NewClothesViewModel : ViewModel { }
 public class NewbiePackageViewModel : ViewModel { }
