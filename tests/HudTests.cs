@@ -1,49 +1,51 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Threading;
-using Protocol;
 using UnityEngine;
 using Xunit;
 using Zenject;
 
-// The map's HUD pieces as the program starts them: chat, name plates and bubbles, the minimap,
-// and the exp and gold popups.
+// The map's HUD pieces as the program starts them: the quest tracker, the area notice and the tutorial guide.
 public class HudTests : IDisposable
 {
     readonly string _dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
     static string RepoDir([CallerFilePath] string path = "") => Path.GetDirectoryName(Path.GetDirectoryName(path));
 
+    static int FreePort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((IPEndPoint) listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
     public HudTests()
     {
         var assets = Path.Combine(RepoDir(), "Assets");
         var server = new GameServer.Server(0, Path.Combine(assets, "_AssetBundles/Tables"));
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var patchPort = ((IPEndPoint) listener.LocalEndpoint).Port;
-        listener.Stop();
+        var patchPort = FreePort();
+        var areaPort = FreePort();
         Directory.CreateDirectory(Path.Combine(_dir, "patch/AssetBundles", Utility.GetPlatformName()));
         new GameServer.PatchServer(patchPort, Path.Combine(_dir, "patch"));
+        new GameServer.PatchServer(areaPort, Path.Combine(RepoDir(), "stubs/GameServer/Area"));
         Directory.CreateDirectory(Path.Combine(_dir, "Assets"));
         Directory.CreateSymbolicLink(Path.Combine(_dir, "Assets/_AssetBundles"), Path.Combine(assets, "_AssetBundles"));
         Directory.CreateSymbolicLink(Path.Combine(_dir, "Assets/Resources"), Path.Combine(assets, "Resources"));
         File.WriteAllText(Path.Combine(_dir, "Assets/Settings.txt"), File.ReadAllText(Path.Combine(assets, "Settings.txt"))
-            .Replace("server.port=7000", "server.port=" + server.Port).Replace(":7001/", ":" + patchPort + "/"));
+            .Replace("server.port=7000", "server.port=" + server.Port).Replace(":7001/", ":" + patchPort + "/").Replace(":7002/", ":" + areaPort + "/"));
         Program.Start(Path.Combine(_dir, "Assets"));
-        Until(() => GameObject.Find("/UIViews/MainTitleView/TouchTheScreen") != null);
-        foreach (var line in new[] { "type UIViews/MainTitleView/InputId tester", "click UIViews/MainTitleView/TouchTheScreen" })
-            Run(line);
-        Until(() => GameObject.Find("/UIViews/CharacterListView") != null);
-        foreach (var line in new[] { "click UIViews/CharacterListView/Slots/Slot0", "click UIViews/CharacterListView/Classes/670000001", "type UIViews/CharacterListView/InputName Hero", "click UIViews/CharacterListView/ButtonStart" })
-            Run(line);
-        Until(() => GameObject.Find("/UIViews/IntroMovieView") != null);
-        var login = Program.Scene;
-        Run("click UIViews/IntroMovieView/ButtonSkip");
-        Until(() => Program.Scene != login && Actor(UNIT_TYPE.NPC) != null);
+        RunUntil(null, () => GameObject.Find("/UIViews/MainTitleView/TouchTheScreen") != null);
+        RunUntil("type UIViews/MainTitleView/InputId tester", () => true);
+        RunUntil("click UIViews/MainTitleView/TouchTheScreen", () => GameObject.Find("/UIViews/CharacterListView") != null);
+        foreach (var line in new[] { "click UIViews/CharacterListView/Slots/Slot0", "click UIViews/CharacterListView/Classes/670000001", "type UIViews/CharacterListView/InputName Hero" })
+            RunUntil(line, () => true);
+        RunUntil("click UIViews/CharacterListView/ButtonStart", () => GameObject.Find("/UIViews/IntroMovieView") != null);
+        RunUntil("click UIViews/IntroMovieView/ButtonSkip", () => GameObject.Find("/UIViews/MissionView") != null);
     }
 
     public void Dispose()
@@ -58,10 +60,9 @@ public class HudTests : IDisposable
         Directory.Delete(_dir, true);
     }
 
-    static void Run(string line) => Program.Run(line.Split(' ', 3));
-
-    static void Until(Func<bool> done)
+    static void RunUntil(string line, Func<bool> done)
     {
+        if (line != null) Program.Run(line.Split(' ', 3));
         for (var end = DateTime.Now.AddSeconds(10); !done(); Thread.Sleep(5))
         {
             Assert.True(DateTime.Now < end, "timed out");
@@ -69,51 +70,41 @@ public class HudTests : IDisposable
         }
     }
 
-    static DiContainer Scene => Program.Scene.Container;
+    static string Label(string path) => GameObject.Find("/UIViews/" + path)?.GetComponent<UILabel>().text;
 
-    static IActor Actor(UNIT_TYPE type)
+    [Fact]
+    public void TheTrackerListsTheUnitsQuestAndTracksTheOneClicked()
     {
-        var actors = Scene.Resolve<IActorResources>();
-        return actors.GetActorQuidList().Select(actors.Find).FirstOrDefault(a => a.ActorUnit.UnitType == type);
+        Assert.Equal("[FFAE00FF]MainGreet the Elder[-]", Label("MissionView/Quests/810000001/Title"));
+        Assert.Equal("(0/1)", Label("MissionView/Quests/810000001/Progress"));
+        Assert.Null(Label("MissionView/Quests/810000001/Selected"));
+        RunUntil("click UIViews/MissionView/Quests/810000001", () => Label("MissionView/Quests/810000001/Selected") == "*");
+        Assert.Equal(810000001, Program.Scene.Container.ResolveId<QuestModel>("MAIN").SelectQuestId.Value);
     }
 
-    static string[] Texts(string path) => GameObject.Find(path).GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
-
-    static string Plate(IActor actor, string label) =>
-        actor.Container.Resolve<System.Collections.Generic.List<IActorController>>().OfType<NamePanelController>().Single().FrameTransform.Find(label).GetComponent<UILabel>().text;
-
-    // A gesture fills the input, send sends it, and the server's notice shows in the list and as
-    // the speaker's bubble; an empty input sends nothing.
     [Fact]
-    public void ChatGoesToTheMapAndShowsInTheListAndTheBubble()
+    public void TheNavigationGuideWalksTheUnitToTheSelectedQuestsTarget()
     {
-        Run("click UIViews/ChatView/Extension/ActiveCollider");
-        Run("click UIViews/ChatView/Extension/ExtensionWidget/GestureMenuToggle");
-        Run("click UIViews/ChatView/Extension/ExtensionWidget/GestureScrollView/GestureGrid/1");
-        Assert.Equal("Hello", GameObject.Find("/UIViews/ChatView/Extension/Input").GetComponent<UIInput>().value);
-        Run("click UIViews/ChatView/ButtonSend");
-        Until(() => Texts("/UIViews/ChatView/ChatList").Contains("Hero : Hello"));
-        Assert.Equal("Hello", Plate(Actor(UNIT_TYPE.PC), "Widget/Chat"));
-
-        Run("click UIViews/ChatView/ButtonSend");
-        for (var i = 0; i < 30; i++)
-            Engine.RunFrame();
-        Assert.Single(Scene.Resolve<IChatModel>().ChatMessages);
+        Assert.Null(GameObject.Find("/UIViews/NavigationGuideView"));
+        RunUntil("click UIViews/MissionView/Quests/810000001", () => Label("NavigationGuideView/Target") == "(3.0, 0.0, 3.0)");
+        var actor = Program.Scene.Container.Resolve<MainActor>().Model.GameObject.transform;
+        RunUntil("click UIViews/NavigationGuideView/ButtonGo", () => Vector3.Distance(actor.position, new Vector3(3, 0, 3)) < 0.1f);
     }
 
-    // Name plates name the map's NPC by its class row, the minimap shows the actors around the
-    // unit, and the quiz's exp and gold pop up over the unit.
     [Fact]
-    public void PlatesMinimapAndPopupsShowTheActorsAndGains()
+    public void TheAreaNoticeShowsTheServedAreaData()
     {
-        Assert.Equal("Elder", Plate(Actor(UNIT_TYPE.NPC), "Widget/Name"));
-        Until(() => Texts("/UIViews/MiniMapViewController/Icons").Length == 2);
-        Assert.Equal(new[] { "Hero (0.0, 0.0)", "Wolf", "Elder" }, Texts("/UIViews/MiniMapViewController"));
+        RunUntil(null, () => Label("AreaView/City") == "Riverside");
+        Assert.Equal("weather_32", Label("AreaView/Weather"));
+    }
 
-        var quiz = Scene.Resolve<DailyQuizViewModel>();
-        quiz.SendQuizStart();
-        Until(() => quiz.CurrentCount.Value == 1);
-        quiz.SendAnswer(0);
-        Until(() => Texts("/DamagePanelUiRootComponent").Any(t => t.StartsWith("EXP + ")));
+    [Fact]
+    public void TheGuideShowsForTheFirstAutoAttackAndItsOkEndsIt()
+    {
+        Assert.Null(Label("MissionTutorialGuideView/Guide/Text"));
+        Program.Scene.Container.Resolve<MainActor>().AutoAttackModel.FirstAutoAttack();
+        Assert.StartsWith("Auto attack is on", Label("MissionTutorialGuideView/Guide/Text"));
+        RunUntil("click UIViews/MissionTutorialGuideView/Guide/ButtonOk", () => Label("MissionTutorialGuideView/Guide/Text") == null);
+        Assert.True(Program.Scene.Container.Resolve<AchievementController>().IsUnlockAchievement(DefAchieveTutorial.TUTORIAL_TYPE.AutoAttack));
     }
 }

@@ -180,6 +180,15 @@ public partial class StartTests : IDisposable
 
     // The server's notices, through the map's handler: the quiz's questions and rewards (quiz, enter
     // count, money, exp, level, history), a newcomer reward, a purchase (money, item), and refusals.
+    static void Until(Func<bool> done)
+    {
+        for (var end = DateTime.Now.AddSeconds(10); !done(); Thread.Sleep(5))
+        {
+            Assert.True(DateTime.Now < end, "no notice from the server");
+            Engine.RunFrame(0.2f);
+        }
+    }
+
     [Fact]
     public void TheServersNoticesChangeTheUnitsModels()
     {

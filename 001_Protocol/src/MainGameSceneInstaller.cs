@@ -16,7 +16,7 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
     {
         MainGameUIViewInstaller.Install(Container);
         // The game's own screens that the view installer's prefab table leaves out, bound as it binds its views.
-        foreach (var view in new[] { typeof(MainHUDItemMenuScrollView), typeof(MainHUDChronicleCardPossessionView), typeof(ItemInfoView) })
+        foreach (var view in new[] { typeof(MainHUDItemMenuScrollView), typeof(MainHUDChronicleCardPossessionView), typeof(ItemInfoView), typeof(MissionView), typeof(MissionTutorialGuideView), typeof(ActionView), typeof(AreaView) })
         {
             Container.Bind(view).AsSingle().NonLazy();
             Container.Bind<System.IDisposable>().FromMethod(c => (System.IDisposable)c.Container.Resolve(view)).AsCached();
@@ -79,6 +79,7 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
         Container.Bind<LocalizeBroadCaster>().FromMethod(c => c.Container.InstantiateComponent<LocalizeBroadCaster>(new GameObject("UI Root", typeof(UIRoot)))).AsSingle().NonLazy();
         Container.BindInterfacesAndSelfTo<BottomHudMenuViewModel>().AsSingle();
         Container.BindInterfacesAndSelfTo<BottomHudMenuViewModelController>().AsSingle().NonLazy();
+        Container.Bind(typeof(BottomHudMenuView), typeof(System.IDisposable), typeof(IInitializable)).To<BottomHudMenuView>().AsSingle().NonLazy();
         Container.Bind<ActionViewModel>().AsSingle();
         Container.BindInterfacesAndSelfTo<ActionViewsVisibleController>().AsSingle().NonLazy();
         Container.BindInterfacesAndSelfTo<MainResponseResultReviceController>().AsSingle().NonLazy();

@@ -147,7 +147,6 @@ public interface IItemMainAbility { }
 public interface IJoyStickViewModel { }
 public interface IJoyStickViewModelSetter { }
 public interface IMainHudPartyMemberViewModel { }
-public interface IMissionViewModelSetter { }
 public class ItemAutoInheritController { }
 public class ItemHelpContainerView : UxView<ItemHelpContainerViewModel> { }
 public class ItemHelpContainerViewModel : ViewModel { }
@@ -279,16 +278,11 @@ public class MissionDailyViewModel : ViewModel { }
 public class MissionDailyViewModelController { }
 public class MissionInfoView : UxView<IMissionViewModelSetter> { }
 public class MissionTabMono : MonoBehaviour { }
-public class MissionTutorialGuideView : UxView<IMissionViewModelSetter> { }
-public class MissionView : UxView<IMissionViewModelSetter> { }
-public class MissionViewModelController : ViewController<IMissionViewModelSetter> { public MissionViewModelController(IMissionViewModelSetter model) : base(model) { } }
 public class MissionViewMono : MonoBehaviour { }
 public class MoneyCheckPopupMessageBoxView : UxView<MoneyCheckPopupMessageBoxViewModel> { }
 public class MoneyCheckPopupMessageBoxViewModel : ViewModel { }
 public class MoneyCheckPopupMessageBoxViewModelController { }
 public class MoneyListViewModelController { }
-public class NavigationGuideView : UxView<NavigationGuideViewModel> { }
-public class NavigationGuideViewModel : ViewModel { }
 public class NewClothesView : UxView<NewClothesViewModel> { }
 public class NewClothesViewModel : ViewModel { }
 public class NewbiePackageViewModel : ViewModel { }
@@ -408,6 +402,5 @@ public class UxScrollViewAlarmFactory : IFactory<GameObject, UIScrollBar, GameOb
 }
 
 public class UxViewUtility { }
-public class WebConnector { }
 public class ZodiacViewModel : ViewModel { }
 public class ZodiacViewModelController { }
