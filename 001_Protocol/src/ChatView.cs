@@ -33,8 +33,9 @@ public class ChatView : UxView<IChatViewModelSetter>
         foreach (var part in new Component[] { extension.CloseCollider, extension.TitleLabel, extension.EmojiMenuToggle, extension.MacroMenuToggle,
                      extension.ChatHistoryMenuToggle, extension.GestureMenuToggle, extension.EmojiScrollView, extension.MacroGrid, extension.ChatHistoryGrid, extension.GestureScrollView })
             part.transform.SetParent(extension.ExtensionWidget.transform, false);
-        extension.EmojiPrefab.gameObject.SetActive(false);
-        extension.GesturePrefab.gameObject.SetActive(false);
+        // The templates, and each tab's content until its tab is chosen, are hidden.
+        foreach (var hidden in new Component[] { extension.EmojiPrefab, extension.GesturePrefab, extension.EmojiScrollView, extension.MacroGrid, extension.ChatHistoryGrid, extension.GestureScrollView })
+            hidden.gameObject.SetActive(false);
         for (var i = 0; i < ChatViewModel.MacroCount; i++)
         {
             var edit = extension.MacroGrid.transform.Find("Macro" + i + "/EditWidget");
