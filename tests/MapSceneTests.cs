@@ -119,4 +119,17 @@ public class MapSceneTests : IDisposable
         Localization.Set("English", null);
         Assert.Equal(1, linked);
     }
+
+    [Fact]
+    public void ContactWithACampfireShowsTheExpPanelAndItsEndFadesItOut()
+    {
+        EnterMap();
+        var campFire = Scene.Resolve<CampFireModel>();
+        campFire.ContactObjectId.Value = 1;
+        Engine.RunFrame();
+        Assert.Equal("0/100", GameObject.Find("/UIViews/CampFireExpView/Parents/Label_Value").GetComponent<UILabel>().text);
+        campFire.ContactObjectId.Value = 0;
+        for (int i = 0; i < 60; i++) Engine.RunFrame();
+        Assert.DoesNotContain("CampFireExpView", Visible("/UIViews"));
+    }
 }

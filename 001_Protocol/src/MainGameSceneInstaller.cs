@@ -68,6 +68,9 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
         Container.Bind<ActionViewModel>().AsSingle();
         Container.BindInterfacesAndSelfTo<ActionViewsVisibleController>().AsSingle().NonLazy();
         Container.BindInterfacesAndSelfTo<MainResponseResultReviceController>().AsSingle().NonLazy();
+        // The campfire's exp panel, a view that the view installer's prefab table leaves out.
+        Container.BindInterfacesAndSelfTo<CampFireExpViewModel>().AsSingle();
+        Container.Bind(typeof(CampFireExpView), typeof(System.IDisposable)).To<CampFireExpView>().AsSingle().NonLazy();
         // The camera options are a view placed in the scene: the engine runs its Start on the scene's first frame, unless the scene is gone.
         Container.Bind(typeof(CameraOptionView), typeof(System.IDisposable)).To<CameraOptionView>().AsSingle().NonLazy();
         Container.Bind<System.IDisposable>().FromInstance(Observable.NextFrame()
