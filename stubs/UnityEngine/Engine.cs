@@ -160,7 +160,7 @@ namespace UnityEngine
         // left empty gets a blank object named after the field (a child for a game object or a component), an array none of its
         // items, and a serializable class an instance wired alike. A type already being wired further up is left empty, so cycles end.
         [ThreadStatic] static HashSet<Type> wiring;
-        static bool Serialized(FieldInfo f) => !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
+        static bool Serialized(FieldInfo f) => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
         internal static void Wire(object o, GameObject owner)
         {
             var type = o.GetType();
@@ -181,7 +181,7 @@ namespace UnityEngine
                         }
                         else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
                         else if (typeof(Object).IsAssignableFrom(ft)) { var a = (Object)Activator.CreateInstance(ft, true); a._name = f.Name; v = a; }
-                        else if (ft.IsClass && ft.IsSerializable && ft.Assembly == type.Assembly && ft.GetConstructor(Type.EmptyTypes) is not null) { v = Activator.CreateInstance(ft); Wire(v, owner); }
+                        else if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && ft.Assembly == type.Assembly && ft.GetConstructor(Type.EmptyTypes) is not null) { v = Activator.CreateInstance(ft); Wire(v, owner); }
                         if (v is not null) f.SetValue(o, v);
                     }
             }
@@ -189,7 +189,7 @@ namespace UnityEngine
         }
 
         // A serializable class of the game held by a component is copied with it, as the engine's serialization does.
-        static bool Serialized(FieldInfo f, object v, object owner) => Serialized(f) && v.GetType().IsClass && v.GetType().IsSerializable && v.GetType().Assembly == owner.GetType().Assembly && v.GetType().Assembly != typeof(Engine).Assembly;
+        static bool Serialized(FieldInfo f, object v, object owner) => Serialized(f) && v.GetType().IsClass && v.GetType().IsDefined(typeof(SerializableAttribute), false) && v.GetType().Assembly == owner.GetType().Assembly && v.GetType().Assembly != typeof(Engine).Assembly;
 
         static void Repoint(object k, Dictionary<Object, Object> map)
         {
