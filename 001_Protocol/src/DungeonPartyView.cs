@@ -32,6 +32,7 @@ public class DungeonPartyView {
 
     private readonly CompositeDisposable _disposable = new CompositeDisposable();
     private GameObject _baseItem;
+    [Zenject.Inject] private Zenject.DiContainer _container = null;
 
     public DungeonPartyView(IDungeonPartyViewModelSetter model) {
         Model = model;
@@ -46,6 +47,7 @@ public class DungeonPartyView {
         FrameTransform.LinkGameobject(_baseItemPath, ref _baseItem);
 
         if (_grid.Link(FrameTransform)) {
+            PartyRoomElement.AddPooledRows(_grid.Value.transform, _baseItem, _container);
             _grid.Value.onInitializeItem = OnInitializeItem;
             _grid.Value.SortBasedOnScrollMovement();
             _scrollView.Value.ResetPosition();

@@ -18,4 +18,13 @@ public interface IDungeonPartyViewModelSetter
     void OnCreateButton();
     void OnRecruitButton();
     void OnChallengeButton();
+    IReadOnlyReactiveProperty<bool> IsInCoolTime { get; }
+    IObservable<Unit> WhenClickCreateButton { get; }
+    IObservable<Unit> WhenClickRecruitButton { get; }
+    IObservable<Unit> WhenClickChallengeButton { get; }
+    IObservable<Tuple<long, DungeonPartyViewModel.RoomAction>> WhenDoRoomAction { get; }
+    IObservable<long> WhenClickEjectButton { get; }
+    void StartCoolTime();
+    void SetRooms(ref Protocol.PartyRoomList roomList);
+    void UpdateRoom(ref Protocol.PartyRoomList roomList);
 }

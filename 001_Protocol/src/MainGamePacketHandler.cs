@@ -19,6 +19,8 @@ public class MainGamePacketHandler : IPacketHandler
     [InjectOptional] private SanctumStateModel _sanctumStateModel;
     [InjectOptional(Id = "MAIN")] private ClearRecoredModel _clearRecoredModel;
     [InjectOptional] private Model.EnterCountModel _enterCountModel;
+    [InjectOptional] private IDungeonPartyViewModelSetter _dungeonParty;
+    [InjectOptional] private IMainHudPartyMemberViewModelSetter _partyMember;
 
     public IObservable<UNIT_TRAN_TYPE> WhenNotifyStart => _whenNotifyStart;
     public IObservable<Changed_ItemInfo_ETC_> WhenNotifyItemEtc => _whenNotifyItemEtc;
@@ -26,6 +28,8 @@ public class MainGamePacketHandler : IPacketHandler
 
     public bool Handle(STREAM_TYPE type, Network.Stream stream)
     {
+        if (type == STREAM_TYPE.NFY_PARTY_PROCESS)
+            return HandleParty(stream);
         if (type != STREAM_TYPE.NFY_UNIT_TRAN)
             return false;
 
@@ -39,6 +43,24 @@ public class MainGamePacketHandler : IPacketHandler
         }
 
         _whenNotifyFinished.Execute(tranType);
+        return true;
+    }
+
+    // NFY_PARTY_PROCESS: the PARTY_PROCESS_TYPE, then the rooms of the party dungeon (all of them,
+    // or for INFO only the room told of); the party HUD gets the members of the unit's room.
+    private bool HandleParty(Network.Stream stream)
+    {
+        var processType = stream.Pop<PARTY_PROCESS_TYPE>();
+        var rooms = stream.Pop<PartyRoomList>();
+        if (_dungeonParty == null)
+            return true;
+        if (processType == PARTY_PROCESS_TYPE.INFO)
+            _dungeonParty.UpdateRoom(ref rooms);
+        else
+            _dungeonParty.SetRooms(ref rooms);
+        DungeonPartyViewModel.PartyRoom room;
+        _partyMember?.SetPartyMember(_dungeonParty.TryGetValue(_dungeonParty.MyRoomIndex.Value, out room)
+            ? room.RoomCondition._kContPartySlot : new System.Collections.Generic.List<PartySlotCondition>());
         return true;
     }
 

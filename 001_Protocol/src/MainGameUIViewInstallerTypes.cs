@@ -81,7 +81,6 @@ public class DungeonDifficultViewModelFactory { }
 public class DungeonMenuView : UxView<DungeonMenuViewModel> { }
 public class DungeonMenuViewModel : ViewModel { }
 public class DungeonMenuViewModelController { }
-public class DungeonPartyController : ViewController<IDungeonPartyViewModelSetter> { public DungeonPartyController(IDungeonPartyViewModelSetter model) : base(model) { } }
 public class DungeonStageInfoView : UxView { }
 public class EntrustMenuView : UxView<EntrustMenuViewModel> { }
 public class EntrustMenuViewModel : ViewModel { }
@@ -249,7 +248,6 @@ public class MainHudEventViewModel : ViewModel { }
 public class MainHudEventViewModelController { }
 public class MainHudMenuView : UxView<MainHudMenuViewModel> { }
 public class MainHudMenuViewModelController { }
-public class MainHudPartyMemberView : UxView<IMainHudPartyMemberViewModelSetter> { }
 public class MarketMenuView : UxView<MarketMenuViewModel> { }
 public class MarketMenuViewModel : ViewModel { }
 public class MarketMenuViewModelController { }
@@ -296,8 +294,6 @@ public class OrbiterDecorationViewModel : ViewModel { }
 public class OrbiterDecorationViewModelController { }
 public class OrbiterTransformViewModel : ViewModel { }
 public class OrbiterTransformViewModelController { }
-public class PartyDungeonView : UxView<PartyDungeonViewModel> { }
-public class PartyDungeonViewController { }
 
 public class PartyMemberHudInfoFactory : IFactory<Protocol.PartySlotCondition, PartyMemberHudInfo>
 {

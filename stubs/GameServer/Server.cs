@@ -10,7 +10,7 @@ using Protocol;
 
 namespace GameServer
 {
-    public class Server
+    public partial class Server
     {
         private class Character
         {
@@ -18,7 +18,7 @@ namespace GameServer
             public int MapNo;
         }
 
-        private class Client
+        private partial class Client
         {
             public Dictionary<long, Character> Account;
             public Character Selected;
@@ -57,6 +57,7 @@ namespace GameServer
             using (tcp)
             using (var net = tcp.GetStream())
             {
+                client.Net = net;
                 try
                 {
                     while (true)
@@ -73,19 +74,24 @@ namespace GameServer
                             reply = Answer(client, type, request);
                         if (reply == null)
                         {
-                            Console.WriteLine($"no reply to {type} ({(ushort) type})");
+                            if (type != STREAM_TYPE.REQ_PARTY_PROCESS)
+                                Console.WriteLine($"no reply to {type} ({(ushort) type})");
                             continue;
                         }
 
                         var frame = Network.Stream.New().Push(0).Push(seqNo).Push(reply).Push(false).ToBytes();
                         BitConverter.GetBytes(frame.Length - 4).CopyTo(frame, 0);
-                        net.Write(frame);
+                        lock (net)
+                            net.Write(frame);
                     }
                 }
                 catch (IOException)
                 {
                 }
             }
+
+            lock (_accounts)
+                DropFromParty(client);
         }
 
         private static byte[] Read(NetworkStream net, int count)
@@ -143,6 +149,9 @@ namespace GameServer
                         return Enter(null, ResponseResult.InvalidTrigger);
                     client.Selected.MapNo = target;
                     return Enter(client.Selected, ResponseResult.Success);
+                case STREAM_TYPE.REQ_PARTY_PROCESS:
+                    Party(client, request);
+                    return null;
             }
 
             return null;
