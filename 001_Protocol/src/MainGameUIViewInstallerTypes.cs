@@ -41,7 +41,6 @@ public class CharacterInfoViewModelController { }
 public class CharacterLevelUpView : UxView<CharacterLevelUpViewModel> { }
 public class CharacterLevelUpViewModel : ViewModel { }
 public class CharacterLevelUpViewModelController : ViewController<CharacterLevelUpViewModel> { public CharacterLevelUpViewModelController(CharacterLevelUpViewModel model) : base(model) { } }
-public class CharacterMenuView : UxView<CharacterMenuViewModel> { }
 public class CharacterMenuViewModel : ViewModel { }
 public class CharacterMenuViewModelController { }
 public class CharacterPreviewViewModelController { }
@@ -246,8 +245,6 @@ public class MainHUDShopPointViewModel : ViewModel { }
 public class MainHUDShopPointViewModelContorller : ViewController<MainHUDShopPointViewModel> { public MainHUDShopPointViewModelContorller(MainHUDShopPointViewModel model) : base(model) { } }
 public class MainHudEventViewModel : ViewModel { }
 public class MainHudEventViewModelController { }
-public class MainHudMenuView : UxView<MainHudMenuViewModel> { }
-public class MainHudMenuViewModelController { }
 public class MarketMenuView : UxView<MarketMenuViewModel> { }
 public class MarketMenuViewModel : ViewModel { }
 public class MarketMenuViewModelController { }
