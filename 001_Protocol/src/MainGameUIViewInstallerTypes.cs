@@ -312,7 +312,6 @@ public class QuestCinematicController { }
 public class QuestDialogViewController { }
 public class QuestSupportTalkModel { }
 public class QuestUseViewController { }
-public class QuizView : UxView<DailyQuizViewModel> { }
 public class RankingMenuView : UxView<RankingMenuViewModel> { }
 public class RankingMenuViewModel : ViewModel { }
 public class RankingViewModel : ViewModel { }

@@ -16,6 +16,11 @@ public class MainHudMenuView : UxView<MainHudMenuViewModel>
         { "Button_Consume", CONTENTS_TYPE.CONSUME },
         { "Button_Material", CONTENTS_TYPE.MATERIAL },
         { "Button_SummonShop", CONTENTS_TYPE.SHOP_GACHA },
+        { "Button_Quiz", CONTENTS_TYPE.QUIZ_DAILY },
+        { "Button_NewComer", CONTENTS_TYPE.REWARD_SERVEROPEN },
+        { "Button_PartyDungeon", CONTENTS_TYPE.DUNGEON_PARTY },
+        { "Button_ScenarioDungeon", CONTENTS_TYPE.DUNGEON_SCENARIO },
+        { "Button_RuneDiskSkill", CONTENTS_TYPE.RUNE_DISK_SKILL },
     };
 
     protected override void OnFrameLoaded()
