@@ -362,7 +362,6 @@ public class SanctumShopViewModel : ViewModel { }
 public class SanctumShopViewModelController { }
 public class SanctumViewModel : ViewModel { }
 public class SanctumViewModelController { }
-public class ScenarioDungeonDetailViewController { }
 public class ShopQuestPackView : UxView<ShopQuestPackViewModel> { }
 public class ShopQuestPackViewController { }
 public class ShopQuestPackViewModel : ViewModel { }
