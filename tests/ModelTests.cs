@@ -121,6 +121,21 @@ public class ModelTests
     }
 
     [Fact]
+    public void AnEmptiedEquipSlotClearsTheBookCountOfItsItem()
+    {
+        var loader = new TableLoader(new DiContainer(), new TableRegister(), Path.Combine(TestsDir(), ".."));
+        loader.Initialize();
+        var book = new BookModel(loader);
+        var slot = new ItemPos_ { f_inv_type = INV_TYPE.IT_EQUIP, f_inv_pos = 3 };
+        var gained = new Changed_ItemInfo_Equip_ { _kItemPos = slot, _kItemInst_New = new DB_ItemData_Equip_ { _kItemNo = 2001 } };
+        var emptied = new Changed_ItemInfo_Equip_ { _kItemPos = slot };
+        book.UpdateInven(ref gained);
+        book.UpdateInven(ref emptied);
+        Assert.True(book.TryGetBookInfo(2001, out var info));
+        Assert.Equal(0, info.ItemCount);
+    }
+
+    [Fact]
     public void AQuizAnswerIsSentAndTheNextQuizShownAfterTheServerNotice()
     {
         var session = new FakeSession();
@@ -142,7 +157,7 @@ public class ModelTests
         vm.SendAnswer(2);
         dispatcher.Tick();
         Assert.True(vm.WaitingPacket.Value);
-        Assert.Equal([.. BitConverter.GetBytes((ushort) 1800), 2, 1, 2], session.Sent[0][6..^1]);
+        Assert.Equal([.. BitConverter.GetBytes((ushort) 1800), .. new byte[8], 2, 1, 2], session.Sent[0][6..^1]);
 
         session.OnRecv(Network.Stream.New().Push((short) ServiceSequence.MAP_SERVICE).Push(STREAM_TYPE.NFY_UNIT_TRAN).Push(UNIT_TRAN_TYPE.NONE)
             .Push(1).Push(UNIT_TRAN_EVENT_TYPE.QUIZ).Push(new Changed_Quiz_ { _kQuizInfo = Info(2, 900000002) }).ToBytes());
