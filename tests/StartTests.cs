@@ -77,6 +77,20 @@ public class StartTests : IDisposable
         RunFramesUntil(() => Shown("UIViews/CharacterListView") != null);
     }
 
+    // A new character of the first class, created in the first slot and in its map.
+    void EnterMap(string id, string name)
+    {
+        LogIn(id);
+        var login = Program.Scene;
+        Run("click UIViews/CharacterListView/Slots/Slot0");
+        Run("click UIViews/CharacterListView/Classes/670000001");
+        Run("type UIViews/CharacterListView/InputName " + name);
+        Run("click UIViews/CharacterListView/ButtonStart");
+        RunFramesUntil(() => Shown("UIViews/IntroMovieView") != null);
+        Run("click UIViews/IntroMovieView/ButtonSkip");
+        RunFramesUntil(() => Program.Scene != login);
+    }
+
     [Fact]
     public void NewCharacterIsCreatedAndAReturningUserSelectsIt()
     {
@@ -153,9 +167,7 @@ public class StartTests : IDisposable
     [Fact]
     public void TheServersNoticesChangeTheUnitsModels()
     {
-        Program.Start(Path.Combine(_dir, "Assets"));
-        Program.Login("tester");
-        Program.CreateCharacter(670000001, "Quizzer");
+        EnterMap("tester", "Quizzer");
         var container = Program.Scene.Container;
         var unit = container.ResolveId<IUnit>("MAIN");
         var quiz = container.Resolve<DailyQuizViewModel>();

@@ -63,7 +63,7 @@ public class QuizView : UxView<DailyQuizViewModel>
                 continue;
             button.Model = Model;
             button.IsCorrect = candidates[i] == Model.AnswerIndex;
-            button.SetInfos(i + 1, candidates[i]);
+            button.SetInfos(i, candidates[i]);
         }
     }
 

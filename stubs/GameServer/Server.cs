@@ -78,8 +78,7 @@ namespace GameServer
                             reply = Answer(client, type, request);
                         if (reply == null)
                         {
-                            if (type != STREAM_TYPE.REQ_PARTY_PROCESS)
-                                Console.WriteLine($"no reply to {type} ({(ushort) type})");
+                            Console.WriteLine($"no reply to {type} ({(ushort) type})");
                             continue;
                         }
 
@@ -158,7 +157,7 @@ namespace GameServer
                     return Enter(client.Selected, ResponseResult.Success);
                 case STREAM_TYPE.REQ_PARTY_PROCESS:
                     Party(client, request);
-                    return null;
+                    return Taken;
             }
 
             return client.Selected == null ? null : Process(client.Selected, type, request);
