@@ -74,10 +74,12 @@ public class EventNewComerView : UxView<EventNewComerViewModel>
             if (row.LinkComponent(_getButtonPath, ref getButton))
             {
                 var index = i;
-                getButton.isEnabled = info.IsGetAble;
+                getButton.gameObject.SetActive(info.IsGetAble);
                 EventDelegate.Set(getButton.onClick, () => Model.OnClickButtonData.Execute(index));
             }
-            row.Find(_completePath).gameObject.SetActive(info.IsCompleted);
+            UILabel complete = null;
+            if (row.LinkComponent(_completePath, ref complete))
+                complete.gameObject.SetActive(info.IsCompleted);
 
             for (var j = 0; j < info.RewardItemInfos.Count; j++)
             {
