@@ -13,7 +13,7 @@ using Zenject;
 
 // The program as it starts: the game's installers, the login scene, the stand-in server and its
 // patch download, driven through the screens' widgets as the README does.
-public class StartTests : IDisposable
+public partial class StartTests : IDisposable
 {
     readonly GameServer.Server _server;
     readonly string _dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());

@@ -50,6 +50,10 @@ namespace GameServer
                     return rewardType == REWARD_PROCESS_TYPE.RP_ATTENDANCE
                         ? Attend(character, request.Pop<int>())
                         : Refuse(type, UNIT_TRAN_TYPE.NONE, $"{rewardType} is not kept");
+                case STREAM_TYPE.REQ_SKILL_PROCESS:
+                    return request.Pop<SKILL_PROCESS_TYPE>() == SKILL_PROCESS_TYPE.LEARN
+                        ? Learn(character, request.Pop<int>())
+                        : Refuse(type, UNIT_TRAN_TYPE.NONE, "only LEARN is kept");
                 case STREAM_TYPE.REQ_EXTERIOR_PROCESS:
                     return request.Pop<EXTERIOR_PROCESS_TYPE>() == EXTERIOR_PROCESS_TYPE.STATE_CHANGE
                         ? ChangeExterior(character, request.Pop<EXTERIOR_TYPE>(), request.Pop<ExteriorState_>())

@@ -1,0 +1,126 @@
+using System;
+using System.Threading;
+using Network;
+using Protocol;
+using UnityEngine;
+using Xunit;
+
+// The map's screens opened from the HUD menu, each job through their widgets and the server's answers.
+public partial class StartTests
+{
+    static string Text(string path) => Shown(path)?.GetComponent<UILabel>().text;
+
+    [Fact]
+    public void AQuizAnswerRightAndOneWrongRaiseTheLevelThatANewcomerRewardIsClaimedFor()
+    {
+        EnterMap("quizzer", "Quizzer");
+        Run("click UIViews/MainHudMenuView/Button_Quiz");
+        var start = Shown("UIViews/QuizView/Button_Start").GetComponent<UIButton>();
+        Run("click UIViews/QuizView/Button_Start");
+        Until(() => Text("UIViews/QuizView/Quiz/QuestionLabel") is { Length: > 0 });
+        Assert.Equal("1/1", Text("UIViews/QuizView/EnterCountLabel"));
+        Assert.False(start.isEnabled);
+        foreach (var (answer, progress) in new[] { (1, "1/2 (4)"), (2, "2/3 (4)"), (1, "2/4 (4)") })
+        {
+            Run("click UIViews/QuizView/Quiz/AnswerGrid/Answer_" + answer);
+            Until(() => Text("UIViews/QuizView/ProgressLabel") == progress);
+        }
+
+        const string row = "UIViews/EventNewComerView/Data/Grid/Data_0/";
+        Run("click UIViews/MainHudMenuView/Button_NewComer");
+        Until(() => Shown(row + "Button_Get") != null);
+        Assert.Equal("GOLD x1000", Text(row + "Rewards/Reward_0/Label"));
+        Run("click " + row + "Button_Get");
+        Until(() => Shown(row + "Complete") != null);
+        Assert.Null(Shown(row + "Button_Get"));
+        Assert.True(Program.Scene.Container.ResolveId<IUnit>("MAIN").InventoryStorage.GetMoney(MONEY_TYPE.GOLD, out var gold) && gold >= 1000);
+    }
+
+    [Fact]
+    public void AScenarioChapterShowsItsDungeonsAndASweepWithoutAPerfectClearIsRefused()
+    {
+        EnterMap("sweeper", "Sweeper");
+        Run("click UIViews/MainHudMenuView/Button_ScenarioDungeon");
+        Run("click UIViews/ScenarioDungeonView/DungeonList/Grid/Dungeon_450000001");
+        Run("click UIViews/ScenarioDungeonDetailView/Difficulty/Button_NORMAL");
+        Assert.Equal("EASY:NONE NORMAL:NONE", Text("UIViews/ScenarioDungeonView/DungeonList/Grid/Dungeon_450000001/GradeLabel"));
+        Assert.Equal("3/3", Text("UIViews/ScenarioDungeonDetailView/EnterCountLabel"));
+        Assert.Equal("ITEM 200000001 x1", Text("UIViews/ScenarioDungeonDetailView/RewardList/Reward_1"));
+
+        Run("click UIViews/ScenarioDungeonView/Button_Sweep");
+        Assert.Equal(Localization.Get("NO_SWEEP_DUNGEON"), Text("ProjectContext/UIViews/PopupMessageBoxView/Text"));
+    }
+
+    [Fact]
+    public void ARuneDiskBloomGoesToTheServerWhichRefusesItWithoutTheCost()
+    {
+        EnterMap("bloomer", "Bloomer");
+        const string skill = "UIViews/MainHudRuneDiskSkillView/SkillList/Grid/Skill_710000001";
+        Run("click UIViews/MainHudMenuView/Button_RuneDiskSkill");
+        Assert.Equal("710000001 Lv0 > Lv1: Lv1 100G 190000002x1", Text(skill + "/Label"));
+        Run("click " + skill);
+        Run("click UIViews/MainHudRuneDiskSkillView/Button_Bloom");
+        var model = Program.Scene.Container.Resolve<MainGamePacketHandler>();
+        var answered = false;
+        using (model.WhenNotifyFinished.Subscribe(_ => answered = true))
+            Until(() => answered);
+        Assert.Equal(0, Program.Scene.Container.ResolveId<IUnit>("MAIN").LearnedSkillModel.LearnedSkillLv(710000001));
+    }
+
+    class Indicator : IIndicator
+    {
+        public void OnConnecting(ISession session) { }
+        public void OnConnected(ISession session) { }
+        public void OnConnectFailed(ISession session, int error) { }
+        public void OnPacketReceived(short type, int length) { }
+    }
+
+    [Fact]
+    public void ARoomMadeByAnotherClientIsJoinedAndTheHudShowsItsLeaderUntilItEjectsTheUnit()
+    {
+        // Anna, a second client of the same server, makes a room of the party dungeon.
+        var invoker = new Invoker();
+        var session = new Session(new Indicator(), invoker);
+        var dispatcher = new Dispatcher(session);
+        var lobby = new Lobby(dispatcher);
+        var anna = new MessageDispatcher(dispatcher);
+        session.SetAddress("127.0.0.1", _server.Port);
+        session.Connect();
+        var entered = false;
+        lobby.LoginNew("anna", _ => lobby.CreateCharacter("Anna", 670000001, 0, c => lobby.SelectCharacter(c.characterId.Value, (s, ok) => entered = true)));
+        void Pump(Func<bool> done)
+        {
+            for (var end = DateTime.Now.AddSeconds(10); !done(); Thread.Sleep(5))
+            {
+                Assert.True(DateTime.Now < end, "timed out");
+                invoker.Tick();
+                dispatcher.Tick();
+                Engine.RunFrame();
+            }
+        }
+        void Send<T>(PARTY_PROCESS_TYPE process, T arg)
+        {
+            anna.SendMessage(0, STREAM_TYPE.REQ_PARTY_PROCESS, ref process, ref arg);
+            Pump(() => true);
+            dispatcher.Tick();
+        }
+
+        Pump(() => entered);
+        Send(PARTY_PROCESS_TYPE.CREATE, new PartyCreate_Arg_ { _iDungeonIDX = 420000001 });
+
+        const string room = "UIViews/PartyDungeonDetailView/PartyList/ScrollView/Grid/PartyItem_0/Bg/";
+        EnterMap("bert", "Bert");
+        Run("click UIViews/MainHudMenuView/Button_PartyDungeon");
+        Run("click UIViews/PartyDungeonView/DungeonList/Grid/Dungeon_450000002");
+        Pump(() => Text(room + "Grid_Join_Character/Slot_0/Info_Labels/Sub_Label") == "Anna");
+        Run("click " + room + "Button_Join");
+        Pump(() => Text("UIViews/MainHudPartyMemberView/Grid/Member_1/Name_Label") == "Anna");
+        Assert.Equal("Bert", Text(room + "Grid_Join_Character/Slot_1/Info_Labels/Sub_Label"));
+        Assert.NotNull(Shown(room + "Button_Out"));
+
+        Send(PARTY_PROCESS_TYPE.BAN, new PartyBan_Arg_ { _kUnitIDX = Program.Scene.Container.ResolveId<IUnit>("MAIN").Quid });
+        Pump(() => Shown("UIViews/MainHudPartyMemberView") == null);
+        Assert.NotNull(Shown(room + "Button_Join"));
+        session.Reset();
+    }
+}
