@@ -13,7 +13,7 @@ public partial class StartTests
     [Fact]
     public void AQuizAnswerRightAndOneWrongRaiseTheLevelThatANewcomerRewardIsClaimedFor()
     {
-        EnterMap("quizzer", "Quizzer");
+        EnterNewCharacter("quizzer", "Quizzer");
         Run("click UIViews/MainHudMenuView/Button_Quiz");
         var start = Shown("UIViews/QuizView/Button_Start").GetComponent<UIButton>();
         Run("click UIViews/QuizView/Button_Start");
@@ -39,7 +39,7 @@ public partial class StartTests
     [Fact]
     public void AScenarioChapterShowsItsDungeonsAndASweepWithoutAPerfectClearIsRefused()
     {
-        EnterMap("sweeper", "Sweeper");
+        EnterNewCharacter("sweeper", "Sweeper");
         Run("click UIViews/MainHudMenuView/Button_ScenarioDungeon");
         Run("click UIViews/ScenarioDungeonView/DungeonList/Grid/Dungeon_450000001");
         Run("click UIViews/ScenarioDungeonDetailView/Difficulty/Button_NORMAL");
@@ -54,7 +54,7 @@ public partial class StartTests
     [Fact]
     public void ARuneDiskBloomGoesToTheServerWhichRefusesItWithoutTheCost()
     {
-        EnterMap("bloomer", "Bloomer");
+        EnterNewCharacter("bloomer", "Bloomer");
         const string skill = "UIViews/MainHudRuneDiskSkillView/SkillList/Grid/Skill_710000001";
         Run("click UIViews/MainHudMenuView/Button_RuneDiskSkill");
         Assert.Equal("710000001 Lv0 > Lv1: Lv1 100G 190000002x1", Text(skill + "/Label"));
@@ -109,7 +109,7 @@ public partial class StartTests
         Send(PARTY_PROCESS_TYPE.CREATE, new PartyCreate_Arg_ { _iDungeonIDX = 420000001 });
 
         const string room = "UIViews/PartyDungeonDetailView/PartyList/ScrollView/Grid/PartyItem_0/Bg/";
-        EnterMap("bert", "Bert");
+        EnterNewCharacter("bert", "Bert");
         Run("click UIViews/MainHudMenuView/Button_PartyDungeon");
         Run("click UIViews/PartyDungeonView/DungeonList/Grid/Dungeon_450000002");
         Pump(() => Text(room + "Grid_Join_Character/Slot_0/Info_Labels/Sub_Label") == "Anna");

@@ -33,6 +33,7 @@ public partial class StartTests : IDisposable
         new GameServer.PatchServer(patchPort, Path.Combine(_dir, "patch"));
         Directory.CreateDirectory(Path.Combine(_dir, "Assets"));
         Directory.CreateSymbolicLink(Path.Combine(_dir, "Assets/_AssetBundles"), Path.Combine(assets, "_AssetBundles"));
+        Directory.CreateSymbolicLink(Path.Combine(_dir, "Assets/Resources"), Path.Combine(assets, "Resources"));
         File.WriteAllText(Path.Combine(_dir, "Assets/Settings.txt"), File.ReadAllText(Path.Combine(assets, "Settings.txt"))
             .Replace("server.port=7000", "server.port=" + _server.Port).Replace(":7001/", ":" + patchPort + "/"));
     }
@@ -74,11 +75,12 @@ public partial class StartTests : IDisposable
         RunFramesUntil(() => Shown("UIViews/MainTitleView/TouchTheScreen") != null);
         Run("type UIViews/MainTitleView/InputId " + id);
         Run("click UIViews/MainTitleView/TouchTheScreen");
+        Assert.True(MNP.IsPreloaderShown);
         RunFramesUntil(() => Shown("UIViews/CharacterListView") != null);
     }
 
-    // A new character of the first class, created in the first slot and in its map.
-    void EnterMap(string id, string name)
+    // A new character of the first class in the first slot, through its map's loading.
+    void EnterNewCharacter(string id, string name)
     {
         LogIn(id);
         var login = Program.Scene;
@@ -94,15 +96,7 @@ public partial class StartTests : IDisposable
     [Fact]
     public void NewCharacterIsCreatedAndAReturningUserSelectsIt()
     {
-        LogIn("tester");
-        var login = Program.Scene;
-        Run("click UIViews/CharacterListView/Slots/Slot0");
-        Run("click UIViews/CharacterListView/Classes/670000001");
-        Run("type UIViews/CharacterListView/InputName HeroOfTheNorthernLands");
-        Run("click UIViews/CharacterListView/ButtonStart");
-        RunFramesUntil(() => Shown("UIViews/IntroMovieView") != null);
-        Run("click UIViews/IntroMovieView/ButtonSkip");
-        RunFramesUntil(() => Program.Scene != login);
+        EnterNewCharacter("tester", "HeroOfTheNorthernLands");
 
         var unit = Program.Scene.Container.ResolveId<IUnit>("MAIN");
         Assert.Equal("HeroOfTheN", unit.Name);
@@ -112,7 +106,7 @@ public partial class StartTests : IDisposable
 
         Stop();
         LogIn("tester");
-        login = Program.Scene;
+        var login = Program.Scene;
         RunFramesUntil(() => Shown("UIViews/CharacterListView/Slots/Slot0/Label").GetComponent<UILabel>().text == "HeroOfTheN Lv.1");
         Run("click UIViews/CharacterListView/Slots/Slot0");
         Run("click UIViews/CharacterListView/ButtonStart");
@@ -128,13 +122,24 @@ public partial class StartTests : IDisposable
         Run("type UIViews/MainTitleView/InputId");
         Run("click UIViews/MainTitleView/TouchTheScreen");
         RunFramesUntil(() => Shown("ProjectContext/UIViews/PopupMessageBoxView") != null);
-        Assert.Equal("tomaintitle", Shown("ProjectContext/UIViews/PopupMessageBoxView/Text").GetComponent<UILabel>().text);
+        Assert.Equal("Disconnected (InvalidAccessToken). Back to the title screen.", Shown("ProjectContext/UIViews/PopupMessageBoxView/Text").GetComponent<UILabel>().text);
 
         Run("click ProjectContext/UIViews/PopupMessageBoxView/ButtonOk");
         Run("frames");
         Assert.Null(Shown("ProjectContext/UIViews/PopupMessageBoxView"));
         Assert.NotNull(Shown("UIViews/MainTitleView/TouchTheScreen"));
         Assert.False(ProjectContext.Instance.Container.Resolve<UnitySceneManager>().GetTrigger("tomaintitle"));
+    }
+
+    [Fact]
+    public void AChannelIsChosenOnTheTitle()
+    {
+        Program.Start(Path.Combine(_dir, "Assets"));
+        RunFramesUntil(() => Shown("UIViews/MainTitleView/ButtonServer") != null);
+        Run("click UIViews/MainTitleView/ButtonServer");
+        Run("click UIViews/ChannelListView/Channels/2");
+        Assert.Null(Shown("UIViews/ChannelListView"));
+        Assert.Equal("Channel 2", Shown("UIViews/MainTitleView/ButtonServer/Label").GetComponent<UILabel>().text);
     }
 
     [Fact]
@@ -167,7 +172,7 @@ public partial class StartTests : IDisposable
     [Fact]
     public void TheServersNoticesChangeTheUnitsModels()
     {
-        EnterMap("tester", "Quizzer");
+        EnterNewCharacter("tester", "Quizzer");
         var container = Program.Scene.Container;
         var unit = container.ResolveId<IUnit>("MAIN");
         var quiz = container.Resolve<DailyQuizViewModel>();
@@ -185,6 +190,7 @@ public partial class StartTests : IDisposable
         Until(() => quiz.CurrentCount.Value == 4);
         Assert.Equal(100, unit.Exp);
         Assert.Equal(2, unit.Level);
+        Assert.Equal(600, unit.HP);
         Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.GOLD, out var gold) && gold == 200);
 
         void Send<T1, T2>(STREAM_TYPE type, T1 arg1, T2 arg2) => send.SendMessage(unit.Quid, type, ref arg1, ref arg2);
@@ -196,5 +202,16 @@ public partial class StartTests : IDisposable
         Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.GOLD, out gold) && gold == 1000);
         Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.DIA_CASH, out var dia) && dia == 0);
         Assert.Equal(1, container.Resolve<Model.EnterCountModel>().GetEnterCount(790000001));
+
+        // A hairband made from a ruby and five iron ore, then worn; a transform put on.
+        Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 300000003, 1 }, { 300000002, 5 } });
+        Send(STREAM_TYPE.REQ_ITEM_PROCESS, ITEM_PROCESS_TYPE.MAKE, new ItemMake_Req_ { _iRecipeNo = 770000002, _nCount = 1 });
+        Send(STREAM_TYPE.REQ_ITEM_PROCESS, ITEM_PROCESS_TYPE.EQUIP, new ItemPos_ { f_inv_type = INV_TYPE.IT_EQUIP, f_inv_pos = 0 });
+        var (process, exterior, state) = (EXTERIOR_PROCESS_TYPE.STATE_CHANGE, EXTERIOR_TYPE.TRANSFORM, new ExteriorState_ { _iExteriorNo = 660100001 });
+        send.SendMessage(unit.Quid, STREAM_TYPE.REQ_EXTERIOR_PROCESS, ref process, ref exterior, ref state);
+        Until(() => unit.ExteriorStateModel.TryGetValue(EXTERIOR_TYPE.TRANSFORM, out var worn) && worn.IsActivate());
+        Assert.Equal(110000002, Assert.Single(unit.InventoryStorage.GetItems(INV_TYPE.IT_WEAR)).Value.ItemNo);
+        Assert.Empty(unit.InventoryStorage.GetItems(INV_TYPE.IT_EQUIP));
+        Assert.Empty(unit.InventoryStorage.GetItems(INV_TYPE.IT_JEWEL));
     }
 }
