@@ -76,7 +76,7 @@ public partial class StartTests
     }
 
     [Fact]
-    public void ARoomMadeByAnotherClientIsJoinedAndTheHudShowsItsLeaderUntilItEjectsTheUnit()
+    public void ARoomMadeByAnotherClientIsJoinedChallengedAndTheHudShowsItsLeaderUntilItEjectsTheUnit()
     {
         // Anna, a second client of the same server, makes a room of the party dungeon.
         var invoker = new Invoker();
@@ -117,6 +117,11 @@ public partial class StartTests
         Pump(() => Text("UIViews/MainHudPartyMemberView/Grid/Member_1/Name_Label") == "Anna");
         Assert.Equal("Bert", Text(room + "Grid_Join_Character/Slot_1/Info_Labels/Sub_Label"));
         Assert.NotNull(Shown(room + "Button_Out"));
+        Assert.Equal("2/2", Text("UIViews/PartyDungeonDetailView/LowUI/LeftChallengeValueLabel"));
+
+        // The leader's challenge spends an entry of each member.
+        Send(PARTY_PROCESS_TYPE.PLAY, new PartyJoin_Arg_ { _iDungeonIDX = 420000001 });
+        Pump(() => Text("UIViews/PartyDungeonDetailView/LowUI/LeftChallengeValueLabel") == "1/2");
 
         Send(PARTY_PROCESS_TYPE.BAN, new PartyBan_Arg_ { _kUnitIDX = Program.Scene.Container.ResolveId<IUnit>("MAIN").Quid });
         Pump(() => Shown("UIViews/MainHudPartyMemberView") == null);

@@ -1,6 +1,6 @@
 // The stand-in server's party rooms (REQ_PARTY_PROCESS): each party dungeon's rooms of up to five units, the
 // first of them the leader. After each change every client that lists the dungeon's rooms gets NFY_PARTY_PROCESS
-// with them all; a recruit tells them of the one room.
+// with them all; a recruit tells them of the one room; the leader's challenge spends each member's entry.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -73,11 +73,38 @@ namespace GameServer
                         foreach (var other in _partyClients.Where(e => e.PartyDungeon == recruit._iDungeonIDX))
                             Notify(other, STREAM_TYPE.NFY_PARTY_PROCESS, process, RoomList(recruit._iDungeonIDX, recruit._kPartyRoomQuid));
                     return;
+                case PARTY_PROCESS_TYPE.PLAY:
+                    Play(client, request.Pop<PartyJoin_Arg_>()._iDungeonIDX);
+                    return;
                 default:
                     return;
             }
 
             TellParty(client.PartyDungeon, process, told);
+        }
+
+        // The leader's challenge: each member of its room spends an entry of the party dungeon, and is told so;
+        // refused when the dungeon is unknown or a member has no entry left.
+        private void Play(Client client, int dungeon)
+        {
+            var members = RoomOf(client);
+            if (members == null || members[0] != client || !Table("Scenario/Dungeon_Party").TryGetValue(dungeon, out var row))
+            {
+                Console.WriteLine("refused party challenge: not a leader of a room of a known dungeon");
+                return;
+            }
+            var enterCountId = Number(row, "ENTERCOUNTID");
+            if (members.Any(e => !CanEnter(e.Selected, enterCountId)))
+            {
+                Console.WriteLine("refused party challenge: a member has no entry left today");
+                return;
+            }
+            foreach (var member in members)
+            {
+                var notice = new Notice();
+                AddEnterCount(member.Selected, notice, enterCountId);
+                Notify(member, notice);
+            }
         }
 
         // Takes the client out of its room, drops a room left empty, and tells the dungeon's listers.
