@@ -3,7 +3,6 @@
 // with them all; a recruit tells them of the one room; the leader's challenge spends each member's entry.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using Protocol;
@@ -71,7 +70,7 @@ namespace GameServer
                     var recruit = request.Pop<PartyJoin_Arg_>();
                     if (Rooms(recruit._iDungeonIDX).TryGetValue(recruit._kPartyRoomQuid, out var recruiting) && recruiting[0] == client)
                         foreach (var other in _partyClients.Where(e => e.PartyDungeon == recruit._iDungeonIDX))
-                            Notify(other, STREAM_TYPE.NFY_PARTY_PROCESS, process, RoomList(recruit._iDungeonIDX, recruit._kPartyRoomQuid));
+                            Notify(other.Net, STREAM_TYPE.NFY_PARTY_PROCESS, process, RoomList(recruit._iDungeonIDX, recruit._kPartyRoomQuid));
                     return;
                 case PARTY_PROCESS_TYPE.PLAY:
                     Play(client, request.Pop<PartyJoin_Arg_>()._iDungeonIDX);
@@ -103,7 +102,7 @@ namespace GameServer
             {
                 var notice = new Notice();
                 AddEnterCount(member.Selected, notice, enterCountId);
-                Notify(member, notice);
+                Notify(member.Net, notice.Type, notice.TranType, notice.Events);
             }
         }
 
@@ -129,7 +128,7 @@ namespace GameServer
         private void TellParty(int dungeon, PARTY_PROCESS_TYPE process, List<Client> told)
         {
             foreach (var other in _partyClients.Where(e => e.PartyDungeon == dungeon).Union(told))
-                Notify(other, STREAM_TYPE.NFY_PARTY_PROCESS, process, RoomList(dungeon, 0));
+                Notify(other.Net, STREAM_TYPE.NFY_PARTY_PROCESS, process, RoomList(dungeon, 0));
         }
 
         private Dictionary<long, List<Client>> Rooms(int dungeon)
@@ -152,23 +151,5 @@ namespace GameServer
                 }).ToList(),
             }),
         };
-
-        // A notice on the map service's sequence number; a client gone meanwhile is skipped.
-        private static void Notify(Client client, params object[] values)
-        {
-            var stream = Network.Stream.New().Push(0).Push((short) ServiceSequence.MAP_SERVICE);
-            foreach (var value in values)
-                stream.Push(value);
-            var frame = stream.Push(false).ToBytes();
-            BitConverter.GetBytes(frame.Length - 4).CopyTo(frame, 0);
-            try
-            {
-                lock (client.Net)
-                    client.Net.Write(frame);
-            }
-            catch (Exception e) when (e is IOException || e is ObjectDisposedException)
-            {
-            }
-        }
     }
 }

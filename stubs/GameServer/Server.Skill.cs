@@ -13,16 +13,16 @@ namespace GameServer
             var level = learned.TryGetValue(skillNo, out var now) ? now : 0;
             var cost = Table("Skill/Skill_LevelUp_Cost").Values.FirstOrDefault(r => Number(r, "SKILL_ID") == skillNo && Number(r, "LEVEL") == level + 1);
             if (cost == null)
-                return Refuse(STREAM_TYPE.REQ_SKILL_PROCESS, UNIT_TRAN_TYPE.NONE, "no next level");
+                return Refuse(STREAM_TYPE.REQ_SKILL_PROCESS, "no next level");
             var itemNo = Number(cost, "REQ_ITEM_ID");
             var itemCount = Number(cost, "REQ_ITEM_COUNT");
             var itemRow = Item(itemNo);
             if (character.Unit._nLevel < Number(cost, "NEED_LEVEL"))
-                return Refuse(STREAM_TYPE.REQ_SKILL_PROCESS, UNIT_TRAN_TYPE.NONE, "level too low");
+                return Refuse(STREAM_TYPE.REQ_SKILL_PROCESS, "level too low");
             if (Money(character, MONEY_TYPE.GOLD) < Number(cost, "NEED_MONEY"))
-                return Refuse(STREAM_TYPE.REQ_SKILL_PROCESS, UNIT_TRAN_TYPE.NONE, "not enough gold");
+                return Refuse(STREAM_TYPE.REQ_SKILL_PROCESS, "not enough gold");
             if (itemNo != 0 && (itemRow == null || ItemCount(character, Cell<INV_TYPE>(itemRow, "INVTYPE"), itemNo) < itemCount))
-                return Refuse(STREAM_TYPE.REQ_SKILL_PROCESS, UNIT_TRAN_TYPE.NONE, "not enough items");
+                return Refuse(STREAM_TYPE.REQ_SKILL_PROCESS, "not enough items");
 
             var notice = new Notice();
             AddMoney(character, notice, MONEY_TYPE.GOLD, -Number(cost, "NEED_MONEY"));
