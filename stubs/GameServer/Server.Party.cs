@@ -122,12 +122,13 @@ namespace GameServer
         private void DropFromParty(Client client)
         {
             _partyClients.Remove(client);
+            client.Net = null;
             LeaveParty(client);
         }
 
         private void TellParty(int dungeon, PARTY_PROCESS_TYPE process, List<Client> told)
         {
-            foreach (var other in _partyClients.Where(e => e.PartyDungeon == dungeon).Union(told))
+            foreach (var other in _partyClients.Where(e => e.PartyDungeon == dungeon).Union(told).Where(e => e.Net != null))
                 Notify(other.Net, STREAM_TYPE.NFY_PARTY_PROCESS, process, RoomList(dungeon, 0));
         }
 

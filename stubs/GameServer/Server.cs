@@ -100,12 +100,12 @@ namespace GameServer
                 finally
                 {
                     lock (_accounts)
+                    {
                         Left(client);
+                        DropFromParty(client);
+                    }
                 }
             }
-
-            lock (_accounts)
-                DropFromParty(client);
         }
 
         private static byte[] Read(NetworkStream net, int count)
