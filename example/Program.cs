@@ -59,7 +59,13 @@ public static class Program
                     Engine.RunFrame();
                 break;
             case "click":
-                UICamera.Click(Find(words[1]));
+                // A path may hold spaces, as NGUI's "Scroll View" does: the rest of the line.
+                UICamera.Click(Find(string.Join(" ", words, 1, words.Length - 1)));
+                Engine.RunFrame();
+                break;
+            // A tap on the screen at a point that no widget takes: the world under it.
+            case "tap":
+                UICamera.Tap(new Vector2(float.Parse(words[1]), float.Parse(words[2])));
                 Engine.RunFrame();
                 break;
             case "press":
@@ -87,7 +93,7 @@ public static class Program
                 Environment.Exit(0);
                 break;
             default:
-                Console.WriteLine("commands: frames [N] | click PATH | press PATH | type PATH TEXT | submit PATH | drag PATH DX | views | quit");
+                Console.WriteLine("commands: frames [N] | click PATH | tap X Y | press PATH | type PATH TEXT | submit PATH | drag PATH DX | views | quit");
                 break;
         }
     }
