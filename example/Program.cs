@@ -59,7 +59,8 @@ public static class Program
                     Engine.RunFrame();
                 break;
             case "click":
-                UICamera.Click(Find(words[1]));
+                // A path may hold spaces, as NGUI's "Scroll View" does: the rest of the line.
+                UICamera.Click(Find(string.Join(" ", words, 1, words.Length - 1)));
                 Engine.RunFrame();
                 break;
             // A tap on the screen at a point that no widget takes: the world under it.
@@ -77,6 +78,10 @@ public static class Program
                 Find(words[1]).GetComponent<UIInput>().value = words.Length > 2 ? words[2] : "";
                 Engine.RunFrame();
                 break;
+            case "drag":
+                UICamera.Drag(Find(words[1]), new Vector2(float.Parse(words[2]), 0f));
+                Engine.RunFrame();
+                break;
             case "submit":
                 UICamera.Submit(Find(words[1]));
                 Engine.RunFrame();
@@ -88,7 +93,7 @@ public static class Program
                 Environment.Exit(0);
                 break;
             default:
-                Console.WriteLine("commands: frames [N] | click PATH | tap X Y | press PATH | type PATH TEXT | submit PATH | views | quit");
+                Console.WriteLine("commands: frames [N] | click PATH | tap X Y | press PATH | type PATH TEXT | submit PATH | drag PATH DX | views | quit");
                 break;
         }
     }

@@ -13,7 +13,7 @@ using Zenject;
 
 // The program as it starts: the game's installers, the login scene, the stand-in server and its
 // patch download, driven through the screens' widgets as the README does.
-public class StartTests : IDisposable
+public partial class StartTests : IDisposable
 {
     readonly GameServer.Server _server;
     readonly string _dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
@@ -92,13 +92,19 @@ public class StartTests : IDisposable
 
     static string SlotText(int slot) => Shown("UIViews/CharacterListView/Slots/Slot" + slot + "/Label").GetComponent<UILabel>().text;
 
-    [Fact]
-    public void NewCharacterIsCreatedAndAReturningUserSelectsIt()
+    // A new character of the first class in the first slot, through its map's loading.
+    void EnterNewCharacter(string id, string name)
     {
-        Create("tester", "HeroOfTheNorthernLands");
+        Create(id, name);
         var login = Program.Scene;
         Run("click UIViews/IntroMovieView/ButtonSkip");
         RunFramesUntil(() => Program.Scene != login);
+    }
+
+    [Fact]
+    public void NewCharacterIsCreatedAndAReturningUserSelectsIt()
+    {
+        EnterNewCharacter("tester", "HeroOfTheNorthernLands");
 
         var unit = Program.Scene.Container.ResolveId<IUnit>("MAIN");
         Assert.Equal("HeroOfTheN", unit.Name);
@@ -108,7 +114,7 @@ public class StartTests : IDisposable
 
         Stop();
         LogIn("tester");
-        login = Program.Scene;
+        var login = Program.Scene;
         RunFramesUntil(() => SlotText(0) == "HeroOfTheN Lv.1");
         Run("click UIViews/CharacterListView/Slots/Slot0");
         Run("click UIViews/CharacterListView/ButtonStart");
@@ -172,15 +178,21 @@ public class StartTests : IDisposable
         Assert.Null(Shown("UIViews/MainTitleView/TouchTheScreen"));
     }
 
+    static void Until(Func<bool> done)
+    {
+        for (var end = DateTime.Now.AddSeconds(10); !done(); Thread.Sleep(5))
+        {
+            Assert.True(DateTime.Now < end, "no notice from the server");
+            Engine.RunFrame(0.2f);
+        }
+    }
+
     // The server's notices, through the map's handler: the quiz's questions and rewards (quiz, enter
     // count, money, exp, level, history), a newcomer reward, a purchase (money, item), and refusals.
     [Fact]
     public void TheServersNoticesChangeTheUnitsModels()
     {
-        Create("tester", "Quizzer");
-        var login = Program.Scene;
-        Run("click UIViews/IntroMovieView/ButtonSkip");
-        RunFramesUntil(() => Program.Scene != login);
+        EnterNewCharacter("tester", "Quizzer");
         var container = Program.Scene.Container;
         var unit = container.ResolveId<IUnit>("MAIN");
         var quiz = container.Resolve<DailyQuizViewModel>();
@@ -189,13 +201,13 @@ public class StartTests : IDisposable
         Assert.Equal(810000001, Assert.Single(container.ResolveId<QuestModel>("MAIN").QuestDic).Key);
 
         quiz.SendQuizStart();
-        RunFramesUntil(() => quiz.CurrentCount.Value == 1);
+        Until(() => quiz.CurrentCount.Value == 1);
         quiz.SendAnswer(0);
-        RunFramesUntil(() => quiz.CurrentCount.Value == 2);
+        Until(() => quiz.CurrentCount.Value == 2);
         quiz.SendAnswer(0);
-        RunFramesUntil(() => quiz.CurrentCount.Value == 3);
+        Until(() => quiz.CurrentCount.Value == 3);
         quiz.SendAnswer(2);
-        RunFramesUntil(() => quiz.CurrentCount.Value == 4);
+        Until(() => quiz.CurrentCount.Value == 4);
         Assert.Equal(100, unit.Exp);
         Assert.Equal(2, unit.Level);
         Assert.Equal(600, unit.HP);
@@ -208,7 +220,7 @@ public class StartTests : IDisposable
         Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 310000001, 1 } });
         Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 310000001, 1 } });
         Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 300000001, 2 } });
-        RunFramesUntil(() => unit.InventoryStorage.TryGetItemByItemID(INV_TYPE.IT_CONSUME, 180000001, out var potions) && potions.ItemCount == 2);
+        Until(() => unit.InventoryStorage.TryGetItemByItemID(INV_TYPE.IT_CONSUME, 180000001, out var potions) && potions.ItemCount == 2);
         Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.GOLD, out gold) && gold == 1000);
         Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.DIA_CASH, out var dia) && dia == 0);
         Assert.Equal(1, container.Resolve<Model.EnterCountModel>().GetEnterCount(790000001));
@@ -220,7 +232,7 @@ public class StartTests : IDisposable
         Send(STREAM_TYPE.REQ_ITEM_PROCESS, ITEM_PROCESS_TYPE.EQUIP, new ItemPos_ { f_inv_type = INV_TYPE.IT_EQUIP, f_inv_pos = 0 });
         var (process, exterior, state) = (EXTERIOR_PROCESS_TYPE.STATE_CHANGE, EXTERIOR_TYPE.TRANSFORM, new ExteriorState_ { _iExteriorNo = 660100001 });
         send.SendMessage(unit.Quid, STREAM_TYPE.REQ_EXTERIOR_PROCESS, ref process, ref exterior, ref state);
-        RunFramesUntil(() => unit.ExteriorStateModel.TryGetValue(EXTERIOR_TYPE.TRANSFORM, out var worn) && worn.IsActivate());
+        Until(() => unit.ExteriorStateModel.TryGetValue(EXTERIOR_TYPE.TRANSFORM, out var worn) && worn.IsActivate());
         Assert.Equal(110000002, Assert.Single(unit.InventoryStorage.GetItems(INV_TYPE.IT_WEAR)).Value.ItemNo);
         Assert.Empty(unit.InventoryStorage.GetItems(INV_TYPE.IT_EQUIP));
         Assert.Empty(unit.InventoryStorage.GetItems(INV_TYPE.IT_JEWEL));
