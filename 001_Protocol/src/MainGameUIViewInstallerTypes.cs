@@ -83,7 +83,6 @@ public class DungeonDifficultViewModelFactory { }
 public class DungeonMenuView : UxView<DungeonMenuViewModel> { }
 public class DungeonMenuViewModel : ViewModel { }
 public class DungeonMenuViewModelController { }
-public class DungeonPartyController : ViewController<IDungeonPartyViewModelSetter> { public DungeonPartyController(IDungeonPartyViewModelSetter model) : base(model) { } }
 public class DungeonStageInfoView : UxView { }
 public class EntrustMenuView : UxView<EntrustMenuViewModel> { }
 public class EntrustMenuViewModel : ViewModel { }
@@ -253,7 +252,6 @@ public class MainHUDShopPointViewModel : ViewModel { }
 public class MainHUDShopPointViewModelContorller : ViewController<MainHUDShopPointViewModel> { public MainHUDShopPointViewModelContorller(MainHUDShopPointViewModel model) : base(model) { } }
 public class MainHudEventViewModel : ViewModel { }
 public class MainHudEventViewModelController { }
-public class MainHudPartyMemberView : UxView<IMainHudPartyMemberViewModelSetter> { }
 public class MarketMenuView : UxView<MarketMenuViewModel> { }
 public class MarketMenuViewModel : ViewModel { }
 public class MarketMenuViewModelController { }
@@ -301,8 +299,6 @@ public class OrbiterDecorationViewModel : ViewModel { }
 public class OrbiterDecorationViewModelController { }
 public class OrbiterTransformViewModel : ViewModel { }
 public class OrbiterTransformViewModelController { }
-public class PartyDungeonView : UxView<PartyDungeonViewModel> { }
-public class PartyDungeonViewController { }
 
 public class PetMenuView : UxView<PetMenuViewModel> { }
 public class PetMenuViewModel : ViewModel { }
@@ -317,7 +313,6 @@ public class QuestCinematicController { }
 public class QuestDialogViewController { }
 public class QuestSupportTalkModel { }
 public class QuestUseViewController { }
-public class QuizView : UxView<DailyQuizViewModel> { }
 public class RankingMenuView : UxView<RankingMenuViewModel> { }
 public class RankingMenuViewModel : ViewModel { }
 public class RankingView : UxView<RankingViewModel> { }
@@ -369,7 +364,6 @@ public class SanctumShopViewModel : ViewModel { }
 public class SanctumShopViewModelController { }
 public class SanctumViewModel : ViewModel { }
 public class SanctumViewModelController { }
-public class ScenarioDungeonDetailViewController { }
 public class ShopQuestPackView : UxView<ShopQuestPackViewModel> { }
 public class ShopQuestPackViewController { }
 public class ShopQuestPackViewModel : ViewModel { }
