@@ -58,7 +58,9 @@ namespace GameServer
                     _kContInvenETC = Enumerable.Range((int) INV_TYPE.ETC_START, INV_TYPE.ETC_END - INV_TYPE.ETC_START)
                         .ToDictionary(t => (INV_TYPE) t, _ => new InvenETC { _kContItemETC = new Dictionary<int, int>() }),
                 },
-                _kContStone = new Dictionary<STONE_TYPE, StoneData_Common_>(),
+                // Each stone at the first level of its table (the orbiter's is the making level recipes ask for).
+                _kContStone = new[] { (STONE_TYPE.STONE_ORBITER, "Orbiter"), (STONE_TYPE.STONE_STARSIGN, "StarSign"), (STONE_TYPE.STONE_PVP, "PvpEffect"), (STONE_TYPE.STONE_RIDING, "Riding") }
+                    .ToDictionary(s => s.Item1, s => new StoneData_Common_ { _nStoneLv = (short) Table("Stone/" + s.Item2).Values.Where(r => Number(r, "TOTALEXP") == 0).Select(r => Number(r, "INDEX")).DefaultIfEmpty(0).Min() }),
                 _kContRune = new Dictionary<RUNE_TYPE, RuneData_Common_>(),
                 _kContLearnedSkill = Table("Skill/Skill").Values.Where(r => Cell<SKILL_TYPE>(r, "SKILL_TYPE") == SKILL_TYPE.DEFAULT).ToDictionary(r => Number(r, "INDEX"), _ => (byte) 1),
                 _kContDefaultSkillSlot = new List<byte>(),
