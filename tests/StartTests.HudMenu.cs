@@ -48,4 +48,57 @@ public partial class StartTests
         Run("click UIViews/MainHUDChronicleCardPossessionView/Widget/Widget_ScrollView/Scroll View/Grid/Cell_0");
         Assert.Equal("Wolf Card", Label("UIViews/MainHUDChronicleCardPossessionView/Widget/ItemInfo/Label_Name"));
     }
+
+    [Fact]
+    public void MaterialsBoughtForARecipeAreCraftedAndTheItemsInfoShown()
+    {
+        EnterNewCharacter("crafter", "Crafter");
+        var unit = Program.Scene.Container.ResolveId<IUnit>("MAIN");
+        // The gold for the materials: the quiz raises the level that the newcomer reward asks for.
+        var quiz = Program.Scene.Container.Resolve<DailyQuizViewModel>();
+        quiz.SendQuizStart();
+        foreach (var (answer, count) in new[] { (0, 2), (0, 3), (2, 4) })
+        {
+            Until(() => quiz.CurrentCount.Value == count - 1);
+            quiz.SendAnswer(answer);
+        }
+        Until(() => unit.Level == 2);
+        var (reward, newcomer) = (Protocol.REWARD_PROCESS_TYPE.RP_ATTENDANCE, 790000001);
+        Program.Scene.Container.Resolve<IMessageDispatcher>().SendMessage(unit.Quid, Protocol.STREAM_TYPE.REQ_REWARD_PROCESS, ref reward, ref newcomer);
+        Until(() => unit.InventoryStorage.GetMoney(Protocol.MONEY_TYPE.GOLD, out var gold) && gold >= 1000);
+
+        Run("click UIViews/MainHudMenuView/Button_Material");
+        Run("click UIViews/MainHUDMakingMenuView/Button_Craft");
+        Assert.Equal("1 x Hairband: Ruby 0/1, Iron Ore 0/5 (Buyable)", Label("UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1"));
+        Run("click UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1/Button_Craft");
+        Assert.Equal("500", Label("UIViews/MatterBuyPopupMessageBoxView/MoneyValue"));
+        Run("click UIViews/MatterBuyPopupMessageBoxView/BuyCollider");
+        Until(() => Label("UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1").Contains("Ruby 1/1"));
+        Run("click UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1/Button_Craft");
+        Run("click UIViews/MatterBuyPopupMessageBoxView/BuyCollider");
+        Until(() => Label("UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1").EndsWith("Iron Ore 5/5 (Craftable)"));
+
+        // The grid's cell shows the material in the help panel.
+        Run("click UIViews/MainHudMenuView/Button_Back");
+        Run("click UIViews/MainHudMenuView/Button_Material");
+        Run("click UIViews/MainHUDItemMenuScrollView/Table/ScrollView/Grid/Cell_0");
+        Assert.Equal("Iron Ore", Label("UIViews/MainHUDMakingMenuView/Help/Label_Name"));
+        Assert.Equal("5", Label("UIViews/MainHUDMakingMenuView/Help/Label_Count"));
+
+        Run("click UIViews/MainHUDMakingMenuView/Button_Craft");
+        Run("click UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1/Button_Craft");
+        Until(() => unit.InventoryStorage.GetItems(Protocol.INV_TYPE.IT_EQUIP).Count == 1);
+        Assert.Equal("1 x Hairband: Ruby 0/1, Iron Ore 0/5 (Buyable)", Label("UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1"));
+
+        // Worn, the hairband shows in its slot, whose info popup takes it off.
+        var (equip, pos) = (Protocol.ITEM_PROCESS_TYPE.EQUIP, new Protocol.ItemPos_ { f_inv_type = Protocol.INV_TYPE.IT_EQUIP, f_inv_pos = 0 });
+        Program.Scene.Container.Resolve<IMessageDispatcher>().SendMessage(unit.Quid, Protocol.STREAM_TYPE.REQ_ITEM_PROCESS, ref equip, ref pos);
+        Run("click UIViews/MainHudMenuView/Button_Character");
+        Until(() => Label("UIViews/CharacterMenuView/Slots/HAIRBAND/Label") == "Hairband");
+        Run("click UIViews/CharacterMenuView/Slots/HAIRBAND");
+        Assert.Equal("Hairband", Label("UIViews/ItemInfoView/Label_Name"));
+        Run("click UIViews/ItemInfoView/Button_Unequip");
+        Until(() => Label("UIViews/CharacterMenuView/Slots/HAIRBAND/Label") == "");
+        Assert.Null(Shown("UIViews/ItemInfoView"));
+    }
 }

@@ -37,6 +37,10 @@ public class CharacterMenuView : UxView<MainHUDCharacterInfoViewModel>
         Model.WhenRefreshAbils.Subscribe(_ => _abils.ShowRows(Model.Abils)).AddTo(Frame);
         Model.Exp.CombineLatest(Model.ExpMax, (exp, max) => exp + " / " + max).Subscribe(e => _labelExp.text = e).AddTo(Frame);
         Model.InventoryPropertyChanged.Subscribe(_ => ShowSlots()).AddTo(Frame);
+        Observable.Merge(Model.InventoryStorage.ObserveAddFromInven(Protocol.INV_TYPE.IT_WEAR).AsUnitObservable(),
+                Model.InventoryStorage.ObserveReplaceFromInven(Protocol.INV_TYPE.IT_WEAR).AsUnitObservable(),
+                Model.InventoryStorage.ObserveRemoveFromInven(Protocol.INV_TYPE.IT_WEAR).AsUnitObservable())
+            .Subscribe(_ => ShowSlots()).AddTo(Frame);
     }
 
     protected override void OnShow()
