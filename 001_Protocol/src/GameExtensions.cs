@@ -104,4 +104,18 @@ public static class GameExtensions
         var max = camera.WorldToScreenPoint(bounds.max);
         return new Rect(Mathf.Min(min.x, max.x), Mathf.Min(min.y, max.y), Mathf.Abs(max.x - min.x), Mathf.Abs(max.y - min.y));
     }
+
+    // A click the bounds checker lets through: a button on the collider is clicked (true), else nothing is (false).
+    public static bool OnClick(this Collider2D collider)
+    {
+        if (!collider.TryGetComponent(out UIButton _)) return false;
+        UICamera.Click(collider.gameObject);
+        return true;
+    }
+
+    // A click that no button took changes the toggle on the collider.
+    public static void OnChange(this Collider2D collider)
+    {
+        if (collider.TryGetComponent(out UIToggle toggle)) toggle.value = !toggle.value;
+    }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the UniRx glue on NGUI widgets: click, press, change and submit observables, SubscribeToLabel, and clicks forwarded from a collider.
+// Stand-in for the UniRx glue on NGUI widgets: click, press, change and submit observables, and SubscribeToLabel.
 using System;
 using System.Collections.Generic;
 using System.Reactive.Disposables;
@@ -31,18 +31,6 @@ namespace UniRx
         public static IObservable<bool> OnChangeAsObservable(this UIToggle toggle) => FromList(toggle.onChange, () => toggle.value);
 
         public static IObservable<string> OnSubmitAsObservable(this UIInput input) => FromList(input.onSubmit, () => input.value);
-
-        public static bool OnClick(this Collider2D collider)
-        {
-            if (!collider.TryGetComponent(out UIButton _)) return false;
-            UICamera.Click(collider.gameObject);
-            return true;
-        }
-
-        public static void OnChange(this Collider2D collider)
-        {
-            if (collider.TryGetComponent(out UIToggle toggle)) toggle.value = !toggle.value;
-        }
 
         public static IDisposable SubscribeToLabel(this IObservable<string> source, UILabel label) => source.Subscribe(text => label.text = text);
 
