@@ -58,7 +58,9 @@ public static class Program
                 for (int i = words.Length > 1 ? int.Parse(words[1]) : 1; i > 0; i--, Thread.Sleep(33))
                     Engine.RunFrame();
                 break;
+            // A click at a screen point, when one is given, touches there.
             case "click":
+                if (words.Length > 2) UICamera.currentTouch.pos = new Vector2(float.Parse(words[2].Split(' ')[0]), float.Parse(words[2].Split(' ')[1]));
                 UICamera.Click(Find(words[1]));
                 Engine.RunFrame();
                 break;
@@ -92,7 +94,7 @@ public static class Program
                 Environment.Exit(0);
                 break;
             default:
-                Console.WriteLine("commands: frames [N] | click PATH | tap X Y | press PATH | type PATH TEXT | submit PATH | drag PATH DX | views | quit");
+                Console.WriteLine("commands: frames [N] | click PATH [X Y] | tap X Y | press PATH | type PATH TEXT | submit PATH | drag PATH DX | views | quit");
                 break;
         }
     }

@@ -98,13 +98,17 @@ public class HudTests : IDisposable
         Assert.Equal("weather_32", Label("AreaView/Weather"));
     }
 
+    // The menu button closes the HUD menu, so the action buttons show; the guide's blocker lets a touch through only on its OK.
     [Fact]
-    public void TheGuideShowsForTheFirstAutoAttackAndItsOkEndsIt()
+    public void TheGuideShowsForTheFirstAutoAttackAndATouchOnItsOkEndsIt()
     {
         Assert.Null(Label("MissionTutorialGuideView/Guide/Text"));
-        Program.Scene.Container.Resolve<MainActor>().AutoAttackModel.FirstAutoAttack();
+        RunUntil("click UIViews/BottomHudMenuView/ButtonMenu", () => Label("ActionView/ButtonAuto/Label") == "Auto: off");
+        RunUntil("click UIViews/ActionView/ButtonAuto", () => Label("MissionTutorialGuideView/Guide/Text") != null);
         Assert.StartsWith("Auto attack is on", Label("MissionTutorialGuideView/Guide/Text"));
-        RunUntil("click UIViews/MissionTutorialGuideView/Guide/ButtonOk", () => Label("MissionTutorialGuideView/Guide/Text") == null);
+        RunUntil("click UIViews/MissionTutorialGuideView/Guide/Blocker/OutCollider 10 10", () => true);
+        Assert.NotNull(Label("MissionTutorialGuideView/Guide/Text"));
+        RunUntil("click UIViews/MissionTutorialGuideView/Guide/Blocker/OutCollider 640 360", () => Label("MissionTutorialGuideView/Guide/Text") == null);
         Assert.True(Program.Scene.Container.Resolve<AchievementController>().IsUnlockAchievement(DefAchieveTutorial.TUTORIAL_TYPE.AutoAttack));
     }
 }
