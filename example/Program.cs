@@ -58,10 +58,16 @@ public static class Program
                 for (int i = words.Length > 1 ? int.Parse(words[1]) : 1; i > 0; i--, Thread.Sleep(33))
                     Engine.RunFrame();
                 break;
-            // A click at a screen point, when one is given, touches there.
             case "click":
-                if (words.Length > 2) UICamera.currentTouch.pos = new Vector2(float.Parse(words[2].Split(' ')[0]), float.Parse(words[2].Split(' ')[1]));
-                UICamera.Click(Find(words[1]));
+                // A path may hold spaces, as NGUI's "Scroll View" does: the rest of the line, less a
+                // screen point at its end, where the click then touches.
+                var rest = string.Join(" ", words, 1, words.Length - 1).Split(' ');
+                if (rest.Length > 2 && float.TryParse(rest[^2], out var x) && float.TryParse(rest[^1], out var y))
+                {
+                    UICamera.currentTouch.pos = new Vector2(x, y);
+                    rest = rest[..^2];
+                }
+                UICamera.Click(Find(string.Join(" ", rest)));
                 Engine.RunFrame();
                 break;
             // A tap on the screen at a point that no widget takes: the world under it.

@@ -13,7 +13,7 @@ using Zenject;
 
 // The program as it starts: the game's installers, the login scene, the stand-in server and its
 // patch download, driven through the screens' widgets as the README does.
-public class StartTests : IDisposable
+public partial class StartTests : IDisposable
 {
     readonly GameServer.Server _server;
     readonly string _dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
@@ -92,13 +92,19 @@ public class StartTests : IDisposable
 
     static string SlotText(int slot) => Shown("UIViews/CharacterListView/Slots/Slot" + slot + "/Label").GetComponent<UILabel>().text;
 
-    [Fact]
-    public void NewCharacterIsCreatedAndAReturningUserSelectsIt()
+    // A new character of the first class in the first slot, through its map's loading.
+    void EnterNewCharacter(string id, string name)
     {
-        Create("tester", "HeroOfTheNorthernLands");
+        Create(id, name);
         var login = Program.Scene;
         Run("click UIViews/IntroMovieView/ButtonSkip");
         RunFramesUntil(() => Program.Scene != login);
+    }
+
+    [Fact]
+    public void NewCharacterIsCreatedAndAReturningUserSelectsIt()
+    {
+        EnterNewCharacter("tester", "HeroOfTheNorthernLands");
 
         var unit = Program.Scene.Container.ResolveId<IUnit>("MAIN");
         Assert.Equal("HeroOfTheN", unit.Name);
@@ -108,7 +114,7 @@ public class StartTests : IDisposable
 
         Stop();
         LogIn("tester");
-        login = Program.Scene;
+        var login = Program.Scene;
         RunFramesUntil(() => SlotText(0) == "HeroOfTheN Lv.1");
         Run("click UIViews/CharacterListView/Slots/Slot0");
         Run("click UIViews/CharacterListView/ButtonStart");
@@ -186,10 +192,7 @@ public class StartTests : IDisposable
     [Fact]
     public void TheServersNoticesChangeTheUnitsModels()
     {
-        Create("tester", "Quizzer");
-        var login = Program.Scene;
-        Run("click UIViews/IntroMovieView/ButtonSkip");
-        RunFramesUntil(() => Program.Scene != login);
+        EnterNewCharacter("tester", "Quizzer");
         var container = Program.Scene.Container;
         var unit = container.ResolveId<IUnit>("MAIN");
         var quiz = container.Resolve<DailyQuizViewModel>();
@@ -214,11 +217,14 @@ public class StartTests : IDisposable
         Send(STREAM_TYPE.REQ_REWARD_PROCESS, REWARD_PROCESS_TYPE.RP_ATTENDANCE, 790000001);
         Send(STREAM_TYPE.REQ_REWARD_PROCESS, REWARD_PROCESS_TYPE.RP_ATTENDANCE, 790000001);
         Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 300000004, 1 } });
+        Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 310000001, 1 } });
+        Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 310000001, 1 } });
         Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 300000001, 2 } });
         Until(() => unit.InventoryStorage.TryGetItemByItemID(INV_TYPE.IT_CONSUME, 180000001, out var potions) && potions.ItemCount == 2);
         Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.GOLD, out gold) && gold == 1000);
         Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.DIA_CASH, out var dia) && dia == 0);
         Assert.Equal(1, container.Resolve<Model.EnterCountModel>().GetEnterCount(790000001));
+        Assert.True(unit.InventoryStorage.TryGetItemByItemID(INV_TYPE.IT_CARD, 220000001, out var cards) && cards.ItemCount == 1);
 
         // A hairband made from a ruby and five iron ore, then worn; a transform put on.
         Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 300000003, 1 }, { 300000002, 5 } });
