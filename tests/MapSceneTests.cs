@@ -95,26 +95,41 @@ public class MapSceneTests : IDisposable
         EnterMap();
         var main = Scene.Resolve<MainActor>();
         Assert.Same(Scene.Resolve<AutoAttackModel>(), main.AutoAttackModel);
-        ((UnitBase)main.ActorUnit).HP = 100; // the unit's state at entry is issue 20's
         UICamera.Tap(new Vector2(740, 360));
         for (int i = 0; i < 60; i++) Engine.RunFrame();
         Assert.Equal(4.5f, main.Model.GameObject.transform.position.x, 1);
     }
 
     [Fact]
-    public void ActorsGetTheirPanelsAndALanguageChangeReachesTheViews()
+    public void ActorsGetTheirPanelsAndIconsAndALanguageChangeReachesTheViews()
     {
         EnterMap();
-        Assert.Equal(new[] { "NamePanel(Clone)" }, Visible("/NamePanelUiRootComponent"));
-        Assert.Equal(new[] { "DamagePanel_MainActor(Clone)" }, Visible("/DamagePanelUiRootComponent"));
-        var npc = Scene.Resolve<ActorResources>().Spawn(new UnitBase { UnitType = Protocol.UNIT_TYPE.NPC, Quid = 77, ClassNo = 620000001 });
-        Assert.True(Scene.Resolve<MiniMapIconModel>().TryGetIconInfo(npc.Model.GameObject.transform, out _));
-        Assert.Equal(2, Visible("/NamePanelUiRootComponent").Length);
+        var actors = Scene.Resolve<IActorResources>();
+        RunUntil(null, () => actors.GetActorQuidList().Select(actors.Find).Any(a => a.ActorUnit.UnitType == Protocol.UNIT_TYPE.NPC));
+        var all = actors.GetActorQuidList().Select(actors.Find).ToList();
+        Assert.Equal(all.Count, GameObject.Find("/NamePanelUiRootComponent").transform.childCount);
+        Assert.Equal(all.Count, GameObject.Find("/DamagePanelUiRootComponent").transform.childCount);
+        Assert.Contains("DamagePanel_MainActor(Clone)", Visible("/DamagePanelUiRootComponent"));
+        Assert.All(all.Where(a => a.ActorUnit.UnitType != Protocol.UNIT_TYPE.PC),
+            a => Assert.True(Scene.Resolve<MiniMapIconModel>().TryGetIconInfo(a.Model.GameObject.transform, out _)));
         var linked = 0;
         var linker = new GameObject("Linker").AddComponent<LocalizeActionLinker>();
         linker.transform.SetParent(GameObject.Find("/UIViews").transform);
         linker.SetLocalizeAction(() => linked++);
         Localization.Set("English", null);
         Assert.Equal(1, linked);
+    }
+
+    [Fact]
+    public void ContactWithACampfireShowsTheExpPanelAndItsEndFadesItOut()
+    {
+        EnterMap();
+        var campFire = Scene.Resolve<CampFireModel>();
+        campFire.ContactObjectId.Value = 1;
+        Engine.RunFrame();
+        Assert.Equal("0/100", GameObject.Find("/UIViews/CampFireExpView/Parents/Label_Value").GetComponent<UILabel>().text);
+        campFire.ContactObjectId.Value = 0;
+        for (int i = 0; i < 60; i++) Engine.RunFrame();
+        Assert.DoesNotContain("CampFireExpView", Visible("/UIViews"));
     }
 }

@@ -18,7 +18,7 @@ namespace GameServer
             public int MapNo;
         }
 
-        private class Client
+        private partial class Client
         {
             public Dictionary<long, Character> Account;
             public Character Selected;
@@ -60,6 +60,7 @@ namespace GameServer
             using (tcp)
             using (var net = tcp.GetStream())
             {
+                client.Net = net;
                 try
                 {
                     while (true)
@@ -99,7 +100,10 @@ namespace GameServer
                 finally
                 {
                     lock (_accounts)
+                    {
                         Left(client);
+                        DropFromParty(client);
+                    }
                 }
             }
         }
@@ -159,6 +163,9 @@ namespace GameServer
                         return Enter(null, ResponseResult.InvalidTrigger);
                     client.Selected.MapNo = target;
                     return Enter(client.Selected, ResponseResult.Success);
+                case STREAM_TYPE.REQ_PARTY_PROCESS:
+                    Party(client, request);
+                    return Taken;
             }
 
             return client.Selected == null ? null : Process(client.Selected, type, request);
