@@ -96,6 +96,9 @@ public class HudTests : IDisposable
     {
         RunUntil(null, () => Label("AreaView/City") == "Riverside");
         Assert.Equal("weather_32", Label("AreaView/Weather"));
+        // A weather code outside the known ones.
+        Program.Scene.Container.Resolve<AreaViewModel>().SetGetData(new GeoData { region = "Riverside", weather = new GeoData.Weather { item = new GeoData.Item { condition = new GeoData.Condition { code = 3200 } } } });
+        Assert.Equal("weather_na", Label("AreaView/Weather"));
     }
 
     // The menu button closes the HUD menu, so the action buttons show; the guide's blocker lets a touch through only on its OK.
