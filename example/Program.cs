@@ -60,8 +60,15 @@ public static class Program
                     Engine.RunFrame();
                 break;
             case "click":
-                // A path may hold spaces, as NGUI's "Scroll View" does: the rest of the line.
-                UICamera.Click(Find(string.Join(" ", words, 1, words.Length - 1)));
+                // A path may hold spaces, as NGUI's "Scroll View" does: the rest of the line, less a
+                // screen point at its end, where the click then touches.
+                var rest = string.Join(" ", words, 1, words.Length - 1).Split(' ');
+                if (rest.Length > 2 && float.TryParse(rest[^2], out var x) && float.TryParse(rest[^1], out var y))
+                {
+                    UICamera.currentTouch.pos = new Vector2(x, y);
+                    rest = rest[..^2];
+                }
+                UICamera.Click(Find(string.Join(" ", rest)));
                 Engine.RunFrame();
                 break;
             // A tap on the screen at a point that no widget takes: the world under it.
@@ -94,7 +101,7 @@ public static class Program
                 Environment.Exit(0);
                 break;
             default:
-                Console.WriteLine("commands: frames [N] | click PATH | tap X Y | press PATH | type PATH TEXT | submit PATH | drag PATH DX | views | quit");
+                Console.WriteLine("commands: frames [N] | click PATH [X Y] | tap X Y | press PATH | type PATH TEXT | submit PATH | drag PATH DX | views | quit");
                 break;
         }
     }
