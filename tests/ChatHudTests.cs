@@ -102,7 +102,7 @@ public class ChatHudTests : IDisposable
     }
 
     // Name plates name the map's NPC by its class row, the minimap shows the actors around the
-    // unit, and the quiz's exp and gold pop up over the unit.
+    // unit, and a right quiz answer's exp and gold pop up over the unit.
     [Fact]
     public void PlatesMinimapAndPopupsShowTheActorsAndGains()
     {
@@ -110,10 +110,11 @@ public class ChatHudTests : IDisposable
         Until(() => new[] { "Wolf", "Elder" }.All(Texts("/UIViews/MiniMapViewController/Icons").Contains));
         Assert.Equal("Hero (0.0, 0.0)", Texts("/UIViews/MiniMapViewController")[0]);
 
-        var quiz = Scene.Resolve<DailyQuizViewModel>();
-        quiz.SendQuizStart();
-        Until(() => quiz.CurrentCount.Value == 1);
-        quiz.SendAnswer(0);
-        Until(() => Texts("/DamagePanelUiRootComponent").Any(t => t.StartsWith("EXP + ")));
+        Run("click UIViews/MainHudMenuView/Button_Quiz");
+        Run("click UIViews/QuizView/Button_Start");
+        Until(() => GameObject.Find("/UIViews/QuizView/Quiz/AnswerGrid/Answer_1") != null);
+        Run("click UIViews/QuizView/Quiz/AnswerGrid/Answer_1");
+        Until(() => Texts("/DamagePanelUiRootComponent").Contains("EXP + 50"));
+        Assert.Contains("Gold + 100", Texts("/DamagePanelUiRootComponent"));
     }
 }
