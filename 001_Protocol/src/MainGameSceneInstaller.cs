@@ -21,8 +21,9 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
             Container.Bind(view).AsSingle().NonLazy();
             Container.Bind<System.IDisposable>().FromMethod(c => (System.IDisposable)c.Container.Resolve(view)).AsCached();
         }
-        // The material purchase popup's prefab carries the component that binds its widgets.
+        // The material purchase popup's and the item detail's prefabs carry their components.
         Resources.Load<MatterBuyPopupMessageBoxMono>("UI/View/MainGame/MatterBuyPopupMessageBoxView");
+        Resources.Load<DetailView>("UI/View/MainGame/DetailView");
         Container.Bind<ICamera>().FromMethod(c =>
         {
             var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };

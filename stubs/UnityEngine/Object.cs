@@ -83,7 +83,8 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => (Component)components.FirstOrDefault(type.IsInstanceOfType) ?? (CanAdd(type) ? AddBlank(type) : null);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public bool TryGetComponent<T>(out T component) { component = components.OfType<T>().FirstOrDefault(); return component != null; }
+        // A blank object answers as GetComponent does: with the component its prefab would hold.
+        public bool TryGetComponent<T>(out T component) { component = blank ? GetComponent<T>() : components.OfType<T>().FirstOrDefault(); return component != null; }
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         internal IEnumerable<GameObject> Tree(bool includeInactive)
