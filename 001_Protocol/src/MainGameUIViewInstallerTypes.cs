@@ -197,7 +197,6 @@ public class MainHUDFameMenuViewModel : ViewModel { }
 public class MainHUDFameMenuViewModelController { }
 public class MainHUDHonorNameTagViewModel : ViewModel { }
 public class MainHUDHonorNameTagViewModelController { }
-public class MainHUDItemMenuBookController { }
 public class MainHUDItemMenuBookHelpController { }
 public class MainHUDItemMenuHelpController : ViewController<MainHUDItemMenuHelpViewModel> { public MainHUDItemMenuHelpController(MainHUDItemMenuHelpViewModel model) : base(model) { } }
 public class MainHUDItemMenuViewModel : ViewModel { }

@@ -5,17 +5,21 @@ using UnityEngine;
 
 /// <summary>
 /// The making menu beside the item menu: the help panel of the item clicked in the grid with where
-/// to get it, its craft button, and the craft panel listing each recipe with what it makes, its
+/// to get it, the item book's counts by category, its craft button, and the craft panel listing each recipe with what it makes, its
 /// materials held and needed, and a craft button.
 /// </summary>
 public class MainHUDMakingMenuView : UxView<MainHUDMakingMenuViewModel>
 {
     MainHUDItemMenuCraftViewModel _craft;
     MainHUDItemMenuHelpViewModel _help;
+    MainHUDItemMenuBookHelpViewModel _bookHelp;
+    MainHUDItemMenuBookViewModel _book;
     DetailView.Factory _detailFactory;
     DetailView _detail;
     Transform _craftPanel;
     Transform _helpPanel;
+    Transform _bookPanel;
+    int _linkedCategories;
     int _linkedRows;
 
     protected override void InitDependencies()
@@ -23,6 +27,8 @@ public class MainHUDMakingMenuView : UxView<MainHUDMakingMenuViewModel>
         base.InitDependencies();
         Resolve(ref _craft);
         Resolve(ref _help);
+        Resolve(ref _bookHelp);
+        Resolve(ref _book);
         Resolve(ref _detailFactory);
     }
 
@@ -32,6 +38,7 @@ public class MainHUDMakingMenuView : UxView<MainHUDMakingMenuViewModel>
         _craftPanel = FrameTransform.Find("Craft");
         _linkedRows = 0;
         FrameTransform.LinkClick("Button_Craft", () => Model.OnClickCraft.Execute());
+        FrameTransform.LinkClick("Button_Book", () => Model.OnClickBook.Execute());
         _craftPanel.LinkClick("Button_Close", () => _craft.OnClickClose.Execute());
         _craft.Visible.Subscribe(e => _craftPanel.gameObject.SetActive(e.Visible)).AddTo(Frame);
         _craft.WhenRefreshRecipes.Subscribe(_ => ShowRecipes()).AddTo(Frame);
@@ -41,8 +48,26 @@ public class MainHUDMakingMenuView : UxView<MainHUDMakingMenuViewModel>
         var spawner = _helpPanel.Find("Detail").gameObject.AddComponent<FrameSpawner>();
         spawner.FramePath = "UI/View/MainGame/DetailView";
         _detail = _detailFactory.Create(spawner);
-        _help.Visible.Subscribe(e => _helpPanel.gameObject.SetActive(e.Visible)).AddTo(Frame);
-        _help.SelectedItem.Where(item => item != null).Subscribe(ShowHelp).AddTo(Frame);
+        // The help panel serves the item grid and its book mode alike.
+        _help.Visible.Merge(_bookHelp.Visible).Subscribe(_ => _helpPanel.gameObject.SetActive(_help.IsVisible || _bookHelp.IsVisible)).AddTo(Frame);
+        _help.SelectedItem.Merge(_bookHelp.SelectedItem).Where(item => item != null).Subscribe(ShowHelp).AddTo(Frame);
+
+        _bookPanel = FrameTransform.Find("Book");
+        _linkedCategories = 0;
+        _book.Visible.Subscribe(e => _bookPanel.gameObject.SetActive(e.Visible)).AddTo(Frame);
+        _book.WhenRefreshCategories.Subscribe(_ => ShowBook()).AddTo(Frame);
+    }
+
+    // A row per category, "MATERIAL 0 1/3": its owned and total items; a row opens its items.
+    void ShowBook()
+    {
+        var rows = _bookPanel.Find("Categories");
+        rows.ShowRows(_book.Categories.Select((e, i) => new KeyValuePair<string, string>("Category_" + i, e.Title + " " + e.Owned + "/" + e.Total)));
+        for (; _linkedCategories < _book.Categories.Count; _linkedCategories++)
+        {
+            var index = _linkedCategories;
+            rows.LinkClick("Category_" + index, () => _book.OnClickCategory.Execute(index));
+        }
     }
 
     // The clicked item's name, count and grade; the detail below it tells where to get it.
