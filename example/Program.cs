@@ -2,6 +2,7 @@
 // from the game's installers, runs frames, loads the scene the game asks for, and reads commands
 // on standard input in place of the device's input and screen.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -123,10 +124,16 @@ public static class Program
                 foreach (var button in view.GetComponentsInChildren<UIButton>())
                     Console.WriteLine($"  {PathOf(button.transform)} button");
             }
-        // Then each actor in the world: its unit, and the model that stands for it and where.
+        // Then each actor in the world: its unit, and the model that stands for it and where, and
+        // the labels of the shown panels that follow it.
         var actors = Scene.Container.Resolve<IActorResources>();
         foreach (var actor in actors.GetActorQuidList().Select(actors.Find))
+        {
             Console.WriteLine($"actor {actor.ActorUnit.UnitType} {actor.ActorUnit.Quid} \"{actor.ActorUnit.Name}\" class {actor.ActorUnit.ClassNo} HP {actor.ActorUnit.HP} model {actor.Model.GameObject?.name} at {actor.Model.GameObject?.transform.position}");
+            foreach (var panel in actor.Container.Resolve<List<IActorController>>().OfType<ActorComponent>().Where(p => p.FrameTransform != null && p.FrameTransform.gameObject.activeInHierarchy))
+                foreach (var label in panel.FrameTransform.GetComponentsInChildren<UILabel>())
+                    Console.WriteLine($"  {PathOf(label.transform)} \"{label.text}\"");
+        }
     }
 
     static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;

@@ -69,6 +69,12 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
         UIEventListener.Get(UICamera.fallThrough = new GameObject("World")).onClick = _ => Container.Resolve<TouchSelectController>().Touched(UICamera.currentTouch.pos);
         // The scene's objects: Unity's map scene holds them with their fields wired, here they are made from blank prefabs.
         Container.Bind<MiniMapIconModel>().AsSingle();
+        // As the scene sets the minimap camera: turned to look straight down, orthographic, 20 units each way from the unit.
+        var miniMap = Resources.Load<MiniMapCamera>(nameof(MiniMapCamera));
+        miniMap.transform.rotation = Quaternion.Euler(90, 0, 0);
+        var lens = miniMap.transform.Find("_camera").GetComponent<Camera>();
+        lens.orthographic = true;
+        lens.orthographicSize = 20;
         Container.Bind<MiniMapCamera>().FromMethod(c => SceneObject<MiniMapCamera>(c.Container)).AsSingle().NonLazy();
         Container.Bind<NamePanelUiRootComponent>().FromMethod(c => SceneObject<NamePanelUiRootComponent>(c.Container)).AsSingle();
         Container.Bind<DamagePanelUiRootComponent>().FromMethod(c => SceneObject<DamagePanelUiRootComponent>(c.Container)).AsSingle();

@@ -51,8 +51,6 @@ public class CharacterLevelUpViewModelController : ViewController<CharacterLevel
 public class CharacterMenuViewModel : ViewModel { }
 public class CharacterMenuViewModelController { }
 public class ChatHUDExtensionView : UxView<IChatViewModelSetter> { }
-public class ChatView : UxView<IChatViewModelSetter> { }
-public class ChatViewController : ViewController<IChatViewModelSetter> { public ChatViewController(IChatViewModelSetter model) : base(model) { } }
 public class ChronicleMenuView : UxView<ChronicleMenuViewModel> { }
 public class ChronicleMenuViewModel : ViewModel { }
 public class ChronicleMenuViewModelController { }
@@ -272,7 +270,6 @@ public class MatterAndCraftItemViewFactory : IFactory<Transform, IObservable<Uni
         _container.Instantiate<MatterAndCraftItemView>(parent, a, b, c);
 }
 
-public class MiniMapViewController { }
 public class MissionCampaignViewModel : ViewModel { }
 public class MissionCampaignViewModelController { }
 public class MissionDailyViewModel : ViewModel { }
