@@ -16,7 +16,9 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
     {
         MainGameUIViewInstaller.Install(Container);
         // The game's own screens that the view installer's prefab table leaves out, bound as it binds its views.
-        foreach (var view in new[] { typeof(MainHUDItemMenuScrollView), typeof(MainHUDChronicleCardPossessionView), typeof(ItemInfoView) })
+        foreach (var view in new[] { typeof(MainHUDItemMenuScrollView), typeof(MainHUDChronicleCardPossessionView), typeof(ItemInfoView),
+            typeof(EventNewComerView), typeof(ScenarioDungeonView), typeof(ScenarioDungeonDetailView), typeof(MainHudRuneDiskSkillView),
+            typeof(MissionView), typeof(MissionTutorialGuideView), typeof(ActionView), typeof(AreaView) })
         {
             Container.Bind(view).AsSingle().NonLazy();
             Container.Bind<System.IDisposable>().FromMethod(c => (System.IDisposable)c.Container.Resolve(view)).AsCached();
@@ -48,6 +50,7 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
         Container.Bind<ModelPanelEntryLocator>().AsSingle();
         Container.Bind<MainActor>().FromMethod(c => c.Container.Resolve<ActorResources>().SpawnMainActor()).AsSingle();
         Container.BindInterfacesAndSelfTo<MainGamePacketHandler>().AsSingle();
+        Container.BindInterfacesAndSelfTo<UnitPacketHandler>().AsSingle();
         Container.BindInterfacesAndSelfTo<ChatModel>().AsSingle();
         Container.BindInterfacesAndSelfTo<MessageDispatcher>().AsSingle();
         Container.BindInterfacesAndSelfTo<AccountController>().AsSingle().NonLazy();
@@ -67,19 +70,29 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
         UIEventListener.Get(UICamera.fallThrough = new GameObject("World")).onClick = _ => Container.Resolve<TouchSelectController>().Touched(UICamera.currentTouch.pos);
         // The scene's objects: Unity's map scene holds them with their fields wired, here they are made from blank prefabs.
         Container.Bind<MiniMapIconModel>().AsSingle();
+        // As the scene sets the minimap camera: turned to look straight down, orthographic, 20 units each way from the unit.
+        var miniMap = Resources.Load<MiniMapCamera>(nameof(MiniMapCamera));
+        miniMap.transform.rotation = Quaternion.Euler(90, 0, 0);
+        var lens = miniMap.transform.Find("_camera").GetComponent<Camera>();
+        lens.orthographic = true;
+        lens.orthographicSize = 20;
         Container.Bind<MiniMapCamera>().FromMethod(c => SceneObject<MiniMapCamera>(c.Container)).AsSingle().NonLazy();
         Container.Bind<NamePanelUiRootComponent>().FromMethod(c => SceneObject<NamePanelUiRootComponent>(c.Container)).AsSingle();
         Container.Bind<DamagePanelUiRootComponent>().FromMethod(c => SceneObject<DamagePanelUiRootComponent>(c.Container)).AsSingle();
-        Container.BindInterfacesAndSelfTo<NamePanelModel>().AsSingle();
         Container.Bind<LocalizeBroadCaster>().FromMethod(c => c.Container.InstantiateComponent<LocalizeBroadCaster>(new GameObject("UI Root", typeof(UIRoot)))).AsSingle().NonLazy();
         Container.BindInterfacesAndSelfTo<BottomHudMenuViewModel>().AsSingle();
         Container.BindInterfacesAndSelfTo<BottomHudMenuViewModelController>().AsSingle().NonLazy();
+        Container.Bind(typeof(BottomHudMenuView), typeof(System.IDisposable), typeof(IInitializable)).To<BottomHudMenuView>().AsSingle().NonLazy();
         Container.Bind<ActionViewModel>().AsSingle();
         Container.BindInterfacesAndSelfTo<ActionViewsVisibleController>().AsSingle().NonLazy();
         Container.BindInterfacesAndSelfTo<MainResponseResultReviceController>().AsSingle().NonLazy();
-        // The camera options are a view placed in the scene: the engine runs its Start on the scene's first frame.
+        // The campfire's exp panel, a view that the view installer's prefab table leaves out.
+        Container.BindInterfacesAndSelfTo<CampFireExpViewModel>().AsSingle();
+        Container.Bind(typeof(CampFireExpView), typeof(System.IDisposable)).To<CampFireExpView>().AsSingle().NonLazy();
+        // The camera options are a view placed in the scene: the engine runs its Start on the scene's first frame, unless the scene is gone.
         Container.Bind(typeof(CameraOptionView), typeof(System.IDisposable)).To<CameraOptionView>().AsSingle().NonLazy();
-        Observable.NextFrame().Subscribe(_ => typeof(CameraOptionView).GetMethod("Start", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Container.Resolve<CameraOptionView>(), null));
+        Container.Bind<System.IDisposable>().FromInstance(Observable.NextFrame()
+            .Subscribe(_ => typeof(CameraOptionView).GetMethod("Start", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Container.Resolve<CameraOptionView>(), null)));
     }
 
     static T SceneObject<T>(DiContainer container) where T : Component

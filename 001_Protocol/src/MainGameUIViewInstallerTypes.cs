@@ -51,8 +51,6 @@ public class CharacterLevelUpViewModelController : ViewController<CharacterLevel
 public class CharacterMenuViewModel : ViewModel { }
 public class CharacterMenuViewModelController { }
 public class ChatHUDExtensionView : UxView<IChatViewModelSetter> { }
-public class ChatView : UxView<IChatViewModelSetter> { }
-public class ChatViewController : ViewController<IChatViewModelSetter> { public ChatViewController(IChatViewModelSetter model) : base(model) { } }
 public class ChronicleMenuView : UxView<ChronicleMenuViewModel> { }
 public class ChronicleMenuViewModel : ViewModel { }
 public class ChronicleMenuViewModelController { }
@@ -85,7 +83,6 @@ public class DungeonDifficultViewModelFactory { }
 public class DungeonMenuView : UxView<DungeonMenuViewModel> { }
 public class DungeonMenuViewModel : ViewModel { }
 public class DungeonMenuViewModelController { }
-public class DungeonPartyController : ViewController<IDungeonPartyViewModelSetter> { public DungeonPartyController(IDungeonPartyViewModelSetter model) : base(model) { } }
 public class DungeonStageInfoView : UxView { }
 public class EntrustMenuView : UxView<EntrustMenuViewModel> { }
 public class EntrustMenuViewModel : ViewModel { }
@@ -149,7 +146,6 @@ public interface IItemMainAbility { }
 public interface IJoyStickViewModel { }
 public interface IJoyStickViewModelSetter { }
 public interface IMainHudPartyMemberViewModel { }
-public interface IMissionViewModelSetter { }
 public class ItemAutoInheritController { }
 public class ItemHelpContainerView : UxView<ItemHelpContainerViewModel> { }
 public class ItemHelpContainerViewModel : ViewModel { }
@@ -255,7 +251,6 @@ public class MainHUDShopPointViewModel : ViewModel { }
 public class MainHUDShopPointViewModelContorller : ViewController<MainHUDShopPointViewModel> { public MainHUDShopPointViewModelContorller(MainHUDShopPointViewModel model) : base(model) { } }
 public class MainHudEventViewModel : ViewModel { }
 public class MainHudEventViewModelController { }
-public class MainHudPartyMemberView : UxView<IMainHudPartyMemberViewModelSetter> { }
 public class MarketMenuView : UxView<MarketMenuViewModel> { }
 public class MarketMenuViewModel : ViewModel { }
 public class MarketMenuViewModelController { }
@@ -274,23 +269,17 @@ public class MatterAndCraftItemViewFactory : IFactory<Transform, IObservable<Uni
         _container.Instantiate<MatterAndCraftItemView>(parent, a, b, c);
 }
 
-public class MiniMapViewController { }
 public class MissionCampaignViewModel : ViewModel { }
 public class MissionCampaignViewModelController { }
 public class MissionDailyViewModel : ViewModel { }
 public class MissionDailyViewModelController { }
 public class MissionInfoView : UxView<IMissionViewModelSetter> { }
 public class MissionTabMono : MonoBehaviour { }
-public class MissionTutorialGuideView : UxView<IMissionViewModelSetter> { }
-public class MissionView : UxView<IMissionViewModelSetter> { }
-public class MissionViewModelController : ViewController<IMissionViewModelSetter> { public MissionViewModelController(IMissionViewModelSetter model) : base(model) { } }
 public class MissionViewMono : MonoBehaviour { }
 public class MoneyCheckPopupMessageBoxView : UxView<MoneyCheckPopupMessageBoxViewModel> { }
 public class MoneyCheckPopupMessageBoxViewModel : ViewModel { }
 public class MoneyCheckPopupMessageBoxViewModelController { }
 public class MoneyListViewModelController { }
-public class NavigationGuideView : UxView<NavigationGuideViewModel> { }
-public class NavigationGuideViewModel : ViewModel { }
 public class NewClothesView : UxView<NewClothesViewModel> { }
 public class NewClothesViewModel : ViewModel { }
 public class NewbiePackageViewModel : ViewModel { }
@@ -309,8 +298,6 @@ public class OrbiterDecorationViewModel : ViewModel { }
 public class OrbiterDecorationViewModelController { }
 public class OrbiterTransformViewModel : ViewModel { }
 public class OrbiterTransformViewModelController { }
-public class PartyDungeonView : UxView<PartyDungeonViewModel> { }
-public class PartyDungeonViewController { }
 
 public class PetMenuView : UxView<PetMenuViewModel> { }
 public class PetMenuViewModel : ViewModel { }
@@ -325,7 +312,6 @@ public class QuestCinematicController { }
 public class QuestDialogViewController { }
 public class QuestSupportTalkModel { }
 public class QuestUseViewController { }
-public class QuizView : UxView<DailyQuizViewModel> { }
 public class RankingMenuView : UxView<RankingMenuViewModel> { }
 public class RankingMenuViewModel : ViewModel { }
 public class RankingView : UxView<RankingViewModel> { }
@@ -377,7 +363,6 @@ public class SanctumShopViewModel : ViewModel { }
 public class SanctumShopViewModelController { }
 public class SanctumViewModel : ViewModel { }
 public class SanctumViewModelController { }
-public class ScenarioDungeonDetailViewController { }
 public class ShopQuestPackView : UxView<ShopQuestPackViewModel> { }
 public class ShopQuestPackViewController { }
 public class ShopQuestPackViewModel : ViewModel { }
@@ -410,6 +395,5 @@ public class UxScrollViewAlarmFactory : IFactory<GameObject, UIScrollBar, GameOb
 }
 
 public class UxViewUtility { }
-public class WebConnector { }
 public class ZodiacViewModel : ViewModel { }
 public class ZodiacViewModelController { }

@@ -3,7 +3,7 @@ using UniRx;
 using UnityEngine;
 using Zenject;
 
-// An actor's name panel under the 3D UI root: the unit's name, hidden while its HIDE_NAME ability is set, and the
+// An actor's name panel under the 3D UI root: the unit's name (its class row's for a unit without one), hidden while its HIDE_NAME ability is set, and the
 // chat balloon that the name panel model opens and closes.
 public class NamePanelController : ActorComponent
 {
@@ -11,6 +11,7 @@ public class NamePanelController : ActorComponent
     protected readonly IUnit _unit;
     private readonly NamePanelUiRootComponent _ui3D;
     private readonly INamePanelModel _namePanelModel;
+    private readonly DefClassTable _defClass;
     private readonly CompositeDisposable _frameDisposables = new CompositeDisposable();
     private UILabel _nameLabel;
     private UILabel _chatLabel;
@@ -24,6 +25,7 @@ public class NamePanelController : ActorComponent
         _ui3D = ui3D;
         _unit = unit;
         _namePanelModel = namePanelModel;
+        _defClass = defClass;
         SyncOffset = Vector3.up * 2f;
     }
 
@@ -35,7 +37,9 @@ public class NamePanelController : ActorComponent
     {
         FrameTransform.LinkComponent("Widget/Name", ref _nameLabel);
         FrameTransform.LinkComponent("Widget/Chat", ref _chatLabel);
-        _nameLabel.text = _unit.Name;
+        // A monster or NPC carries no name of its own: its class row names it.
+        DefClassTable.BaseData classData;
+        _nameLabel.text = string.IsNullOrEmpty(_unit.Name) && _defClass.TryGetData(_unit.ClassNo, out classData) ? Localization.Get(classData.NameId) : _unit.Name;
         _chatLabel.gameObject.SetActive(false);
         Visible = _unit.Abilities.Get(ABIL_TYPE.HIDE_NAME) <= 0;
         _unit.Abilities.WhenChangedAbility().Where(e => e.AbilityId == ABIL_TYPE.HIDE_NAME)

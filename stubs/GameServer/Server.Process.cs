@@ -26,7 +26,10 @@ namespace GameServer
             switch (type)
             {
                 case STREAM_TYPE.REQ_SET_BATTLE_TARGET:
+                case STREAM_TYPE.REQ_READY_PLAY:
                     return Taken;
+                case STREAM_TYPE.REQ_CHAT:
+                    return Chat(character, request);
                 case STREAM_TYPE.REQ_SHOP_PROCESS:
                     return request.Pop<SHOP_PROCESS_TYPE>() == SHOP_PROCESS_TYPE.BUY
                         ? Buy(character, request.Pop<Dictionary<int, int>>())
@@ -51,6 +54,10 @@ namespace GameServer
                     return rewardType == REWARD_PROCESS_TYPE.RP_ATTENDANCE
                         ? Attend(character, request.Pop<int>())
                         : Refuse(type, $"{rewardType} is not kept");
+                case STREAM_TYPE.REQ_SKILL_PROCESS:
+                    return request.Pop<SKILL_PROCESS_TYPE>() == SKILL_PROCESS_TYPE.LEARN
+                        ? Learn(character, request.Pop<int>())
+                        : Refuse(type, "only LEARN is kept");
                 case STREAM_TYPE.REQ_EXTERIOR_PROCESS:
                     return request.Pop<EXTERIOR_PROCESS_TYPE>() == EXTERIOR_PROCESS_TYPE.STATE_CHANGE
                         ? ChangeExterior(character, request.Pop<EXTERIOR_TYPE>(), request.Pop<ExteriorState_>())

@@ -18,7 +18,7 @@ namespace GameServer
             public int MapNo;
         }
 
-        private class Client
+        private partial class Client
         {
             public Dictionary<long, Character> Account;
             public Character Selected;
@@ -39,6 +39,7 @@ namespace GameServer
                 .Where(r => Enum.TryParse(r["MAP_TYPE"], true, out DefMapTable.MAP_TYPE type) && type == DefMapTable.MAP_TYPE.START)
                 .Select(r => int.Parse(r["INDEX"])).FirstOrDefault();
             _triggerTargets = Rows(Path.Combine(tablesFolder, "Map/MAP_Trigger.txt")).ToDictionary(r => int.Parse(r["INDEX"]), r => int.Parse(r["TARGETMAPID"]));
+            LoadMapUnits();
             _listener = new TcpListener(IPAddress.Loopback, port);
             _listener.Start();
             new Thread(() => { while (true) { var tcp = _listener.AcceptTcpClient(); new Thread(() => Serve(tcp)) { IsBackground = true }.Start(); } }) { IsBackground = true }.Start();
@@ -59,6 +60,7 @@ namespace GameServer
             using (tcp)
             using (var net = tcp.GetStream())
             {
+                client.Net = net;
                 try
                 {
                     while (true)
@@ -86,11 +88,22 @@ namespace GameServer
                         // A notice goes on the map service, not as the answer to the request's number.
                         var frame = Network.Stream.New().Push(0).Push(reply is Notice ? (short) ServiceSequence.MAP_SERVICE : seqNo).Push(reply).Push(false).ToBytes();
                         BitConverter.GetBytes(frame.Length - 4).CopyTo(frame, 0);
-                        net.Write(frame);
+                        lock (net)
+                            net.Write(frame);
+                        lock (_accounts)
+                            Entered(client, net, reply);
                     }
                 }
                 catch (IOException)
                 {
+                }
+                finally
+                {
+                    lock (_accounts)
+                    {
+                        Left(client);
+                        DropFromParty(client);
+                    }
                 }
             }
         }
@@ -150,6 +163,9 @@ namespace GameServer
                         return Enter(null, ResponseResult.InvalidTrigger);
                     client.Selected.MapNo = target;
                     return Enter(client.Selected, ResponseResult.Success);
+                case STREAM_TYPE.REQ_PARTY_PROCESS:
+                    Party(client, request);
+                    return Taken;
             }
 
             return client.Selected == null ? null : Process(client.Selected, type, request);
