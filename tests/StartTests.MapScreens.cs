@@ -52,7 +52,7 @@ public partial class StartTests
     }
 
     [Fact]
-    public void ARuneDiskBloomGoesToTheServerWhichRefusesItWithoutTheCost()
+    public void ARuneDiskBloomIsRefusedWithoutTheCostAndDoneWithTheQuizsGoldAndBooks()
     {
         EnterNewCharacter("bloomer", "Bloomer");
         const string skill = "UIViews/MainHudRuneDiskSkillView/SkillList/Grid/Skill_710000001";
@@ -65,6 +65,28 @@ public partial class StartTests
         using (model.WhenNotifyFinished.Subscribe(_ => answered = true))
             Until(() => answered);
         Assert.Equal(0, Program.Scene.Container.ResolveId<IUnit>("MAIN").LearnedSkillModel.LearnedSkillLv(710000001));
+
+        // Four right answers give 400 gold, four skill books and the second level.
+        Run("click UIViews/MainHudMenuView/Button_Quiz");
+        Run("click UIViews/QuizView/Button_Start");
+        Until(() => Text("UIViews/QuizView/Quiz/QuestionLabel") is { Length: > 0 });
+        for (var answer = 1; answer <= 4; answer++)
+        {
+            Run("click UIViews/QuizView/Quiz/AnswerGrid/Answer_" + answer);
+            Until(() => Text("UIViews/QuizView/ProgressLabel") == answer + "/" + Math.Min(answer + 1, 4) + " (4)");
+        }
+
+        // The first bloom goes through the rune disk panel, the next through the skill screen.
+        Run("click UIViews/MainHudMenuView/Button_RuneDiskSkill");
+        Run("click " + skill);
+        Run("click UIViews/MainHudRuneDiskSkillView/Button_Bloom");
+        Assert.Equal("710000001 Lv0", Text("UIViews/MainHUDLegendRuneDiskView/SelectedLabel"));
+        Run("click UIViews/MainHUDLegendRuneDiskView/Button_Bloom");
+        Until(() => Text("UIViews/MainHUDLegendRuneDiskView/SelectedLabel") == "710000001 Lv1");
+        Run("click UIViews/MainHudMenuView/Button_RuneDiskSkill");
+        Run("click " + skill);
+        Run("click UIViews/MainHudRuneDiskSkillView/Button_Bloom");
+        Until(() => Text(skill + "/Label") == "710000001 Lv2");
     }
 
     class Indicator : IIndicator
@@ -118,6 +140,7 @@ public partial class StartTests
         Assert.Equal("Bert", Text(room + "Grid_Join_Character/Slot_1/Info_Labels/Sub_Label"));
         Assert.NotNull(Shown(room + "Button_Out"));
         Assert.Equal("2/2", Text("UIViews/PartyDungeonDetailView/LowUI/LeftChallengeValueLabel"));
+        Assert.Equal("Sapphire x1", Text("UIViews/PartyDungeonDetailView/ReawrdList_Info/Grid/Cell_1/Label"));
 
         // The leader's challenge spends an entry of each member.
         Send(PARTY_PROCESS_TYPE.PLAY, new PartyJoin_Arg_ { _iDungeonIDX = 420000001 });

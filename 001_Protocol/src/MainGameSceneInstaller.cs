@@ -17,7 +17,7 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
         MainGameUIViewInstaller.Install(Container);
         // The game's own screens that the view installer's prefab table leaves out, bound as it binds its views.
         foreach (var view in new[] { typeof(MainHUDItemMenuScrollView), typeof(MainHUDChronicleCardPossessionView), typeof(ItemInfoView),
-            typeof(EventNewComerView), typeof(ScenarioDungeonView), typeof(ScenarioDungeonDetailView), typeof(MainHudRuneDiskSkillView) })
+            typeof(EventNewComerView), typeof(ScenarioDungeonView), typeof(ScenarioDungeonDetailView), typeof(MainHudRuneDiskSkillView), typeof(MainHUDLegendRuneDiskView) })
         {
             Container.Bind(view).AsSingle().NonLazy();
             Container.Bind<System.IDisposable>().FromMethod(c => (System.IDisposable)c.Container.Resolve(view)).AsCached();

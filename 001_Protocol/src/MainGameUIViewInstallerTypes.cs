@@ -202,7 +202,6 @@ public class MainHUDItemMenuHelpController : ViewController<MainHUDItemMenuHelpV
 public class MainHUDItemMenuViewModel : ViewModel { }
 public class MainHUDLegendMenuView : UxView<MainHUDLegendMenuViewModel> { }
 public class MainHUDLegendMenuViewModelController { }
-public class MainHUDLegendRuneDiskViewModelController { }
 public class MainHUDLegendWeaponDecoViewModel : ViewModel { }
 public class MainHUDLegendWeaponDecoViewModelController { }
 public class MainHUDLegendWeaponViewModel : ViewModel { }

@@ -9,13 +9,13 @@ public class PartyDungeonSlotModel
         Group = group;
         DefDungeon.Party.Data dungeon;
         DefEnterCount.Data enterDef = null;
-        var enterCountId = defParty.TryGetValue(group.DungeonId1, out dungeon) ? dungeon.EnterCountId : 0;
-        defEnterCount.TryGetValue(enterCountId, out enterDef);
-        EnterCount = new ReactiveProperty<ScenarioDungeonDetailViewModel.EnterCountData>(new ScenarioDungeonDetailViewModel.EnterCountData(enterDef, enterCountModel.GetEnterCount(enterCountId)));
+        var dungeonId = group.DungeonId1;
+        if (defParty.TryGetValue(dungeonId, out dungeon)) defEnterCount.TryGetValue(dungeon.EnterCountId, out enterDef);
+        EnterCount = new ReactiveProperty<ScenarioDungeonDetailViewModel.EnterCountData>(new ScenarioDungeonDetailViewModel.EnterCountData(enterDef, enterCountModel.GetEnterCount(dungeonId)));
         enterCountModel.EnterCountDic.ObserveAdd().Select(e => e.Key)
             .Merge(enterCountModel.EnterCountDic.ObserveReplace().Select(e => e.Key))
-            .Where(key => key == enterCountId)
-            .Subscribe(_ => EnterCount.Value = new ScenarioDungeonDetailViewModel.EnterCountData(enterDef, enterCountModel.GetEnterCount(enterCountId)));
+            .Where(key => key == dungeonId)
+            .Subscribe(_ => EnterCount.Value = new ScenarioDungeonDetailViewModel.EnterCountData(enterDef, enterCountModel.GetEnterCount(dungeonId)));
     }
 
     public DefDungeon.GroupInfo.Data Group { get; private set; }

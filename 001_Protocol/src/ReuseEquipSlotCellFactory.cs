@@ -2,7 +2,8 @@ using UnityEngine;
 using Zenject;
 
 /// <summary>
-/// Makes an equip slot cell: a new child of the parent that holds an injected ReuseEquipSlotCell.
+/// Makes an equip slot cell: a new child of the parent, Cell_N, that holds an injected ReuseEquipSlotCell,
+/// and a label that tells what the cell holds.
 /// </summary>
 public class ReuseEquipSlotCellFactory : IFactory<Transform, ReuseEquipSlotCell>
 {
@@ -10,8 +11,9 @@ public class ReuseEquipSlotCellFactory : IFactory<Transform, ReuseEquipSlotCell>
 
     public ReuseEquipSlotCell Create(Transform parent)
     {
-        var cell = new GameObject(nameof(ReuseEquipSlotCell));
+        var cell = new GameObject("Cell_" + parent.childCount);
         cell.transform.SetParent(parent, false);
+        new GameObject("Label", typeof(UILabel)).transform.SetParent(cell.transform, false);
         return _container.InstantiateComponent<ReuseEquipSlotCell>(cell);
     }
 }

@@ -129,6 +129,9 @@ public class ScenarioDungeonDetailView : UxView<ScenarioDungeonDetailViewModel>
             }
             var cell = child.GetComponent<ReuseEquipSlotCell>();
             if (cell != null) cell.SetCellData(data);
+            UILabel label = null;
+            if (child.LinkComponent("Label", ref label, false))
+                label.text = (reward.Type == REWARD_TYPE.ITEM ? defItem.GetName(reward.Index) : reward.Type.ToString()) + " x" + reward.Count;
             setClickAction(child.GetComponent<UIButton>(), reward);
         }
     }

@@ -61,7 +61,7 @@ public class ScenarioDungeonDetailViewController : ViewController<ScenarioDungeo
             DefEnterCount.Data enterDef;
             _defEnterCount.TryGetValue(e.Value.DefData.EnterCountId, out enterDef);
             Model.ClearResultGrades[e.Key] = e.Value.ClearResult.Value;
-            Model.EnterCounts[e.Key] = new ScenarioDungeonDetailViewModel.EnterCountData(enterDef, _enterCountModel.GetEnterCount(e.Value.DefData.EnterCountId));
+            Model.EnterCounts[e.Key] = new ScenarioDungeonDetailViewModel.EnterCountData(enterDef, _enterCountModel.GetEnterCount(e.Value.DefData.Index));
         }
 
         ScenarioDungeonSlotModel.Difficult selected;

@@ -92,8 +92,7 @@ namespace GameServer
                 Console.WriteLine("refused party challenge: not a leader of a room of a known dungeon");
                 return;
             }
-            var enterCountId = Number(row, "ENTERCOUNTID");
-            if (members.Any(e => !CanEnter(e.Selected, enterCountId)))
+            if (members.Any(e => !CanEnter(e.Selected, dungeon, Number(row, "ENTERCOUNTID"))))
             {
                 Console.WriteLine("refused party challenge: a member has no entry left today");
                 return;
@@ -101,7 +100,7 @@ namespace GameServer
             foreach (var member in members)
             {
                 var notice = new Notice();
-                AddEnterCount(member.Selected, notice, enterCountId);
+                AddEnterCount(member.Selected, notice, dungeon);
                 Notify(member.Net, notice.Type, notice.TranType, notice.Events);
             }
         }

@@ -190,7 +190,7 @@ namespace GameServer
                 return Refuse(STREAM_TYPE.REQ_DUNGEON_PROCESS, "unknown dungeon");
             if (maps.Any(m => !character.Unit._kClearRecord._kContClearRecord.TryGetValue(m, out var grade) || grade < CLEAR_RESULT_GRADE.PERPECT))
                 return Refuse(STREAM_TYPE.REQ_DUNGEON_PROCESS, "not cleared perfectly");
-            if (rows.Any(r => !CanEnter(character, Number(r, "ENTERCOUNTID"))))
+            if (rows.Any(r => !CanEnter(character, Number(r, "INDEX"), Number(r, "ENTERCOUNTID"))))
                 return Refuse(STREAM_TYPE.REQ_DUNGEON_PROCESS, "no entry left today");
             var cost = rows.Sum(r => (long) Number(r, "SWEEPCOST"));
             var fromEvent = Math.Min(cost, Money(character, MONEY_TYPE.DIA_EVENT));
@@ -204,7 +204,7 @@ namespace GameServer
                 AddMoney(character, notice, MONEY_TYPE.DIA_CASH, fromEvent - cost);
             foreach (var row in rows)
             {
-                AddEnterCount(character, notice, Number(row, "ENTERCOUNTID"));
+                AddEnterCount(character, notice, Number(row, "INDEX"));
                 GiveRewards(character, notice, row);
             }
 

@@ -121,9 +121,10 @@ namespace GameServer
 
         private static int EnterCount(Character character, int index) => character.Async._kEnterCount._kContEnterCount_Today.TryGetValue(index, out var count) ? count : 0;
 
-        // Whether the enter-count row allows one more entry today; a content with no row has no limit.
-        private bool CanEnter(Character character, int index) =>
-            !Table("Scenario/EnterCount").TryGetValue(index, out var row) || EnterCount(character, index) < Number(row, "ENTERCOUNT");
+        // Whether the enter-count row allows one more entry today; a content with no row has no limit. A dungeon
+        // counts its entries under its own id, against the row of its ENTERCOUNTID.
+        private bool CanEnter(Character character, int index, int enterCountId = 0) =>
+            !Table("Scenario/EnterCount").TryGetValue(enterCountId == 0 ? index : enterCountId, out var row) || EnterCount(character, index) < Number(row, "ENTERCOUNT");
 
         private static void AddEnterCount(Character character, Notice notice, int index)
         {
