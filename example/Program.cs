@@ -2,6 +2,7 @@
 // from the game's installers, runs frames, loads the scene the game asks for, and reads commands
 // on standard input in place of the device's input and screen.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -59,8 +60,15 @@ public static class Program
                     Engine.RunFrame();
                 break;
             case "click":
-                // A path may hold spaces, as NGUI's "Scroll View" does: the rest of the line.
-                UICamera.Click(Find(string.Join(" ", words, 1, words.Length - 1)));
+                // A path may hold spaces, as NGUI's "Scroll View" does: the rest of the line, less a
+                // screen point at its end, where the click then touches.
+                var rest = string.Join(" ", words, 1, words.Length - 1).Split(' ');
+                if (rest.Length > 2 && float.TryParse(rest[^2], out var x) && float.TryParse(rest[^1], out var y))
+                {
+                    UICamera.currentTouch.pos = new Vector2(x, y);
+                    rest = rest[..^2];
+                }
+                UICamera.Click(Find(string.Join(" ", rest)));
                 Engine.RunFrame();
                 break;
             // A tap on the screen at a point that no widget takes: the world under it.
@@ -93,7 +101,7 @@ public static class Program
                 Environment.Exit(0);
                 break;
             default:
-                Console.WriteLine("commands: frames [N] | click PATH | tap X Y | press PATH | type PATH TEXT | submit PATH | drag PATH DX | views | quit");
+                Console.WriteLine("commands: frames [N] | click PATH [X Y] | tap X Y | press PATH | type PATH TEXT | submit PATH | drag PATH DX | views | quit");
                 break;
         }
     }
@@ -116,10 +124,16 @@ public static class Program
                 foreach (var button in view.GetComponentsInChildren<UIButton>())
                     Console.WriteLine($"  {PathOf(button.transform)} button");
             }
-        // Then each actor in the world: its unit, and the model that stands for it and where.
+        // Then each actor in the world: its unit, and the model that stands for it and where, and
+        // the labels of the shown panels that follow it.
         var actors = Scene.Container.Resolve<IActorResources>();
         foreach (var actor in actors.GetActorQuidList().Select(actors.Find))
+        {
             Console.WriteLine($"actor {actor.ActorUnit.UnitType} {actor.ActorUnit.Quid} \"{actor.ActorUnit.Name}\" class {actor.ActorUnit.ClassNo} HP {actor.ActorUnit.HP} model {actor.Model.GameObject?.name} at {actor.Model.GameObject?.transform.position}");
+            foreach (var panel in actor.Container.Resolve<List<IActorController>>().OfType<ActorComponent>().Where(p => p.FrameTransform != null && p.FrameTransform.gameObject.activeInHierarchy))
+                foreach (var label in panel.FrameTransform.GetComponentsInChildren<UILabel>())
+                    Console.WriteLine($"  {PathOf(label.transform)} \"{label.text}\"");
+        }
     }
 
     static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;

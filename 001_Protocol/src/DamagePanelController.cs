@@ -34,6 +34,14 @@ public class DamagePanelController : ActorComponent
 		// Baseline for exp popups, so the first one shows only what was gained after creation.
 		this._previousExp = this.Unit.ExpProperty.Value;
 		this.SyncOffset = new Vector3 (0, 0.3f, 0);
+		// Exp and gold gained pop up as the unit's exp and gold change; a unit made without the tables
+		// keeps no money.
+		this.Unit.ExpProperty.Skip( 1 ).Subscribe( this.AddExpText ).AddTo( this._disposables );
+		if( this.Unit.InventoryStorage != null )
+		{
+			this.Unit.InventoryStorage.ContMoney.ObserveReplace().Where( e => e.Key == Protocol.MONEY_TYPE.GOLD )
+				.Subscribe( e => this.AddGoldText( e.OldValue, e.NewValue ) ).AddTo( this._disposables );
+		}
 	}
 
 	protected override void Terminate()

@@ -51,8 +51,6 @@ public class CharacterLevelUpViewModelController : ViewController<CharacterLevel
 public class CharacterMenuViewModel : ViewModel { }
 public class CharacterMenuViewModelController { }
 public class ChatHUDExtensionView : UxView<IChatViewModelSetter> { }
-public class ChatView : UxView<IChatViewModelSetter> { }
-public class ChatViewController : ViewController<IChatViewModelSetter> { public ChatViewController(IChatViewModelSetter model) : base(model) { } }
 public class ChronicleMenuView : UxView<ChronicleMenuViewModel> { }
 public class ChronicleMenuViewModel : ViewModel { }
 public class ChronicleMenuViewModelController { }
@@ -148,7 +146,6 @@ public interface IItemMainAbility { }
 public interface IJoyStickViewModel { }
 public interface IJoyStickViewModelSetter { }
 public interface IMainHudPartyMemberViewModel { }
-public interface IMissionViewModelSetter { }
 public class ItemAutoInheritController { }
 public class ItemHelpContainerView : UxView<ItemHelpContainerViewModel> { }
 public class ItemHelpContainerViewModel : ViewModel { }
@@ -272,23 +269,17 @@ public class MatterAndCraftItemViewFactory : IFactory<Transform, IObservable<Uni
         _container.Instantiate<MatterAndCraftItemView>(parent, a, b, c);
 }
 
-public class MiniMapViewController { }
 public class MissionCampaignViewModel : ViewModel { }
 public class MissionCampaignViewModelController { }
 public class MissionDailyViewModel : ViewModel { }
 public class MissionDailyViewModelController { }
 public class MissionInfoView : UxView<IMissionViewModelSetter> { }
 public class MissionTabMono : MonoBehaviour { }
-public class MissionTutorialGuideView : UxView<IMissionViewModelSetter> { }
-public class MissionView : UxView<IMissionViewModelSetter> { }
-public class MissionViewModelController : ViewController<IMissionViewModelSetter> { public MissionViewModelController(IMissionViewModelSetter model) : base(model) { } }
 public class MissionViewMono : MonoBehaviour { }
 public class MoneyCheckPopupMessageBoxView : UxView<MoneyCheckPopupMessageBoxViewModel> { }
 public class MoneyCheckPopupMessageBoxViewModel : ViewModel { }
 public class MoneyCheckPopupMessageBoxViewModelController { }
 public class MoneyListViewModelController { }
-public class NavigationGuideView : UxView<NavigationGuideViewModel> { }
-public class NavigationGuideViewModel : ViewModel { }
 public class NewClothesView : UxView<NewClothesViewModel> { }
 public class NewClothesViewModel : ViewModel { }
 public class NewbiePackageViewModel : ViewModel { }
@@ -404,6 +395,5 @@ public class UxScrollViewAlarmFactory : IFactory<GameObject, UIScrollBar, GameOb
 }
 
 public class UxViewUtility { }
-public class WebConnector { }
 public class ZodiacViewModel : ViewModel { }
 public class ZodiacViewModelController { }
