@@ -79,7 +79,7 @@ public partial class StartTests
         Until(() => Label("UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1").EndsWith("Iron Ore 5/5 (Craftable)"));
 
         // The grid's cell shows the material in the help panel, and its detail where to get it; the
-        // book counts the materials owned.
+        // book counts the materials owned (the iron ore, and the quiz's skill books).
         Run("click UIViews/MainHudMenuView/Button_Back");
         Run("click UIViews/MainHudMenuView/Button_Material");
         Run("click UIViews/MainHUDItemMenuScrollView/Table/ScrollView/Grid/Cell_0");
@@ -89,7 +89,7 @@ public partial class StartTests
         Assert.Contains("Cave (Easy)", Label("UIViews/MainHUDMakingMenuView/Help/Detail/DetailView/_scrollViewTable/_detailSlotTr(Clone)/Label"));
 
         Run("click UIViews/MainHUDMakingMenuView/Button_Book");
-        Assert.Equal("IT_MATERIAL 1 1/3", Label("UIViews/MainHUDMakingMenuView/Book/Categories/Category_3"));
+        Assert.Equal("IT_MATERIAL 1 2/3", Label("UIViews/MainHUDMakingMenuView/Book/Categories/Category_3"));
 
         Run("click UIViews/MainHUDMakingMenuView/Button_Craft");
         Run("click UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1/Button_Craft");
