@@ -1,6 +1,5 @@
 using System;
-using System.IO;
-using System.Linq;
+using System.Collections.Generic;
 using BestHTTP;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -13,19 +12,17 @@ using Zenject;
 public class WebConnector : IInitializable
 {
     readonly AreaViewModel _areaViewModel;
+    readonly Dictionary<string, string> _settings;
 
-    public WebConnector(AreaViewModel areaViewModel)
+    public WebConnector(AreaViewModel areaViewModel, [Inject(Id = "Settings")] Dictionary<string, string> settings)
     {
         _areaViewModel = areaViewModel;
+        _settings = settings;
     }
 
     public void Initialize()
     {
-        var url = File.ReadAllLines(Path.Combine(Application.dataPath, "Settings.txt"))
-            .Where(line => line.StartsWith("area.url="))
-            .Select(line => line.Substring("area.url=".Length).Trim())
-            .FirstOrDefault();
-        if (string.IsNullOrEmpty(url)) return;
+        if (!_settings.TryGetValue("area.url", out var url) || string.IsNullOrEmpty(url)) return;
         new HTTPRequest(new Uri(url), (request, response) =>
         {
             if (response != null && response.IsSuccess)
