@@ -26,19 +26,6 @@ public class BossPortraitViewModelController : ViewController<IBossPortraitViewM
 public class BoundsInOutCheckerViewModel : ViewModel { }
 public class CardUtilityModel { }
 public class CategoryViewInItemMenu { public class Factory : Factory<GameObject, GameObject, Recipe, CategoryViewInItemMenu> { } }
-
-public class CategoryViewInItemMenuFactory : IFactory<GameObject, GameObject, Recipe, CategoryViewInItemMenu>
-{
-    private readonly DiContainer _container;
-
-    public CategoryViewInItemMenuFactory(DiContainer container)
-    {
-        _container = container;
-    }
-
-    public CategoryViewInItemMenu Create(GameObject a, GameObject b, Recipe recipe) => _container.Instantiate<CategoryViewInItemMenu>(a, b, recipe);
-}
-
 public class CharacterBagViewModel : ViewModel { }
 public class CharacterBagViewModelController { }
 public class CharacterChronicleInfoDetailViewModel : ViewModel { }
@@ -153,19 +140,6 @@ public class ItemInfoSimpleViewModel : ViewModel { }
 public class ItemInfoSimpleViewModelController { }
 public class ItemLevelLayoutUtilityModel { }
 public class ItemMainAbility : IItemMainAbility { public class Factory : Factory<IItemData, IItemMainAbility> { } }
-
-public class ItemMainAbilityFactory : IFactory<IItemData, IItemMainAbility>
-{
-    private readonly DiContainer _container;
-
-    public ItemMainAbilityFactory(DiContainer container)
-    {
-        _container = container;
-    }
-
-    public IItemMainAbility Create(IItemData data) => _container.Instantiate<ItemMainAbility>(data);
-}
-
 public class ItemPolishViewModel : ViewModel { }
 public class ItemPolishViewModelController { }
 public class ItemShiftViewModel : ViewModel { }
@@ -256,20 +230,6 @@ public class MarketMenuView : UxView<MarketMenuViewModel> { }
 public class MarketMenuViewModel : ViewModel { }
 public class MarketMenuViewModelController { }
 public class MatterAndCraftItemView { public class Factory : Factory<Transform, IObservable<Unit>, IObservable<Recipe>, IObservable<Unit>, MatterAndCraftItemView> { } }
-
-public class MatterAndCraftItemViewFactory : IFactory<Transform, IObservable<Unit>, IObservable<Recipe>, IObservable<Unit>, MatterAndCraftItemView>
-{
-    private readonly DiContainer _container;
-
-    public MatterAndCraftItemViewFactory(DiContainer container)
-    {
-        _container = container;
-    }
-
-    public MatterAndCraftItemView Create(Transform parent, IObservable<Unit> a, IObservable<Recipe> b, IObservable<Unit> c) =>
-        _container.Instantiate<MatterAndCraftItemView>(parent, a, b, c);
-}
-
 public class MissionCampaignViewModel : ViewModel { }
 public class MissionCampaignViewModelController { }
 public class MissionDailyViewModel : ViewModel { }
@@ -319,19 +279,6 @@ public class RankingView : UxView<RankingViewModel> { }
 public class RankingViewModel : ViewModel { }
 public class RankingViewModelController { }
 public class RectAngleFocusFx { public class Factory : Factory<UIWidget, int, RectAngleFocusFx> { } }
-
-public class RectAngleFocusFxFactory : IFactory<UIWidget, int, RectAngleFocusFx>
-{
-    private readonly DiContainer _container;
-
-    public RectAngleFocusFxFactory(DiContainer container)
-    {
-        _container = container;
-    }
-
-    public RectAngleFocusFx Create(UIWidget widget, int value) => _container.Instantiate<RectAngleFocusFx>(widget, value);
-}
-
 public class ReplayMenuView : UxView<ReplayMenuViewModel> { }
 public class ReplayMenuViewModel : ViewModel { }
 public class ReplayMenuViewModelController { }
@@ -382,19 +329,6 @@ public class TopBarViewModelController { }
 public class TransformActionView : UxView<TransformActionViewModel> { }
 public class UnlockContentsViewController { }
 public class UxScrollViewAlarm { public class Factory : Factory<GameObject, UIScrollBar, GameObject, UxScrollViewAlarm> { } }
-
-public class UxScrollViewAlarmFactory : IFactory<GameObject, UIScrollBar, GameObject, UxScrollViewAlarm>
-{
-    private readonly DiContainer _container;
-
-    public UxScrollViewAlarmFactory(DiContainer container)
-    {
-        _container = container;
-    }
-
-    public UxScrollViewAlarm Create(GameObject a, UIScrollBar bar, GameObject b) => _container.Instantiate<UxScrollViewAlarm>(a, bar, b);
-}
-
 public class UxViewUtility { }
 public class ZodiacViewModel : ViewModel { }
 public class ZodiacViewModelController { }
