@@ -1,5 +1,8 @@
 namespace Protocol
 {
+    /// <summary>
+    /// An ability's new value in a unit transaction.
+    /// </summary>
     public struct Changed_Abil_
     {
         public ABIL_TYPE _eAbilType;

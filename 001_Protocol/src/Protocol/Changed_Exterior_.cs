@@ -1,5 +1,8 @@
 namespace Protocol
 {
+    /// <summary>
+    /// An exterior kind's new state in a unit transaction.
+    /// </summary>
     public struct Changed_Exterior_
     {
         public EXTERIOR_TYPE _eExteriorType;

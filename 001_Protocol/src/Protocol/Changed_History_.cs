@@ -1,5 +1,8 @@
 namespace Protocol
 {
+    /// <summary>
+    /// A history counter's new value in a unit transaction.
+    /// </summary>
     public struct Changed_History_
     {
         public HISTORY_TYPE _eHistoryType;

@@ -1,5 +1,8 @@
 namespace Protocol
 {
+    /// <summary>
+    /// A currency's amount before and after a unit transaction.
+    /// </summary>
     public struct Changed_Money_
     {
         public MONEY_TYPE _eMoneyType;
