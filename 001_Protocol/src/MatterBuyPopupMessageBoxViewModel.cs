@@ -97,8 +97,7 @@ public class MatterBuyPopupMessageBoxViewModel : ViewModel, IDisposable
             Localization.Get("NOTICE_TITLE", true),
             string.Format(Localization.Get("Popup_BuyContext"), Localization.Get(recipeItem.NameId)),
             normalShopData.PayMoneyType,
-            // An ActualPrice of 0 falls back to OriginalPrice, as every shop price does.
-            normalShopData.ActualPrice == 0 ? normalShopData.OriginalPrice : normalShopData.ActualPrice,
+            normalShopData.GetFinalPrice(),
             buyCount);
     }
 
