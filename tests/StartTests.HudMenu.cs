@@ -3,17 +3,15 @@ using Xunit;
 // The character info and summon shop, opened from the HUD menu through their widgets.
 public partial class StartTests
 {
-    static string Label(string path) => Shown(path).GetComponent<UILabel>().text;
-
     [Fact]
     public void TheHudMenuOpensTheCharacterInfoAndBackClosesIt()
     {
         EnterNewCharacter("hud", "Hud");
         Run("click UIViews/MainHudMenuView/Button_Character");
-        Assert.Equal("Hud", Label("UIViews/CharacterMenuView/Infos/Name"));
-        Assert.Equal("Knight", Label("UIViews/CharacterMenuView/Infos/Tribe"));
-        Assert.Equal("0 / 100", Label("UIViews/CharacterMenuView/Label_Exp"));
-        Assert.Equal("20", Label("UIViews/CharacterMenuView/Abils/ATK_PHY"));
+        Assert.Equal("Hud", Text("UIViews/CharacterMenuView/Infos/Name"));
+        Assert.Equal("Knight", Text("UIViews/CharacterMenuView/Infos/Tribe"));
+        Assert.Equal("0 / 100", Text("UIViews/CharacterMenuView/Label_Exp"));
+        Assert.Equal("20", Text("UIViews/CharacterMenuView/Abils/ATK_PHY"));
         Run("click UIViews/CharacterMenuView/Category/Button_History");
         Assert.Null(Shown("UIViews/CharacterMenuView/Abils/ATK_PHY"));
         Run("drag UIViews/CharacterPreviewView/Widget_Preview/Preview_Touch 30");
@@ -31,22 +29,22 @@ public partial class StartTests
     {
         EnterNewCharacter("shop", "Shopper");
         Run("click UIViews/MainHudMenuView/Button_SummonShop");
-        Assert.Equal("Card Summon", Label("UIViews/SummonShopMenuView/Categories/Category_0/Label_Name"));
-        Assert.Equal("270 DIA", Label("UIViews/SummonShopMenuView/Categories/Category_0/Button_10/Label"));
+        Assert.Equal("Card Summon", Text("UIViews/SummonShopMenuView/Categories/Category_0/Label_Name"));
+        Assert.Equal("270 DIA", Text("UIViews/SummonShopMenuView/Categories/Category_0/Button_10/Label"));
         Run("click UIViews/SummonShopMenuView/Categories/Category_0/Button_10");
-        Assert.Equal("270 DIA", Label("UIViews/SummonShopMenuView/Popup/Label_Cost"));
+        Assert.Equal("270 DIA", Text("UIViews/SummonShopMenuView/Popup/Label_Cost"));
         Run("click UIViews/SummonShopMenuView/Popup/Button_Cancel");
         Assert.Null(Shown("UIViews/SummonShopMenuView/Popup"));
 
         Run("click UIViews/SummonShopMenuView/Categories/Category_0/Button_1");
         Run("click UIViews/SummonShopMenuView/Popup/Button_Buy");
         Until(() => Shown("UIViews/SummonShopMenuView/Result/Items/Item_0") != null);
-        Assert.Equal("Wolf Card x1", Label("UIViews/SummonShopMenuView/Result/Items/Item_0"));
-        Assert.Equal("30 DIA", Label("UIViews/SummonShopMenuView/Categories/Category_0/Button_1/Label"));
+        Assert.Equal("Wolf Card x1", Text("UIViews/SummonShopMenuView/Result/Items/Item_0"));
+        Assert.Equal("30 DIA", Text("UIViews/SummonShopMenuView/Categories/Category_0/Button_1/Label"));
         Run("click UIViews/MainHudMenuView/Button_ChronicleCard");
-        Assert.Equal("x1", Label("UIViews/MainHUDChronicleCardPossessionView/Widget/Widget_ScrollView/Scroll View/Grid/Cell_0/Label_Count"));
+        Assert.Equal("x1", Text("UIViews/MainHUDChronicleCardPossessionView/Widget/Widget_ScrollView/Scroll View/Grid/Cell_0/Label_Count"));
         Run("click UIViews/MainHUDChronicleCardPossessionView/Widget/Widget_ScrollView/Scroll View/Grid/Cell_0");
-        Assert.Equal("Wolf Card", Label("UIViews/MainHUDChronicleCardPossessionView/Widget/ItemInfo/Label_Name"));
+        Assert.Equal("Wolf Card", Text("UIViews/MainHUDChronicleCardPossessionView/Widget/ItemInfo/Label_Name"));
     }
 
     [Fact]
@@ -69,36 +67,36 @@ public partial class StartTests
 
         Run("click UIViews/MainHudMenuView/Button_Material");
         Run("click UIViews/MainHUDMakingMenuView/Button_Craft");
-        Assert.Equal("1 x Hairband: Ruby 0/1, Iron Ore 0/5 (Buyable)", Label("UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1"));
+        Assert.Equal("1 x Hairband: Ruby 0/1, Iron Ore 0/5 (Buyable)", Text("UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1"));
         Run("click UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1/Button_Craft");
-        Assert.Equal("500", Label("UIViews/MatterBuyPopupMessageBoxView/MoneyValue"));
+        Assert.Equal("500", Text("UIViews/MatterBuyPopupMessageBoxView/MoneyValue"));
         Run("click UIViews/MatterBuyPopupMessageBoxView/BuyCollider");
-        Until(() => Label("UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1").Contains("Ruby 1/1"));
+        Until(() => Text("UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1").Contains("Ruby 1/1"));
         Run("click UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1/Button_Craft");
         Run("click UIViews/MatterBuyPopupMessageBoxView/BuyCollider");
-        Until(() => Label("UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1").EndsWith("Iron Ore 5/5 (Craftable)"));
+        Until(() => Text("UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1").EndsWith("Iron Ore 5/5 (Craftable)"));
 
         // The grid's cell shows the material in the help panel.
         Run("click UIViews/MainHudMenuView/Button_Back");
         Run("click UIViews/MainHudMenuView/Button_Material");
         Run("click UIViews/MainHUDItemMenuScrollView/Table/ScrollView/Grid/Cell_0");
-        Assert.Equal("Iron Ore", Label("UIViews/MainHUDMakingMenuView/Help/Label_Name"));
-        Assert.Equal("5", Label("UIViews/MainHUDMakingMenuView/Help/Label_Count"));
+        Assert.Equal("Iron Ore", Text("UIViews/MainHUDMakingMenuView/Help/Label_Name"));
+        Assert.Equal("5", Text("UIViews/MainHUDMakingMenuView/Help/Label_Count"));
 
         Run("click UIViews/MainHUDMakingMenuView/Button_Craft");
         Run("click UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1/Button_Craft");
         Until(() => unit.InventoryStorage.GetItems(Protocol.INV_TYPE.IT_EQUIP).Count == 1);
-        Assert.Equal("1 x Hairband: Ruby 0/1, Iron Ore 0/5 (Buyable)", Label("UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1"));
+        Assert.Equal("1 x Hairband: Ruby 0/1, Iron Ore 0/5 (Buyable)", Text("UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1"));
 
         // Worn, the hairband shows in its slot, whose info popup takes it off.
         var (equip, pos) = (Protocol.ITEM_PROCESS_TYPE.EQUIP, new Protocol.ItemPos_ { f_inv_type = Protocol.INV_TYPE.IT_EQUIP, f_inv_pos = 0 });
         Program.Scene.Container.Resolve<IMessageDispatcher>().SendMessage(unit.Quid, Protocol.STREAM_TYPE.REQ_ITEM_PROCESS, ref equip, ref pos);
         Run("click UIViews/MainHudMenuView/Button_Character");
-        Until(() => Label("UIViews/CharacterMenuView/Slots/HAIRBAND/Label") == "Hairband");
+        Until(() => Text("UIViews/CharacterMenuView/Slots/HAIRBAND/Label") == "Hairband");
         Run("click UIViews/CharacterMenuView/Slots/HAIRBAND");
-        Assert.Equal("Hairband", Label("UIViews/ItemInfoView/Label_Name"));
+        Assert.Equal("Hairband", Text("UIViews/ItemInfoView/Label_Name"));
         Run("click UIViews/ItemInfoView/Button_Unequip");
-        Until(() => Label("UIViews/CharacterMenuView/Slots/HAIRBAND/Label") == "");
+        Until(() => Text("UIViews/CharacterMenuView/Slots/HAIRBAND/Label") == "");
         Assert.Null(Shown("UIViews/ItemInfoView"));
     }
 }

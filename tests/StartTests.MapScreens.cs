@@ -8,8 +8,6 @@ using Xunit;
 // The map's screens opened from the HUD menu, each job through their widgets and the server's answers.
 public partial class StartTests
 {
-    static string Text(string path) => Shown(path)?.GetComponent<UILabel>().text;
-
     [Fact]
     public void AQuizAnswerRightAndOneWrongRaiseTheLevelThatANewcomerRewardIsClaimedFor()
     {

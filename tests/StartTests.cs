@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using Protocol;
 using System.IO;
 using System.Net;
@@ -21,21 +20,29 @@ public partial class StartTests : IDisposable
 
     static string RepoDir([CallerFilePath] string path = "") => Path.GetDirectoryName(Path.GetDirectoryName(path));
 
+    static int FreePort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((IPEndPoint) listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
     public StartTests()
     {
         var assets = Path.Combine(RepoDir(), "Assets");
         _server = new GameServer.Server(0, Path.Combine(assets, "_AssetBundles/Tables"));
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        var patchPort = ((IPEndPoint) listener.LocalEndpoint).Port;
-        listener.Stop();
+        var patchPort = FreePort();
+        var areaPort = FreePort();
         _bundles = Directory.CreateDirectory(Path.Combine(_dir, "patch/AssetBundles", Utility.GetPlatformName())).FullName;
         new GameServer.PatchServer(patchPort, Path.Combine(_dir, "patch"));
+        new GameServer.PatchServer(areaPort, Path.Combine(RepoDir(), "stubs/GameServer/Area"));
         Directory.CreateDirectory(Path.Combine(_dir, "Assets"));
         Directory.CreateSymbolicLink(Path.Combine(_dir, "Assets/_AssetBundles"), Path.Combine(assets, "_AssetBundles"));
         Directory.CreateSymbolicLink(Path.Combine(_dir, "Assets/Resources"), Path.Combine(assets, "Resources"));
         File.WriteAllText(Path.Combine(_dir, "Assets/Settings.txt"), File.ReadAllText(Path.Combine(assets, "Settings.txt"))
-            .Replace("server.port=7000", "server.port=" + _server.Port).Replace(":7001/", ":" + patchPort + "/"));
+            .Replace("server.port=7000", "server.port=" + _server.Port).Replace(":7001/", ":" + patchPort + "/").Replace(":7002/", ":" + areaPort + "/"));
     }
 
     public void Dispose()
@@ -59,7 +66,9 @@ public partial class StartTests : IDisposable
 
     static GameObject Shown(string path) => GameObject.Find("/" + path);
 
-    static void RunFramesUntil(Func<bool> done)
+    static string Text(string path) => Shown(path)?.GetComponent<UILabel>().text;
+
+    static void Until(Func<bool> done)
     {
         for (var end = DateTime.Now.AddSeconds(10); !done(); Thread.Sleep(5))
         {
@@ -72,11 +81,11 @@ public partial class StartTests : IDisposable
     void LogIn(string id)
     {
         Program.Start(Path.Combine(_dir, "Assets"));
-        RunFramesUntil(() => Shown("UIViews/MainTitleView/TouchTheScreen") != null);
+        Until(() => Shown("UIViews/MainTitleView/TouchTheScreen") != null);
         Run("type UIViews/MainTitleView/InputId " + id);
         Run("click UIViews/MainTitleView/TouchTheScreen");
         Assert.True(MNP.IsPreloaderShown);
-        RunFramesUntil(() => Shown("UIViews/CharacterListView") != null);
+        Until(() => Shown("UIViews/CharacterListView") != null);
     }
 
     // A new character in the first slot, up to the intro that follows its creation.
@@ -87,10 +96,10 @@ public partial class StartTests : IDisposable
         Run("click UIViews/CharacterListView/Classes/670000001");
         Run("type UIViews/CharacterListView/InputName " + name);
         Run("click UIViews/CharacterListView/ButtonStart");
-        RunFramesUntil(() => Shown("UIViews/IntroMovieView") != null);
+        Until(() => Shown("UIViews/IntroMovieView") != null);
     }
 
-    static string SlotText(int slot) => Shown("UIViews/CharacterListView/Slots/Slot" + slot + "/Label").GetComponent<UILabel>().text;
+    static string SlotText(int slot) => Text("UIViews/CharacterListView/Slots/Slot" + slot + "/Label");
 
     // A new character of the first class in the first slot, through its map's loading.
     void EnterNewCharacter(string id, string name)
@@ -98,7 +107,7 @@ public partial class StartTests : IDisposable
         Create(id, name);
         var login = Program.Scene;
         Run("click UIViews/IntroMovieView/ButtonSkip");
-        RunFramesUntil(() => Program.Scene != login);
+        Until(() => Program.Scene != login);
     }
 
     [Fact]
@@ -115,10 +124,10 @@ public partial class StartTests : IDisposable
         Stop();
         LogIn("tester");
         var login = Program.Scene;
-        RunFramesUntil(() => SlotText(0) == "HeroOfTheN Lv.1");
+        Until(() => SlotText(0) == "HeroOfTheN Lv.1");
         Run("click UIViews/CharacterListView/Slots/Slot0");
         Run("click UIViews/CharacterListView/ButtonStart");
-        RunFramesUntil(() => Program.Scene != login);
+        Until(() => Program.Scene != login);
         Assert.Equal(unit.Quid, Program.Scene.Container.ResolveId<IUnit>("MAIN").Quid);
     }
 
@@ -128,21 +137,21 @@ public partial class StartTests : IDisposable
         Create("tester", "Doomed");
         Stop();
         LogIn("tester");
-        RunFramesUntil(() => SlotText(0) == "Doomed Lv.1");
+        Until(() => SlotText(0) == "Doomed Lv.1");
         Run("click UIViews/CharacterListView/Slots/Slot0");
         Run("click UIViews/CharacterListView/ButtonDelete");
-        RunFramesUntil(() => SlotText(0) == "");
+        Until(() => SlotText(0) == "");
     }
 
     [Fact]
     public void ARefusedLoginShowsThePopupAndItsOkGoesBackToTheTitle()
     {
         Program.Start(Path.Combine(_dir, "Assets"));
-        RunFramesUntil(() => Shown("UIViews/MainTitleView/TouchTheScreen") != null);
+        Until(() => Shown("UIViews/MainTitleView/TouchTheScreen") != null);
         Run("type UIViews/MainTitleView/InputId");
         Run("click UIViews/MainTitleView/TouchTheScreen");
-        RunFramesUntil(() => Shown("ProjectContext/UIViews/PopupMessageBoxView") != null);
-        Assert.Equal("Disconnected (InvalidAccessToken). Back to the title screen.", Shown("ProjectContext/UIViews/PopupMessageBoxView/Text").GetComponent<UILabel>().text);
+        Until(() => Shown("ProjectContext/UIViews/PopupMessageBoxView") != null);
+        Assert.Equal("Disconnected (InvalidAccessToken). Back to the title screen.", Text("ProjectContext/UIViews/PopupMessageBoxView/Text"));
 
         Run("click ProjectContext/UIViews/PopupMessageBoxView/ButtonOk");
         Run("frames");
@@ -155,11 +164,11 @@ public partial class StartTests : IDisposable
     public void AChannelIsChosenOnTheTitle()
     {
         Program.Start(Path.Combine(_dir, "Assets"));
-        RunFramesUntil(() => Shown("UIViews/MainTitleView/ButtonServer") != null);
+        Until(() => Shown("UIViews/MainTitleView/ButtonServer") != null);
         Run("click UIViews/MainTitleView/ButtonServer");
         Run("click UIViews/ChannelListView/Channels/2");
         Assert.Null(Shown("UIViews/ChannelListView"));
-        Assert.Equal("Channel 2", Shown("UIViews/MainTitleView/ButtonServer/Label").GetComponent<UILabel>().text);
+        Assert.Equal("Channel 2", Text("UIViews/MainTitleView/ButtonServer/Label"));
     }
 
     [Fact]
@@ -169,22 +178,13 @@ public partial class StartTests : IDisposable
         File.WriteAllText(Path.Combine(_bundles, "assetbundleinfo.json"), "{\"buildTimestamp\":\"2026-01-01\",\"assetbundleList\":["
             + "{\"name\":\"a.bundle\",\"size\":8,\"hash\":\"h\",\"crc\":1},{\"name\":\"missing.bundle\",\"size\":1,\"hash\":\"h\",\"crc\":1}],\"scenebundleList\":[]}");
         Program.Start(Path.Combine(_dir, "Assets"));
-        RunFramesUntil(() => Shown("UIViews/PatchView/ButtonDownload") != null);
+        Until(() => Shown("UIViews/PatchView/ButtonDownload") != null);
         Run("click UIViews/PatchView/ButtonDownload");
-        RunFramesUntil(() => Shown("UIViews/PatchView/ButtonRetry") != null);
+        Until(() => Shown("UIViews/PatchView/ButtonRetry") != null);
 
-        Assert.Equal("ERROR missing.bundle", Shown("UIViews/PatchView/State").GetComponent<UILabel>().text);
+        Assert.Equal("ERROR missing.bundle", Text("UIViews/PatchView/State"));
         Assert.Equal("bundle a", File.ReadAllText(Path.Combine(_dir, "Assets/AssetBundles/a.bundle")));
         Assert.Null(Shown("UIViews/MainTitleView/TouchTheScreen"));
-    }
-
-    static void Until(Func<bool> done)
-    {
-        for (var end = DateTime.Now.AddSeconds(10); !done(); Thread.Sleep(5))
-        {
-            Assert.True(DateTime.Now < end, "no notice from the server");
-            Engine.RunFrame(0.2f);
-        }
     }
 
     // The server's notices, through the map's handler: the quiz's questions and rewards (quiz, enter

@@ -1,0 +1,72 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using UniRx;
+using Zenject;
+
+// The map scene as the program starts it: the joins its installers make for the scene's objects and the actors.
+public partial class StartTests
+{
+    static string[] Visible(string root) => GameObject.Find(root).transform.Cast<Transform>().Where(t => t.gameObject.activeInHierarchy).Select(t => t.name).ToArray();
+
+    [Fact]
+    public void LoadingPanelShowsWhileTheMapLoadsThenItsViewsAreShown()
+    {
+        Create("tester", "Hero");
+        var shownAtEnd = false;
+        ProjectContext.Instance.Container.Resolve<SceneLoadingModel>().ProgressProperty.Where(p => p >= 1)
+            .Subscribe(_ => shownAtEnd = Visible("/ProjectContext/UIViews").Contains("LoadingPanelView"));
+        var login = Program.Scene;
+        Run("click UIViews/IntroMovieView/ButtonSkip");
+        Until(() => Program.Scene != login);
+        Engine.RunFrame();
+        Assert.True(shownAtEnd);
+        Assert.Contains("CameraOptionView", Visible("/UIViews"));
+        for (int i = 0; i < 60; i++) Engine.RunFrame();
+        Assert.DoesNotContain("LoadingPanelView", Visible("/ProjectContext/UIViews"));
+    }
+
+    [Fact]
+    public void TapOnTheGroundWalksTheMainActorThere()
+    {
+        EnterNewCharacter("tester", "Hero");
+        var main = Scene.Resolve<MainActor>();
+        Assert.Same(Scene.Resolve<AutoAttackModel>(), main.AutoAttackModel);
+        UICamera.Tap(new Vector2(740, 360));
+        for (int i = 0; i < 60; i++) Engine.RunFrame();
+        Assert.Equal(4.5f, main.Model.GameObject.transform.position.x, 1);
+    }
+
+    [Fact]
+    public void ActorsGetTheirPanelsAndIconsAndALanguageChangeReachesTheViews()
+    {
+        EnterNewCharacter("tester", "Hero");
+        Until(() => Actor(Protocol.UNIT_TYPE.NPC) != null);
+        var actors = Scene.Resolve<IActorResources>();
+        var all = actors.GetActorQuidList().Select(actors.Find).ToList();
+        Assert.Equal(all.Count, GameObject.Find("/NamePanelUiRootComponent").transform.childCount);
+        Assert.Equal(all.Count, GameObject.Find("/DamagePanelUiRootComponent").transform.childCount);
+        Assert.Contains("DamagePanel_MainActor(Clone)", Visible("/DamagePanelUiRootComponent"));
+        Assert.All(all.Where(a => a.ActorUnit.UnitType != Protocol.UNIT_TYPE.PC),
+            a => Assert.True(Scene.Resolve<MiniMapIconModel>().TryGetIconInfo(a.Model.GameObject.transform, out _)));
+        var linked = 0;
+        var linker = new GameObject("Linker").AddComponent<LocalizeActionLinker>();
+        linker.transform.SetParent(GameObject.Find("/UIViews").transform);
+        linker.SetLocalizeAction(() => linked++);
+        Localization.Set("English", null);
+        Assert.Equal(1, linked);
+    }
+
+    [Fact]
+    public void ContactWithACampfireShowsTheExpPanelAndItsEndFadesItOut()
+    {
+        EnterNewCharacter("tester", "Hero");
+        var campFire = Scene.Resolve<CampFireModel>();
+        campFire.ContactObjectId.Value = 1;
+        Engine.RunFrame();
+        Assert.Equal("0/100", Text("UIViews/CampFireExpView/Parents/Label_Value"));
+        campFire.ContactObjectId.Value = 0;
+        for (int i = 0; i < 60; i++) Engine.RunFrame();
+        Assert.DoesNotContain("CampFireExpView", Visible("/UIViews"));
+    }
+}
