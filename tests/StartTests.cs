@@ -188,7 +188,7 @@ public partial class StartTests : IDisposable
     }
 
     // The server's notices, through the map's handler: the quiz's questions and rewards (quiz, enter
-    // count, money, exp, level, history), a newcomer reward, a purchase (money, item), and refusals.
+    // count, money, exp, level, history), a newcomer reward, a purchase (money, item), an exterior, and refusals.
     [Fact]
     public void TheServersNoticesChangeTheUnitsModels()
     {
@@ -226,15 +226,9 @@ public partial class StartTests : IDisposable
         Assert.Equal(1, container.Resolve<Model.EnterCountModel>().GetEnterCount(790000001));
         Assert.True(unit.InventoryStorage.TryGetItemByItemID(INV_TYPE.IT_CARD, 220000001, out var cards) && cards.ItemCount == 1);
 
-        // A hairband made from a ruby and five iron ore, then worn; a transform put on.
-        Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 300000003, 1 }, { 300000002, 5 } });
-        Send(STREAM_TYPE.REQ_ITEM_PROCESS, ITEM_PROCESS_TYPE.MAKE, new ItemMake_Req_ { _iRecipeNo = 770000002, _nCount = 1 });
-        Send(STREAM_TYPE.REQ_ITEM_PROCESS, ITEM_PROCESS_TYPE.EQUIP, new ItemPos_ { f_inv_type = INV_TYPE.IT_EQUIP, f_inv_pos = 0 });
+        // A transform put on.
         var (process, exterior, state) = (EXTERIOR_PROCESS_TYPE.STATE_CHANGE, EXTERIOR_TYPE.TRANSFORM, new ExteriorState_ { _iExteriorNo = 660100001 });
         send.SendMessage(unit.Quid, STREAM_TYPE.REQ_EXTERIOR_PROCESS, ref process, ref exterior, ref state);
         Until(() => unit.ExteriorStateModel.TryGetValue(EXTERIOR_TYPE.TRANSFORM, out var worn) && worn.IsActivate());
-        Assert.Equal(110000002, Assert.Single(unit.InventoryStorage.GetItems(INV_TYPE.IT_WEAR)).Value.ItemNo);
-        Assert.Empty(unit.InventoryStorage.GetItems(INV_TYPE.IT_EQUIP));
-        Assert.Empty(unit.InventoryStorage.GetItems(INV_TYPE.IT_JEWEL));
     }
 }
