@@ -86,16 +86,8 @@ public partial class StartTests
         session.Connect();
         var entered = false;
         lobby.LoginNew("anna", _ => lobby.CreateCharacter("Anna", 670000001, 0, c => lobby.SelectCharacter(c.characterId.Value, (s, ok) => entered = true)));
-        void Pump(Func<bool> done)
-        {
-            for (var end = DateTime.Now.AddSeconds(10); !done(); Thread.Sleep(5))
-            {
-                Assert.True(DateTime.Now < end, "timed out");
-                invoker.Tick();
-                dispatcher.Tick();
-                Engine.RunFrame();
-            }
-        }
+        // Anna's client has no frame loop of its own: her replies are handled as the frames run.
+        void Pump(Func<bool> done) => Until(() => { invoker.Tick(); dispatcher.Tick(); return done(); });
         void Send<T>(PARTY_PROCESS_TYPE process, T arg)
         {
             anna.SendMessage(0, STREAM_TYPE.REQ_PARTY_PROCESS, ref process, ref arg);
