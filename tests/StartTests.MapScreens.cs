@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using Network;
 using Protocol;
 using UnityEngine;
