@@ -184,6 +184,7 @@ public partial class StartTests : IDisposable
 
         Assert.Equal("ERROR missing.bundle", Text("UIViews/PatchView/State"));
         Assert.Equal("bundle a", File.ReadAllText(Path.Combine(_dir, "Assets/AssetBundles/a.bundle")));
+        Assert.Equal("h 1", File.ReadAllText(Path.Combine(_dir, "Assets/AssetBundles/a.bundle.hash")));
         Assert.Null(Shown("UIViews/MainTitleView/TouchTheScreen"));
     }
 
