@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using Network;
 using Protocol;
 using UnityEngine;
@@ -81,7 +83,8 @@ public partial class StartTests
         var dispatcher = new Dispatcher(session);
         var lobby = new Lobby(dispatcher);
         var anna = new MessageDispatcher(dispatcher);
-        session.SetAddress("127.0.0.1", _server.Port);
+        // At the host the client's settings name.
+        session.SetAddress(File.ReadLines(Path.Combine(_dir, "Assets/Settings.txt")).First(l => l.StartsWith("server.host=")).Split('=')[1], _server.Port);
         session.Connect();
         var entered = false;
         lobby.LoginNew("anna", _ => lobby.CreateCharacter("Anna", 670000001, 0, c => lobby.SelectCharacter(c.characterId.Value, (s, ok) => entered = true)));
