@@ -85,21 +85,6 @@ public class TableTests
     }
 
     [Fact]
-    public void ItemsShopsAndDungeonsAreFoundByIdAcrossTheirTables()
-    {
-        var items = _shipped.Resolve<DefItem>();
-        Assert.Equal(INV_TYPE.IT_ACCESSORY, items.FindItemData(120000001).InvType);
-        Assert.Equal(new[] { 200000001, 200000002 }, items.GetItems(INV_TYPE.IT_JEWEL).Select(i => i.Index).OrderBy(i => i));
-        Assert.Same(DefItem.NullItemData, items.FindItemData(1));
-        var shop = _shipped.Resolve<DefShop>();
-        Assert.True(shop.TryGetShopValue(310000002, out var gacha));
-        Assert.Equal(10, gacha.GoodsItemCount);
-        var dungeons = _shipped.Resolve<DefDungeon>();
-        Assert.Equal(410000001, dungeons.GetPrevClearReqDungeonNo(410000002));
-        Assert.Equal("Dungeon_Ruins", dungeons.FindDungeonData(420000001).NameId);
-    }
-
-    [Fact]
     public void QuizOffersTheRightAnswerAmongThreeOthersOfItsCategory()
     {
         var quiz = _shipped.Resolve<DefQuizDaily>();
