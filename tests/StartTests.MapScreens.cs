@@ -1,5 +1,6 @@
 using System;
-using System.Threading;
+using System.IO;
+using System.Linq;
 using Network;
 using Protocol;
 using UnityEngine;
@@ -8,8 +9,6 @@ using Xunit;
 // The map's screens opened from the HUD menu, each job through their widgets and the server's answers.
 public partial class StartTests
 {
-    static string Text(string path) => Shown(path)?.GetComponent<UILabel>().text;
-
     [Fact]
     public void AQuizAnswerRightAndOneWrongRaiseTheLevelThatANewcomerRewardIsClaimedFor()
     {
@@ -106,20 +105,13 @@ public partial class StartTests
         var dispatcher = new Dispatcher(session);
         var lobby = new Lobby(dispatcher);
         var anna = new MessageDispatcher(dispatcher);
-        session.SetAddress("127.0.0.1", _server.Port);
+        // At the host the client's settings name.
+        session.SetAddress(File.ReadLines(Path.Combine(_dir, "Assets/Settings.txt")).First(l => l.StartsWith("server.host=")).Split('=')[1], _server.Port);
         session.Connect();
         var entered = false;
         lobby.LoginNew("anna", _ => lobby.CreateCharacter("Anna", 670000001, 0, c => lobby.SelectCharacter(c.characterId.Value, (s, ok) => entered = true)));
-        void Pump(Func<bool> done)
-        {
-            for (var end = DateTime.Now.AddSeconds(10); !done(); Thread.Sleep(5))
-            {
-                Assert.True(DateTime.Now < end, "timed out");
-                invoker.Tick();
-                dispatcher.Tick();
-                Engine.RunFrame();
-            }
-        }
+        // Anna's client has no frame loop of its own: her replies are handled as the frames run.
+        void Pump(Func<bool> done) => Until(() => { invoker.Tick(); dispatcher.Tick(); return done(); });
         void Send<T>(PARTY_PROCESS_TYPE process, T arg)
         {
             anna.SendMessage(0, STREAM_TYPE.REQ_PARTY_PROCESS, ref process, ref arg);
