@@ -110,7 +110,8 @@ public class ActorResources : IActorResources, IFactory<UIModelActor>
         }
         var iconSpawner = unit.UnitType == UNIT_TYPE.NPC ? typeof(NPCMiniMapIconSpawner) : unit.UnitType == UNIT_TYPE.MONSTER ? typeof(MonsterMiniMapIconSpawner)
             : unit.UnitType == UNIT_TYPE.WORLD_OBJECT ? typeof(WorldObjectMiniMapIconSpawner) : null;
-        if (!isUIModel && iconSpawner != null && _container.TryResolve<MiniMapIconModel>() != null)
+        // A vehicle shows on the minimap as its rider does, with no icon of its own.
+        if (!isUIModel && !isVehicle && iconSpawner != null && _container.TryResolve<MiniMapIconModel>() != null)
         {
             c.Bind<IMiniMapIconSpawner>().FromMethod(x => (IMiniMapIconSpawner)x.Container.Instantiate(iconSpawner)).AsSingle();
             c.Bind<IActorController>().To<MiniMapIconController>().AsSingle();

@@ -11,6 +11,7 @@ public class Rider : IRider
     private readonly IUnityModel _unityModel;
     private readonly RiderModel _riderModel;
     private readonly DefItem.Ride _defRide;
+    private readonly IClassModelTable _classModelTable;
     private VehicleActor _vehicle;
 
     public Rider(IUnit unit, VehicleActor.Factory vehicleActorFactory, IUnityModel unityModel, IRiderModel riderModel, IClassModelTable classModelTable,
@@ -21,6 +22,13 @@ public class Rider : IRider
         _unityModel = unityModel;
         _riderModel = (RiderModel)riderModel;
         _defRide = defRide;
+        _classModelTable = classModelTable;
+        // The server's change of the ride exterior mounts or dismounts the actor.
+        unit.ExteriorStateModel.WhenExteriorModified.Where(type => type == EXTERIOR_TYPE.RIDE).Subscribe(_ =>
+        {
+            if (unit.ExteriorStateModel.TryGetValue(EXTERIOR_TYPE.RIDE, out var state) && state.IsActivate()) StartRide();
+            else EndRide();
+        });
     }
 
     public bool IsRide => _riderModel.IsRide;
@@ -33,7 +41,8 @@ public class Rider : IRider
             StartRideFromExteriorNo(state._iExteriorNo);
     }
 
-    // The vehicle is a monster unit of the ride's class, spawned where the rider stands and carrying it in its saddle.
+    // The vehicle is a monster unit of the ride's class, spawned where the rider stands and carrying it in its saddle;
+    // the rider flies while its ride's class does, and its model, seated, is announced as changed.
     public void StartRideFromExteriorNo(int rideExteriorNo)
     {
         if (IsRide || _unityModel.MoveableModel == null || !_defRide.TryGetValue(rideExteriorNo, out var data)) return;
@@ -45,7 +54,10 @@ public class Rider : IRider
             if (_vehicle == null || !_vehicle.TryGetSaddle(out var saddle)) return;
             _unityModel.GameObject.transform.parent = saddle;
             _unityModel.GameObject.transform.localPosition = Vector3.zero;
+            _unityModel.WillChange();
+            _unityModel.DidChange();
         });
+        _unityModel.MoveableModel.IsFly = _classModelTable.TryGetClassData(data.ClassID, out var classData) && classData is DefClassTable.Ride.Data ride && ride.IsFly;
         _vehicle.Initialize(position, _unityModel.MoveableModel.DestRotationY);
         _riderModel.StartRide(_vehicle);
     }
@@ -56,6 +68,7 @@ public class Rider : IRider
         var vehicle = _vehicle;
         _vehicle = null;
         if (_unityModel.GameObject != null) _unityModel.GameObject.transform.parent = null;
+        if (_unityModel.MoveableModel != null) _unityModel.MoveableModel.IsFly = false;
         vehicle.GetOff(null);
         _riderModel.EndRide();
     }

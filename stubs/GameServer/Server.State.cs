@@ -33,15 +33,12 @@ namespace GameServer
 
         // A new character: the abilities of its level's stats row (HP full), the default skills at level 1,
         // the sanctum buildings at the levels that cost no gold, every inventory, currency and record
-        // empty, and the first main quest its level may take in progress.
+        // empty, and the main quests its level opens in progress.
         private Character Start(Character character)
         {
             var data = character.Data;
             var abil = Stats(data._nLevel);
-            var quests = Table("Quest/Quest").Values
-                .Where(r => Cell<QUEST_CATEGORY>(r, "QUEST_CATEGORY") == QUEST_CATEGORY.MAIN && Number(r, "REQ_LEVEL") <= data._nLevel)
-                .OrderBy(r => Number(r, "INDEX")).Take(1)
-                .ToDictionary(r => Number(r, "INDEX"), r => new QuestProgress_ { _iQuestId = Number(r, "INDEX"), _kProgressValue = Progress(r, 0) });
+            var quests = OpenedQuests(0, data._nLevel).ToDictionary(q => q._iQuestId);
             byte Building(SANCTUM_BUILDING_TYPE type) => (byte) Table("Sanctum/Sanctum_Upgrade").Values
                 .Where(r => Cell<SANCTUM_BUILDING_TYPE>(r, "SANCTUM_BUILDING_TYPE") == type && Number(r, "REQ_GOLD") == 0 && Number(r, "REQ_CHARACTER_LV") <= data._nLevel)
                 .Select(r => Number(r, "BUILDING_LV")).DefaultIfEmpty(0).Max();
@@ -92,6 +89,13 @@ namespace GameServer
             abil[ABIL_TYPE.HP] = abil.TryGetValue(ABIL_TYPE.MAX_HP, out var maxHp) ? maxHp : 0;
             return abil;
         }
+
+        // The main quests that open between two levels (above the first, up to the second): those that no
+        // other quest leads to, each at no progress.
+        private IEnumerable<QuestProgress_> OpenedQuests(int fromLevel, int toLevel) => Table("Quest/Quest").Values
+            .Where(r => Cell<QUEST_CATEGORY>(r, "QUEST_CATEGORY") == QUEST_CATEGORY.MAIN && Number(r, "PRE_QUEST") == 0 && Number(r, "REQ_LEVEL") > fromLevel && Number(r, "REQ_LEVEL") <= toLevel)
+            .OrderBy(r => Number(r, "INDEX"))
+            .Select(r => new QuestProgress_ { _iQuestId = Number(r, "INDEX"), _kProgressValue = Progress(r, 0) });
 
         // A quest's progress as the client's quest info reads it from the quest's row.
         private static QeustInstance_ Progress(Dictionary<string, string> quest, int value) => new QeustInstance_

@@ -104,19 +104,26 @@ namespace GameServer
             return slot;
         }
 
-        // Exp raises the level to the highest whose TOTAL_EXP it reaches, with that level's abilities.
+        // Exp raises the level to the highest whose TOTAL_EXP it reaches, with that level's abilities and the
+        // main quests it opens.
         private void AddExp(Character character, Notice notice, long exp)
         {
             character.Unit._iExp += exp;
             Add(notice, UNIT_TRAN_EVENT_TYPE.EXP, new Changed_Exp_ { _iExp_New = character.Unit._iExp });
             var level = (short) Table("Character/PC_Level_Exp").Values.Where(r => Number(r, "TOTAL_EXP") <= character.Unit._iExp).Select(r => Number(r, "INDEX")).DefaultIfEmpty(character.Unit._nLevel).Max();
-            if (level <= character.Unit._nLevel)
+            var previous = character.Unit._nLevel;
+            if (level <= previous)
                 return;
             character.Unit._nLevel = character.Data._nLevel = level;
             Add(notice, UNIT_TRAN_EVENT_TYPE.LEVEL, new Changed_Level_ { _nLevel_New = level });
             foreach (var abil in character.Unit._kContAbil = Stats(level))
                 Add(notice, UNIT_TRAN_EVENT_TYPE.ABIL, new Changed_Abil_ { _eAbilType = abil.Key, _iValue_New = abil.Value, _eResult = UNIT_TRAN_RESULT.SUCCESS });
             AddHistory(character, notice, HISTORY_TYPE.MAX_LEVEL, level - character.Async._kContHistory.GetValueOrDefault(HISTORY_TYPE.MAX_LEVEL));
+            foreach (var quest in OpenedQuests(previous, level))
+            {
+                character.Unit._kContQuestProgress[quest._iQuestId] = quest;
+                Add(notice, UNIT_TRAN_EVENT_TYPE.QUEST, new Changed_Quest_ { _kModifyInfo_New = quest });
+            }
         }
 
         private static int EnterCount(Character character, int index) => character.Async._kEnterCount._kContEnterCount_Today.TryGetValue(index, out var count) ? count : 0;
