@@ -12,6 +12,7 @@ public class Rider : IRider
     private readonly RiderModel _riderModel;
     private readonly DefItem.Ride _defRide;
     private readonly IClassModelTable _classModelTable;
+    private readonly IDisposable _exteriorSubscription;
     private VehicleActor _vehicle;
 
     public Rider(IUnit unit, VehicleActor.Factory vehicleActorFactory, IUnityModel unityModel, IRiderModel riderModel, IClassModelTable classModelTable,
@@ -23,8 +24,8 @@ public class Rider : IRider
         _riderModel = (RiderModel)riderModel;
         _defRide = defRide;
         _classModelTable = classModelTable;
-        // The server's change of the ride exterior mounts or dismounts the actor.
-        unit.ExteriorStateModel.WhenExteriorModified.Where(type => type == EXTERIOR_TYPE.RIDE).Subscribe(_ =>
+        // The server's change of the ride exterior mounts or dismounts the actor, until the actor ends.
+        _exteriorSubscription = unit.ExteriorStateModel.WhenExteriorModified.Where(type => type == EXTERIOR_TYPE.RIDE).Subscribe(_ =>
         {
             if (unit.ExteriorStateModel.TryGetValue(EXTERIOR_TYPE.RIDE, out var state) && state.IsActivate()) StartRide();
             else EndRide();
@@ -75,7 +76,11 @@ public class Rider : IRider
 
     public void StartSitDown() => _riderModel.SetSitDown(true);
     public void EndSitDown() => _riderModel.SetSitDown(false);
-    public void RiderTerminate() => EndRide();
+    public void RiderTerminate()
+    {
+        _exteriorSubscription.Dispose();
+        EndRide();
+    }
 
     public IObservable<VehicleActor> WhenStartRide() => _riderModel.WhenStartRide();
     public IObservable<Unit> WhenEndRide() => _riderModel.WhenEndRide();
