@@ -199,7 +199,7 @@ public partial class StartTests : IDisposable
         var quiz = container.Resolve<DailyQuizViewModel>();
         var send = container.Resolve<IMessageDispatcher>();
         Assert.Equal(500, unit.HP);
-        Assert.Equal(810000001, Assert.Single(container.ResolveId<QuestModel>("MAIN").QuestDic).Key);
+        Assert.Equal(new[] { 810000001, 820000001, 820000002, 820000003 }, container.ResolveId<QuestModel>("MAIN").QuestDic.Keys);
 
         quiz.SendQuizStart();
         Until(() => quiz.CurrentCount.Value == 1);

@@ -33,7 +33,7 @@ namespace GameServer
 
         // A new character: the abilities of its level's stats row (HP full), the default skills at level 1,
         // the sanctum buildings at the levels that cost no gold, every inventory, currency and record
-        // empty, and the main quests its level opens in progress.
+        // empty, and the quests its level opens in progress.
         private Character Start(Character character)
         {
             var data = character.Data;
@@ -90,12 +90,19 @@ namespace GameServer
             return abil;
         }
 
-        // The main quests that open between two levels (above the first, up to the second): those that no
-        // other quest leads to, each at no progress.
-        private IEnumerable<QuestProgress_> OpenedQuests(int fromLevel, int toLevel) => Table("Quest/Quest").Values
-            .Where(r => Cell<QUEST_CATEGORY>(r, "QUEST_CATEGORY") == QUEST_CATEGORY.MAIN && Number(r, "PRE_QUEST") == 0 && Number(r, "REQ_LEVEL") > fromLevel && Number(r, "REQ_LEVEL") <= toLevel)
-            .OrderBy(r => Number(r, "INDEX"))
-            .Select(r => new QuestProgress_ { _iQuestId = Number(r, "INDEX"), _kProgressValue = Progress(r, 0) });
+        // The quests that open between two levels (above the first, up to the second), each at no progress:
+        // the main quests that no other quest leads to, and the quests of each sub pack that asks for such a
+        // level and no quest (no quest is ever completed here).
+        private IEnumerable<QuestProgress_> OpenedQuests(int fromLevel, int toLevel)
+        {
+            bool Opens(Dictionary<string, string> row) => Number(row, "REQ_LEVEL") > fromLevel && Number(row, "REQ_LEVEL") <= toLevel;
+            var subs = Table("Quest/QuestPack_Sub").Values.Where(p => Opens(p) && Number(p, "REQ_QUEST") == 0)
+                .SelectMany(p => Enumerable.Range(1, 10).Select(i => Number(p, "QUEST_ID_" + i))).ToHashSet();
+            return Table("Quest/Quest").Values.Where(r => Cell<QUEST_CATEGORY>(r, "QUEST_CATEGORY") == QUEST_CATEGORY.MAIN && Number(r, "PRE_QUEST") == 0 && Opens(r))
+                .Concat(Table("Quest/Quest_Sub").Values.Where(r => subs.Contains(Number(r, "INDEX"))))
+                .OrderBy(r => Number(r, "INDEX"))
+                .Select(r => new QuestProgress_ { _iQuestId = Number(r, "INDEX"), _kProgressValue = Progress(r, 0) });
+        }
 
         // A quest's progress as the client's quest info reads it from the quest's row.
         private static QeustInstance_ Progress(Dictionary<string, string> quest, int value) => new QeustInstance_

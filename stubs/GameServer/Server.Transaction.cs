@@ -105,7 +105,7 @@ namespace GameServer
         }
 
         // Exp raises the level to the highest whose TOTAL_EXP it reaches, with that level's abilities and the
-        // main quests it opens.
+        // quests it opens.
         private void AddExp(Character character, Notice notice, long exp)
         {
             character.Unit._iExp += exp;
