@@ -9,7 +9,7 @@ public partial class StartTests
     {
         EnterNewCharacter("tester", "Hero");
         Until(() => Shown("UIViews/MissionView") != null);
-        Assert.Equal("[FFAE00FF]MainGreet the Elder[-]", Text("UIViews/MissionView/Quests/810000001/Title"));
+        Assert.Equal("[FFAE00FF]Main: Greet the Elder[-]", Text("UIViews/MissionView/Quests/810000001/Title"));
         Assert.Equal("(0/1)", Text("UIViews/MissionView/Quests/810000001/Progress"));
         Assert.Null(Text("UIViews/MissionView/Quests/810000001/Selected"));
         Run("click UIViews/MissionView/Quests/810000001");

@@ -87,7 +87,7 @@ public partial class StartTests
         Assert.Contains("Cave (Easy)", Text("UIViews/MainHUDMakingMenuView/Help/Detail/DetailView/_scrollViewTable/_detailSlotTr(Clone)/Label"));
 
         Run("click UIViews/MainHUDMakingMenuView/Button_Book");
-        Assert.Equal("IT_MATERIAL 1 2/3", Text("UIViews/MainHUDMakingMenuView/Book/Categories/Category_3"));
+        Assert.Equal("Materials 1 2/3", Text("UIViews/MainHUDMakingMenuView/Book/Categories/Category_3"));
 
         Run("click UIViews/MainHUDMakingMenuView/Button_Craft");
         Run("click UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1/Button_Craft");

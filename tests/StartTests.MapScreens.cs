@@ -28,7 +28,7 @@ public partial class StartTests
         const string row = "UIViews/EventNewComerView/Data/Grid/Data_0/";
         Run("click UIViews/MainHudMenuView/Button_NewComer");
         Until(() => Shown(row + "Button_Get") != null);
-        Assert.Equal("GOLD x1000", Text(row + "Rewards/Reward_0/Label"));
+        Assert.Equal("Gold x1000", Text(row + "Rewards/Reward_0/Label"));
         Run("click " + row + "Button_Get");
         Until(() => Shown(row + "Complete") != null);
         Assert.Null(Shown(row + "Button_Get"));
@@ -44,7 +44,7 @@ public partial class StartTests
         Run("click UIViews/ScenarioDungeonDetailView/Difficulty/Button_NORMAL");
         Assert.Equal("EASY:NONE NORMAL:NONE", Text("UIViews/ScenarioDungeonView/DungeonList/Grid/Dungeon_450000001/GradeLabel"));
         Assert.Equal("3/3", Text("UIViews/ScenarioDungeonDetailView/EnterCountLabel"));
-        Assert.Equal("ITEM 200000001 x1", Text("UIViews/ScenarioDungeonDetailView/RewardList/Reward_1"));
+        Assert.Equal("Ruby x1", Text("UIViews/ScenarioDungeonDetailView/RewardList/Reward_1"));
 
         Run("click UIViews/ScenarioDungeonView/Button_Sweep");
         Assert.Equal(Localization.Get("NO_SWEEP_DUNGEON"), Text("ProjectContext/UIViews/PopupMessageBoxView/Text"));
@@ -56,7 +56,7 @@ public partial class StartTests
         EnterNewCharacter("bloomer", "Bloomer");
         const string skill = "UIViews/MainHudRuneDiskSkillView/SkillList/Grid/Skill_710000001";
         Run("click UIViews/MainHudMenuView/Button_RuneDiskSkill");
-        Assert.Equal("710000001 Lv0 > Lv1: Lv1 100G 190000002x1", Text(skill + "/Label"));
+        Assert.Equal("710000001 Lv0 > Lv1: Lv1 100G Skill Book x1", Text(skill + "/Label"));
         Run("click " + skill);
         Run("click UIViews/MainHudRuneDiskSkillView/Button_Bloom");
         var model = Program.Scene.Container.Resolve<MainGamePacketHandler>();

@@ -23,6 +23,7 @@ public class EventNewComerView : UxView<EventNewComerViewModel>
     private readonly UxElement<UIButton> _closeButton = new UxElement<UIButton>("Button_Close");
 
     private readonly CompositeDisposable _disposableFrame = new CompositeDisposable();
+    [Zenject.Inject] private DefItem _defItem = null;
 
     protected override void OnFrameLoaded()
     {
@@ -88,8 +89,8 @@ public class EventNewComerView : UxView<EventNewComerViewModel>
                 UILabel countLabel = null;
                 if (cell != null && cell.LinkComponent(_labelPath, ref countLabel))
                     countLabel.text = reward.RewardType == Protocol.REWARD_TYPE.ITEM
-                        ? StrBuilder.AppendFormatThis("{0} x{1}", reward.ItemIndex, reward.ItemCount)
-                        : StrBuilder.AppendFormatThis("{0} x{1}", reward.RewardType, reward.ItemCount);
+                        ? StrBuilder.AppendFormatThis("{0} x{1}", _defItem.GetName(reward.ItemIndex), reward.ItemCount)
+                        : StrBuilder.AppendFormatThis("{0} x{1}", Localization.Get(reward.RewardType.ToString()), reward.ItemCount);
                 var rewardClick = new IntInfo2(i, j);
                 var rewardButton = cell == null ? null : cell.GetComponent<UIButton>();
                 if (rewardButton != null)

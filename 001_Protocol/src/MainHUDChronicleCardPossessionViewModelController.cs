@@ -56,7 +56,7 @@ public class MainHUDChronicleCardPossessionViewModelController : ContentsViewMod
                 Index = card.Index,
                 Name = Localization.Get(card.NameId),
                 Explain = card.ExplainId,
-                Category = ((Protocol.CARD_CATEGORY)card.Category).ToString(),
+                Category = Localization.Get(((Protocol.CARD_CATEGORY)card.Category).ToString()),
                 AtlasPath = portrait == null ? string.Empty : portrait.Atals,
                 SpriteName = portrait == null ? string.Empty : portrait.Sprite,
                 GradeSpriteName = "Grade_" + card.Grade,

@@ -21,7 +21,7 @@ public class MainHUDItemMenuBookController : ViewController<MainHUDItemMenuBookV
                 {
                     InvType = e.Key.InvType,
                     SubCategory = e.Key.Category,
-                    Title = e.Key.InvType + " " + e.Key.Category,
+                    Title = Localization.Get(e.Key.InvType.ToString()) + " " + e.Key.Category,
                     Owned = e.Count(item => bookModel.TryGetBookInfo(item.Index, out var info) && info.ItemCount > 0),
                     Total = e.Count(),
                 }));

@@ -58,7 +58,7 @@ public class MainHUDMakingMenuView : UxView<MainHUDMakingMenuViewModel>
         _book.WhenRefreshCategories.Subscribe(_ => ShowBook()).AddTo(Frame);
     }
 
-    // A row per category, "MATERIAL 0 1/3": its owned and total items; a row opens its items.
+    // A row per category, "Materials 1 1/3": its owned and total items; a row opens its items.
     void ShowBook()
     {
         var rows = _bookPanel.Find("Categories");

@@ -23,6 +23,7 @@ public class MainHudRuneDiskSkillView : UxView<MainHudRuneDiskSkillViewModel>
     private DefSkillTable.Skill _defSkill;
     private LearnedSkillModel _learnedSkillModel;
     [Zenject.Inject(Id = "MAIN")] private IUnit _unit = null;
+    [Zenject.Inject] private DefItem _defItem = null;
 
     protected override void InitDependencies()
     {
@@ -75,7 +76,7 @@ public class MainHudRuneDiskSkillView : UxView<MainHudRuneDiskSkillViewModel>
         var level = _learnedSkillModel.LearnedSkillLv(skillNo);
         var cost = _defSkillTable.FindLevelUpCostData(skillNo, level + 1);
         var text = StrBuilder.AppendFormatThis("{0} Lv{1}", skillNo, level);
-        return cost == null ? text : text + StrBuilder.AppendFormatThis(" > Lv{0}: Lv{1} {2}G {3}x{4}", level + 1, cost.Need_Level, cost.Need_Money, cost.Req_Item_Id, cost.Req_Item_Count);
+        return cost == null ? text : text + StrBuilder.AppendFormatThis(" > Lv{0}: Lv{1} {2}G {3} x{4}", level + 1, cost.Need_Level, cost.Need_Money, _defItem.GetName(cost.Req_Item_Id), cost.Req_Item_Count);
     }
 
     protected override void OnFrameUnloaded()

@@ -24,6 +24,7 @@ public class ScenarioDungeonDetailView : UxView<ScenarioDungeonDetailViewModel>
     readonly UxElement<UILabel> _enterCountLabel = new UxElement<UILabel>("EnterCountLabel");
     readonly UxElement<UILabel> _sweepCostLabel = new UxElement<UILabel>("SweepCostLabel");
     readonly CompositeDisposable _disposableFrame = new CompositeDisposable();
+    [Zenject.Inject] DefItem _defItem = null;
 
     protected override void OnFrameLoaded()
     {
@@ -74,7 +75,7 @@ public class ScenarioDungeonDetailView : UxView<ScenarioDungeonDetailViewModel>
             if (!FrameTransform.LinkComponent(string.Format(RewardLabelPathFormat, i), ref label)) continue;
             var active = rewards != null && i < rewards.Count;
             label.gameObject.SetActive(active);
-            if (active) label.text = rewards[i].Type + " " + rewards[i].Index + " x" + rewards[i].Count;
+            if (active) label.text = RewardText(rewards[i], _defItem);
         }
     }
 
@@ -102,6 +103,10 @@ public class ScenarioDungeonDetailView : UxView<ScenarioDungeonDetailViewModel>
         var label = complete.GetComponentInChildren<UILabel>();
         if (label != null) label.text = message;
     }
+
+    // A reward by its item's name, or by its kind's: "Ruby x1", "Gold x500".
+    static string RewardText(RewardData.Reward reward, DefItem defItem) =>
+        (reward.Type == REWARD_TYPE.ITEM ? defItem.GetName(reward.Index) : Localization.Get(reward.Type.ToString())) + " x" + reward.Count;
 
     public static void UpdateRewards(Transform grid, IList<RewardData.Reward> rewards, DefItem defItem, DefPortrait defPortrait, MoneyListViewModel moneyListViewModel, Action<UIButton, RewardData.Reward> setClickAction)
     {
@@ -131,7 +136,7 @@ public class ScenarioDungeonDetailView : UxView<ScenarioDungeonDetailViewModel>
             if (cell != null) cell.SetCellData(data);
             UILabel label = null;
             if (child.LinkComponent("Label", ref label, false))
-                label.text = (reward.Type == REWARD_TYPE.ITEM ? defItem.GetName(reward.Index) : reward.Type.ToString()) + " x" + reward.Count;
+                label.text = RewardText(reward, defItem);
             setClickAction(child.GetComponent<UIButton>(), reward);
         }
     }
