@@ -39,5 +39,6 @@ public partial class StartTests
         Run("click ProjectContext/UIViews/PopupMessageBoxView/ButtonOk");
         Until(() => Program.Scene != start && Shown("UIViews/MissionView") != null);
         Assert.Equal(3, Scene.ResolveId<IUnit>("MAIN").MapNo);
+        Assert.Equal(0, Scene.ResolveId<QuestModel>("MAIN").SelectQuestId.Value);
     }
 }

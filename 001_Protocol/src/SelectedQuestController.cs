@@ -90,10 +90,6 @@ public class SelectedQuestController : IDisposable
                 .Where(_ => model.SelectQuestId.Value != 0)
                 .AsUnitObservable());
 
-        clear
-            .Subscribe(_ => model.ClearSelectedQuestID())
-            .AddTo(_disposables);
-
         // Every clear request resets the property to 0.
         model.ObserveClearSelecteQuestID()
             .Select(_ => 0)
@@ -111,6 +107,12 @@ public class SelectedQuestController : IDisposable
                 var bType = QUEST_PROCESS_TYPE.AUTO_PLAY_ID;
                 messageDispatcher.SendMessage(unit.Quid, STREAM_TYPE.REQ_QUEST_PROCESS, ref bType, ref qID);
             })
+            .AddTo(_disposables);
+
+        // Subscribed after the clear's own subscribers, so the clear on entering a dungeon, which
+        // fires at once, reaches them.
+        clear
+            .Subscribe(_ => model.ClearSelectedQuestID())
             .AddTo(_disposables);
 
         //콘텐츠 해금 창이 뜨면, 초기화
