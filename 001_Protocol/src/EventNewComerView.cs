@@ -88,9 +88,7 @@ public class EventNewComerView : UxView<EventNewComerViewModel>
                 var cell = row.Find(string.Format(_rewardPathFormat, j));
                 UILabel countLabel = null;
                 if (cell != null && cell.LinkComponent(_labelPath, ref countLabel))
-                    countLabel.text = reward.RewardType == Protocol.REWARD_TYPE.ITEM
-                        ? StrBuilder.AppendFormatThis("{0} x{1}", _defItem.GetName(reward.ItemIndex), reward.ItemCount)
-                        : StrBuilder.AppendFormatThis("{0} x{1}", Localization.Get(reward.RewardType.ToString()), reward.ItemCount);
+                    countLabel.text = ScenarioDungeonDetailView.RewardText(new RewardData.Reward(reward.RewardType, reward.ItemIndex, reward.ItemCount), _defItem);
                 var rewardClick = new IntInfo2(i, j);
                 var rewardButton = cell == null ? null : cell.GetComponent<UIButton>();
                 if (rewardButton != null)

@@ -105,7 +105,7 @@ public class ScenarioDungeonDetailView : UxView<ScenarioDungeonDetailViewModel>
     }
 
     // A reward by its item's name, or by its kind's: "Ruby x1", "Gold x500".
-    static string RewardText(RewardData.Reward reward, DefItem defItem) =>
+    public static string RewardText(RewardData.Reward reward, DefItem defItem) =>
         (reward.Type == REWARD_TYPE.ITEM ? defItem.GetName(reward.Index) : Localization.Get(reward.Type.ToString())) + " x" + reward.Count;
 
     public static void UpdateRewards(Transform grid, IList<RewardData.Reward> rewards, DefItem defItem, DefPortrait defPortrait, MoneyListViewModel moneyListViewModel, Action<UIButton, RewardData.Reward> setClickAction)
