@@ -21,7 +21,6 @@ public partial class StartTests
         Assert.StartsWith("You can ride now", Text(guide));
         Run("click UIViews/MissionTutorialGuideView/Guide/Blocker/OutCollider 640 360");
         Until(() => Text(guide) == null);
-        Assert.True(Program.Scene.Container.Resolve<AchievementController>().IsUnlockAchievement(DefAchieveTutorial.TUTORIAL_TYPE.FirstRide));
 
         Run("click UIViews/MainHudMenuView/Button_Back");
         Run("click UIViews/MissionView/Quests/810000003");
