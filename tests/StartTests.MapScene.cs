@@ -35,6 +35,7 @@ public partial class StartTests
         UICamera.Tap(new Vector2(740, 360));
         for (int i = 0; i < 60; i++) Engine.RunFrame();
         Assert.Equal(4.5f, main.Model.GameObject.transform.position.x, 1);
+        Assert.Equal("Hero (4.5, 0.0)", Texts("/UIViews/MiniMapViewController")[0]);
     }
 
     [Fact]

@@ -73,7 +73,9 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
         // As the scene sets the minimap camera: turned to look straight down, orthographic, 20 units each way from the unit.
         var miniMap = Resources.Load<MiniMapCamera>(nameof(MiniMapCamera));
         miniMap.transform.rotation = Quaternion.Euler(90, 0, 0);
-        var lens = miniMap.transform.Find("_camera").GetComponent<Camera>();
+        // Its lens is the camera on its own object, which follows the unit: its position is the minimap's centre.
+        var lens = miniMap.gameObject.AddComponent<Camera>();
+        typeof(MiniMapCamera).GetField("_camera", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(miniMap, lens);
         lens.orthographic = true;
         lens.orthographicSize = 20;
         Container.Bind<MiniMapCamera>().FromMethod(c => SceneObject<MiniMapCamera>(c.Container)).AsSingle().NonLazy();
