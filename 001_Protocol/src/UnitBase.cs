@@ -58,8 +58,7 @@ public class UnitBase : Mvc.Model, IUnit
         ClassNo = info._iClassNo;
         Level = info._nLevel;
         Exp = info._iExp;
-        CurrMapPos = DestMapPos = info._kUnitPos._kPos;
-        CurrMapDir = DestMapDir = info._kUnitPos._fDir;
+        Place(info._kUnitPos);
         if (info._kContAbil != null)
             foreach (var abil in info._kContAbil)
                 Abilities.Set(abil.Key, abil.Value);
@@ -88,5 +87,13 @@ public class UnitBase : Mvc.Model, IUnit
             LearnedSkillModel.SetDefaultSkillSlot(ref info._kContDefaultSkillSlot);
             LearnedSkillModel.SetRuneDisk(ref info._kArrRuneDiskSlot);
         }
+    }
+
+    // The unit stands where the server places it, with no move under way.
+    public UnitBase Place(UnitPosition_ position)
+    {
+        CurrMapPos = DestMapPos = position._kPos;
+        CurrMapDir = DestMapDir = position._fDir;
+        return this;
     }
 }

@@ -46,22 +46,15 @@ public class UnitPacketHandler : IPacketHandler
                 return unit;
             case UNIT_TYPE.MONSTER:
                 var monster = stream.Pop<UnitData_Monster_>();
-                return Place(new Unit_Monster { Quid = monster._kUnitIDX, ClassNo = monster._iClassNo, Level = monster._nLevel, HP = monster._iHP }, monster._kUnitPos);
+                return new Unit_Monster { Quid = monster._kUnitIDX, ClassNo = monster._iClassNo, Level = monster._nLevel, HP = monster._iHP }.Place(monster._kUnitPos);
             case UNIT_TYPE.NPC:
                 var npc = stream.Pop<UnitData_NPC_>();
-                return Place(new UnitBase { UnitType = UNIT_TYPE.NPC, Quid = npc._kUnitIDX, ClassNo = npc._iClassNo }, npc._kUnitPos);
+                return new UnitBase { UnitType = UNIT_TYPE.NPC, Quid = npc._kUnitIDX, ClassNo = npc._iClassNo }.Place(npc._kUnitPos);
             case UNIT_TYPE.WORLD_OBJECT:
                 var obj = stream.Pop<UnitData_Object_>();
-                return Place(new UnitBase { UnitType = UNIT_TYPE.WORLD_OBJECT, Quid = obj._kUnitIDX, ClassNo = obj._iClassNo }, obj._kUnitPos);
+                return new UnitBase { UnitType = UNIT_TYPE.WORLD_OBJECT, Quid = obj._kUnitIDX, ClassNo = obj._iClassNo }.Place(obj._kUnitPos);
         }
 
         return null;
-    }
-
-    private static UnitBase Place(UnitBase unit, UnitPosition_ position)
-    {
-        unit.CurrMapPos = unit.DestMapPos = position._kPos;
-        unit.CurrMapDir = unit.DestMapDir = position._fDir;
-        return unit;
     }
 }
