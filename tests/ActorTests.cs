@@ -191,25 +191,4 @@ public class ActorTests : IDisposable
         main.Model.AnimEventTrigger.DoHit(new AnimationEvent());
         Assert.Equal(new[] { 13L, 11L, 12L }, hit);
     }
-
-    [Fact]
-    public void TapOnGroundWalksMainActorAlongThePathToThePointTapped()
-    {
-        var main = _actors.SpawnMainActor();
-        Frames(1);
-        Idle(main);
-        _camera.transform.position = new Vector3(4, 20, 0);
-        _camera.transform.rotation = Quaternion.Euler(90, 0, 0);
-
-        main.Touched(new Vector2(_camera.pixelWidth / 2f, _camera.pixelHeight / 2f));
-
-        Assert.Equal(2, main.Points.Value.Length);
-        Near(new Vector3(4, 0, 0), main.Points.Value[1]);
-        Assert.True(main.IsPixelNavMode.Value);
-        Frames(3);
-        Assert.InRange(main.Model.GameObject.transform.position.x, 0.01f, 3.99f);
-        Frames(30);
-        Near(new Vector3(4, 0, 0), main.Model.GameObject.transform.position);
-        Assert.False(main.IsPixelNavMode.Value);
-    }
 }

@@ -9,36 +9,6 @@ using Zenject;
 
 public class ModelTests
 {
-    class Tables : TableRegister
-    {
-        public override void Initialize()
-        {
-            Register<DefQuestTable, DefQuestTable.Data>("Quest/Quest");
-            Register<DefClassTable.Npc, DefClassTable.Npc.Data>("NPC/Class_NPC");
-            Register<DefItem.Material, DefItem.Material.Data>("Item/Item_Material");
-            Register<DefClassTable.Pc, DefClassTable.Pc.Data>("");
-            Register<DefClassTable.Monster, DefClassTable.Monster.Data>("");
-            Register<DefClassTable.Object, DefClassTable.Object.Data>("");
-            Register<DefClassTable.Pet, DefClassTable.Pet.Data>("");
-            Register<DefClassTable.Ride, DefClassTable.Ride.Data>("");
-            Register<DefModelTable.PCModel, DefModelTable.PCModel.Data>("");
-            Register<DefModelTable.NPCModel, DefModelTable.NPCModel.Data>("");
-            Register<DefModelTable.MonsterModel, DefModelTable.MonsterModel.Data>("");
-            Register<DefModelTable.ObjectModel, DefModelTable.ObjectModel.Data>("");
-            Register<DefModelTable.PetModel, DefModelTable.PetModel.Data>("");
-            Register<DefModelTable.RideModel, DefModelTable.RideModel.Data>("");
-            Register<DefItem.Equipment, DefItem.Equipment.Data>("");
-            Register<DefItem.Consume, DefItem.Consume.Data>("");
-            Register<DefItem.Jewel, DefItem.Jewel.Data>("");
-            Register<DefItem.Piece, DefItem.Piece.Data>("");
-            Register<DefItem.Card, DefItem.Card.Data>("");
-            Register<DefRuneTable.Rune, DefRuneTable.Rune.Data>("");
-            Register<DefRuneTable.RuneLevelUp, DefRuneTable.RuneLevelUp.Data>("");
-            Register<DefQuizDaily, DefQuizDaily.Data>("Event/Quiz");
-            Register<DefEnterCount, DefEnterCount.Data>("Scenario/EnterCount");
-        }
-    }
-
     static string TestsDir([CallerFilePath] string path = "") => Path.GetDirectoryName(path);
 
     readonly DiContainer _tables = new DiContainer();
@@ -46,12 +16,9 @@ public class ModelTests
 
     public ModelTests()
     {
-        _loader = new TableLoader(_tables, new Tables(), Path.Combine(TestsDir(), ".."));
+        // The shipped tables, through the game's register.
+        _loader = new TableLoader(_tables, null, Path.Combine(TestsDir(), ".."));
         _loader.Initialize();
-        _tables.BindInterfacesAndSelfTo<DefModelTable>().AsSingle();
-        _tables.BindInterfacesAndSelfTo<DefClassTable>().AsSingle();
-        _tables.BindInterfacesAndSelfTo<DefItem>().AsSingle();
-        _tables.BindInterfacesAndSelfTo<DefRuneTable>().AsSingle();
     }
 
     static Changed_Quest_ Change(int prevId, int prevProgress, int newId, int newProgress)

@@ -24,6 +24,9 @@ public partial class StartTests
             Run("click UIViews/QuizView/Quiz/AnswerGrid/Answer_" + answer);
             Until(() => Text("UIViews/QuizView/ProgressLabel") == progress);
         }
+        // Two right answers' exp reach level 2, whose stats row gives the new HP.
+        var unit = Program.Scene.Container.ResolveId<IUnit>("MAIN");
+        Assert.Equal((2, 600), (unit.Level, unit.HP));
 
         const string row = "UIViews/EventNewComerView/Data/Grid/Data_0/";
         Run("click UIViews/MainHudMenuView/Button_NewComer");
@@ -32,7 +35,7 @@ public partial class StartTests
         Run("click " + row + "Button_Get");
         Until(() => Shown(row + "Complete") != null);
         Assert.Null(Shown(row + "Button_Get"));
-        Assert.True(Program.Scene.Container.ResolveId<IUnit>("MAIN").InventoryStorage.GetMoney(MONEY_TYPE.GOLD, out var gold) && gold >= 1000);
+        Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.GOLD, out var gold) && gold >= 1000);
     }
 
     [Fact]

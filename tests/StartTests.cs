@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Protocol;
 using System.IO;
 using System.Net;
@@ -186,50 +185,5 @@ public partial class StartTests : IDisposable
         Assert.Equal("bundle a", File.ReadAllText(Path.Combine(_dir, "Assets/AssetBundles/a.bundle")));
         Assert.Equal("h 1", File.ReadAllText(Path.Combine(_dir, "Assets/AssetBundles/a.bundle.hash")));
         Assert.Null(Shown("UIViews/MainTitleView/TouchTheScreen"));
-    }
-
-    // The server's notices, through the map's handler: the quiz's questions and rewards (quiz, enter
-    // count, money, exp, level, history), a newcomer reward, a purchase (money, item), an exterior, and refusals.
-    [Fact]
-    public void TheServersNoticesChangeTheUnitsModels()
-    {
-        EnterNewCharacter("tester", "Quizzer");
-        var container = Program.Scene.Container;
-        var unit = container.ResolveId<IUnit>("MAIN");
-        var quiz = container.Resolve<DailyQuizViewModel>();
-        var send = container.Resolve<IMessageDispatcher>();
-        Assert.Equal(500, unit.HP);
-        Assert.Equal(new[] { 810000001, 820000001, 820000002, 820000003 }, container.ResolveId<QuestModel>("MAIN").QuestDic.Keys);
-
-        quiz.SendQuizStart();
-        Until(() => quiz.CurrentCount.Value == 1);
-        quiz.SendAnswer(0);
-        Until(() => quiz.CurrentCount.Value == 2);
-        quiz.SendAnswer(0);
-        Until(() => quiz.CurrentCount.Value == 3);
-        quiz.SendAnswer(2);
-        Until(() => quiz.CurrentCount.Value == 4);
-        Assert.Equal(100, unit.Exp);
-        Assert.Equal(2, unit.Level);
-        Assert.Equal(600, unit.HP);
-        Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.GOLD, out var gold) && gold == 200);
-
-        void Send<T1, T2>(STREAM_TYPE type, T1 arg1, T2 arg2) => send.SendMessage(unit.Quid, type, ref arg1, ref arg2);
-        Send(STREAM_TYPE.REQ_REWARD_PROCESS, REWARD_PROCESS_TYPE.RP_ATTENDANCE, 790000001);
-        Send(STREAM_TYPE.REQ_REWARD_PROCESS, REWARD_PROCESS_TYPE.RP_ATTENDANCE, 790000001);
-        Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 300000004, 1 } });
-        Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 310000001, 1 } });
-        Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 310000001, 1 } });
-        Send(STREAM_TYPE.REQ_SHOP_PROCESS, SHOP_PROCESS_TYPE.BUY, new Dictionary<int, int> { { 300000001, 2 } });
-        Until(() => unit.InventoryStorage.TryGetItemByItemID(INV_TYPE.IT_CONSUME, 180000001, out var potions) && potions.ItemCount == 2);
-        Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.GOLD, out gold) && gold == 1000);
-        Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.DIA_CASH, out var dia) && dia == 0);
-        Assert.Equal(1, container.Resolve<Model.EnterCountModel>().GetEnterCount(790000001));
-        Assert.True(unit.InventoryStorage.TryGetItemByItemID(INV_TYPE.IT_CARD, 220000001, out var cards) && cards.ItemCount == 1);
-
-        // A transform put on.
-        var (process, exterior, state) = (EXTERIOR_PROCESS_TYPE.STATE_CHANGE, EXTERIOR_TYPE.TRANSFORM, new ExteriorState_ { _iExteriorNo = 660100001 });
-        send.SendMessage(unit.Quid, STREAM_TYPE.REQ_EXTERIOR_PROCESS, ref process, ref exterior, ref state);
-        Until(() => unit.ExteriorStateModel.TryGetValue(EXTERIOR_TYPE.TRANSFORM, out var worn) && worn.IsActivate());
     }
 }

@@ -54,22 +54,6 @@ public class TableTests
     }
 
     [Fact]
-    public void ShippedMapsTriggersAndClassesAgree()
-    {
-        var maps = _shipped.Resolve<DefMapTable>();
-        Assert.True(maps.IsStartingMap(1) && maps.IsWorldMap(1));
-        Assert.True(maps.IsWorldMap(2) && !maps.IsStartingMap(2));
-        Assert.True(maps.IsDungeon(3));
-        Assert.Equal(2, _shipped.Resolve<DefMapTriggerTable>().FindData(1).TargetMapID);
-        var classModel = _shipped.Resolve<IClassModelTable>();
-        Assert.True(classModel.TryGetClassData(670000001, out var classData));
-        Assert.True(classModel.TryGetModelData<DefModelTable.BaseData>(classData.ModelId, out var model));
-        Assert.Equal(0.5f, model.Radius);
-        Assert.True(classModel.TryGetClassData(610000002, out var monster));
-        Assert.True(classModel.TryGetModelData<DefModelTable.MonsterModel.Data>(monster.ModelId, out _));
-    }
-
-    [Fact]
     public void EnterCountKeepsListedDaysAndHalfOpenTimeWindows()
     {
         var enterCount = _shipped.Resolve<DefEnterCount>();

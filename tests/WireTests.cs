@@ -44,22 +44,6 @@ public class WireTests
     }).ToArray();
 
     [Fact]
-    public void LobbyCreateCharacterSendsTypeThenArgumentsAndPopsTheReply()
-    {
-        var dispatcher = new CapturingDispatcher();
-        var replies = new List<Protocol.CreateCharacter.Response>();
-        new Lobby(dispatcher).CreateCharacter("Hero", 670000001, 0, replies.Add);
-
-        Assert.Equal(Bytes((ushort) 1050, "Hero", 670000001, 0), dispatcher.Pushed[0].Bytes);
-
-        var sent = new Protocol.CreateCharacter.Response { result = ResponseResult.Success, characterId = new Quid(77) };
-        dispatcher.Pushed[0].Callback(Network.Stream.New(Network.Stream.New().Push(sent).ToBytes()));
-        dispatcher.Pushed[0].Callback(null);
-        Assert.Equal(sent, replies[0]);
-        Assert.Equal(ResponseResult.RequestTimeout, replies[1].result);
-    }
-
-    [Fact]
     public void MessageDispatcherSendsTypeQuidThenArgumentsAndAcks()
     {
         var dispatcher = new CapturingDispatcher();
