@@ -110,7 +110,10 @@ public class NetworkTests : IDisposable
         frame.Push(payload.Length + 1);
         frame.Insert(4, payload);
         frame.Push(false);
-        _peer.Send(frame.ToBytes());
+        // The length comes in two reads, as a slow network may deliver it.
+        _peer.Send(frame.ToBytes()[..2]);
+        Thread.Sleep(50);
+        _peer.Send(frame.ToBytes()[2..]);
     }
 
     [Fact]
@@ -163,8 +166,9 @@ public class NetworkTests : IDisposable
         Connect();
         Assert.Equal(new[] { "Connecting", "Connected" }, _indicator.Events);
 
-        _session.Disconnect();
-        AwaitClosed();
+        // The server closing is noticed at once: the session disconnects, and the dispatcher reconnects.
+        _peer.Close();
+        Until(() => _session.State == SessionState.Disconnected);
         _session.KeepConnection = true;
         UnityEngine.Engine.RunFrame(3.5f);
         _dispatcher.Tick();

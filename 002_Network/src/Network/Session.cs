@@ -257,8 +257,16 @@ namespace Network
                 if (lastError != SocketError.Success)
                     throw new SocketException((int) lastError);
 
-                if (args.BytesTransferred < 4)
+                if (args.BytesTransferred == 0)
+                    throw new SocketException((int) SocketError.ConnectionReset);
+
+                if (args.BytesTransferred < args.Count)
+                {
+                    args.SetBuffer(args.Offset + args.BytesTransferred, args.Count - args.BytesTransferred);
+                    if (!_socket.ReceiveAsync(args))
+                        OnRecvLength(_socket, args);
                     return;
+                }
 
                 int length = (int) BitConverter.ToUInt32(args.Buffer, 0);
                 if (length > ushort.MaxValue)
