@@ -129,6 +129,12 @@ public partial class StartTests : IDisposable
         Run("click UIViews/CharacterListView/ButtonStart");
         Until(() => Program.Scene != login);
         Assert.Equal(unit.Quid, Program.Scene.Container.ResolveId<IUnit>("MAIN").Quid);
+
+        // After a reconnect the account logs in again, and the server, which knows the character, puts it back in its map.
+        var map = Program.Scene;
+        ProjectContext.Instance.Container.Resolve<Network.ISession>().Disconnect();
+        Until(() => Program.Scene != map);
+        Assert.Equal(unit.Quid, Program.Scene.Container.Resolve<MainActor>().ActorUnit.Quid);
     }
 
     [Fact]

@@ -48,7 +48,8 @@ public class AccountController : IDisposable
 		_sessionController = sessionController;
 
 		// On every reconnect, all actors except the main actor are dropped. The quid stays 0 when
-		// there is no main actor, and RemoveAllActors skips 0 anyway.
+		// there is no main actor, and RemoveAllActors skips 0 anyway. With a main actor in the map,
+		// the account logs in again, and OnLoginSyn enters the selected character's map.
 		_sessionController
 			.ObserveDidConnect() 
 			.Subscribe(_ =>
@@ -58,6 +59,7 @@ public class AccountController : IDisposable
 					if (mainActor != null && mainActor.ActorUnit != null)
 					{
 						quid = mainActor.ActorUnit.Quid;
+						_lobbyProtocol.LoginSyn(_model.AccessToken, OnLoginSyn);
 					}
 	
 					RemoveAllActors(actorResources, quid);

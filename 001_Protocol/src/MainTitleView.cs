@@ -16,6 +16,7 @@ public class MainTitleView : UxView
     CharacterListViewModel _characterListViewModel;
     AssetBundles.Model.Patch _patch;
     Model.ChannelList _channelList;
+    Model.Account _account;
 
     readonly UxElement<UIInput> _inputId = new UxElement<UIInput>("InputId");
     readonly UxElement<UIButton> _touchTheScreen = new UxElement<UIButton>("TouchTheScreen");
@@ -37,6 +38,7 @@ public class MainTitleView : UxView
         Resolve(ref _characterListViewModel);
         Resolve(ref _patch);
         Resolve(ref _channelList);
+        Resolve(ref _account);
 
         _model.OnTouchTheScreen.Subscribe(_ => Login(_inputId.Value.value)).AddTo(_disposables);
         _model.OnAccoutnConnect.Subscribe(_ => _nativeService.FacebookLogin(OnFacebookLogin)).AddTo(_disposables);
@@ -87,6 +89,7 @@ public class MainTitleView : UxView
     // A refused login reaches the popup through AccountController.WhenLoginResponse.
     void Login(string accessToken)
     {
+        _account.AccessToken = accessToken;
         _lobby.LoginNew(accessToken, response =>
         {
             _accountController.OnLoginNew(response);

@@ -18,6 +18,7 @@ namespace Model
         public Dictionary<int, CharacterSimpleModel> CharacterSlotModel { get; } = new Dictionary<int, CharacterSimpleModel>();
         public int SelectedSlot { get; set; } = -1;
         public int PrevSelectedSlot { get; set; } = -1;
+        public string AccessToken { get; set; }
 
         public CharacterSimpleModel SelectedSlotModel => CharacterSlotModel.TryGetValue(SelectedSlot, out var model) ? model : null;
 
