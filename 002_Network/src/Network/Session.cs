@@ -297,6 +297,9 @@ namespace Network
                 if (lastError != SocketError.Success)
                     throw new SocketException((int) lastError);
 
+                if (args.BytesTransferred == 0)
+                    throw new SocketException((int) SocketError.ConnectionReset);
+
                 if (args.BytesTransferred < args.Count)
                 {
                     int offset = args.Offset + args.BytesTransferred;
