@@ -59,15 +59,16 @@ public partial class StartTests
     }
 
     [Fact]
-    public void ContactWithACampfireShowsTheExpPanelAndItsEndFadesItOut()
+    public void WithTheNewcomersChairWalkingOntoTheCampfireShowsTheExpPanelAndLeavingFadesItOut()
     {
         EnterNewCharacter("tester", "Hero");
-        var campFire = Scene.Resolve<CampFireModel>();
-        campFire.ContactObjectId.Value = 1;
-        Engine.RunFrame();
-        Assert.Equal("0/100", Text("UIViews/CampFireExpView/Parents/Label_Value"));
-        campFire.ContactObjectId.Value = 0;
-        for (int i = 0; i < 60; i++) Engine.RunFrame();
-        Assert.DoesNotContain("CampFireExpView", Visible("/UIViews"));
+        Run("click UIViews/MainHudMenuView/Button_NewComer");
+        Run("click UIViews/EventNewComerView/Data/Grid/Data_2/Button_Get");
+        Until(() => Scene.ResolveId<IUnit>("MAIN").ExteriorStateModel.TryGetValue(Protocol.EXTERIOR_TYPE.CHAIR, out _));
+        Run("click UIViews/EventNewComerView/Button_Close");
+        Run("tap 540 360");
+        Until(() => Text("UIViews/CampFireExpView/Parents/Label_Value") == "0/100");
+        Run("tap 740 360");
+        Until(() => !Visible("/UIViews").Contains("CampFireExpView"));
     }
 }

@@ -10,7 +10,7 @@ using Xunit;
 public partial class StartTests
 {
     [Fact]
-    public void AQuizAnswerRightAndOneWrongRaiseTheLevelThatANewcomerRewardIsClaimedFor()
+    public void AQuizAnswerRightAndOneWrongRaiseTheLevelThatANewcomerRewardIsClaimedForThenTheFinalRewardWithTheFirstDays()
     {
         EnterNewCharacter("quizzer", "Quizzer");
         Run("click UIViews/MainHudMenuView/Button_Quiz");
@@ -33,6 +33,17 @@ public partial class StartTests
         Until(() => Shown(row + "Complete") != null);
         Assert.Null(Shown(row + "Button_Get"));
         Assert.True(Program.Scene.Container.ResolveId<IUnit>("MAIN").InventoryStorage.GetMoney(MONEY_TYPE.GOLD, out var gold) && gold >= 1000);
+
+        // The final reward is claimed once both missions a new character can claim are.
+        const string final = "UIViews/EventNewComerFinalRewardView/";
+        Run("click UIViews/EventNewComerView/LeftMenu/Button_FinalReward");
+        Assert.Equal("Ride x1", Text(final + "Rewards/Reward_0/Label"));
+        Assert.Null(Shown(final + "Button_Get"));
+        Run("click UIViews/EventNewComerView/Data/Grid/Data_2/Button_Get");
+        Until(() => Shown(final + "Button_Get") != null);
+        Run("click " + final + "Button_Get");
+        Until(() => Shown(final + "Button_Get") == null);
+        Assert.True(Program.Scene.Container.Resolve<ExteriorStorageModel>().TryGetValueRide(650100001, out _));
     }
 
     [Fact]

@@ -4,8 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The newcomer event screen: the time left, one left menu per event day (locked until its day),
 /// the reward categories of the chosen day, and one row per mission with its rewards, a claim
-/// button while it can be claimed and a mark once claimed. The first day's menu is chosen when the
-/// frame loads.
+/// button while it can be claimed and a mark once claimed, and a button that opens the final reward.
+/// The first day's menu is chosen when the frame loads.
 /// </summary>
 public class EventNewComerView : UxView<EventNewComerViewModel>
 {
@@ -21,6 +21,7 @@ public class EventNewComerView : UxView<EventNewComerViewModel>
     private readonly UxElement<UILabel> _titleLabel = new UxElement<UILabel>("TitleLabel");
     private readonly UxElement<UILabel> _remainTimeLabel = new UxElement<UILabel>("RemainTimeLabel");
     private readonly UxElement<UIButton> _closeButton = new UxElement<UIButton>("Button_Close");
+    private readonly UxElement<UIButton> _finalRewardButton = new UxElement<UIButton>("LeftMenu/Button_FinalReward");
 
     private readonly CompositeDisposable _disposableFrame = new CompositeDisposable();
     [Zenject.Inject] private DefItem _defItem = null;
@@ -34,6 +35,8 @@ public class EventNewComerView : UxView<EventNewComerViewModel>
             Model.RemainTime.Subscribe(e => _remainTimeLabel.Value.text = e).AddTo(_disposableFrame);
         if (_closeButton.Link(FrameTransform))
             EventDelegate.Set(_closeButton.Value.onClick, () => Model.OnClickButtonClose.Execute());
+        if (_finalRewardButton.Link(FrameTransform))
+            EventDelegate.Set(_finalRewardButton.Value.onClick, () => Model.OnClickButtonLeftMenuFinalReward.Execute());
 
         Model.WhenRefreshLeftMenusLockState.Subscribe(_ => RefreshLeftMenus()).AddTo(_disposableFrame);
         Model.WhenRefreshSubMenuInfos.Subscribe(_ => RefreshSubMenus()).AddTo(_disposableFrame);

@@ -8,5 +8,7 @@ public class ExteriorStorageModel
 
     public void Set(ref ExteriorStorage_ storage) => _rides = storage._kContRide ?? new Dictionary<int, Ride_Impl_>();
 
+    public void AddRide(Ride_Impl_ ride) => _rides[ride._iExteriorNo] = ride;
+
     public bool TryGetValueRide(int exteriorNo, out Ride_Impl_ ride) => _rides.TryGetValue(exteriorNo, out ride);
 }

@@ -25,6 +25,7 @@ public class MainGamePacketHandler : IPacketHandler
     [InjectOptional(Id = "MAIN")] private CoolTimeModel _coolTimeModel;
     [InjectOptional] private Model.History _history;
     [InjectOptional] private Model.CardShopCandidateModel _cardShopCandidateModel;
+    [InjectOptional] private ExteriorStorageModel _exteriorStorageModel;
 
     public IObservable<UNIT_TRAN_TYPE> WhenNotifyStart => _whenNotifyStart;
     public IObservable<Changed_ItemInfo_ETC_> WhenNotifyItemEtc => _whenNotifyItemEtc;
@@ -161,6 +162,9 @@ public class MainGamePacketHandler : IPacketHandler
                 var exterior = stream.Pop<Changed_Exterior_>();
                 _unit?.ExteriorStateModel.Set(exterior._eExteriorType, exterior._kExteriorState_New);
                 return true;
+            case UNIT_TRAN_EVENT_TYPE.RIDE:
+                _exteriorStorageModel?.AddRide(stream.Pop<Ride_Impl_>());
+                return true;
             case UNIT_TRAN_EVENT_TYPE.CARD_SHOP:
                 var cardShop = stream.Pop<Changed_CardShop_>();
                 _cardShopCandidateModel?.Set(ref cardShop._kCardShopCandidate_New);
@@ -180,7 +184,6 @@ public class MainGamePacketHandler : IPacketHandler
             case UNIT_TRAN_EVENT_TYPE.UNLOCK_CONTENTS: stream.Pop<int>(); return true;
             case UNIT_TRAN_EVENT_TYPE.COSTUME: stream.Pop<Costume_Impl_>(); return true;
             case UNIT_TRAN_EVENT_TYPE.PET: stream.Pop<Pet_Impl_>(); return true;
-            case UNIT_TRAN_EVENT_TYPE.RIDE: stream.Pop<Ride_Impl_>(); return true;
             case UNIT_TRAN_EVENT_TYPE.ORBITER_MODEL: stream.Pop<OrbiterModel_Impl_>(); return true;
             case UNIT_TRAN_EVENT_TYPE.EFFECT: stream.Pop<EffectState_>(); return true;
             case UNIT_TRAN_EVENT_TYPE.LIFE_TIME: stream.Pop<LifeTime_>(); return true;

@@ -17,7 +17,7 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
         MainGameUIViewInstaller.Install(Container);
         // The game's own screens that the view installer's prefab table leaves out, bound as it binds its views.
         foreach (var view in new[] { typeof(MainHUDItemMenuScrollView), typeof(MainHUDChronicleCardPossessionView), typeof(ItemInfoView),
-            typeof(EventNewComerView), typeof(ScenarioDungeonView), typeof(ScenarioDungeonDetailView), typeof(MainHudRuneDiskSkillView),
+            typeof(EventNewComerView), typeof(EventNewComerFinalRewardView), typeof(ScenarioDungeonView), typeof(ScenarioDungeonDetailView), typeof(MainHudRuneDiskSkillView),
             typeof(MissionView), typeof(MissionTutorialGuideView), typeof(ActionView), typeof(AreaView), typeof(MainHUDLegendRuneDiskView) })
         {
             Container.Bind(view).AsSingle().NonLazy();

@@ -101,8 +101,6 @@ public class EventLevelViewModelController { }
 public class EventMenuView : UxView<EventMenuViewModel> { }
 public class EventMenuViewModel : ViewModel { }
 public class EventMenuViewModelController { }
-public class EventNewComerFinalRewardViewModel : ViewModel { }
-public class EventNewComerFinalRewardViewModelController { }
 public class EventTodayViewModel : ViewModel { }
 public class EventTodayViewModelController { }
 public class ExchangeMenuView : UxView<ExchangeMenuViewModel> { }

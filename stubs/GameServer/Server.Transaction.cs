@@ -141,7 +141,7 @@ namespace GameServer
         }
 
         // The rewards a row names, in REWARD_TYPE[_n], REWARD_ID[_n] and REWARD_COUNT[_n]: currencies,
-        // exp and items (other kinds are not kept here).
+        // exp, items, an owned ride and a chair (held, not sat on); another kind is printed, not given.
         private void GiveRewards(Character character, Notice notice, Dictionary<string, string> row, int times = 1)
         {
             foreach (var n in new[] { "" }.Concat(Enumerable.Range(1, 9).Select(i => "_" + i)))
@@ -154,6 +154,13 @@ namespace GameServer
                     AddExp(character, notice, count);
                 else if (type == REWARD_TYPE.ITEM)
                     AddItem(character, notice, Number(row, "REWARD_ID" + n), count);
+                else if (type == REWARD_TYPE.RIDE)
+                    Add(notice, UNIT_TRAN_EVENT_TYPE.RIDE, new Ride_Impl_ { _iExteriorNo = Number(row, "REWARD_ID" + n) });
+                else if (type == REWARD_TYPE.CHAIR)
+                    Add(notice, UNIT_TRAN_EVENT_TYPE.EXTERIOR, new Changed_Exterior_ { _eExteriorType = EXTERIOR_TYPE.CHAIR,
+                        _kExteriorState_New = character.Unit._kContExteriorState[EXTERIOR_TYPE.CHAIR] = new ExteriorState_ { _iExteriorNo = Number(row, "REWARD_ID" + n) } });
+                else if (type != REWARD_TYPE.NONE)
+                    Console.WriteLine($"reward {type} {Number(row, "REWARD_ID" + n)} is not given here");
             }
         }
 
