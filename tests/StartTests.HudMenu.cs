@@ -58,8 +58,11 @@ public partial class StartTests
         foreach (var (answer, count) in new[] { (0, 2), (0, 3), (2, 4) })
         {
             Until(() => quiz.CurrentCount.Value == count - 1);
+            if (count == 4) Run("click UIViews/MainHudMenuView/Button_Material");
             quiz.SendAnswer(answer);
         }
+        // The open grid's cell follows the skill books' count.
+        Until(() => Text("UIViews/MainHUDItemMenuScrollView/Table/ScrollView/Grid/Cell_0/Label_Count") == "2");
         Until(() => unit.Level == 2);
         var (reward, newcomer) = (Protocol.REWARD_PROCESS_TYPE.RP_ATTENDANCE, 790000001);
         Program.Scene.Container.Resolve<IMessageDispatcher>().SendMessage(unit.Quid, Protocol.STREAM_TYPE.REQ_REWARD_PROCESS, ref reward, ref newcomer);
@@ -104,5 +107,17 @@ public partial class StartTests
         Run("click UIViews/ItemInfoView/Button_Unequip");
         Until(() => Text("UIViews/CharacterMenuView/Slots/HAIRBAND/Label") == "");
         Assert.Null(Shown("UIViews/ItemInfoView"));
+
+        // Logged in again, the book counts the items held at entry.
+        Stop();
+        LogIn("crafter");
+        var login = Program.Scene;
+        Run("click UIViews/CharacterListView/Slots/Slot0");
+        Run("click UIViews/CharacterListView/ButtonStart");
+        Until(() => Program.Scene != login);
+        Run("click UIViews/MainHudMenuView/Button_Material");
+        Run("click UIViews/MainHUDMakingMenuView/Button_Book");
+        Assert.Equal("Equipment 1 1/2", Text("UIViews/MainHUDMakingMenuView/Book/Categories/Category_0"));
+        Assert.Equal("Materials 1 1/3", Text("UIViews/MainHUDMakingMenuView/Book/Categories/Category_3"));
     }
 }

@@ -24,6 +24,13 @@ public partial class StartTests
         Assert.Contains("CameraOptionView", Visible("/UIViews"));
         for (int i = 0; i < 60; i++) Engine.RunFrame();
         Assert.DoesNotContain("LoadingPanelView", Visible("/ProjectContext/UIViews"));
+
+        // The camera option's messages show one after the other, for a few seconds each.
+        Run("click UIViews/CameraOptionView/CameraMode/CameraMode_Quarter");
+        Run("click UIViews/CameraOptionView/Button_WorldMap");
+        Assert.Equal("Camera: follows behind", Text("UIViews/SystemMessageLoginView/Text"));
+        Until(() => Text("UIViews/SystemMessageLoginView/Text") == "Coming soon.");
+        Until(() => Shown("UIViews/SystemMessageLoginView") == null);
     }
 
     [Fact]

@@ -18,6 +18,7 @@ public partial class StartTests
         Run("click UIViews/QuizView/Button_Start");
         Until(() => Text("UIViews/QuizView/Quiz/QuestionLabel") is { Length: > 0 });
         Assert.Equal("1/1", Text("UIViews/QuizView/EnterCountLabel"));
+        Assert.Equal("EXP x50 Gold x100", Text("UIViews/QuizView/WinExpLabel") + " " + Text("UIViews/QuizView/WinGoldLabel"));
         Assert.False(start.isEnabled);
         foreach (var (answer, progress) in new[] { (1, "1/2 (4)"), (2, "2/3 (4)"), (1, "2/4 (4)") })
         {
@@ -133,6 +134,8 @@ public partial class StartTests
         Assert.NotNull(Shown(room + "Button_Out"));
         Assert.Equal("2/2", Text("UIViews/PartyDungeonDetailView/LowUI/LeftChallengeValueLabel"));
         Assert.Equal("Sapphire x1", Text("UIViews/PartyDungeonDetailView/ReawrdList_Info/Grid/Cell_1/Label"));
+        Run("click UIViews/PartyDungeonDetailView/ReawrdList_Info/Grid/Cell_1");
+        Assert.Equal("Sapphire", Text("UIViews/ItemInfoView/Label_Name"));
 
         // The leader's challenge spends an entry of each member.
         Send(PARTY_PROCESS_TYPE.PLAY, new PartyJoin_Arg_ { _iDungeonIDX = 420000001 });

@@ -313,6 +313,10 @@ public class AccountController : IDisposable
 				if (false == isEnterToMap)
 				{
 					SetJustCreateCharacter();
+					// The item book counts what the unit holds once: a map move sends the same inventory again.
+					var bookModel = _container.Resolve<BookModel>();
+					bookModel.InitInven(info._kInvenStorage._kContInvenEquip);
+					bookModel.InitInven(info._kInvenStorage._kContInvenETC);
 				}
 
 				var questModel = _container.ResolveId<QuestModel>("MAIN");

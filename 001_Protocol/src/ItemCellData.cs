@@ -21,12 +21,15 @@ public class ItemCellData
     public bool IsLock { get; set; }
     public string Atals { get; set; } = string.Empty;
     public string SpriteName { get; set; } = string.Empty;
+    // The item's count as the inventory changes it in place; none for a cell that shows no held item.
+    public System.IObservable<int> ObservableCount { get; private set; }
 
     // The item and count come from the first, the portrait sprite from the second.
     public void Set(ScrollViewItem item, ScrollViewItem portrait)
     {
         ItemNo = item.ItemDataBase != null ? item.ItemDataBase.ItemNo : item.Index;
         Count = item.ItemDataBase != null ? item.ItemDataBase.ItemCount : 0;
+        ObservableCount = item.ItemDataBase?.ObservableItemCount;
         Atals = portrait.PortraitData?.Atals ?? string.Empty;
         SpriteName = portrait.PortraitData?.Sprite ?? string.Empty;
     }

@@ -29,7 +29,6 @@ public class ServerConnectStepViewController { }
 public class ServerConnectStepViewModel : ViewModel { }
 public class SplashImageView : UxView<SplashImageViewModel> { }
 public class SplashImageViewModel : ViewModel { }
-public class SystemMessageLoginView : UxView { }
 public class SystemSettingAutoController { }
 public class SystemSettingLoginView : UxView<SystemSettingLoginViewModel> { }
 public class SystemSettingLoginViewController { }

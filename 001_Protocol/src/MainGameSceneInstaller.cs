@@ -18,7 +18,8 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
         // The game's own screens that the view installer's prefab table leaves out, bound as it binds its views.
         foreach (var view in new[] { typeof(MainHUDItemMenuScrollView), typeof(MainHUDChronicleCardPossessionView), typeof(ItemInfoView),
             typeof(EventNewComerView), typeof(ScenarioDungeonView), typeof(ScenarioDungeonDetailView), typeof(MainHudRuneDiskSkillView),
-            typeof(MissionView), typeof(MissionTutorialGuideView), typeof(ActionView), typeof(AreaView), typeof(MainHUDLegendRuneDiskView) })
+            typeof(MissionView), typeof(MissionTutorialGuideView), typeof(ActionView), typeof(AreaView), typeof(MainHUDLegendRuneDiskView),
+            typeof(SystemMessageLoginView) })
         {
             Container.Bind(view).AsSingle().NonLazy();
             Container.Bind<System.IDisposable>().FromMethod(c => (System.IDisposable)c.Container.Resolve(view)).AsCached();

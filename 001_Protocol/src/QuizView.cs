@@ -14,6 +14,8 @@ public class QuizView : UxView<DailyQuizViewModel>
 
     private readonly UxElement<UILabel> _enterCountLabel = new UxElement<UILabel>("EnterCountLabel");
     private readonly UxElement<UILabel> _progressLabel = new UxElement<UILabel>("ProgressLabel");
+    private readonly UxElement<UILabel> _winExpLabel = new UxElement<UILabel>("WinExpLabel");
+    private readonly UxElement<UILabel> _winGoldLabel = new UxElement<UILabel>("WinGoldLabel");
     private readonly UxElement<UILabel> _questionLabel = new UxElement<UILabel>("Quiz/QuestionLabel");
     private readonly UxElement<UIButton> _startButton = new UxElement<UIButton>("Button_Start");
     private readonly UxElement<UIButton> _closeButton = new UxElement<UIButton>("Button_Close");
@@ -29,6 +31,11 @@ public class QuizView : UxView<DailyQuizViewModel>
             Model.EnterCountString.Subscribe(e => _enterCountLabel.Value.text = e).AddTo(_disposableFrame);
         if (_progressLabel.Link(FrameTransform))
             Model.ProgressLabel.Subscribe(e => _progressLabel.Value.text = e).AddTo(_disposableFrame);
+        // A right answer's rewards, named as reward labels are ("EXP x50", "Gold x100"): no item among them.
+        if (_winExpLabel.Link(FrameTransform))
+            Model.WinExp.Subscribe(e => _winExpLabel.Value.text = ScenarioDungeonDetailView.RewardText(e, null)).AddTo(_disposableFrame);
+        if (_winGoldLabel.Link(FrameTransform))
+            Model.WinGold.Subscribe(e => _winGoldLabel.Value.text = ScenarioDungeonDetailView.RewardText(new RewardData.Reward(Protocol.REWARD_TYPE.GOLD, 0, e), null)).AddTo(_disposableFrame);
         if (_startButton.Link(FrameTransform))
         {
             EventDelegate.Set(_startButton.Value.onClick, Model.SendQuizStart);

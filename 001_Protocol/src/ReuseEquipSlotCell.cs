@@ -11,6 +11,7 @@ public class ReuseEquipSlotCell : MonoBehaviour, UIReuseGrid.ICell
 
     IAtlasPool _atlasPool;
     Action<ReuseEquipSlotCell> _onClick;
+    IDisposable _count;
 
     [Inject]
     void Construct([InjectOptional] IAtlasPool atlasPool)
@@ -32,8 +33,12 @@ public class ReuseEquipSlotCell : MonoBehaviour, UIReuseGrid.ICell
     public void SetCellData(object data)
     {
         Data = data as ItemCellData;
+        _count?.Dispose();
+        _count = Data?.ObservableCount?.Subscribe(e => { Data.Count = e; UpdateDataSelf(); });
         UpdateDataSelf();
     }
+
+    void OnDestroy() => _count?.Dispose();
 
     public void UpdateDataSelf()
     {
