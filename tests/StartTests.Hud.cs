@@ -42,8 +42,9 @@ public partial class StartTests
     }
 
     // The menu button closes the HUD menu, so the action buttons show; the guide's blocker lets a touch through only on its OK.
+    // The server records the finished tutorial, so it does not come back after logging in again.
     [Fact]
-    public void TheGuideShowsForTheFirstAutoAttackAndATouchOnItsOkEndsIt()
+    public void TheGuideShowsForTheFirstAutoAttackAndATouchOnItsOkEndsItForGood()
     {
         EnterNewCharacter("tester", "Hero");
         Assert.Null(Text("UIViews/MissionTutorialGuideView/Guide/Text"));
@@ -56,6 +57,20 @@ public partial class StartTests
         Assert.NotNull(Text("UIViews/MissionTutorialGuideView/Guide/Text"));
         Run("click UIViews/MissionTutorialGuideView/Guide/Blocker/OutCollider 640 360");
         Until(() => Text("UIViews/MissionTutorialGuideView/Guide/Text") == null);
-        Assert.True(Program.Scene.Container.Resolve<AchievementController>().IsUnlockAchievement(DefAchieveTutorial.TUTORIAL_TYPE.AutoAttack));
+        Until(() => Program.Scene.Container.Resolve<AchievementController>().IsUnlockAchievement(DefAchieveTutorial.TUTORIAL_TYPE.AutoAttack));
+
+        Stop();
+        LogIn("tester");
+        var login = Program.Scene;
+        Until(() => SlotText(0) == "Hero Lv.1");
+        Run("click UIViews/CharacterListView/Slots/Slot0");
+        Run("click UIViews/CharacterListView/ButtonStart");
+        Until(() => Program.Scene != login);
+        Run("click UIViews/BottomHudMenuView/ButtonMenu");
+        Until(() => Text("UIViews/ActionView/ButtonAuto/Label") == "Auto: off");
+        Run("click UIViews/ActionView/ButtonAuto");
+        Until(() => Text("UIViews/ActionView/ButtonAuto/Label") == "Auto: on");
+        Run("frames 30");
+        Assert.Null(Text("UIViews/MissionTutorialGuideView/Guide/Text"));
     }
 }

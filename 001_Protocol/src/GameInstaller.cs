@@ -62,7 +62,6 @@ public class GameInstaller : Installer<GameInstaller>
         Container.Bind<TutorialGuideModel>().AsSingle();
         Container.Bind<RedDotModel>().AsSingle();
         Container.Bind<Model.DeviceModel>().AsSingle();
-        Container.BindInterfacesAndSelfTo<AchievementController>().AsSingle().NonLazy();
         Container.BindInterfacesAndSelfTo<NativeService>().AsSingle();
         Container.BindInterfacesAndSelfTo<NativeController>().AsSingle();
         Container.BindInterfacesAndSelfTo<AtlasBundlePool>().AsSingle();

@@ -25,6 +25,7 @@ public class MainGamePacketHandler : IPacketHandler
     [InjectOptional(Id = "MAIN")] private CoolTimeModel _coolTimeModel;
     [InjectOptional] private Model.History _history;
     [InjectOptional] private Model.CardShopCandidateModel _cardShopCandidateModel;
+    [InjectOptional] private AchievementController _achievementController;
 
     public IObservable<UNIT_TRAN_TYPE> WhenNotifyStart => _whenNotifyStart;
     public IObservable<Changed_ItemInfo_ETC_> WhenNotifyItemEtc => _whenNotifyItemEtc;
@@ -173,8 +174,11 @@ public class MainGamePacketHandler : IPacketHandler
                     _unit.SoulWeaponStateModel.SelectSoulWeaponLevel = soulWeapon._SoulWeaponLv;
                 }
                 return true;
+            case UNIT_TRAN_EVENT_TYPE.ACHIEVEMENT:
+                var achievement = stream.Pop<Changed_Achievement_>();
+                _achievementController?.Update(ref achievement);
+                return true;
             // Kinds no model here keeps: read past.
-            case UNIT_TRAN_EVENT_TYPE.ACHIEVEMENT: stream.Pop<Changed_Achievement_>(); return true;
             case UNIT_TRAN_EVENT_TYPE.ELIXIR: stream.Pop<Changed_Abil_>(); return true;
             case UNIT_TRAN_EVENT_TYPE.NAME_TITLE:
             case UNIT_TRAN_EVENT_TYPE.UNLOCK_CONTENTS: stream.Pop<int>(); return true;

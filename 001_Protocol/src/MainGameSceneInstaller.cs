@@ -60,6 +60,7 @@ public class MainGameSceneInstaller : Installer<MainGameSceneInstaller>
         Container.BindInterfacesAndSelfTo<QuestController>().AsSingle().NonLazy();
         Container.BindInterfacesAndSelfTo<SelectedQuestController>().AsSingle().NonLazy();
         Container.BindInterfacesAndSelfTo<QuestMapMoveController>().AsSingle().NonLazy();
+        Container.BindInterfacesAndSelfTo<AchievementController>().AsSingle();
         Container.BindInterfacesAndSelfTo<TutorialGuideController>().AsSingle().NonLazy();
 
         // Taps on the world (NGUI's fall-through object takes what no widget takes) and the gamepad move the main actor.

@@ -35,6 +35,8 @@ public class UnitBase : Mvc.Model, IUnit
     public QuestModel QuestModel { get; } = new QuestModel();
     // The quests in progress at map entry, which the map's quest model starts from.
     public Dictionary<int, QuestProgress_> QuestProgress { get; private set; } = new Dictionary<int, QuestProgress_>();
+    // The achievements the server has recorded, kept across the maps' scenes.
+    public Dictionary<int, long> Achievements { get; private set; } = new Dictionary<int, long>();
 
     // A unit made without the tables, such as a vehicle, holds no inventory or skills.
     public UnitBase(TableLoader tableLoader = null)
@@ -66,6 +68,7 @@ public class UnitBase : Mvc.Model, IUnit
             foreach (var exterior in info._kContExteriorState)
                 ExteriorStateModel.Set(exterior.Key, exterior.Value);
         QuestProgress = info._kContQuestProgress ?? new Dictionary<int, QuestProgress_>();
+        Achievements = info._kContAchievement ?? new Dictionary<int, long>();
         if (InventoryStorage != null)
         {
             if (info._kInvenStorage._kContExtensionInvenCount != null)

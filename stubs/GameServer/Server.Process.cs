@@ -62,6 +62,10 @@ namespace GameServer
                     return request.Pop<EXTERIOR_PROCESS_TYPE>() == EXTERIOR_PROCESS_TYPE.STATE_CHANGE
                         ? ChangeExterior(character, request.Pop<EXTERIOR_TYPE>(), request.Pop<ExteriorState_>())
                         : Refuse(type, "only STATE_CHANGE is kept");
+                case STREAM_TYPE.REQ_ACHIEVEMENT_PROCESS:
+                    return request.Pop<ACHIEVEMENT_PROCESS_TYPE>() == ACHIEVEMENT_PROCESS_TYPE.ACHIEVEMENT_ACTIVATE
+                        ? Achieve(character, request.Pop<int>())
+                        : Refuse(type, "only ACHIEVEMENT_ACTIVATE is kept");
             }
 
             return null;
@@ -287,6 +291,16 @@ namespace GameServer
             character.Unit._kContExteriorState[type] = state;
             var notice = new Notice();
             Add(notice, UNIT_TRAN_EVENT_TYPE.EXTERIOR, new Changed_Exterior_ { _eExteriorType = type, _kExteriorState_New = state });
+            return notice;
+        }
+
+        // A finished tutorial's achievement (its Achievement/TutorialCategory row), recorded once in the character's state.
+        private Notice Achieve(Character character, int achievementNo)
+        {
+            if (!Table("Achievement/TutorialCategory").ContainsKey(achievementNo) || !character.Unit._kContAchievement.TryAdd(achievementNo, 1))
+                return Refuse(STREAM_TYPE.REQ_ACHIEVEMENT_PROCESS, $"unknown or recorded achievement {achievementNo}");
+            var notice = new Notice();
+            Add(notice, UNIT_TRAN_EVENT_TYPE.ACHIEVEMENT, new Changed_Achievement_ { _iAchievementNo = achievementNo, _iValue_New = 1 });
             return notice;
         }
     }

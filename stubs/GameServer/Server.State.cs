@@ -70,6 +70,7 @@ namespace GameServer
                 _kClearRecord = new ClearRecord_ { _kContClearRecord = new Dictionary<int, CLEAR_RESULT_GRADE>() },
                 _kContExteriorState = new Dictionary<EXTERIOR_TYPE, ExteriorState_>(),
                 _kContQuestProgress = quests,
+                _kContAchievement = new Dictionary<int, long>(),
             };
             character.Async = new UnitData_PC_ASync_
             {

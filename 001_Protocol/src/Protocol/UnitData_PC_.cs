@@ -34,5 +34,8 @@ namespace Protocol
 
         // Dict<QuestId, QuestProgress_>: the quests in progress
         public Dictionary<int, QuestProgress_> _kContQuestProgress;
+
+        // Dict<AchievementNo, value>: the achievements recorded
+        public Dictionary<int, long> _kContAchievement;
     }
 }
