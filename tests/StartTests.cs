@@ -125,6 +125,12 @@ public partial class StartTests : IDisposable
         LogIn("tester");
         var login = Program.Scene;
         Until(() => SlotText(0) == "HeroOfTheN Lv.1");
+        // A character with no class clicked is refused.
+        Run("click UIViews/CharacterListView/Slots/Slot1");
+        Run("type UIViews/CharacterListView/InputName Classless");
+        Run("click UIViews/CharacterListView/ButtonStart");
+        Until(() => Text("ProjectContext/UIViews/PopupMessageBoxView/Text") == "That class can't be chosen.");
+        Run("click ProjectContext/UIViews/PopupMessageBoxView/ButtonOk");
         Run("click UIViews/CharacterListView/Slots/Slot0");
         Run("click UIViews/CharacterListView/ButtonStart");
         Until(() => Program.Scene != login);

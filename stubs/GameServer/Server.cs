@@ -137,6 +137,7 @@ namespace GameServer
                     var result = client.Account == null ? ResponseResult.UserNotFound
                         : string.IsNullOrWhiteSpace(create._strUnitName) ? ResponseResult.InvalidName
                         : _accounts.Values.Any(a => a.Values.Any(c => c.Data._strUnitName == create._strUnitName)) ? ResponseResult.DuplicateCharacterName
+                        : !Table("Character/Class_PC").ContainsKey(create._iClassNo) ? ResponseResult.InvalidCharacterClass
                         : ResponseResult.Success;
                     if (result != ResponseResult.Success)
                         return new CreateCharacter.Response { result = result };
