@@ -25,11 +25,15 @@ public partial class StartTests
     }
 
     [Fact]
-    public void TheSummonShopsFreePullShowsItsCardAndTheCardsScreenCountsIt()
+    public void TheSummonShopsFreePullShowsACardOfItsListAndTheCardsScreenCountsIt()
     {
         EnterNewCharacter("shop", "Shopper");
         Run("click UIViews/MainHudMenuView/Button_SummonShop");
         Assert.Equal("Card Summon", Text("UIViews/SummonShopMenuView/Categories/Category_0/Label_Name"));
+        Run("click UIViews/SummonShopMenuView/Categories/Category_0/Button_List");
+        Assert.Equal("Wolf Card", Text("UIViews/SummonShopMenuView/ItemList/Items/Item_0"));
+        Assert.Equal("Golem Card", Text("UIViews/SummonShopMenuView/ItemList/Items/Item_1"));
+        Run("click UIViews/SummonShopMenuView/ItemList/Button_Close");
         Assert.Equal("270 DIA", Text("UIViews/SummonShopMenuView/Categories/Category_0/Button_10/Label"));
         Run("click UIViews/SummonShopMenuView/Categories/Category_0/Button_10");
         Assert.Equal("270 DIA", Text("UIViews/SummonShopMenuView/Popup/Label_Cost"));
@@ -39,12 +43,14 @@ public partial class StartTests
         Run("click UIViews/SummonShopMenuView/Categories/Category_0/Button_1");
         Run("click UIViews/SummonShopMenuView/Popup/Button_Buy");
         Until(() => Shown("UIViews/SummonShopMenuView/Result/Items/Item_0") != null);
-        Assert.Equal("Wolf Card x1", Text("UIViews/SummonShopMenuView/Result/Items/Item_0"));
+        var card = Text("UIViews/SummonShopMenuView/Result/Items/Item_0");
+        Assert.Contains(card, new[] { "Wolf Card x1", "Golem Card x1" });
         Assert.Equal("30 DIA", Text("UIViews/SummonShopMenuView/Categories/Category_0/Button_1/Label"));
         Run("click UIViews/MainHudMenuView/Button_ChronicleCard");
+        Run("click UIViews/MainHUDChronicleCardPossessionView/Widget/Widget_Bottom/Toggle");
         Assert.Equal("x1", Text("UIViews/MainHUDChronicleCardPossessionView/Widget/Widget_ScrollView/Scroll View/Grid/Cell_0/Label_Count"));
         Run("click UIViews/MainHUDChronicleCardPossessionView/Widget/Widget_ScrollView/Scroll View/Grid/Cell_0");
-        Assert.Equal("Wolf Card", Text("UIViews/MainHUDChronicleCardPossessionView/Widget/ItemInfo/Label_Name"));
+        Assert.Equal(card[..^3], Text("UIViews/MainHUDChronicleCardPossessionView/Widget/ItemInfo/Label_Name"));
     }
 
     [Fact]

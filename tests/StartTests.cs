@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Protocol;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
@@ -231,7 +232,7 @@ public partial class StartTests : IDisposable
         Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.GOLD, out gold) && gold == 1000);
         Assert.True(unit.InventoryStorage.GetMoney(MONEY_TYPE.DIA_CASH, out var dia) && dia == 0);
         Assert.Equal(1, container.Resolve<Model.EnterCountModel>().GetEnterCount(790000001));
-        Assert.True(unit.InventoryStorage.TryGetItemByItemID(INV_TYPE.IT_CARD, 220000001, out var cards) && cards.ItemCount == 1);
+        Assert.Equal(1, new[] { 220000001, 220000002 }.Sum(card => unit.InventoryStorage.TryGetItemByItemID(INV_TYPE.IT_CARD, card, out var cards) ? cards.ItemCount : 0));
 
         // A transform put on.
         var (process, exterior, state) = (EXTERIOR_PROCESS_TYPE.STATE_CHANGE, EXTERIOR_TYPE.TRANSFORM, new ExteriorState_ { _iExteriorNo = 660100001 });
