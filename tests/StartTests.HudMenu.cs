@@ -73,6 +73,7 @@ public partial class StartTests
 
         Run("click UIViews/MainHudMenuView/Button_Material");
         Run("click UIViews/MainHUDMakingMenuView/Button_Craft");
+        Assert.Equal("1 x Potion: Iron Ore 0/2, Ruby 0/1 (Buyable)", Text("UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_0"));
         Assert.Equal("1 x Hairband: Ruby 0/1, Iron Ore 0/5 (Buyable)", Text("UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1"));
         Run("click UIViews/MainHUDMakingMenuView/Craft/Recipes/Recipe_1/Button_Craft");
         Assert.Equal("500", Text("UIViews/MatterBuyPopupMessageBoxView/MoneyValue"));
