@@ -1,11 +1,12 @@
 using UnityEngine;
 using Xunit;
 
-// Riding from the start: the level that opens the first ride quest, its guide, the quest's mount and the VR camera button.
+// Riding from the start: the level that opens the first ride and transform quests, the ride's guide, the transform quest's
+// transform, the ride quest's mount and the VR camera button.
 public partial class StartTests
 {
     [Fact]
-    public void TheFirstRideQuestShowsItsGuideAndMountsTheFlyingRideWhoseVrButtonSwitchesTheCamera()
+    public void TheFirstRideQuestShowsItsGuideTheTransformQuestTransformsAndTheRideQuestMountsTheFlyingRideWhoseVrButtonSwitchesTheCamera()
     {
         EnterNewCharacter("rider", "Rider");
         const string guide = "UIViews/MissionTutorialGuideView/Guide/Text";
@@ -23,11 +24,16 @@ public partial class StartTests
         Until(() => Text(guide) == null);
 
         Run("click UIViews/MainHudMenuView/Button_Back");
+        var actor = Program.Scene.Container.Resolve<MainActor>();
+        Run("click UIViews/MissionView/Quests/810000004");
+        Until(() => Text("ProjectContext/UIViews/PopupMessageBoxView/Text") == "Transform now?");
+        Run("click ProjectContext/UIViews/PopupMessageBoxView/ButtonOk");
+        Until(() => actor.IsTransform.Value && actor.Model.GameObject.name == "4(Clone)");
+
         Run("click UIViews/MissionView/Quests/810000003");
         Until(() => Text("ProjectContext/UIViews/PopupMessageBoxView/Text") == "Mount now?");
         Assert.Null(Shown("UIViews/CameraVRView/CameraMode_VR"));
         Run("click ProjectContext/UIViews/PopupMessageBoxView/ButtonOk");
-        var actor = Program.Scene.Container.Resolve<MainActor>();
         Until(() => actor.IsRide && Shown("UIViews/CameraVRView/CameraMode_VR") != null);
         Assert.True(actor.Model.MoveableModel.IsFly);
 
