@@ -134,6 +134,9 @@ public static class Program
                 foreach (var label in panel.FrameTransform.GetComponentsInChildren<UILabel>())
                     Console.WriteLine($"  {PathOf(label.transform)} \"{label.text}\"");
         }
+        // Then the models shown on the UI's model layer: a quest dialogue's NPC.
+        foreach (var model in UnityEngine.Object.FindObjectsOfType<ActorIdentifier>().Where(m => m.gameObject.layer == LayerMask.NameToLayer("UIModel")))
+            Console.WriteLine($"dialogue actor class {model.Resolve<IUnit>().ClassNo} model {model.name} at {model.transform.position}");
     }
 
     static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;

@@ -39,7 +39,17 @@ public class ActorResources : IActorResources, IFactory<UIModelActor>
         return actor;
     }
 
-    public MainActor SpawnMainActor() => (MainActor)(MainActor = Spawn(_container.ResolveId<IUnit>("MAIN"), ActorType.MAIN_ACTOR));
+    // The main actor; the end of each path it is given (a tap, a guide's or a quest's walk) is sent as the unit's move.
+    public MainActor SpawnMainActor()
+    {
+        var actor = (MainActor)(MainActor = Spawn(_container.ResolveId<IUnit>("MAIN"), ActorType.MAIN_ACTOR));
+        actor.Points.Where(p => p != null && p.Length > 0).Subscribe(p =>
+        {
+            var position = new UnitPosition_ { _kPos = p[p.Length - 1] };
+            _container.Resolve<IMessageDispatcher>().SendMessage(actor.ActorUnit.Quid, STREAM_TYPE.REQ_UNIT_MOVE, ref position);
+        });
+        return actor;
+    }
 
     public IActor Spawn(IUnit unit) => Spawn(unit, unit.UnitType == UNIT_TYPE.MONSTER ? ActorType.MONSTER : ActorType.NET_ACTOR);
 

@@ -2,7 +2,7 @@ using System;
 using UniRx;
 using UnityEngine;
 
-public interface IMoveableModel : IDisposable
+public interface IMoveableModel : IDisposable, System.ComponentModel.INotifyPropertyChanged
 {
     Vector3 Position { get; set; }
     Vector3 DestPosition { get; set; }

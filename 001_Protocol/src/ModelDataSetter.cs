@@ -76,7 +76,7 @@ public class ModelDataSetter
             _unityModel.WillChange();
             _unityModelController.Despawn(old.transform);
         }
-        model.gameObject.layer = LayerMask.NameToLayer(Layer(_actorModel.ActorType));
+        model.gameObject.layer = LayerMask.NameToLayer(Layer(_actorModel.ActorType, _unit.UnitType));
         _unityModelController.Action(model.gameObject, info.ModelData);
         var identifier = model.GetComponent<ActorIdentifier>() ?? model.gameObject.AddComponent<ActorIdentifier>();
         _container.Inject(identifier);
@@ -85,6 +85,7 @@ public class ModelDataSetter
         _actorModel.LoadComplete();
     }
 
-    private static string Layer(ActorType type) =>
-        type == ActorType.MAIN_ACTOR ? "MainPlayer" : type == ActorType.MONSTER ? "Monster" : type == ActorType.NET_ACTOR ? "NetPlayer" : "Default";
+    private static string Layer(ActorType type, UNIT_TYPE unitType) =>
+        unitType == UNIT_TYPE.NPC ? "NPC" : unitType == UNIT_TYPE.WORLD_OBJECT ? "WorldObject"
+        : type == ActorType.MAIN_ACTOR ? "MainPlayer" : type == ActorType.MONSTER ? "Monster" : type == ActorType.NET_ACTOR ? "NetPlayer" : "Default";
 }

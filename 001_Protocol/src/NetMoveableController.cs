@@ -64,9 +64,15 @@ public class NetMoveableController : MoveableController {
 
 	protected override void OnWillChangeUnityModel(IUnityModel uModel) {
 		base.OnWillChangeUnityModel(uModel);
+		if (_moveableModel != null) _moveableModel.PropertyChanged -= OnMoveableModelChanged;
 		// Cleared after the base call so MoveUpdate returns early until the new models are set.
 		_moveableModel = null;
 		_animatorModel = null;
+	}
+
+	protected override void OnDidChangeGameObject(IUnityModel uModel) {
+		base.OnDidChangeGameObject(uModel);
+		_moveableModel.PropertyChanged += OnMoveableModelChanged;
 	}
 
 	protected void OnMoveableModelChanged(object sender, PropertyChangedEventArgs e) {

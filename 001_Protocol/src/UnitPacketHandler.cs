@@ -3,7 +3,7 @@ using Protocol;
 /// <summary>
 /// Takes the server's notices of the other units in the map: NFY_ADD_UNIT (an AddUnit_Header_,
 /// then the data of its UNIT_TYPE) fills a unit and spawns its actor; NFY_DELETE_UNIT (the unit's
-/// quid) removes its actor and ends it.
+/// quid) removes its actor and ends it; NFY_SYNC_ZONE moves units to the destinations it carries.
 /// </summary>
 public class UnitPacketHandler : IPacketHandler
 {
@@ -26,6 +26,18 @@ public class UnitPacketHandler : IPacketHandler
                 return true;
             case STREAM_TYPE.NFY_DELETE_UNIT:
                 _actorResources.Remove(stream.Pop<long>())?.Terminate();
+                return true;
+            case STREAM_TYPE.NFY_SYNC_ZONE:
+                // Each element a moved unit's quid and destination, which its actor walks to once loaded.
+                foreach (var bytes in stream.Pop<SyncZone_Nfy_>()._kContSyncUnitStream)
+                {
+                    var sync = Network.Stream.New(bytes);
+                    if (!_actorResources.TryFind(sync.Pop<long>(), out var actor))
+                        continue;
+                    actor.ActorUnit.DestMapPos = sync.Pop<UnitPosition_>()._kPos;
+                    if (actor.Model.MoveableModel != null)
+                        actor.Model.MoveableModel.DestPosition = actor.ActorUnit.DestMapPos;
+                }
                 return true;
         }
 

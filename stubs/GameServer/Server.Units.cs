@@ -1,6 +1,6 @@
 // The stand-in for the game's server, its map part: which client stands in which map, and the
 // notices that show each client the other players there and the map's monsters, NPCs and
-// objects (NFY_ADD_UNIT), and tell the others when a player leaves (NFY_DELETE_UNIT).
+// objects (NFY_ADD_UNIT), tell the others when a player moves (NFY_SYNC_ZONE) or leaves (NFY_DELETE_UNIT).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -82,6 +82,38 @@ namespace GameServer
                 return;
             foreach (var other in _present.Values.Where(p => p.MapNo == left.MapNo))
                 Notify(other.Net, STREAM_TYPE.NFY_DELETE_UNIT, left.Unit._kUnitIDX);
+        }
+
+        // How near a unit's move must end to an NPC to meet it, as near as the client's touch reaches.
+        private const float Reach = 3;
+
+        // A player's move: it is kept as where the player stands, the others in its map are told of it
+        // (NFY_SYNC_ZONE, one element: the player's quid and destination), and each CONTACT quest in
+        // progress whose NPC's class stands within reach of the destination advances.
+        private object Move(Client client, UnitPosition_ position)
+        {
+            if (!_present.TryGetValue(client, out var moved))
+                return Taken;
+            moved.Unit._kUnitPos = position;
+            var sync = new SyncZone_Nfy_ { _kContSyncUnitStream = new List<byte[]> { Network.Stream.New().Push(moved.Unit._kUnitIDX).Push(position).ToBytes() } };
+            foreach (var other in _present.Values.Where(p => p != moved && p.MapNo == moved.MapNo))
+                Notify(other.Net, STREAM_TYPE.NFY_SYNC_ZONE, sync);
+            var met = _mapUnits.Where(u => u.MapNo == moved.MapNo).Select(u => u.Data).OfType<UnitData_NPC_>()
+                .Where(npc => UnityEngine.Vector3.Distance(npc._kUnitPos._kPos, position._kPos) <= Reach).Select(npc => npc._iClassNo).ToList();
+            var quests = client.Selected.Unit._kContQuestProgress;
+            var notice = new Notice();
+            foreach (var quest in quests.Values.ToList())
+            {
+                var progress = quest._kProgressValue;
+                var row = new[] { "Quest/Quest", "Quest/Quest_Sub" }.Select(t => Table(t).GetValueOrDefault(quest._iQuestId)).FirstOrDefault(r => r != null);
+                if (progress._eQuestType != QUEST_TYPE.CONTACT || progress._iProgressValue >= progress._iQuestConditionValue || row == null || !met.Contains(Number(row, "CONDITION_ID1")))
+                    continue;
+                var advanced = quest;
+                advanced._kProgressValue._iProgressValue++;
+                quests[quest._iQuestId] = advanced;
+                Add(notice, UNIT_TRAN_EVENT_TYPE.QUEST, new Changed_Quest_ { _kModifyInfo_Prev = quest, _kModifyInfo_New = advanced });
+            }
+            return notice.Events.Count > 0 ? notice : Taken;
         }
 
         private static AddUnit_Header_ Header(UNIT_TYPE type, bool isFirstAdd) =>

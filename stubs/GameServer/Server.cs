@@ -166,6 +166,8 @@ namespace GameServer
                 case STREAM_TYPE.REQ_PARTY_PROCESS:
                     Party(client, request);
                     return Taken;
+                case STREAM_TYPE.REQ_UNIT_MOVE:
+                    return Move(client, request.Pop<UnitPosition_>());
             }
 
             return client.Selected == null ? null : Process(client.Selected, type, request);

@@ -41,6 +41,7 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t) { if (Alive(obj)) Engine.destroyQueue.Add((obj, Time.time + t)); }
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
         public static void DontDestroyOnLoad(Object target) { var g = target is Component c ? c.go : target as GameObject; if (g is not null) g.transform.root.gameObject.dontDestroy = true; }
     }
 
