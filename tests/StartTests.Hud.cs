@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -28,6 +29,10 @@ public partial class StartTests
         var actor = Program.Scene.Container.Resolve<MainActor>().Model.GameObject.transform;
         Run("click UIViews/NavigationGuideView/ButtonGo");
         Until(() => Vector3.Distance(actor.position, new Vector3(3, 0, 3)) < 0.1f);
+        // The walk ended at the Elder, whom the contact quest names: it is met, and a pick of the quest shows the Elder's dialogue actor.
+        Until(() => Text("UIViews/MissionView/Quests/810000001/Progress") == "(1/1)");
+        Run("click UIViews/MissionView/Quests/810000001");
+        Until(() => Object.FindObjectsOfType<ActorIdentifier>().Any(m => m.gameObject.layer == LayerMask.NameToLayer("UIModel") && m.Resolve<IUnit>().ClassNo == 620000001));
     }
 
     [Fact]

@@ -27,15 +27,38 @@ public partial class StartTests
     }
 
     [Fact]
-    public void TapOnTheGroundWalksTheMainActorThere()
+    public void TapOnTheElderSelectsItAndOnTheGroundWalksTheMainActorThere()
     {
         EnterNewCharacter("tester", "Hero");
         var main = Scene.Resolve<MainActor>();
         Assert.Same(Scene.Resolve<AutoAttackModel>(), main.AutoAttackModel);
+        // A tap on the Elder selects it, and the unit stays.
+        Until(() => Actor(Protocol.UNIT_TYPE.NPC)?.Model.GameObject != null);
+        UICamera.Tap(new Vector2(703, 419));
+        Assert.Equal(Actor(Protocol.UNIT_TYPE.NPC).ActorUnit.Quid, main.ActorUnit.QuestModel.OrdinaryTalkActorQuid.Value);
+        Assert.Empty(main.Points.Value ?? new Vector3[0]);
         UICamera.Tap(new Vector2(740, 360));
         for (int i = 0; i < 60; i++) Engine.RunFrame();
         Assert.Equal(4.5f, main.Model.GameObject.transform.position.x, 1);
         Assert.Equal("Hero (4.5, 0.0)", Texts("/UIViews/MiniMapViewController")[0]);
+    }
+
+    // Another player's moves: the unit entering later sees it where it last went, and sees it walk to its next destination.
+    [Fact]
+    public void AnotherPlayersMovesAreKeptAndWalkedOnTheScreen()
+    {
+        var anna = Anna();
+        void Move(float x) => anna.Send(Protocol.STREAM_TYPE.REQ_UNIT_MOVE, new Protocol.UnitPosition_ { _kPos = new Vector3(x, 0, 0) }, null);
+        Move(4.5f);
+        EnterNewCharacter("bert", "Bert");
+        Vector3? At() => Scene.Resolve<IActorResources>().GetActorQuidList().Select(Scene.Resolve<IActorResources>().Find)
+            .FirstOrDefault(a => a.ActorUnit.Name == "Anna")?.Model.GameObject?.transform.position;
+        anna.Pump(() => At() == new Vector3(4.5f, 0, 0));
+        Move(-4.5f);
+        anna.Pump(() => At().Value.x < 4);
+        Assert.True(At().Value.x > -4);
+        anna.Pump(() => At() == new Vector3(-4.5f, 0, 0));
+        anna.Session.Reset();
     }
 
     [Fact]

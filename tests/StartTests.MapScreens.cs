@@ -96,10 +96,10 @@ public partial class StartTests
         public void OnPacketReceived(short type, int length) { }
     }
 
-    [Fact]
-    public void ARoomMadeByAnotherClientIsJoinedChallengedAndTheHudShowsItsLeaderUntilItEjectsTheUnit()
+    // Anna, a second client of the same server, whose new character enters its map. Her client has no
+    // frame loop of its own: Pump handles her replies as the frames run, and Send sends and takes the answer.
+    (Session Session, Action<Func<bool>> Pump, Action<STREAM_TYPE, object, object> Send) Anna()
     {
-        // Anna, a second client of the same server, makes a room of the party dungeon.
         var invoker = new Invoker();
         var session = new Session(new Indicator(), invoker);
         var dispatcher = new Dispatcher(session);
@@ -110,16 +110,24 @@ public partial class StartTests
         session.Connect();
         var entered = false;
         lobby.LoginNew("anna", _ => lobby.CreateCharacter("Anna", 670000001, 0, c => lobby.SelectCharacter(c.characterId.Value, (s, ok) => entered = true)));
-        // Anna's client has no frame loop of its own: her replies are handled as the frames run.
         void Pump(Func<bool> done) => Until(() => { invoker.Tick(); dispatcher.Tick(); return done(); });
-        void Send<T>(PARTY_PROCESS_TYPE process, T arg)
+        Pump(() => entered);
+        return (session, Pump, (type, arg1, arg2) =>
         {
-            anna.SendMessage(0, STREAM_TYPE.REQ_PARTY_PROCESS, ref process, ref arg);
+            if (arg2 == null) anna.SendMessage(0, type, ref arg1);
+            else anna.SendMessage(0, type, ref arg1, ref arg2);
             Pump(() => true);
             dispatcher.Tick();
-        }
+        });
+    }
 
-        Pump(() => entered);
+    [Fact]
+    public void ARoomMadeByAnotherClientIsJoinedChallengedAndTheHudShowsItsLeaderUntilItEjectsTheUnit()
+    {
+        // Anna makes a room of the party dungeon.
+        var (session, Pump, send) = Anna();
+        void Send<T>(PARTY_PROCESS_TYPE process, T arg) => send(STREAM_TYPE.REQ_PARTY_PROCESS, process, arg);
+
         Send(PARTY_PROCESS_TYPE.CREATE, new PartyCreate_Arg_ { _iDungeonIDX = 420000001 });
 
         const string room = "UIViews/PartyDungeonDetailView/PartyList/ScrollView/Grid/PartyItem_0/Bg/";

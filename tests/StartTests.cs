@@ -60,6 +60,9 @@ public partial class StartTests : IDisposable
         project.Container.Resolve<Network.ISession>().Reset();
         UnityEngine.Object.DestroyImmediate(project.Container.Resolve<UnitySceneManager>().gameObject);
         UnityEngine.Object.DestroyImmediate(project.gameObject);
+        // The pools outlive scenes, as they do for a whole run, so their models go with the run.
+        foreach (var pool in PathologicalGames.PoolManager.Pools.Values)
+            UnityEngine.Object.DestroyImmediate(pool.gameObject);
     }
 
     static void Run(string line) => Program.Run(line.Split(' ', 3));
