@@ -43,10 +43,11 @@ public class ActorResources : IActorResources, IFactory<UIModelActor>
     public MainActor SpawnMainActor()
     {
         var actor = (MainActor)(MainActor = Spawn(_container.ResolveId<IUnit>("MAIN"), ActorType.MAIN_ACTOR));
+        var messageDispatcher = _container.Resolve<IMessageDispatcher>();
         actor.Points.Where(p => p != null && p.Length > 0).Subscribe(p =>
         {
             var position = new UnitPosition_ { _kPos = p[p.Length - 1] };
-            _container.Resolve<IMessageDispatcher>().SendMessage(actor.ActorUnit.Quid, STREAM_TYPE.REQ_UNIT_MOVE, ref position);
+            messageDispatcher.SendMessage(actor.ActorUnit.Quid, STREAM_TYPE.REQ_UNIT_MOVE, ref position);
         });
         return actor;
     }
