@@ -64,13 +64,7 @@ public partial class StartTests
         Until(() => Text("UIViews/MissionTutorialGuideView/Guide/Text") == null);
         Until(() => Program.Scene.Container.Resolve<AchievementController>().IsUnlockAchievement(DefAchieveTutorial.TUTORIAL_TYPE.AutoAttack));
 
-        Stop();
-        LogIn("tester");
-        var login = Program.Scene;
-        Until(() => SlotText(0) == "Hero Lv.1");
-        Run("click UIViews/CharacterListView/Slots/Slot0");
-        Run("click UIViews/CharacterListView/ButtonStart");
-        Until(() => Program.Scene != login);
+        EnterAgain("tester", "Hero Lv.1");
         Run("click UIViews/BottomHudMenuView/ButtonMenu");
         Until(() => Text("UIViews/ActionView/ButtonAuto/Label") == "Auto: off");
         Run("click UIViews/ActionView/ButtonAuto");

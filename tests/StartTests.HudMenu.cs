@@ -116,12 +116,7 @@ public partial class StartTests
         Assert.Null(Shown("UIViews/ItemInfoView"));
 
         // Logged in again, the book counts the items held at entry.
-        Stop();
-        LogIn("crafter");
-        var login = Program.Scene;
-        Run("click UIViews/CharacterListView/Slots/Slot0");
-        Run("click UIViews/CharacterListView/ButtonStart");
-        Until(() => Program.Scene != login);
+        EnterAgain("crafter", "Crafter Lv.2");
         Run("click UIViews/MainHudMenuView/Button_Material");
         Run("click UIViews/MainHUDMakingMenuView/Button_Book");
         Assert.Equal("Equipment 1 1/2", Text("UIViews/MainHUDMakingMenuView/Book/Categories/Category_0"));

@@ -103,6 +103,18 @@ public partial class StartTests : IDisposable
 
     static string SlotText(int slot) => Text("UIViews/CharacterListView/Slots/Slot" + slot + "/Label");
 
+    // The client started again on the same server: the account's first character, listed as slot, enters its map.
+    void EnterAgain(string id, string slot)
+    {
+        Stop();
+        LogIn(id);
+        var login = Program.Scene;
+        Until(() => SlotText(0) == slot);
+        Run("click UIViews/CharacterListView/Slots/Slot0");
+        Run("click UIViews/CharacterListView/ButtonStart");
+        Until(() => Program.Scene != login);
+    }
+
     // A new character of the first class in the first slot, through its map's loading.
     void EnterNewCharacter(string id, string name)
     {
