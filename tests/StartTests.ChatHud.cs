@@ -29,8 +29,18 @@ public partial class StartTests
         EnterNewCharacter("tester", "Hero");
         Run("click UIViews/ChatView/Extension/ActiveCollider");
         Run("click UIViews/ChatView/Extension/ExtensionWidget/GestureMenuToggle");
+        // The tabs are one choice: a click on the tab that is on leaves it on.
+        Run("click UIViews/ChatView/Extension/ExtensionWidget/GestureMenuToggle");
         Run("click UIViews/ChatView/Extension/ExtensionWidget/GestureScrollView/GestureGrid/1");
         Assert.Equal("Hello", GameObject.Find("/UIViews/ChatView/Extension/Input").GetComponent<UIInput>().value);
+        // Opened again, the panel shows the emoji tab alone; the macro tab then shows only its own grid under its title.
+        Run("click UIViews/ChatView/Extension/ActiveCollider");
+        Assert.Null(Shown("UIViews/ChatView/Extension/ExtensionWidget/GestureScrollView"));
+        Assert.NotNull(Shown("UIViews/ChatView/Extension/ExtensionWidget/EmojiScrollView"));
+        Run("click UIViews/ChatView/Extension/ExtensionWidget/MacroMenuToggle");
+        Assert.Equal("Macros", Text("UIViews/ChatView/Extension/ExtensionWidget/TitleLabel"));
+        Assert.Null(Shown("UIViews/ChatView/Extension/ExtensionWidget/EmojiScrollView"));
+        Assert.NotNull(Shown("UIViews/ChatView/Extension/ExtensionWidget/MacroGrid"));
         Run("click UIViews/ChatView/ButtonSend");
         Until(() => Texts("/UIViews/ChatView/ChatList").Contains("Hero : Hello"));
         Assert.Equal("Hello", Plate(Actor(UNIT_TYPE.PC), "Widget/Chat"));

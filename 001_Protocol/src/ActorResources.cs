@@ -8,8 +8,8 @@ using UnityEngine;
 using Zenject;
 
 // The actors on the map by quid. Spawning a unit builds its actor in a container of its own, where its unit, models
-// and controllers are bound, then loads its model.
-public class ActorResources : IActorResources, IFactory<UIModelActor>
+// and controllers are bound, then loads its model. When its scene goes, its actors end with it.
+public class ActorResources : IActorResources, IFactory<UIModelActor>, IDisposable
 {
     private readonly DiContainer _container;
     private readonly Dictionary<long, IActor> _actors = new Dictionary<long, IActor>();
@@ -37,6 +37,13 @@ public class ActorResources : IActorResources, IFactory<UIModelActor>
         if (ReferenceEquals(actor, MainActor)) MainActor = null;
         _whenIrrelevant.OnNext(actor);
         return actor;
+    }
+
+    // Each actor is removed, then ended at once, so that its model goes back to the pool with the scene.
+    public void Dispose()
+    {
+        foreach (var quid in GetActorQuidList())
+            Remove(quid)?.Terminate(0f);
     }
 
     // The main actor; the end of each path it is given (a tap, a guide's or a quest's walk) is sent as the unit's move.

@@ -33,6 +33,9 @@ public class ChatView : UxView<IChatViewModelSetter>
         foreach (var part in new Component[] { extension.CloseCollider, extension.TitleLabel, extension.EmojiMenuToggle, extension.MacroMenuToggle,
                      extension.ChatHistoryMenuToggle, extension.GestureMenuToggle, extension.EmojiScrollView, extension.MacroGrid, extension.ChatHistoryGrid, extension.GestureScrollView })
             part.transform.SetParent(extension.ExtensionWidget.transform, false);
+        // The four tabs are one group: choosing one leaves the others off.
+        foreach (var tab in new[] { extension.EmojiMenuToggle, extension.MacroMenuToggle, extension.ChatHistoryMenuToggle, extension.GestureMenuToggle })
+            tab.group = 1;
         // The templates, and each tab's content until its tab is chosen, are hidden.
         foreach (var hidden in new Component[] { extension.EmojiPrefab, extension.GesturePrefab, extension.EmojiScrollView, extension.MacroGrid, extension.ChatHistoryGrid, extension.GestureScrollView })
             hidden.gameObject.SetActive(false);

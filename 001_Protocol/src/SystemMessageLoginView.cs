@@ -19,20 +19,27 @@ public class SystemMessageLoginView : UxView
         base.InitDependencies();
         Resolve(ref _systemMessageService);
         _whenEnqueued = _systemMessageService.WhenEnqueued.Where(_ => _showing == null).Subscribe(_ => ShowNext());
+        // What was queued while no view showed it, first the message shown when the last scene ended.
+        ShowNext();
     }
 
+    // The message shown stays first in the queue until its time is up, so a scene's end leaves it to the next view.
     void ShowNext()
     {
         (string Text, bool IsImportant) message;
         _showing = null;
-        if (!_systemMessageService.TryDequeue(out message))
+        if (!_systemMessageService.TryPeek(out message))
         {
             Visible = false;
             return;
         }
         Visible = true;
         FrameTransform.SetLabel("Text", message.Text);
-        _showing = Observable.Timer(ShowTime).Subscribe(_ => ShowNext());
+        _showing = Observable.Timer(ShowTime).Subscribe(_ =>
+        {
+            _systemMessageService.TryDequeue(out message);
+            ShowNext();
+        });
     }
 
     protected override void OnTerminate()

@@ -77,6 +77,8 @@ public class UIToggle : MonoBehaviour
 {
     public static UIToggle current;
     public List<EventDelegate> onChange = new List<EventDelegate>();
+    // The active toggles of one group other than 0 are one choice: the one turning on turns the others off, and a click on it leaves it on.
+    public int group;
     bool mValue;
 
     public bool value { get => mValue; set => Set(value); }
@@ -85,12 +87,14 @@ public class UIToggle : MonoBehaviour
     {
         if (mValue == state) return;
         mValue = state;
+        if (state && group != 0)
+            foreach (var other in FindObjectsOfType<UIToggle>()) if (other != this && other.group == group) other.Set(false, notify);
         if (!notify) return;
         var last = current; current = this;
         try { EventDelegate.Execute(onChange); } finally { current = last; }
     }
 
-    void OnClick() { if (enabled) value = !value; }
+    void OnClick() { if (enabled && !(mValue && group != 0)) value = !value; }
 }
 
 public class UIInput : MonoBehaviour

@@ -18,6 +18,8 @@ namespace Model
             _whenEnqueued.Execute();
         }
 
+        public bool TryPeek(out (string Text, bool IsImportant) message) => _messages.TryPeek(out message);
+
         public bool TryDequeue(out (string Text, bool IsImportant) message) => _messages.TryDequeue(out message);
     }
 }
