@@ -130,6 +130,8 @@ namespace BestHTTP
             Callback?.Invoke(this, resp);
         }
 
+        public void Abort() => Dispose();
+
         public void Dispose()
         {
             mDisposed = true;

@@ -208,6 +208,13 @@ namespace AssetBundles
             {
                 // 아직 이전이 안끝남.
                 _timing.StopCoroutine(_donwloadCoroutine);
+
+                if (_bundleRequest != null)
+                {
+                    _bundleRequest.Callback = null;
+                    _bundleRequest.OnProgress = null;
+                    _bundleRequest.Abort();
+                }
             }
 
             // Relies on the declaration order of PatchState: any state at or after DOWNLOAD means
@@ -219,6 +226,7 @@ namespace AssetBundles
                 MakeNeedUpdateListFromDownloadedJson();
                 
                 _nowDownloadingBundleFileInfo = null;
+                _nowDownloadingStream = null;
                 _patchModel.Clear();
                 NowPatchedCount = 0;
             }
