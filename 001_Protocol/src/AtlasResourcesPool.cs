@@ -41,6 +41,7 @@ public class AtlasResourcesPool : IAtlasPool
 				// Paths keep their table case and are only deduplicated. TryGetAtlas matches keys
 				// exactly, so callers must use the same case.
 				var atlasPaths = new HashSet<string>(_defPortrait.Values.NotNull().Select(d => d.Atals));
+				_atlasCountForLoad = atlasPaths.Count;
 				foreach (var atlasPath in atlasPaths)
 				{
 						var path = atlasPath;
