@@ -126,6 +126,7 @@ public class CameraOptionView : UxView
     protected override void OnFrameUnloaded()
     {
         _orientateLockToggle.Dispose();
+        _disposables.Clear();
     }
 
     protected override void OnTerminate()
