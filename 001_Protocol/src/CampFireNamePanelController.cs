@@ -98,7 +98,7 @@ public class CampFireNamePanelController : NamePanelController
 			// Parent under "Widget" and copy its layer so the extra panel draws with the name
 			// panel's camera.
 			this._campFireExtra.transform.parent = widget.transform;
-			this._campFireExtra.transform.position = Vector3.zero;
+			this._campFireExtra.transform.localPosition = Vector3.zero;
 			this._campFireExtra.transform.localScale = Vector3.one;
 			this._campFireExtra.transform.ChangeLayersRecursively( widget.gameObject.layer );
 		}
