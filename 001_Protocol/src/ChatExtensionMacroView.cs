@@ -39,7 +39,7 @@ public class ChatExtensionMacroView : IDisposable
 
         // ChatInput上のメッセージとチャットボタン上のChatMessageのメッセージを同期させる
         inputProperty
-            .SelectMany(list => list.Select((e, idx) => new { Macro = chatViewModel.Macro[idx], Input = e.Input, ChatMessage = e.ChatMessage }))
+            .SelectMany(list => list.Take(chatViewModel.Macro.Count).Select((e, idx) => new { Macro = chatViewModel.Macro[idx], Input = e.Input, ChatMessage = e.ChatMessage }))
             .Subscribe(e =>
             {
                 e.Input.label.text = e.Macro;
