@@ -399,6 +399,10 @@ public class ChatParagraph : UIWidget {
 		var remainList = new int[indexList.Count];
 
 		foreach (var t in indexList.Select((t, idx) => new {Text = t, Index = idx})) {
+			if (isSingleLine && lineSize.LineCount > 0) {
+				break;
+			}
+
 			var font = EmojiLabel.bitmapFont;
 			if (font != null && font.MatchSymbol(t.Text, 0, t.Text.Length) != null) {
 				this.PushEmoticon(new StringBuilder(t.Text), ref lineSize, isSingleLine);
