@@ -95,7 +95,7 @@ namespace Control
             {
                 return;
             }
-            this.CurTime = 0f;
+            this._curTime = 0f;
             ToggleCoolTime(false);
         }
 
