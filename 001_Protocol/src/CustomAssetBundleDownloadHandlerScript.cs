@@ -101,4 +101,13 @@ public class CustomAssetBundleDownloadHandlerScript: DownloadHandlerScript
         
         IsValid = true;
     }
+
+    public override void Dispose()
+    {
+        if (_fs != null)
+        {
+            _fs.Close();
+        }
+        base.Dispose();
+    }
 }
