@@ -79,7 +79,7 @@ public class DefQuizDaily : DictionaryTable<DefQuizDaily.Data>
 
     /// <summary>
     /// Builds four choices: the correct id plus three other candidates from the same category.
-    /// Categories with fewer than four candidates return false.
+    /// Categories with fewer than three candidates besides the correct id return false.
     /// </summary>
     public bool DiceQuizAnswer(QUIZ_CATEGORY eOutCategory, int kCorrectAnswerID, out List<int> kArrAnswer)
     {
@@ -101,6 +101,10 @@ public class DefQuizDaily : DictionaryTable<DefQuizDaily.Data>
         // with correct answer 12 leave 10, 11, 13 and 14 in random order, and the first three are
         // taken.
         List<int> kAnswer = kOutAnswers.Where((e) => e != kCorrectAnswerID).OrderBy(o => Guid.NewGuid().ToString()).ToList();
+        if (kAnswer.Count < 3)
+        {
+            return false;
+        }
         kArrAnswer.Add(kCorrectAnswerID);
         kArrAnswer.Add(kAnswer[0]);
         kArrAnswer.Add(kAnswer[1]);
