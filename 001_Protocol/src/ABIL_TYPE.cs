@@ -26,4 +26,6 @@ public enum ABIL_TYPE : short
     IS_STUN,
     IS_RESTRICT,
     HIDE_NAME,
+    ATK_MAG_RATE,
+    DEF_MAG_RATE,
 }

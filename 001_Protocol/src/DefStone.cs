@@ -607,7 +607,9 @@ public class DefStone
 				// slots. Calling Complete twice throws on the duplicate key.
 				_kContAbil.Add(ABIL_TYPE.MAX_HP_RATE, _MAX_HP_RATE);
 				_kContAbil.Add(ABIL_TYPE.ATK_PHY_RATE, _ATK_PHY_RATE);
+				_kContAbil.Add(ABIL_TYPE.ATK_MAG_RATE, _ATK_MAG_RATE);
 				_kContAbil.Add(ABIL_TYPE.DEF_PHY_RATE, _DEF_PHY_RATE);
+				_kContAbil.Add(ABIL_TYPE.DEF_MAG_RATE, _DEF_MAG_RATE);
 			}
 		}
 
