@@ -41,6 +41,7 @@ public class DiaBuyPopupBoxController : ViewController<DiaBuyPopupBoxViewModel>
 					.Where(shop => shop.ExchangeMoneyValue >= t.Item2)
 					.MinBy(shop => shop.ExchangeMoneyValue);
 			})
+			.Where(shopData => shopData != null)
 			.Select(shopData =>
 			{
 				return new
