@@ -105,6 +105,13 @@ public class DungeonPartyView {
         // 5 members.
         Model.IsLeader.CombineLatest(
             Model.MyRoomIndex
+                .CombineLatest(
+                    Observable.Merge(
+                        Model.WhenSetRooms,
+                        Model.WhenAddMyRoom.Select(_ => Unit.Default),
+                        Model.WhenModifedRoom.Select(_ => Unit.Default)
+                    ).StartWith(Unit.Default),
+                    (idx, _) => idx)
                 .Where(_ => Model.IsLeader.Value == true)
                 .Select(e => {
                     // (e == 0) 내 방 아이디가 0이면 연결이 아직 안됨
