@@ -142,7 +142,10 @@ public class DungeonPartyViewModel : System.IDisposable, IDungeonPartyViewModelS
                 _myRoomIndex.Value = 0;
             }).AddTo(_disposable);
 
-        _isLeader = _myRoomIndex.Select(e =>
+        _isLeader = Observable.Merge(
+            _myRoomIndex,
+            _whenModifedRoom.Select(_ => _myRoomIndex.Value),
+            _whenSetRooms.Select(_ => _myRoomIndex.Value)).Select(e =>
         {
             if (_rooms.TryGetValue(e, out var room))
             {
