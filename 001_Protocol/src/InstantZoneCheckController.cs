@@ -96,7 +96,8 @@ public class InstantZoneCheckController : IActorController {
         if (_defSpawnPoint.TryFindData(questInfo.DestPositionIndex,
             questInfo.DestMapIndex,
             out data)) {
-            if (data.RegenActiveType == DefSpawnPointBase.REGEN_ACTIVE_TYPE.DYNAMIC && _checkZones.Contains(data)) {
+            if (data.RegenActiveType == DefSpawnPointBase.REGEN_ACTIVE_TYPE.DYNAMIC && _checkZones.Contains(data)
+                && !IsZoneUsedByOtherQuest(questInfo, data)) {
                 _checkZones.Remove(data);
                 // When the quest ends, listeners are told the player is outside and has left that
                 // zone, even if the player is still standing in it.
@@ -106,6 +107,18 @@ public class InstantZoneCheckController : IActorController {
                 _inputModel.EnterInstanceZone.Value = null;
             }
         }
+    }
+
+    private bool IsZoneUsedByOtherQuest(IQuestInfo removed, DefSpawnPointBase.Data data) {
+        foreach (var q in _questModel.QuestDic) {
+            DefSpawnPointBase.Data other;
+            if (!ReferenceEquals(q.Value, removed)
+                && _defSpawnPoint.TryFindData(q.Value.DestPositionIndex, q.Value.DestMapIndex, out other)
+                && Equals(other, data)) {
+                return true;
+            }
+        }
+        return false;
     }
 
     private void Update() {
