@@ -472,14 +472,16 @@ public class InventoryStorage : Mvc.Model, IDisposable
                 if (0 < runeData.Level)
                     runeData.Data = defRuneData;
 
-                // A size mismatch is only logged. The loop below still indexes by the server's gem
-                // count.
+                // A size mismatch is logged. The loop below stops at the shortest of the server's
+                // gem count, the rune's gem slots and the table's slots.
                 if (runeData.JemLevels.Count != pair.Value._kContJam.Count)
                 {
                     Debug.LogError("Rune Jem Size not Match");
                 }
 
-                for (int i = 0; i < pair.Value._kContJam.Count; i++)
+                int jemCount = Math.Min(Math.Min(pair.Value._kContJam.Count, runeData.JemLevels.Count),
+                    Math.Min(defRuneData.JewelCategorySlots.Count(), defRuneData.OpenLvSlots.Count()));
+                for (int i = 0; i < jemCount; i++)
                 {
                     runeData.JemLevels[i].Level = pair.Value._kContJam[i];
                     runeData.JemLevels[i].JewelCategory = defRuneData.JewelCategorySlots[i];
