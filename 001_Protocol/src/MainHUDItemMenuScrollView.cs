@@ -358,8 +358,10 @@ public class MainHUDItemMenuScrollView : UxView<MainHUDItemMenuScrollViewModel>
     void OnResetInventory()
     {
         _grid.Value.ClearItem(true);
+        _selectSlotCell = null;
         
         SetCellDatas(_inventoryType);
+        SubscribeOnItemClick();
     }
     
     /// <summary>
