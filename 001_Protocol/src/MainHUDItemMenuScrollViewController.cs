@@ -252,6 +252,7 @@ public class MainHUDItemMenuScrollViewController : ContentsViewModelController<M
         
         var scrollViewItems = items
             .Select(CreateScrollViewItem)
+            .Where(e => e != null)
             .OrderBy(e => e.Index)
             .ToArray();
         
