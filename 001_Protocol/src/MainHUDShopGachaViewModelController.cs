@@ -506,6 +506,9 @@ public class MainHUDShopGachaViewModelController : ContentsViewModelController<M
 
     private void MainGamePacketHandlerWhenNotifyFinished()
     {
+        // Clears the per-purchase subscriptions so the next SHOP_BUY start does not add duplicates
+        // on top of them.
+        _disposableShopBuy.Clear();
         // If the screen is hidden when the purchase finishes, the collected results are dropped
         // and nothing is shown.
         if (!Model.IsVisible)
@@ -524,9 +527,6 @@ public class MainHUDShopGachaViewModelController : ContentsViewModelController<M
         Model.WhenShowResult.Execute();
         Model.VisibleResult.Value = true;
         Model.ResultItemInfos.Clear();
-        // Clears the per-purchase subscriptions so the next SHOP_BUY start does not add duplicates
-        // on top of them.
-        _disposableShopBuy.Clear();
     }
 
     private void OnClickButtonResultBack()
