@@ -149,7 +149,8 @@ public class MissionInfoViewModel : IDisposable
 
             refCountObserver
                 .Select(lv => GetProgressString(_info, lv, (short)defQuestData.Req_Level))
-                .SubscribeToProperty(_content);
+                .SubscribeToProperty(_content)
+                .AddTo(_disposables);
 
             // The current progress is supplied up front, so the label gets a value as soon as the
             // level and language side has emitted.
