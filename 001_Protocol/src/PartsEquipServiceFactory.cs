@@ -23,6 +23,7 @@ public class PartsEquipServiceFactory : IFactory<GameObject, PartsEquipService>
     /// </summary>
     public PartsEquipService Create(GameObject go)
     {
-        return go.GetComponent<PartsEquipService>() ?? _container.InstantiateComponent<PartsEquipService>(go);
+        var existing = go.GetComponent<PartsEquipService>();
+        return existing != null ? existing : _container.InstantiateComponent<PartsEquipService>(go);
     }
 }
