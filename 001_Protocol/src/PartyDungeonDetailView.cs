@@ -146,6 +146,7 @@ public class PartyDungeonDetailView : UxView<PartyDungeonDetailViewModel>
         if (_selectedRewardIconInstanceId != button.GetInstanceID())
         {
             Model.ShowItemInfo(button.gameObject.GetComponent<UIWidget>(), reward.Index);
+            _selectedRewardIconInstanceId = button.GetInstanceID();
         }
         else
         {
