@@ -27,7 +27,7 @@ public class PriorityCompare : IComparer<Transform>
 
         if (lhs == null && rhs == null)
         {
-            return 1;
+            return 0;
         }
 
         ActorIdentifier lID = lhs.gameObject.GetComponent<ActorIdentifier>();
@@ -45,7 +45,7 @@ public class PriorityCompare : IComparer<Transform>
 
         if (lID == null && rID == null)
         {
-            return 1;
+            return 0;
         }
 
         // Ties are broken in this order: matching PriorityQuid, then facing the attacker, then
