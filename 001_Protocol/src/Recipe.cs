@@ -50,7 +50,8 @@ public class Recipe : IRecipeData, IDisposable
 		// Must be built after _craftCount. Both follow m, and this selector reads _craftCount
 		// through IsCraftable, so the count has to update first. StartWith gives a state before
 		// any material count arrives.
-		_craftStateAndBuyInfo = m.Select(_ => GetCraftStateTuple(normalShop)).StartWith(GetCraftStateTuple(normalShop)).ToReadOnlyReactiveProperty();
+		_craftStateAndBuyInfo = m.Select(_ => Unit.Default).Merge(stoneData.ObserveStoneLv.Select(_ => Unit.Default))
+			.Select(_ => GetCraftStateTuple(normalShop)).StartWith(GetCraftStateTuple(normalShop)).ToReadOnlyReactiveProperty();
 	}
 
 	public int Index => _recipeData.Index;
@@ -154,7 +155,8 @@ public static class RecipeExtensions
 		{
 			if (self.SecondMatterItem.CraftCount is int count2 && count2 > 0)
 			{
-				throw new ArgumentOutOfRangeException("Need IsCraftable");
+				buyInfo = null;
+				return false;
 			}
 
 			var data = GetShopDataCountOne(normalShop, self.SecondMatterItem);
