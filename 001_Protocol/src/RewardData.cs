@@ -229,9 +229,9 @@ public class RewardData : IRewardData
         public string ToString(float multiply)
         {
             double value = Count * multiply;
-            // The result is clamped to at least 1 before formatting. For example, 0.3 × 2 = 0.6
-            // prints as "1", so the zero branches below are never taken.
-            value = Mathf.Max(1.0F, (float)value);
+            // Non-rate results are clamped to at least 1 before formatting. For example, 0.3 × 2 = 0.6
+            // prints as "1", so the non-rate zero branch below is never taken.
+            if (!IsRateType) value = System.Math.Max(1.0, value);
 
             if (IsRateType)
             {
