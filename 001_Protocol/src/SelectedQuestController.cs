@@ -260,7 +260,7 @@ public class SelectedQuestController : IDisposable
         DefQuestTable.Data questData;
         _defQuestTable.TryGetValue(questInfo.PreQuestID, out questData);
         
-        if(questInfo.ChapterIDX == questData.ChapterIDX)
+        if(questData != null && questInfo.ChapterIDX == questData.ChapterIDX)
         {
             return true;
         }
