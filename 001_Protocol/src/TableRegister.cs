@@ -316,6 +316,8 @@ public class TableRegister
     public RegisterInfo GetTableRegisterInfo(string binaryTablePath)
     {
         var tablePath = ExtractTablePath(binaryTablePath);
+        if (string.IsNullOrEmpty(tablePath))
+            return null;
         var tableType = GetTableTypeFromTablePath(tablePath);
         var info      = _registerInfoContainer.FirstOrDefault(r => r.tableType == tableType);
         return info;
@@ -366,13 +368,13 @@ public class TableRegister
     }
 
     /// <summary>
-    /// This undoes the '+'-to-'_' change made by the asset path helpers. "DefItem_Card" becomes
-    /// "DefItem+Card", which is compared against the type's FullName, where nested types are joined
-    /// with '+'.
+    /// This matches names made by the asset path helpers, which swap '+' for '_'. The type's
+    /// FullName, where nested types are joined with '+', gets the same swap before comparing, so
+    /// "DefItem_Card" matches "DefItem+Card".
     /// </summary>
     public Type GetTableTypeFromName(string tableName)
     {
-        var info = _registerInfoContainer.FirstOrDefault(r => r.tableType.FullName.Equals(tableName.Replace("_", "+"), StringComparison));
+        var info = _registerInfoContainer.FirstOrDefault(r => r.tableType.FullName.Replace("+", "_").Equals(tableName, StringComparison));
         return info != null ? info.tableType : null;        
     }
 
