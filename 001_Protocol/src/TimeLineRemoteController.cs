@@ -11,6 +11,8 @@ public class TimeLineRemoteController : IActorController
     private IMoveableModel _moveableModel;
     private readonly CompositeDisposable _disposables
         = new CompositeDisposable();
+    private readonly CompositeDisposable _modelDisposables
+        = new CompositeDisposable();
     private Vector3 _direction = Vector3.zero;
 
     TimeLineRemoteModel _timeLineRemoteModel;
@@ -50,7 +52,7 @@ public class TimeLineRemoteController : IActorController
     {
         // Drops the subscriptions held so far. OnDidChangeGameObject rebuilds them for the new
         // model.
-        _disposables.SafeClear();
+        _modelDisposables.SafeClear();
 
         // Null makes the Where filters reject every event until the new object arrives.
         _moveableModel = null;
@@ -58,7 +60,7 @@ public class TimeLineRemoteController : IActorController
 
     private void OnDidChangeGameObject(IUnityModel uModel)
     {
-        _disposables.SafeClear();
+        _modelDisposables.SafeClear();
 
         _moveableModel = uModel.MoveableModel;
 
@@ -76,7 +78,7 @@ public class TimeLineRemoteController : IActorController
                     _moveableModel.IsFly = e;
                 }                
             })
-            .AddTo(_disposables);
+            .AddTo(_modelDisposables);
 
         _timeLineRemoteModel
             .Object
@@ -98,7 +100,7 @@ public class TimeLineRemoteController : IActorController
                     _moveableModel.Direction = _direction;
                 }
             })
-            .AddTo(_disposables);
+            .AddTo(_modelDisposables);
 
         _timeLineRemoteModel
             .Object
@@ -122,11 +124,12 @@ public class TimeLineRemoteController : IActorController
                     }
                 }
             })
-            .AddTo(_disposables);
+            .AddTo(_modelDisposables);
     }
 
     protected virtual void Terminate()
     {
         _disposables.SafeDispose();
+        _modelDisposables.SafeDispose();
     }
 }
