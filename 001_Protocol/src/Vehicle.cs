@@ -94,7 +94,7 @@ public class Vehicle : IVehicle, IDisposable
             GameObject model = null;
             // When the saddle holds a linked model object, it is moved back under parent at local
             // origin before this object is released.
-            if (equipPosLinker.trSaddle.LinkGameobject("model", ref model, false))
+            if (equipPosLinker != null && equipPosLinker.trSaddle.LinkGameobject("model", ref model, false))
             {
                 model.transform.parent = parent;
                 model.transform.localPosition = Vector3.zero;
