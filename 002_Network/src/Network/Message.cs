@@ -64,7 +64,7 @@ namespace Network
             s.Push(isCompress);
 
             ushort len = s.Length;
-            if (Packet == null || Packet.Length < len)
+            if (Packet == null || Packet.Length != len)
                 Packet = new byte[len];
             s.CopyTo(Packet);
 
