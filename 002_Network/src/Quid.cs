@@ -9,7 +9,7 @@ public struct Quid
 
     public static Quid NewQuid()
     {
-        if (_unique == 0)
+        if (_unique == -1)
             throw new System.InvalidOperationException("Initialize 되지 않았음");
 
         lock (_lock)
@@ -18,7 +18,7 @@ public struct Quid
             if (milliseconds == _lastMilliseconds)
             {
                 _fraction++;
-                if (_fraction == 2047)
+                if (_fraction == 1023)
                 {
                     System.Threading.Thread.Sleep(1);
                     return NewQuid();
@@ -29,7 +29,7 @@ public struct Quid
                 _lastMilliseconds = milliseconds;
                 _fraction = 0;
             }
-            return new Quid((milliseconds & 0xFF_FF_FF_FF_FF) | ((_unique & 0x1_FFFF) << 40) | ((_fraction & 0x7FF) << 53));
+            return new Quid((milliseconds & 0xFF_FF_FF_FF_FF) | ((_unique & 0x3FFF) << 40) | ((_fraction & 0x3FF) << 54));
         }
     }
 
@@ -55,7 +55,7 @@ public struct Quid
     private static object         _lock         = new object();
     private static System.DateTime _startDate;
     public static System.DateTime StartDate => _startDate;
-    private static long           _unique       = 0;
+    private static long           _unique       = -1;
     private static long           _lastMilliseconds;
     private static long           _fraction = 0;
 }
