@@ -9,7 +9,11 @@ public static class ActorExtensions
 
     public static IObservable<T> NotNull<T, TValue>(this IObservable<T> source, Func<T, TValue> selector) => source.Where(e => e.IsValid() && selector(e).IsValid());
 
-    public static T AddOrGetComponent<T>(this GameObject gameObject) where T : Component => gameObject.GetComponent<T>() ?? gameObject.AddComponent<T>();
+    public static T AddOrGetComponent<T>(this GameObject gameObject) where T : Component
+    {
+        var component = gameObject.GetComponent<T>();
+        return component != null ? component : gameObject.AddComponent<T>();
+    }
 
     public static bool TryGetComponent<T>(this Component component, ref T result) where T : Component
     {

@@ -78,7 +78,7 @@ public class ModelDataSetter
         }
         model.gameObject.layer = LayerMask.NameToLayer(Layer(_actorModel.ActorType, _unit.UnitType));
         _unityModelController.Action(model.gameObject, info.ModelData);
-        var identifier = model.GetComponent<ActorIdentifier>() ?? model.gameObject.AddComponent<ActorIdentifier>();
+        var identifier = model.gameObject.AddOrGetComponent<ActorIdentifier>();
         _container.Inject(identifier);
         _modelInitializer.Initialize(_unit.UnitType == UNIT_TYPE.PC, info.InitPos, info.InitRotY);
         _unityModel.DidChange();
