@@ -166,6 +166,16 @@ public partial class StartTests
         Send(PARTY_PROCESS_TYPE.BAN, new PartyBan_Arg_ { _kUnitIDX = Program.Scene.Container.ResolveId<IUnit>("MAIN").Quid });
         Pump(() => Shown("UIViews/MainHudPartyMemberView") == null);
         Assert.NotNull(Shown(room + "Button_Join"));
+
+        // A second later, joined again, the unit leads the room that Anna leaves, and its own challenge spends its entry.
+        for (int i = 0; i < 60; i++) Engine.RunFrame();
+        Run("click " + room + "Button_Join");
+        Pump(() => Text(room + "Grid_Join_Character/Slot_1/Info_Labels/Sub_Label") == "Bert");
+        for (int i = 0; i < 60; i++) Engine.RunFrame();
+        Send(PARTY_PROCESS_TYPE.EXIT, new PartyExit_Arg_());
+        Pump(() => Text(room + "Grid_Join_Character/Slot_0/Info_Labels/Sub_Label") == "Bert");
+        Run("click UIViews/PartyDungeonDetailView/LowUI/ButtonsGrid/Button_Challenge");
+        Pump(() => Text("UIViews/PartyDungeonDetailView/LowUI/LeftChallengeValueLabel") == "0/2");
         session.Reset();
     }
 }
