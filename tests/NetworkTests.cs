@@ -70,14 +70,6 @@ public class NetworkTests : IDisposable
         _invoker.Tick();
     }
 
-    // The closed socket's receive fails on another thread, and its handler disconnects the session
-    // once more after it clears IsReceiving; a new connection waits for that to pass.
-    void AwaitClosed()
-    {
-        Until(() => !_session.IsReceiving);
-        Thread.Sleep(100);
-    }
-
     void Connect()
     {
         _session.SetAddress("127.0.0.1", Port);
@@ -175,8 +167,18 @@ public class NetworkTests : IDisposable
         _peer = _listener.AcceptSocket();
         Until(() => _session.State == SessionState.Connected && _session.IsReceiving);
 
+        // A reconnect closes the socket while its receive is pending; that receive fails on another thread,
+        // and the new connection stays.
+        for (var i = 0; i < 5; i++)
+        {
+            UnityEngine.Engine.RunFrame(3.5f);
+            _session.Connect();
+            _peer = _listener.AcceptSocket();
+            Thread.Sleep(100);
+            Assert.Equal((SessionState.Connected, true), (_session.State, _session.IsReceiving));
+        }
+
         _session.Reset();
-        AwaitClosed();
         _indicator.Events.Clear();
         UnityEngine.Engine.RunFrame(3.5f);
         // Port 1 has no listener, and unlike a freed ephemeral port it can't be connected to itself.

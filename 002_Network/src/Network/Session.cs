@@ -123,6 +123,12 @@ namespace Network
                 return;
             _tryConnectingDelay = now + 3f;
 
+            // The closed socket's receive ends on another thread, still holding its receive arguments,
+            // so the new socket gets its own.
+            _beginRecvArgs = new SocketAsyncEventArgs();
+            _beginRecvArgs.Completed += OnRecvLength;
+            _onRecvLengthArgs = new SocketAsyncEventArgs();
+            _onRecvLengthArgs.Completed += OnRecvData;
             Disconnect();
 
             try
@@ -283,8 +289,13 @@ namespace Network
             }
             catch (Exception e)
             {
+                // A receive left on a socket that a reconnect has replaced fails on its own, and the new socket stays.
+                if (args != _beginRecvArgs)
+                    return;
                 IsReceiving = false;
-                LogExceptionAndDisconnect("Session.OnRecvLength", e);
+                // A socket already closed has nothing left to disconnect; a later one may stand in its place.
+                if (sender == _socket)
+                    LogExceptionAndDisconnect("Session.OnRecvLength", e);
             }
         }
 
@@ -335,8 +346,13 @@ namespace Network
             }
             catch (Exception e)
             {
+                // A receive left on a socket that a reconnect has replaced fails on its own, and the new socket stays.
+                if (args != _onRecvLengthArgs)
+                    return;
                 IsReceiving = false;
-                LogExceptionAndDisconnect("Session.OnRecvData#2", e);
+                // A socket already closed has nothing left to disconnect; a later one may stand in its place.
+                if (sender == _socket)
+                    LogExceptionAndDisconnect("Session.OnRecvData#2", e);
             }
         }
 
@@ -350,8 +366,8 @@ namespace Network
         private readonly Invoker _invoker;
         private Socket _socket;
         private IPEndPoint _endPoint;
-        private readonly SocketAsyncEventArgs _beginRecvArgs;
-        private readonly SocketAsyncEventArgs _onRecvLengthArgs;
+        private SocketAsyncEventArgs _beginRecvArgs;
+        private SocketAsyncEventArgs _onRecvLengthArgs;
         private bool _isIpV6Server;
         private float _tryConnectingDelay = float.MinValue;
     }
