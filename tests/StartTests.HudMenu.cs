@@ -95,6 +95,13 @@ public partial class StartTests
         Assert.Equal("5", Text("UIViews/MainHUDMakingMenuView/Help/Label_Count"));
         Run("click UIViews/MainHUDMakingMenuView/Help/Detail/DetailView/_detailToggle");
         Assert.Contains("Cave (Easy)", Text("UIViews/MainHUDMakingMenuView/Help/Detail/DetailView/_scrollViewTable/_detailSlotTr(Clone)/Label"));
+        // Closed and opened again while it slides out, the detail keeps the slots it makes.
+        Run("frames 60");
+        Run("click UIViews/MainHUDMakingMenuView/Help/Detail/DetailView/_detailToggle");
+        Run("frames 2");
+        Run("click UIViews/MainHUDMakingMenuView/Help/Detail/DetailView/_detailToggle");
+        Run("frames 60");
+        Assert.Contains("Cave (Easy)", Text("UIViews/MainHUDMakingMenuView/Help/Detail/DetailView/_scrollViewTable/_detailSlotTr(Clone)/Label"));
 
         Run("click UIViews/MainHUDMakingMenuView/Button_Book");
         Assert.Equal("Materials 1 2/3", Text("UIViews/MainHUDMakingMenuView/Book/Categories/Category_3"));

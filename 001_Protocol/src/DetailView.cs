@@ -71,6 +71,9 @@ public class DetailView : MonoBehaviour
 
         if (isActive)
         {
+            // A slide-out still running ends here: its slots go now, and its finish no longer
+            // destroys the new ones.
+            OnFinishTween();
             CreateDetails(_itemNo);
             // Cancels a reposition still waiting from an earlier open, so fast toggling cannot run
             // two slide-ins.
