@@ -144,9 +144,16 @@ public class Inventory
 	{
 		var itemPos = changedItemInfo._kItemPos.f_inv_pos;
 		var itemNo = changedItemInfo._kItemInst_New._kItemNo;
-		// A replacement at the same position keeps the old entry's counter and leaves its value
-		// unchanged.
+		// A replacement by the same item number keeps the old entry's counter and leaves its value
+		// unchanged; another item number takes one off the old item's count and counts the new one
+		// with its copies.
 		var reactiveItemCount = GetObserveEquipItemCount(itemDataBase);
+		if(itemDataBase.ItemNo != itemNo)
+		{
+			reactiveItemCount.Value -= 1;
+			reactiveItemCount = GetObserveEquipItemCount(itemNo);
+			++reactiveItemCount.Value;
+		}
 		var pItemData = _defItem.FindItemData(itemNo);
 
 		var newItemDataEquip = new ItemDataEquip(ref changedItemInfo._kItemInst_New, pItemData, reactiveItemCount);
