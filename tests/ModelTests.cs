@@ -85,21 +85,39 @@ public class ModelTests
         Assert.Equal(new[] { INVENTORY_CHANGED_TYPE.ADD, INVENTORY_CHANGED_TYPE.MODIFY, INVENTORY_CHANGED_TYPE.REMOVE }, changes);
         Assert.Equal(new[] { 5, 2, 0 }, counts);
         Assert.Empty(storage.GetItems(INV_TYPE.IT_MATERIAL));
+
+        // Two swords, one of them replaced in its slot by a hairband: each item counts its own copies.
+        foreach (var (pos, no) in new[] { (0, 110000001), (1, 110000001), (1, 110000002) })
+        {
+            var equip = new Changed_ItemInfo_Equip_ { _kItemPos = new ItemPos_ { f_inv_type = INV_TYPE.IT_EQUIP, f_inv_pos = (short) pos }, _kItemInst_New = new DB_ItemData_Equip_ { _kItemNo = no } };
+            storage.UpdateInven(ref equip);
+        }
+        Assert.True(storage.TryGetItemByItemID(INV_TYPE.IT_EQUIP, 110000001, out var sword));
+        Assert.True(storage.TryGetItemByItemID(INV_TYPE.IT_EQUIP, 110000002, out var hairband));
+        Assert.Equal((1, 1), (sword.ItemCount, hairband.ItemCount));
     }
 
     [Fact]
-    public void AnEmptiedEquipSlotClearsTheBookCountOfItsItem()
+    public void AnEmptiedOrReplacedEquipSlotTakesOneOffTheBookCountOfItsItem()
     {
         var loader = new TableLoader(new DiContainer(), new TableRegister(), Path.Combine(TestsDir(), ".."));
         loader.Initialize();
         var book = new BookModel(loader);
-        var slot = new ItemPos_ { f_inv_type = INV_TYPE.IT_EQUIP, f_inv_pos = 3 };
-        var gained = new Changed_ItemInfo_Equip_ { _kItemPos = slot, _kItemInst_New = new DB_ItemData_Equip_ { _kItemNo = 2001 } };
-        var emptied = new Changed_ItemInfo_Equip_ { _kItemPos = slot };
+        ItemPos_ Slot(short pos) => new ItemPos_ { f_inv_type = INV_TYPE.IT_EQUIP, f_inv_pos = pos };
+        DB_ItemData_Equip_ Item(int no) => new DB_ItemData_Equip_ { _kItemNo = no };
+        // Two copies held at entry, then one more gained.
+        book.InitInven(new Dictionary<INV_TYPE, InvenEquip> { [INV_TYPE.IT_EQUIP] = new InvenEquip { _kContItemEquip = new Dictionary<short, DB_ItemData_Equip_> { [3] = Item(2001), [4] = Item(2001) } } });
+        var gained = new Changed_ItemInfo_Equip_ { _kItemPos = Slot(5), _kItemInst_New = Item(2001) };
+        var emptied = new Changed_ItemInfo_Equip_ { _kItemPos = Slot(3) };
+        var replaced = new Changed_ItemInfo_Equip_ { _kItemPos = Slot(4), _kItemInst_New = Item(2002) };
         book.UpdateInven(ref gained);
         book.UpdateInven(ref emptied);
+        book.UpdateInven(ref replaced);
         Assert.True(book.TryGetBookInfo(2001, out var info));
-        Assert.Equal(0, info.ItemCount);
+        Assert.Equal(1, info.ItemCount);
+        Assert.True(book.TryGetBookInfo(2002, out var replacing));
+        Assert.Equal(1, replacing.ItemCount);
+        Assert.False(book.TryGetBookInfo(0, out _));
     }
 
     [Fact]

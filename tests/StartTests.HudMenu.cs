@@ -128,5 +128,13 @@ public partial class StartTests
         Run("click UIViews/MainHUDMakingMenuView/Button_Book");
         Assert.Equal("Equipment 1 1/2", Text("UIViews/MainHUDMakingMenuView/Book/Categories/Category_0"));
         Assert.Equal("Materials 1 1/3", Text("UIViews/MainHUDMakingMenuView/Book/Categories/Category_3"));
+
+        // Worn from the slot it was held in at entry, the hairband still counts once.
+        unit = Program.Scene.Container.ResolveId<IUnit>("MAIN");
+        Program.Scene.Container.Resolve<IMessageDispatcher>().SendMessage(unit.Quid, Protocol.STREAM_TYPE.REQ_ITEM_PROCESS, ref equip, ref pos);
+        Until(() => unit.InventoryStorage.GetItems(Protocol.INV_TYPE.IT_EQUIP).Count == 0);
+        Run("click UIViews/MainHUDMakingMenuView/Book/Categories/Category_0");
+        Run("click UIViews/MainHUDItemMenuScrollView/Table/ScrollView/Grid/Cell_1");
+        Assert.Equal(("Hairband", "1"), (Text("UIViews/MainHUDMakingMenuView/Help/Label_Name"), Text("UIViews/MainHUDMakingMenuView/Help/Label_Count")));
     }
 }

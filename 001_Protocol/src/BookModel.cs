@@ -270,6 +270,8 @@ public class BookModel : IDisposable
     /// </summary>
     public void InitInven(Dictionary<Protocol.INV_TYPE, Protocol.InvenEquip> invenList)
     {
+        // Each position's item is kept, so the item that a later change removes or replaces there is known.
+        invenList.Each(e => e.Value._kContItemEquip.Each(eq => _equipSlots[new Protocol.ItemPos_ { f_inv_type = e.Key, f_inv_pos = eq.Key }] = eq.Value._kItemNo));
         invenList.Values.Each(InitInvenEquip);
     }
 
@@ -316,19 +318,24 @@ public class BookModel : IDisposable
         
         if (object.Equals(itemInfoItemNo,0))
         {
-            // An emptied slot clears the item this model last saw there.
-            _equipSlots.Remove(equipInfo._kItemPos, out itemInfoItemNo);
+            // An emptied slot takes one off the item this model last saw there.
             ItemMenuBookInfo menuBookInfo;
-            if (TryGetOrNewAddBookInfo(itemInfoItemNo, out menuBookInfo))
+            if (_equipSlots.Remove(equipInfo._kItemPos, out itemInfoItemNo) && TryGetOrNewAddBookInfo(itemInfoItemNo, out menuBookInfo))
             {
-                menuBookInfo.SetItemCount(0);
+                menuBookInfo.SetItemCount(menuBookInfo.ItemCount - 1);
             }
         }
         else
         {
-            // A nonzero new item number adds one to that item's count.
-            _equipSlots[equipInfo._kItemPos] = itemInfoItemNo;
+            // A nonzero new item number adds one to that item's count, and one is taken off the
+            // item it replaces.
+            int replacedItemNo;
             ItemMenuBookInfo menuBookInfo;
+            if (_equipSlots.TryGetValue(equipInfo._kItemPos, out replacedItemNo) && TryGetOrNewAddBookInfo(replacedItemNo, out menuBookInfo))
+            {
+                menuBookInfo.SetItemCount(menuBookInfo.ItemCount - 1);
+            }
+            _equipSlots[equipInfo._kItemPos] = itemInfoItemNo;
             if (TryGetOrNewAddBookInfo(itemInfoItemNo, out menuBookInfo))
             {
                 menuBookInfo.AddItemCount(); 
