@@ -66,6 +66,7 @@ public class TableTests
         Assert.True(enterCount.FindDataEnterCount(DefEnterCount.ENTER_COUNT_KEY_QUIZ).IsInTime(DayOfWeek.Sunday, 3, 0));
         Assert.False(_tables.Resolve<DefEnterCount>().FindDataEnterCount(3).IsInTime(DayOfWeek.Tuesday, 9, 30));
         Assert.True(_tables.Resolve<DefEnterCount>().FindDataEnterCount(4).IsInTime(DayOfWeek.Sunday, 9, 30));
+        Assert.True(_tables.Resolve<DefEnterCount>().FindDataEnterCount(5).IsInTime(DayOfWeek.Monday, 23, 30));
     }
 
     [Fact]

@@ -84,9 +84,8 @@ public class DefEnterCount : DictionaryTable<DefEnterCount.Data>
 
                 try
                 {
-                    // DateTime accepts hours 0–23 only, so an end hour of 24, which CheckValid
-                    // lets through, marks the range invalid here.
-                    _endDateTime = new DateTime(1, 1, 1, digits[2], digits[3], 0);
+                    // An end hour of 24, which CheckValid lets through, is the next midnight.
+                    _endDateTime = new DateTime(1, 1, 1).AddSeconds(_endTotalSec);
                 }
                 catch (Exception)
                 {
