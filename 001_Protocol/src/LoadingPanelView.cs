@@ -44,6 +44,8 @@ public class LoadingPanelView : UxView
 
     private IEnumerator _visibleOffRoutine;
 
+    private IDisposable _completeLoadSubscription;
+
     private CullDespawnedPoolBridge _cullDespawnedPoolBridge;
 
 	#region 화면 넘기개 관련 변수들
@@ -145,6 +147,7 @@ public class LoadingPanelView : UxView
         base.OnTerminate();
         _disposables.Dispose();
         StopCoroutine(_visibleOffRoutine);
+        _completeLoadSubscription.SafeDispose();
 		_loadingTweenAlphaManager.SafeDispose();
 		_loadingTweenAlphaManager = null;
     }
@@ -220,8 +223,9 @@ public class LoadingPanelView : UxView
         }
 
         // Subscribed even when already hidden, so any later load completion also hides the panel
-        // and resets it to 0.
-        _cullDespawnedPoolBridge.WhenCompleteLoad.Subscribe(_ =>
+        // and resets it to 0. Each hide replaces the last one's subscription, and terminate ends it.
+        _completeLoadSubscription.SafeDispose();
+        _completeLoadSubscription = _cullDespawnedPoolBridge.WhenCompleteLoad.Subscribe(_ =>
         {
             Visible = false;
             OnProgressChange(0);
