@@ -12,12 +12,6 @@ namespace Network
         {
             _indicator = indicator;
             _invoker = invoker;
-            _beginRecvArgs = new SocketAsyncEventArgs();
-            _beginRecvArgs.Completed += OnRecvLength;
-
-            _onRecvLengthArgs = new SocketAsyncEventArgs();
-            _onRecvLengthArgs.Completed += OnRecvData;
-
             IsReceiving = false;
             Reset();
         }
