@@ -82,15 +82,8 @@ public class DefEnterCount : DictionaryTable<DefEnterCount.Data>
                     return;
                 }
 
-                try
-                {
-                    // An end hour of 24, which CheckValid lets through, is the next midnight.
-                    _endDateTime = new DateTime(1, 1, 1).AddSeconds(_endTotalSec);
-                }
-                catch (Exception)
-                {
-                    _isValid = false;
-                }
+                // An end hour of 24, which CheckValid lets through, is the next midnight.
+                _endDateTime = new DateTime(1, 1, 1).AddSeconds(_endTotalSec);
             }
 
             /// <summary>
